@@ -1,0 +1,7 @@
+using System;
+using System.Xml.Serialization;
+
+[System.Serializable]
+public class MiscGameItemData
+{
+}

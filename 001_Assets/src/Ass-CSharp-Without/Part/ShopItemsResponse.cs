@@ -1,0 +1,9 @@
+using System;
+using System.Xml.Serialization;
+
+[Serializable]
+[XmlRoot]
+public class ShopItemsResponse {
+
+    public CustomisableShopItem[] Items;
+}

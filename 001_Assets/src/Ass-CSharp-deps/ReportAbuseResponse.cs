@@ -1,0 +1,9 @@
+using System;
+using System.Xml.Serialization;
+
+[Serializable]
+public class ReportAbuseResponse
+{
+     public int iskick;
+     public string message;
+}

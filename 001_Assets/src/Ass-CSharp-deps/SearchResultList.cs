@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+[Serializable]
+[XmlRootAttribute("SearchResult")]
+public class SearchResultList : List<SearchResultData>
+{
+}

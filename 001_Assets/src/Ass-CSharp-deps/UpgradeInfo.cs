@@ -1,0 +1,11 @@
+using System;
+using System.Xml.Serialization;
+
+[Serializable]
+[XmlRootAttribute]
+public class UpgradeInfo
+{
+    public int UpgradeRequired;
+    public int UpgradeAvailable;
+    public string UpgradeUrl;
+}

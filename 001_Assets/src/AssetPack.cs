@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AssetPack {
+	public T Load<T>(string path) where T : Object {
+		return default(T);
+	}
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+public class ExternalBehaviourData : MonoBehaviour
+{
+    public UnityEngine.Object[] Objects;
+}

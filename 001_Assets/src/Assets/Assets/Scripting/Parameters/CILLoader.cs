@@ -1,0 +1,7 @@
+using UnityEditor;
+using UnityEngine;
+
+public class CILLoader
+{
+
+}

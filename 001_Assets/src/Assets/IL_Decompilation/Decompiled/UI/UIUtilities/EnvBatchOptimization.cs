@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[AddComponentMenu("")]
+class TryBreakStaticBatchingBaseInternal : MonoBehaviour
+{
+    public void Start()
+    {
+        UnityEngine.StaticBatchingUtility.Combine(gameObject);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[AddComponentMenu("")]
+public class HQTerrainBaseInternal : MonoBehaviour
+{
+	public void Start()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+#pragma warning disable
+
+public class NetworkGUID : PropertyAttribute
+{
+}

@@ -1,0 +1,6 @@
+using ValviVik.Teldevik.Utility;
+using UnityEngine;
+
+class LiveRoomManager : BaseScript
+{
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class RoomMaterialInstanceBaseInternal
+{
+    
+    public Renderer Renderer;
+    public int MaterialIndex;
+    
+}

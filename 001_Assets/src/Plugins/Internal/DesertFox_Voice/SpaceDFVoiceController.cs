@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SpaceDFVoiceController
+{
+    public int PlayerID;
+    public bool Local;
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using Ralteza.Core;
+
+public class InventoryCameraLayer : PlayerInventoryItem
+{
+    public override string Pack()
+    {
+        return "";
+    }
+
+    public override bool Usable
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public override void Use()
+    {
+    }
+}

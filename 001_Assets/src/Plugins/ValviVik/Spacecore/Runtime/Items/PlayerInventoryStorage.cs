@@ -1,0 +1,4 @@
+public class PlayerInventoryStorage : GameItem<string, string>
+{
+
+}

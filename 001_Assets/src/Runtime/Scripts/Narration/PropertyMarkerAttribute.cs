@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace App
+{
+    internal class PropertyMarkerAttribute : PropertyAttribute
+    {
+        public PropertyMarkerAttribute()
+        {
+
+        }
+    }
+}

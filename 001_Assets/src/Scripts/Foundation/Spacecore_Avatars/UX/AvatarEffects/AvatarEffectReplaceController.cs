@@ -1,0 +1,38 @@
+using UnityEngine;
+using ValviVik.Teldevik.Utility;
+
+[AddComponentMenu("Avatar Effects/Replace Controller")]
+[RequireComponent(typeof(AvatarEffectBaseInternal))]
+internal class AvatarEffectReplaceController : AvatarEffectBase 
+{
+	public float StartTime;
+    public float Duration = 5.0f;
+	public RuntimeAnimatorController ReplacementController;
+
+    Animator _animator;
+    RuntimeAnimatorController _originalController;
+
+    public override void Initialise(AvatarEffectBaseInternal baseEffect)
+    {
+        _animator = baseEffect.AvatarA.GetComponent<Animator>();
+    }
+
+    public override void Play()
+    {
+        _originalController = _animator.runtimeAnimatorController;
+        _animator.runtimeAnimatorController = ReplacementController;
+    }
+
+    public override void Stop()
+    {
+        _animator.runtimeAnimatorController = _originalController;
+    }
+
+    public override bool FrameUpdate(float time)
+    {
+        return true;
+    }
+
+    public override float EffectDuration { get { return Duration; } }
+    public override float EffectStartTime { get { return StartTime; } }
+}

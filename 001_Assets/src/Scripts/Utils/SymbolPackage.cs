@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEditor;
+
+public class SymbolPackage : ScriptableObject
+{
+    public enum SymbolCategory
+    {
+        Logos,
+        Symbols,
+        Tribal,
+        Characters
+    }
+
+    [SerializeField]
+    public Sprite CoverSprite;
+
+    [SerializeField]
+    public SymbolCategory Category;
+
+    [SerializeField]
+    public Sprite[] Decals;
+
+    [MenuItem("Space/Content/Decals/Create Decal Package")]
+    public static void CreateDecalPackage()
+    {
+        ScriptableObjectUtility.CreateAsset<SymbolPackage>("Assets/Artist Project/Decals/Packs", "");
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace App
+{
+    internal class PlaceholderData
+    {
+        public PlaceholderData()
+        {
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Linq;
+using UnityEngine;
+using UnityEditor;
+
+[AddComponentMenu("")]
+public class ReflectionProbePackagerBaseInternal : MonoBehaviour
+{
+    public Texture StoredMap;
+
+    public void Awake()
+    {
+        ((ReflectionProbe)this.GetComponent(typeof(ReflectionProbe))).customBakedTexture = this.StoredMap;
+    }
+
+    [MenuItem("Space/Tools/Export/Setup Reflection Probes for Export")]
+    public static void SetupProbes()
+    {
+        var toDestroy = (ReflectionProbePackagerBaseInternal[])FindObjectsOfType(typeof(ReflectionProbePackagerBaseInternal));
+        
+        foreach (var dest in toDestroy)
+        {
+            if (Application.isEditor) { if (!Application.isPlaying) { DestroyImmediate(dest); continue; } }
+            Destroy(dest);
+        }
+
+        var probesToAdd = FindObjectsOfType<GameObject>().Where(a => a.GetComponent<ReflectionProbe>() != null);
+        foreach (var probe in probesToAdd)
+        {
+            var probeComp = probe.GetComponent<ReflectionProbe>();
+            if (probeComp.customBakedTexture != null) continue;
+
+            var packager = probe.AddComponent<ReflectionProbePackagerBaseInternal>();
+            packager.StoredMap = probeComp.bakedTexture;
+        }
+    }
+}

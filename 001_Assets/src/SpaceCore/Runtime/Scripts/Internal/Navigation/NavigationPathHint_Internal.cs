@@ -1,0 +1,4 @@
+using UnityEngine;
+
+[AddComponentMenu("")]
+public class NavigationPathHintBaseInternal : MonoBehaviour { }

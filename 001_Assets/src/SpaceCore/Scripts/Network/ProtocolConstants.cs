@@ -1,0 +1,7 @@
+namespace App
+{
+    internal class ProtocolConstants
+    {
+        public const byte SyncMessageCode = 1;
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+using ValviVik.Teldevik.Utility;
+using UnityEngine.SceneManagement;
+using ValviVik.Teldevik;
+using Ionic.Zip;
+using UnityEngine.Networking;
+using Random = UnityEngine.Random;
+using UISystem = ValviVik.Teldevik.Utility.UISystem;
+using UnityEditor.Search;
+using UnityEngine.Video;
+ [AddComponentMenu("")] public class AvatarEffectTriggerZoneBaseInternal : MonoBehaviour
+{
+	public void Start()
+	{
+		GetComponent<Collider>().isTrigger = true;
+	}
+}

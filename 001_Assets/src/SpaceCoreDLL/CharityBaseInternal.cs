@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+using ValviVik.Teldevik.Utility;
+using UnityEngine.SceneManagement;
+using ValviVik.Teldevik;
+using Ionic.Zip;
+using UnityEngine.Networking;
+using Random = UnityEngine.Random;
+using UISystem = ValviVik.Teldevik.Utility.UISystem;
+using UnityEditor.Search;
+using UnityEngine.Video;
+ [AddComponentMenu("")] public class CharityBaseInternal : MonoBehaviour
+{
+	private ClickableBaseInternal _clickable;
+    // Use this for initialization
+    void Start()
+    {
+	    long id = GetComponent<Context>().ID;
+	    string name = "";
+	    SessionManager.RequestAvatarProfile((uint)id, delegate (UserProfile profile)
+	    {
+		    if (profile != null)
+		    {
+			    name = profile.DisplayName;
+		    }
+	    });
+    }
+}

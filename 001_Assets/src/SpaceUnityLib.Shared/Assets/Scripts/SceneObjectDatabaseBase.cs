@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEditor;
+
+public class SceneObjectDatabaseBaseInternal : MonoBehaviour
+{
+    public ObjectDatabase Database = new ObjectDatabase();
+
+    [MenuItem("Space/Tools/Debug/Rebuild Object DB")]
+    public void Rebuild()
+    {
+        if (Database != null)
+        {
+            Database.RebuildFromScene();
+        }
+    }
+}

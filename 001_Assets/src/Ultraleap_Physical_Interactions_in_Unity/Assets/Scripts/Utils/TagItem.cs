@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class TagItem : MonoBehaviour {
+	public string URL;
+}

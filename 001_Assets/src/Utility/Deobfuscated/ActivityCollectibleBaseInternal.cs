@@ -1,0 +1,32 @@
+using UnityEngine;
+
+[AddComponentMenu("")]
+public class ActivityCollectibleBaseInternal : Collectible
+{
+    public System.Action Collect;
+    public float Radius = 12f;
+    public GameObject CollectionEffect;
+
+    protected override void OnCollect()
+    {
+        if (Collect != null)
+        {
+            Collect();
+        }
+
+        if (CollectionEffect != null)
+        {
+            var obj = App.ObjectSpawner.bab(CollectionEffect, base.transform.position, base.transform.rotation);
+        }
+
+        Object.Destroy(base.gameObject);
+    }
+
+    public void Update()
+    {
+        if (App.WorldManager.cbj() != null && Vector3Utils.SqrDistance(App.WorldManager.cbj().transform.position, base.transform.position) < Radius * Radius)
+        {
+            OnCollect();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+public class DialogueAttribute : PropertyAttribute
+{
+    public DialogueAttribute()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+namespace App {
+	internal static class BufferPool {
+		private static readonly Stack<byte[]> Buffers = new Stack<byte[]>();
+	}
+}

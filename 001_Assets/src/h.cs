@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GUITreeCategory {
+	public string Label;
+	public bool Open;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GUITreeEntry {
+	public object Data;
+	public string Label;
+}

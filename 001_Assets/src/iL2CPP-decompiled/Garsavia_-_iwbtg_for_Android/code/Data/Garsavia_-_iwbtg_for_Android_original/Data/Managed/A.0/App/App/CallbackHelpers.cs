@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+namespace App
+{
+	internal static class CallbackHelpers
+	{
+		private class ActionPair
+		{
+			public string OkLabel;
+
+			public Action OkAction;
+
+			public string CancelLabel;
+
+			public Action CancelAction;
+		}
+	}
+}

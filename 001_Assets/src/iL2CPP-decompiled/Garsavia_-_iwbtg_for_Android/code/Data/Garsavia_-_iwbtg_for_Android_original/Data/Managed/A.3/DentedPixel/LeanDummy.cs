@@ -1,0 +1,6 @@
+namespace DentedPixel
+{
+	public class LeanDummy
+	{
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Text;
+
+/// <summary>
+/// Simple wrapper around base 64 encoding and decoding
+/// </summary>
+public static class SecurityWrapper
+{
+    /// <summary>
+    /// Encode a string using base 64
+    /// </summary>
+    public static String EncodeBase64(String source)
+    {
+        Encoding encoding = System.Text.Encoding.UTF8;
+        String newsource = "";
+        byte[] encode = encoding.GetBytes(source);
+        try
+        {
+            newsource = Convert.ToBase64String(encode);
+        }
+        catch (Exception)
+        {
+            newsource = source;
+        }
+        return newsource;
+    }
+
+    /// <summary>
+    /// Decode a string using base 64
+    /// </summary>
+    public static String DecodeBase64(String source)
+    {
+        Encoding encoding = System.Text.Encoding.UTF8;
+        String newsource = "";
+        byte[] encode = Convert.FromBase64String(source);
+        try
+        {
+            newsource = encoding.GetString(encode);
+        }
+        catch (Exception)
+        {
+            newsource = source;
+        }
+        return newsource;
+    }
+}

@@ -1,0 +1,5 @@
+public abstract class ScoreCounter
+    : BaseScript
+{
+    public readonly IntCounter Counter = new IntCounter();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[AddComponentMenu("")]
+public class RegionMusicBaseInternal
+    : MonoBehaviour
+{
+    public RegionMusicBaseInternal()
+        {
+        }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[AddComponentMenu("")]
+internal class RegionMusicHintManagerBaseInternal
+    : MonoBehaviour
+{
+    public RegionMusicHintManagerBaseInternal()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using UnityEditor;
+
+class ClothingPerformanceScoreWindow : EditorWindow
+{
+}
