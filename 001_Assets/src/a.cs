@@ -230,7 +230,9 @@ namespace App {
 			Www = 0,
 			AssetBundle = 1,
 			Texture = 2,
-			CompressedTexture = 3
+			CompressedTexture = 3,
+			Data = 4,
+			ReadableTexture = 5
 		}
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine.Events;
 
 namespace App
 {
-    internal static class ShaderMaterials
+    internal static partial class ShaderMaterials
     {
         internal static readonly Material CompositeSkinMaterial = new Material(Shader.Find("ValviVik/Internal/Composite Player Skin"));
         internal static readonly Material DegammaMaterial = new Material(Shader.Find("ValviVik/Internal/Degamma"));

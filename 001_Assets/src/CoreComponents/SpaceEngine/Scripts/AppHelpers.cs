@@ -113,7 +113,7 @@ namespace App
         }
     }
 
-    internal class WindowHelpers
+    internal partial class WindowHelpers
     {
     }
 

@@ -9,7 +9,6 @@ using ValviVik.Teldevik.Shared;
 using ValviVik.Teldevik.Shared.Enums;
 using ValviVik.Teldevik.Utility;
 using UnityEngine;
-using Constants = ValviVik.Teldevik.Shared.Constants;
 using Debug = UnityEngine.Debug;
 using Mathf = UnityEngine.Mathf;
 using Time = UnityEngine.Time;

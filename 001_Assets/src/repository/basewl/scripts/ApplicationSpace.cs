@@ -210,11 +210,11 @@ global::UnityEngine.RuntimePlatform.LinuxPlayer
             return bootstrapResult;
         }
 
-        internal static string GetPlatformAppId() {
+        internal static bool GetPlatformAppId() {
             if (global::KongregateBaseInternal.InUse) {
-                return global::KongregateBaseInternal.PlatformAppID;
+                return !string.IsNullOrEmpty(global::KongregateBaseInternal.PlatformAppID);
             }
-            return "";
+            return false;
         }
 
         internal static bool IsDisabledFeature() {

@@ -84,7 +84,7 @@ public class QuickFurnitureWindow : EditorWindow
     {
         var furnitureBase = MiscEditorHelpers.AddDerivedType<RoomFurnitureBaseInternal>(root, "RoomFurniture");
         var virtualGood = MiscEditorHelpers.AddDerivedType<VirtualGoodBaseInternal>(root, "VirtualGood");
-        virtualGood.Type = ContentType.FURNITURE;
+        virtualGood.Type = ContentType.Furniture;
         if (virtualGood.Description == null)
             virtualGood.Description = new VirtualGoodDescription();
         virtualGood.Description.Name = root.name;

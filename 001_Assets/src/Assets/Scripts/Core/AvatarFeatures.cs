@@ -1,0 +1,11 @@
+namespace App
+{
+    internal static class AvatarFeatures
+    {
+        // The modern skin shader is too costly on the reduced performance preset.
+        internal static bool SupportsSkinShader()
+        {
+            return !PlatformChecks.UsesReducedPerformancePreset();
+        }
+    }
+}
