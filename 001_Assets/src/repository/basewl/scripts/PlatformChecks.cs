@@ -20,12 +20,6 @@ namespace App {
             PlayerPrefs.SetString("ValviVik_Bootstrap_InitURL", Application.absoluteURL);
             PlayerPrefs.SetString("ValviVik_Bootstrap_LoginScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
-
-        // Before a (new) login: no region, and the host is looked up again.
-        internal static void ClearScene() {
-            cachedHostUrl = null;
-            WorldManager.ClearScene();
-        }
     }
 }
 
