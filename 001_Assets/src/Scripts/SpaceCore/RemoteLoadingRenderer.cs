@@ -25,6 +25,7 @@ public class RemoteLoadingRenderer : MonoBehaviour
     }
 }
 
+[System.Serializable]
 public class RemoteLoadingTask
 {
     public Material Material;

@@ -1,0 +1,21 @@
+using System;
+using System.Xml.Serialization;
+
+[Serializable]
+public class Friend
+{
+    public int ID;
+
+    public string Name;
+
+    public string PictureURL;
+
+    public int Intimity;
+}
+
+[Serializable]
+[XmlRootAttribute("FriendList")]
+public class FriendList
+{
+    public Friend[] Friends;
+}

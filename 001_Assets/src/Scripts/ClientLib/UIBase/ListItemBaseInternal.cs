@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+[AddComponentMenu("")]
+public class ListItemBaseInternal : MonoBehaviour
+{
+	public Text ItemText;
+
+	int _id;
+	Action<string, int> _onSelected;
+
+	public void Init(string content, int id, Action<string, int> onSelected)
+	{
+		ItemText.text = content;
+		_id = id;
+		_onSelected = onSelected;
+		gameObject.SetActive(true);
+	}
+
+	public void ItemOnClick()
+	{
+		if (_onSelected != null)
+		{
+			_onSelected(ItemText.text, _id);
+		}
+	}
+
+	public void Dispose()
+	{
+		Destroy(gameObject);
+	}
+}

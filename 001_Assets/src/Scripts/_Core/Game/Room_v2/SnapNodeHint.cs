@@ -1,0 +1,6 @@
+public enum SnapNodeHint
+{
+    Wall,
+    Floor,
+    Roof
+}
