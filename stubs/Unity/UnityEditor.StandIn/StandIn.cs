@@ -33,7 +33,7 @@ namespace UnityEditor.StandIn
 		static IEnumerable<MethodInfo> StaticMethods()
 		{
 			const BindingFlags F = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			return AllTypes().SelectMany(t => { try { return t.GetMethods(F); } catch { return new MethodInfo[0]; } });
+			return AllTypes().SelectMany(t => { try { return t.GetMethods(F).Where(m => { try { m.GetCustomAttributes(false); return true; } catch { return false; } }).ToArray(); } catch { return new MethodInfo[0]; } });
 		}
 
 		// "Space/Snapshot... %#a" -> "Space/Snapshot..." (drops the hotkey part).

@@ -87,7 +87,8 @@ public class ActivityButtonsBaseInternal : MonoBehaviour {
                 button.ButtonText.text = clickableAction.Name;
             button.ToolTipText = clickableAction.Tooltip;
             button.onClick.AddListener(() => {
-                if(clickableAction.OnAction(clickableAction.Item, null))
+                clickableAction.OnClick();
+                if(clickableAction.RemoveAfterClick)
                     Hide();
             });
             _buttonList.Add(button);
