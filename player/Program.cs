@@ -27,6 +27,10 @@ static class Program
         PlayerPrefs.SetString("DBAddress", server + "/worldapi");
         PlayerPrefs.SetString("AssetAddress", server + "/assets");
 
+        // Frames follow the clock, so that the server's answers arrive in the frames the client waits.
+        PlayMode.Pace = true;
+        // A new scene's camera, then the start object.
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         var start = new GameObject("Bootstrap");
         start.AddComponent<BootstrapBaseInternal>();
         PlayMode.Run(3);

@@ -1,6 +1,7 @@
 // The game server's plain stand-in: it serves, on 127.0.0.1, the web API calls the client makes (AppBootstrap.BaseUrl,
 // "/worldapi/...") and its assets ("/assets/..."), in the XML that the client's response classes read, from a small data
-// file. What a call changes is kept in memory for the calls after it. Add a call: one handler method, one line in Routes.
+// file. What a call changes is kept in memory for the calls after it. Add a call: one handler method marked [Route("path")]
+// in a partial of Program (one file per topic); tests and the player start it in-process with Program.Start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,7 +62,14 @@ namespace WorldServer
         }
     }
 
-    public static class Program
+    [AttributeUsage(AttributeTargets.Method)]
+    public class RouteAttribute : Attribute
+    {
+        public readonly string Path;
+        public RouteAttribute(string path) { Path = path; }
+    }
+
+    public static partial class Program
     {
         static World world;
         static int port;
@@ -79,25 +87,42 @@ namespace WorldServer
 
         public static int Main(string[] args)
         {
-            port = 6006;
+            int at = 6006;
             string data = Path.Combine(AppContext.BaseDirectory, "data.xml");
             for (int i = 0; i + 1 < args.Length; i++)
             {
-                if (args[i] == "--port") port = int.Parse(args[++i]);
+                if (args[i] == "--port") at = int.Parse(args[++i]);
                 else if (args[i] == "--data") data = args[++i];
             }
+            Start(at, data);
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+            return 0;
+        }
+
+        // Starts serving on 127.0.0.1:port from the data file, on a background thread; Stop() ends it.
+        public static HttpListener Start(int at, string data = null)
+        {
+            port = at;
+            data = data ?? Path.Combine(AppContext.BaseDirectory, "data.xml");
             world = World.Load(data);
+            foreach (var m in typeof(Program).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+                foreach (RouteAttribute r in m.GetCustomAttributes(typeof(RouteAttribute), false))
+                    Routes[r.Path] = c => (Reply)m.Invoke(null, new object[] { c });
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             Console.WriteLine("WorldServer stand-in listening on http://127.0.0.1:" + port + "/worldapi (assets: /assets), data " + data);
-            while (listener.IsListening)
+            new System.Threading.Thread(() =>
             {
-                HttpListenerContext ctx = listener.GetContext();
-                try { Serve(ctx); }
-                catch (Exception e) { Console.WriteLine("error: " + e); try { ctx.Response.StatusCode = 500; ctx.Response.Close(); } catch { } }
-            }
-            return 0;
+                while (listener.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = listener.GetContext(); } catch { return; }
+                    try { Serve(ctx); }
+                    catch (Exception e) { Console.WriteLine("error: " + e); try { ctx.Response.StatusCode = 500; ctx.Response.Close(); } catch { } }
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
         }
 
         static void Serve(HttpListenerContext ctx)

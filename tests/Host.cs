@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+
+// Does the host's part for the tests: PlayerPrefs in a file of their own, and the game server's stand-in on this machine.
+static class Host
+{
+	static string _server;
+
+	[ModuleInitializer]
+	internal static void Init()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".txt"));
+	}
+
+	// The stand-in server's base address (http://127.0.0.1:port), started once for all tests.
+	public static string Server
+	{
+		get
+		{
+			if (_server == null)
+			{
+				var probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				WorldServer.Program.Start(port);
+				_server = "http://127.0.0.1:" + port;
+			}
+			return _server;
+		}
+	}
+}
