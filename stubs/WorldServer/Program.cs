@@ -43,11 +43,12 @@ namespace WorldServer
         public readonly List<User> Users = new List<User>();
         public readonly Dictionary<int, XElement> Regions = new Dictionary<int, XElement>();
         public readonly Dictionary<string, User> Sessions = new Dictionary<string, User>();
+        public XElement Data;
 
         public static World Load(string file)
         {
             XElement doc = XElement.Load(file);
-            var w = new World { Grid = doc.Element("Grid") };
+            var w = new World { Grid = doc.Element("Grid"), Data = doc };
             foreach (XElement u in doc.Element("Users").Elements("User"))
                 w.Users.Add(new User
                 {

@@ -161,11 +161,11 @@ public class AvatarMultiAnimationEffectBaseInternal : AvatarEffectBase
             {
                 if(IKPoint.StartTime + StartTime < time && IKPoint.EndTime + StartTime > time)
                 {
-                    if(IKPoint.Participant == AvatarParticipants.AvatarA)
+                    if(IKPoint.Participant == AvatarParticipants.Initiator)
                         hasA = true;
                     else hasB = true;
 
-                    if(IKPoint.Participant == AvatarParticipants.AvatarA)
+                    if(IKPoint.Participant == AvatarParticipants.Initiator)
                     {
 
                         AvatarIKTaskBaseInternal IKTask = aAnimator.GetComponent<AvatarIKTaskBaseInternal>();

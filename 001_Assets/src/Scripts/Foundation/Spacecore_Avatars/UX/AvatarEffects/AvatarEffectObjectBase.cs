@@ -44,12 +44,12 @@ public class AvatarEffectObjectBaseInternal : AvatarEffectBase
             if(_instantiated == null && !_started)
             {
                 _started = true;
-                _instantiated = App.ObjectSpawner.FillArray(Object, Participant == AvatarParticipants.AvatarA ? _effect.AvatarA.position : _effect.AvatarB.position, Quaternion.identity);
+                _instantiated = App.ObjectSpawner.FillArray(Object, Participant == AvatarParticipants.Initiator ? _effect.AvatarA.position : _effect.AvatarB.position, Quaternion.identity);
                 _instantiated.transform.parent = transform;
             }
 
             Animator animator = null;
-			if(Participant == AvatarParticipants.AvatarA)
+			if(Participant == AvatarParticipants.Initiator)
             {
                 animator = _effect.AvatarA.GetComponentInChildren<Animator>();
             }else

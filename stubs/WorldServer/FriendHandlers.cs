@@ -1,0 +1,28 @@
+using System.Linq;
+using System.Xml.Linq;
+
+namespace WorldServer
+{
+    public static partial class Program
+    {
+        // POST friends/accept/ (request) -> Response; the request must be addressed to the user. Accepting makes them friends.
+        [Route("friends/accept")]
+        static Reply AcceptFriend(Call call) => AnswerFriend(call, true);
+
+        [Route("friends/decline")]
+        static Reply DeclineFriend(Call call) => AnswerFriend(call, false);
+
+        static Reply AnswerFriend(Call call, bool accept)
+        {
+            User user = SessionUser(call);
+            XElement friends = world.Data.Element("Friends");
+            XElement request = friends.Elements("Request").FirstOrDefault(r => (int)r.Attribute("ID") == call.Int("request"));
+            if (user == null || request == null || (uint)request.Attribute("To") != user.PlayerID)
+                return Generic(0, "No such friend request");
+            request.Remove();
+            if (accept)
+                friends.Add(new XElement("Friend", new XAttribute("A", user.PlayerID), new XAttribute("B", (string)request.Attribute("From")), new XAttribute("Intimity", 0)));
+            return Generic(1, accept ? "Accepted" : "Declined");
+        }
+    }
+}
