@@ -95,7 +95,7 @@ public class NetworkedObjectManagerBaseInternal : BaseScript
                             }
                         }
 
-                        if (assetPath != null)
+                        if (assetPos != -1)
                         {
                             script.ItemIdentifier = assetPath.Substring(assetPos + "/asset-".Length);
                         }
