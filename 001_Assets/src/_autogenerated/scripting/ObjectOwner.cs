@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ObjectOwner : MonoBehaviour
+{
+    public long Owner;
+}
