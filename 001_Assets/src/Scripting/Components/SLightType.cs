@@ -1,0 +1,14 @@
+namespace TeldeVik.Scripting.Components
+{
+    public enum SLightType
+    {
+        Point,
+        Spot,
+        Area,
+        Directional
+    }
+}
+
+namespace TeldeVik.Extensions
+{
+}

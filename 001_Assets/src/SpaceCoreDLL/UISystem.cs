@@ -1,0 +1,6 @@
+namespace ValviVik.Teldevik.Utility
+{
+	internal static class UISystem
+	{
+	}
+}
