@@ -2,6 +2,7 @@ using MoonSharp.Interpreter;
 using TeldeVik.Scripting.Scene;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace TeldeVik.Scripting.Client
 {
@@ -28,6 +29,7 @@ namespace TeldeVik.Scripting.Client
         {
             GlobalData.Clear();
             GlobalFunctions.Clear();
+            GlobalBroadcastFunctions.Clear();
         }
 
         public void SetGlobal(string ns, string key, DynValue value)
@@ -129,7 +131,7 @@ namespace TeldeVik.Scripting.Client
                     GlobalFunctions.Remove(key);
                     return;
                 }
-                item.Host.EnqueueAction(() => item.Function.Call(args), App.ActionKind.Call);
+                item.Host.EnqueueAction(() => item.Function.Call(args.ToArray()), App.ActionKind.Call);
             }
             else
             {
@@ -152,7 +154,7 @@ namespace TeldeVik.Scripting.Client
                         hasDestroyed = true;
                         continue;
                     }
-                    item.Host.EnqueueAction(() => item.Function.Call(args), App.ActionKind.Broadcast);
+                    item.Host.EnqueueAction(() => item.Function.Call(args.ToArray()), App.ActionKind.Broadcast);
                     count++;
                 }
                 if (hasDestroyed)

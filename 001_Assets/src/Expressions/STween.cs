@@ -18,7 +18,7 @@ namespace TeldeVik.Scripting.Client
             var host = SSHost.runtime;
             var descr = LeanTween.value(host.gameObject, (f) =>
             {
-                host.EnqueueAction(() => callback.Call(f));
+                host.EnqueueAction(() => callback.Call(f), App.ActionKind.Call);
             }, from, to, duration);
         }
     }

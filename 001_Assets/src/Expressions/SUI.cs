@@ -48,8 +48,8 @@ namespace TeldeVik.Scripting.Client
         {
             var binding = new App.ActionBinding
             {
-                Host = SSHost.runtime,
-                Action = () => action.Call()
+                Runtime = SSHost.runtime,
+                Callback = () => action.Call()
             };
             UIBaseInternal.SetActivityButton(button, binding.Invoke, tooltip);
         }

@@ -125,7 +125,7 @@ namespace TeldeVik.Scripting.Components
         /// <summary>
         /// Current power level between 0 and 1
         /// </summary>
-        protected virtual float Power
+        public virtual float Power
         {
             get
             {

@@ -283,6 +283,7 @@ public class ScriptingRuntimeBaseInternal : BaseScript
         IUserDataDescriptor scriptPostProcessing = UserData.RegisterType<SPostFX>();
         IUserDataDescriptor scriptAudioAnalyser = UserData.RegisterType<SAudioAnalyser>();
         IUserDataDescriptor objectEmbeddedVideo = UserData.RegisterType<SEmbeddedVideo>();
+        IUserDataDescriptor objectAudioReactive = UserData.RegisterType<SAudioReactiveBase>();
 
     }
 
@@ -308,7 +309,7 @@ public class ScriptingRuntimeBaseInternal : BaseScript
         else
         {
             Debug.LogError(
-                $"Syntax error while executing script attached to {name}: {see.DecoratedMessage} at {GetScriptLine(see.Token.GetSourceRef())}",
+                $"Syntax error while executing script attached to {name}: {see.DecoratedMessage} at {GetScriptLine(_limitInstructions.LastSourceRef)}",
                 gameObject);
         }
 
@@ -404,7 +405,7 @@ public class ScriptingRuntimeBaseInternal : BaseScript
                 {
                     time = (float) v.Number;
                 }
-                else if (v.Type != DataType.YieldRequest)
+                if (c.State == CoroutineState.Dead)
                 {
                     haveException = true;
                 }
@@ -437,7 +438,7 @@ public class ScriptingRuntimeBaseInternal : BaseScript
 
     internal void ExecuteEvent(string s)
     {
-        foreach (var ev in Events.Where(i => i.EventName == s))
+        foreach (var ev in Events.Where(i => i.Name == s))
         {
             ev.Event.Invoke();
         }
@@ -481,7 +482,7 @@ public class ScriptingRuntimeBaseInternal : BaseScript
             {
                 float timeout = Time.realtimeSinceStartup;
                 while (!NetworkBaseInternal.IsConnected && (!NetworkBaseInternal.HasRoomProperties ||
-                                                        (timeout + 15) < Time.realtimeSinceStartup))
+                                                        (timeout + 15) > Time.realtimeSinceStartup))
                 {
                     yield return null;
                 }

@@ -40,7 +40,7 @@ namespace TeldeVik.Scripting.Components {
             if (_cache == null) {
                 _cache = _target.terrainData.GetHeights(0, 0, _target.terrainData.heightmapWidth, _target.terrainData.heightmapHeight);
             }
-            _cache[x, y] = value;
+            _cache[y, x] = value;
             _target.terrainData.SetHeights(0, 0, _cache);
         }
 

@@ -180,7 +180,7 @@ namespace TeldeVik.Scripting.Components
         {
             ui.onValueChanged.AddListener(delegate(int newValue)
             {
-                script.AddEvent(delegate { WorldPermissionExecutor.Instance.ExecuteLoop(callback, "SUIDropdown.OnValueChanged"); });
+                script.AddEvent(delegate { WorldPermissionExecutor.Instance.ExecuteLoop(callback, "SUIDropdown.OnValueChanged", newValue); });
             });
         }
 

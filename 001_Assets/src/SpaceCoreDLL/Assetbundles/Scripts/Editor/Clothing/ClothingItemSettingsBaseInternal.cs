@@ -82,7 +82,7 @@ public class ClothingItemSettingsBaseInternal : MonoBehaviour
     {
         get
         {
-            Regex rgx = new Regex("[^a-zA-Z0-9 -_]");
+            Regex rgx = new Regex("[^a-zA-Z0-9 \\-_]");
             return "Clothing_" + rgx.Replace(name.Replace(" ", "_"), "");
         }
     }
@@ -537,7 +537,7 @@ public class ClothingItemSettingsBaseInternal : MonoBehaviour
 
                 if (i < bodyVertCount)
                 {
-                    var dot = Vector3.Dot(bodynormals[i], normals[i]);
+                    var dot = Vector3.Dot(bodynormals[j], normals[i]);
                     if (dot < -0.2f)
                         sqrDist += 0.5f;
                 }

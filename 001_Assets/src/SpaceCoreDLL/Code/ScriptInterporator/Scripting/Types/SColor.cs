@@ -36,6 +36,11 @@ namespace TeldeVik.Scripting.Types
             A = a.a;
         }
 
+        internal static SColor FromColor(Color a)
+        {
+            return new SColor(a);
+        }
+
         /// <summary>
         /// Creates a new <see cref="SColor"/> from RGBA components
         /// </summary>
