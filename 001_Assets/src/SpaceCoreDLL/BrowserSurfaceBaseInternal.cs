@@ -18,7 +18,7 @@ using UnityEngine.Video;
 	}
 
 	[HeaderAttribute("Rendering Options")]
-	[Comment("This feature only works in the desktop player.\nDoes not preview in the editor.", fontSize: 40)]
+	[Comment("This feature only works in the desktop player.\nDoes not preview in the editor.", size: 40)]
 	public BrowserSurfaceType Type;
 
 	[HeaderAttribute("Page Start")]

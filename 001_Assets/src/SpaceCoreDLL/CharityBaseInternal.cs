@@ -21,7 +21,7 @@ using UnityEngine.Video;
 	    {
 		    if (profile != null)
 		    {
-			    name = profile.DisplayName;
+			    name = profile.UserName;
 		    }
 	    });
     }

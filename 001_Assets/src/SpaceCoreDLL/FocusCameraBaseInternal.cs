@@ -44,7 +44,7 @@ using UnityEngine.Video;
 
 	private void OnClick()
     {
-		if (InstanceActive != null) {
+		if (InstanceActive != null && InstanceActive != this) {
 			InstanceActive.Reverse();
 			InstanceActive = null;
 		}

@@ -94,6 +94,7 @@ using UnityEngine.Video;
 			{
 				this.transform.position = StartPosition;
 				Debug.LogWarning("Wandering NPC had to be reset to continue pathing - appeared to be stuck.");
+				break;
 			}
 		}
 	}
@@ -117,7 +118,7 @@ using UnityEngine.Video;
 			}
 			else if (_controller.velocity == Vector3.zero)
 			{
-				if (_lastZero > Time.time - 5)
+				if (_lastZero < Time.time - 5)
 				{
 					FindNewTarget();
 				}

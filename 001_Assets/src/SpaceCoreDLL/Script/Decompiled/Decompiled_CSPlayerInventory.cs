@@ -324,7 +324,7 @@ public class InventoryGesture : PlayerInventoryItem
     /// </summary>
     public override void Use()
     {
-        if (PlatformChecks.GetPlatformAppId())
+        if (PlatformChecks.IsVrActive())
         {
             HintManager.DisplayNoticeMessage("Not supported in VR", "Gestures are currently unsupported in VR.", Constants.NoticeType.Info);
             return;
