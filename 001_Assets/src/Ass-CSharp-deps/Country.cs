@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class Country
+{
+    public int ID;
+
+    public string Name;
+}

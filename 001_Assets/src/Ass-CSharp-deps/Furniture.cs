@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class Furniture
+{
+    public int ID;
+
+    public string Name;
+
+    public string AssetPath;
+}

@@ -1,0 +1,6 @@
+public enum DockWindowType
+{
+    Ok,
+    OkCancel,
+    Options
+}
