@@ -152,6 +152,7 @@ public class HairClusterBaseInternal : MonoBehaviour {
 		}
 		UpdatedMesh.Clear ();
 		UpdatedMesh.subMeshCount = 2;
+		UpdatedMesh.vertices = verts.ToArray ();
 		if (!VolumeMesh) {
 			UpdatedMesh.normals = normals.ToArray ();
 			UpdatedMesh.uv = uvs.ToArray ();
@@ -159,7 +160,6 @@ public class HairClusterBaseInternal : MonoBehaviour {
 			UpdatedMesh.normals = new Vector3[0];
 			UpdatedMesh.uv = new Vector2[0];
 		}
-		UpdatedMesh.vertices = verts.ToArray ();
 		UpdatedMesh.SetTriangles (tris.ToArray (), 0);
 		App.ObjectSpawner.FillArray (UpdatedMesh, 0.001f);
 		App.ObjectSpawner.SetupMesh (UpdatedMesh, false, true, 1f, 1f, 1f);
@@ -302,7 +302,7 @@ public class HairClusterBaseInternal : MonoBehaviour {
 								var normal2 = normal * InitialNormalStrength + new Vector3 (0, InitialSpikiness, 0); // spike up till gravity takes effect and pulls the particle down
 								var maxsteps = 999; //used to break out of the loop
 								points.Add (position2);
-								while (currentLength * currentLength < HairLength) { // the simulation steps of the hair particle
+								while (currentLength < HairLength) { // the simulation steps of the hair particle
 										if (maxsteps-- < 0) throw new Exception ("Too many hair particles");
 							
 										normal2 += new Vector3 (0, -Gravity, 0); // gravity force
