@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 namespace App {
-	internal static class BufferPool {
+	internal static partial class BufferPool {
 		private static readonly Stack<byte[]> Buffers = new Stack<byte[]>();
 	}
 }
