@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Sits on the main camera: the user's quality preset (PlayerPrefs "performance_index").
-public class PerformanceControllerBaseInternal : MonoBehaviour
+public partial class PerformanceControllerBaseInternal : MonoBehaviour
 {
     public const int DefaultQualityIndex = 2;
 
