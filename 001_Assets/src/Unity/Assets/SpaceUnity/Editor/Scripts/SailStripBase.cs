@@ -30,7 +30,7 @@ public class SailStripBaseInternal : MonoBehaviour
 	
 	public void Draw()
 	{
-		var bottomverts = Points.Select(a => a.transform.position).ToArray();
+		var bottomverts = Points.Select(a => a.transform.position - transform.position).ToArray();
 		var bottomuvs = Points.Select(a => new Vector2(a.transform.position.z, a.transform.position.x)).ToArray();
 		var triangulator = new Triangulator(bottomuvs);
 		
@@ -66,7 +66,7 @@ public class SailStripBaseInternal : MonoBehaviour
 			
 			var centerdistance = 1 / Vector3Utils.Distance(center, bottomverts1[i]);
 			var verticalinfluence = Mathf.Pow(axispos, Curvature);
-			if(!Points.Any(a => bottomverts1[i] == (Vector3)a.position))
+			if(!Points.Any(a => bottomverts1[i] == a.position - transform.position))
 			{
 				bottomverts1[i] -= new Vector3(0, verticalinfluence * Gravity, 0);
 			}
