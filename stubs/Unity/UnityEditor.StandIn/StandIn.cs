@@ -33,7 +33,8 @@ namespace UnityEditor.StandIn
 		static IEnumerable<MethodInfo> StaticMethods()
 		{
 			const BindingFlags F = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			return AllTypes().SelectMany(t => { try { return t.GetMethods(F); } catch { return new MethodInfo[0]; } });
+			return AllTypes().SelectMany(t => { try { return t.GetMethods(F); } catch { return new MethodInfo[0]; } })
+				.Where(m => { try { m.GetCustomAttributes<MenuItem>(); return true; } catch (TypeLoadException) { return false; } });
 		}
 
 		// "Space/Snapshot... %#a" -> "Space/Snapshot..." (drops the hotkey part).

@@ -63,7 +63,7 @@ namespace UnityEngine
 			foreach (var o in PlayMode.FindObjects(typeof(T))) l.Add((T)o);
 			return l.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type) => new List<Object>(PlayMode.FindObjects(type)).ToArray();
+		public static Object[] FindObjectsOfType(Type type) { var l = new List<Object>(PlayMode.FindObjects(type)); var a = (Object[])Array.CreateInstance(type, l.Count); l.CopyTo(a); return a; }
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
