@@ -32,7 +32,7 @@ public class CoRoutineExecutorBaseInternal : MonoBehaviour
 
 namespace App
 {
-    class ActionPump
+    partial class ActionPump
     {
         private static readonly Queue<System.Action> pendingActions = new Queue<System.Action>();
         private static CoRoutineExecutorBaseInternal executor;

@@ -13,7 +13,7 @@ public class BatchAtRuntimeBaseInternal : MonoBehaviour
 
 namespace App
 {
-    class RuntimeBatcher
+    partial class RuntimeBatcher
     {
         private static readonly System.Collections.Generic.List<GameObject> batchTargets = new System.Collections.Generic.List<GameObject>();
         private static readonly System.Collections.Generic.Stack<GameObject> pendingRoots = new System.Collections.Generic.Stack<GameObject>();

@@ -9,6 +9,11 @@ namespace App
     {
         int _cycles;
 
+        public void ResetCounter()
+        {
+            _cycles = 0;
+        }
+
         public DebuggerCaps GetDebuggerCaps()
         {
             return DebuggerCaps.CanDebugSourceCode | DebuggerCaps.CanDebugByteCode;
@@ -63,7 +68,7 @@ namespace App
         {
         }
 
-        public void Update(WatchType watchType, IEnumerable<WatchItem> items)
+        public void Update(WatchType watchType, IEnumerable<WatchItem> items, int stackFrameIndex)
         {
         }
 

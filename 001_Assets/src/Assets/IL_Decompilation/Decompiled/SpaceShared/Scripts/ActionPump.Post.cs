@@ -1,0 +1,18 @@
+namespace App
+{
+    partial class ActionPump
+    {
+        public static void brd(System.Action action)
+        {
+            lock (pendingActions)
+            {
+                pendingActions.Enqueue(action);
+            }
+            if (executor == null)
+            {
+                executor = CoRoutineExecutorBaseInternal.Build("Action Pump");
+                executor.RunRoutine(new ActionPumpEnumerator(0));
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface IClickable
+{
+    Texture2D Cursor { get; }
+
+    void InvokeClick();
+
+    void Highlight(bool isHighlight);
+}

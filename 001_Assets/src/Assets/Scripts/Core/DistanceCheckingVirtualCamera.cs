@@ -1,0 +1,7 @@
+using Cinemachine;
+
+public class DistanceCheckingVirtualCamera : CinemachineVirtualCamera
+{
+    public float DesiredHeight;
+    public float DesiredDistance;
+}

@@ -1,0 +1,8 @@
+namespace space.ValviVik
+{
+    public enum BundleMode
+    {
+        Standard,
+        Collection
+    }
+}
