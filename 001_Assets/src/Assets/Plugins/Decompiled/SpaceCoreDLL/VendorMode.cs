@@ -1,0 +1,14 @@
+namespace SpaceUnityLib
+{
+	public enum VendorMode
+	{
+		SingleItem,
+		Catalogue
+	}
+
+	public enum VendorActivationMode
+	{
+		Click,
+		None
+	}
+}
