@@ -127,9 +127,12 @@ internal class BodySliderDeformation : MonoBehaviour
             }
             else
             {
-                if (triangleIdx > baseSkeletonTriangles.Length - 2 || triangleIdx < 0)
+                if (triangleIdx > baseSkeletonTriangles.Length - 3 || triangleIdx < 0)
                 {
                     Debug.LogError("Base Skeleton has " + baseSkeletonTriangles.Length + " trisverts, but trying to access idx range " + triangleIdx + "-" + (triangleIdx + 3));
+                    result[i] = OriginalVertices[i];
+                    numberOfBadOnes++;
+                    continue;
                 }
                 var a_ = baseSkeletonTriangles[triangleIdx];
                 var b_ = baseSkeletonTriangles[triangleIdx + 1];

@@ -90,11 +90,11 @@ public class MusicLibWinBaseInternal : MonoBehaviour {
 	}
 	
 	public void SearchValueOnChanged() {
-		DisplayMyQueue();
+		DisplayMusicLib();
 	}
 	
 	public void SearchBtnOnClicked() {
-		DisplayMyQueue();
+		DisplayMusicLib();
 	}
 	
 	public void AddMusicToMyQueue(PlayInfo info) {

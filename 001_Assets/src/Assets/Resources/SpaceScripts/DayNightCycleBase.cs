@@ -379,7 +379,7 @@ public class DayNightCycleBaseInternal : MonoBehaviour
             if (LastEventFired != 2)
             {
                 LastEventFired = 2;
-                Events.OnDawn.Invoke();
+                Events.OnMidday.Invoke();
             }
         }
         else if (Hour >= 0.75f && Hour < (1.00f))
@@ -387,7 +387,7 @@ public class DayNightCycleBaseInternal : MonoBehaviour
             if (LastEventFired != 3)
             {
                 LastEventFired = 3;
-                Events.OnDawn.Invoke();
+                Events.OnDusk.Invoke();
             }
         }
     }

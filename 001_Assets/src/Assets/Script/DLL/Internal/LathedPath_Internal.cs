@@ -33,7 +33,7 @@ public class LathedPathBaseInternal : MonoBehaviour
             if (i < points.Count - 1)
             {
                 var baseIndex = i * 2;
-                triangles.AddRange(new int[] { baseIndex + 0, baseIndex + 1, baseIndex + 2, baseIndex + 3, baseIndex + 1, baseIndex + 2 });
+                triangles.AddRange(new int[] { baseIndex + 0, baseIndex + 1, baseIndex + 2, baseIndex + 3, baseIndex + 2, baseIndex + 1 });
             }
         }
 

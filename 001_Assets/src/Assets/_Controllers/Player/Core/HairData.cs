@@ -30,6 +30,8 @@ public class HeadData : ScriptableObject
 
     static void CheckData()
     {
+        if (Data == null)
+            Data = Resources.Load<HeadData>("HeadData");
     }
 
     public static void SetupHead(GameObject avatar, int skeleton, float[] headStrengths)

@@ -49,7 +49,7 @@ public class DynamicCamera : MonoBehaviour {
         if (mainTarget == null)
             return;
         //additional failsafe for camera targets itself situations
-        else if (mainTarget == this) {
+        else if (mainTarget == transform) {
             Debug.Log("Warning: The camera can not look at itself. Resetting Main Target to null");
             return;
         }
