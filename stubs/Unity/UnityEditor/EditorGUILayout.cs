@@ -9,7 +9,7 @@ namespace UnityEditor
 	// Laid out with GUILayout, so that fed input (clicks, typed text) reaches the fields that take it.
 	public sealed class EditorGUILayout
 	{
-		public static void BeginHorizontal(params GUILayoutOption[] options) { GUILayout.BeginHorizontal(options); }
+		public static Rect BeginHorizontal(params GUILayoutOption[] options) { GUILayout.BeginHorizontal(options); return new Rect(); }
 		public static void EndHorizontal() { GUILayout.EndHorizontal(); }
 		public static Rect BeginVertical(params GUILayoutOption[] options) { GUILayout.BeginVertical(options); return new Rect(); }
 		public static Rect BeginVertical(GUIStyle style, params GUILayoutOption[] options) { GUILayout.BeginVertical(style, options); return new Rect(); }

@@ -1,0 +1,5 @@
+public enum ExclusionBehaviour
+{
+    AllPlatformsExcept,
+    OnlyPlatforms
+}

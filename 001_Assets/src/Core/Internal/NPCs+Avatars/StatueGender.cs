@@ -1,0 +1,6 @@
+public enum StatueGender
+{
+    Male,
+    Female,
+    UseAvatarID
+}

@@ -1,0 +1,6 @@
+public enum RoomMaterialType
+{
+    Floor,
+    Wall,
+    Ceiling
+}

@@ -1,0 +1,5 @@
+public enum WaterVolumeType
+{
+    Water,
+    Swimmable
+}

@@ -1,0 +1,5 @@
+public enum WebcamSurfaceType
+{
+    MeshRenderer,
+    RawImage
+}

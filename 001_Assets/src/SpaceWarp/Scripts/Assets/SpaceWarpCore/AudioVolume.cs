@@ -1,0 +1,8 @@
+public enum AudioVolume
+{
+    Ambient,
+    Music,
+    SFX,
+    UI,
+    VOIP
+}

@@ -1,0 +1,5 @@
+public enum MenuItemType
+{
+    Button,
+    TextField
+}

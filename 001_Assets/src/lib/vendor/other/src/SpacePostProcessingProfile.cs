@@ -1,0 +1,5 @@
+using UnityEngine.PostProcessing;
+
+public class SpacePostProcessingProfile : PostProcessingProfile
+{
+}

@@ -1,0 +1,6 @@
+namespace SimpleJSON
+{
+    public class JSONNode
+    {
+    }
+}
