@@ -40,6 +40,7 @@ namespace WorldServer
     public class World
     {
         public XElement Grid;
+        public XElement Data;
         public readonly List<User> Users = new List<User>();
         public readonly Dictionary<int, XElement> Regions = new Dictionary<int, XElement>();
         public readonly Dictionary<string, User> Sessions = new Dictionary<string, User>();
@@ -47,7 +48,7 @@ namespace WorldServer
         public static World Load(string file)
         {
             XElement doc = XElement.Load(file);
-            var w = new World { Grid = doc.Element("Grid") };
+            var w = new World { Grid = doc.Element("Grid"), Data = doc };
             foreach (XElement u in doc.Element("Users").Elements("User"))
                 w.Users.Add(new User
                 {

@@ -44,9 +44,15 @@ namespace UnityEditor.StandIn
 			return path.Trim();
 		}
 
+		// A test host's own assemblies can hold attributes that do not load: they have no menu items.
+		static IEnumerable<MenuItem> Items(MethodInfo m)
+		{
+			try { return m.GetCustomAttributes<MenuItem>().ToArray(); } catch (TypeLoadException) { return new MenuItem[0]; }
+		}
+
 		public static IEnumerable<string> Paths()
 		{
-			return StaticMethods().SelectMany(m => m.GetCustomAttributes<MenuItem>().Where(a => !a.validate).Select(a => Plain(a.menuItem)));
+			return StaticMethods().SelectMany(m => Items(m).Where(a => !a.validate).Select(a => Plain(a.menuItem)));
 		}
 
 		public static bool Run(string path)
@@ -54,7 +60,7 @@ namespace UnityEditor.StandIn
 			path = Plain(path);
 			foreach (var m in StaticMethods())
 			{
-				if (!m.GetCustomAttributes<MenuItem>().Any(a => !a.validate && Plain(a.menuItem) == path)) continue;
+				if (!Items(m).Any(a => !a.validate && Plain(a.menuItem) == path)) continue;
 				m.Invoke(null, m.GetParameters().Length == 0 ? null : new object[m.GetParameters().Length]);
 				return true;
 			}

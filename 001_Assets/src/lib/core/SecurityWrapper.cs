@@ -32,10 +32,9 @@ public static class SecurityWrapper
     {
         Encoding encoding = System.Text.Encoding.UTF8;
         String newsource = "";
-        byte[] encode = Convert.FromBase64String(source);
         try
         {
-            newsource = encoding.GetString(encode);
+            newsource = encoding.GetString(Convert.FromBase64String(source));
         }
         catch (Exception)
         {

@@ -223,6 +223,12 @@ public class AudioManagerBaseInternal : MonoBehaviour
 
     #region Methods
 
+    public void Awake()
+    {
+        Instance = this;
+        Setup();
+    }
+
     protected void Setup()
     {
         InitialiseSource(ref _instanceButtonClick, ButtonClick);

@@ -50,6 +50,7 @@ public sealed class SWTuple<T1, T2>
 
     public static bool operator ==(SWTuple<T1, T2> a, SWTuple<T1, T2> b)
     {
+        if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
         return a.item13.Equals(b.item13)
             && a.item23.Equals(b.item23);
     }

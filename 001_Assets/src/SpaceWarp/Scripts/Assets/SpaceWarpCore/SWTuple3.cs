@@ -50,6 +50,7 @@ public sealed class SWTuple<T1, T2, T3>
 
     public static bool operator ==(SWTuple<T1, T2, T3> a, SWTuple<T1, T2, T3> b)
     {
+        if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
         if (!a.item12.Equals(b.item12))
         {
             return false;

@@ -59,6 +59,7 @@ public sealed class SWTuple<T1, T2, T3, T4>
 
     public static bool operator ==(SWTuple<T1, T2, T3, T4> a, SWTuple<T1, T2, T3, T4> b)
     {
+        if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
         if (!a.item1.Equals(b.item1))
         {
             return false;

@@ -52,6 +52,7 @@ public sealed class SWWritableTuple<T1, T2>
 
     public static bool operator ==(SWWritableTuple<T1, T2> a, SWWritableTuple<T1, T2> b)
     {
+        if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
         return a._item1.Equals(b._item1)
             && a._item2.Equals(b._item2);
     }
