@@ -33,7 +33,7 @@ public class LightmapPackagerBaseInternal : MonoBehaviour
 
     public void Start()
     {
-
+        StartCoroutine(WaitRoutine());
     }
 
     /// <summary>
