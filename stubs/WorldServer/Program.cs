@@ -40,6 +40,7 @@ namespace WorldServer
     public class World
     {
         public XElement Grid;
+        public XElement Data;
         public readonly List<User> Users = new List<User>();
         public readonly Dictionary<int, XElement> Regions = new Dictionary<int, XElement>();
         public readonly Dictionary<string, User> Sessions = new Dictionary<string, User>();

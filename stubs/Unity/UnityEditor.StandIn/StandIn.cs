@@ -34,6 +34,8 @@ namespace UnityEditor.StandIn
 		{
 			const BindingFlags F = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 			return AllTypes().SelectMany(t => { try { return t.GetMethods(F).Where(m => { try { m.GetCustomAttributes(false); return true; } catch { return false; } }).ToArray(); } catch { return new MethodInfo[0]; } });
+			return AllTypes().SelectMany(t => { try { return t.GetMethods(F); } catch { return new MethodInfo[0]; } })
+				.Where(m => { try { m.GetCustomAttributes<MenuItem>(); return true; } catch (TypeLoadException) { return false; } });
 		}
 
 		// "Space/Snapshot... %#a" -> "Space/Snapshot..." (drops the hotkey part).
@@ -44,9 +46,15 @@ namespace UnityEditor.StandIn
 			return path.Trim();
 		}
 
+		// A test host's own assemblies can hold attributes that do not load: they have no menu items.
+		static IEnumerable<MenuItem> Items(MethodInfo m)
+		{
+			try { return m.GetCustomAttributes<MenuItem>().ToArray(); } catch (TypeLoadException) { return new MenuItem[0]; }
+		}
+
 		public static IEnumerable<string> Paths()
 		{
-			return StaticMethods().SelectMany(m => m.GetCustomAttributes<MenuItem>().Where(a => !a.validate).Select(a => Plain(a.menuItem)));
+			return StaticMethods().SelectMany(m => Items(m).Where(a => !a.validate).Select(a => Plain(a.menuItem)));
 		}
 
 		public static bool Run(string path)
@@ -54,7 +62,7 @@ namespace UnityEditor.StandIn
 			path = Plain(path);
 			foreach (var m in StaticMethods())
 			{
-				if (!m.GetCustomAttributes<MenuItem>().Any(a => !a.validate && Plain(a.menuItem) == path)) continue;
+				if (!Items(m).Any(a => !a.validate && Plain(a.menuItem) == path)) continue;
 				m.Invoke(null, m.GetParameters().Length == 0 ? null : new object[m.GetParameters().Length]);
 				return true;
 			}
