@@ -44,7 +44,6 @@ namespace WorldServer
         public readonly List<User> Users = new List<User>();
         public readonly Dictionary<int, XElement> Regions = new Dictionary<int, XElement>();
         public readonly Dictionary<string, User> Sessions = new Dictionary<string, User>();
-        public XElement Data;
 
         public static World Load(string file)
         {
