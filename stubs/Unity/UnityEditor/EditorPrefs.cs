@@ -43,5 +43,16 @@ namespace UnityEditor
 			Values[key] = value ? "1" : "0";
 			Save();
 		}
+
+		public static string GetString(string key, string defaultValue = "")
+		{
+			return Values.TryGetValue(key, out var v) ? v : defaultValue;
+		}
+
+		public static void SetString(string key, string value)
+		{
+			Values[key] = value;
+			Save();
+		}
 	}
 }
