@@ -263,7 +263,7 @@ internal static class MiscHelpers {
   * ---------------------*/
   public static Vector3[] SmoothCurve(Vector3[] inputs, int iterations = 2) {
     for (int i = 0; i < iterations; i++) {
-      Vector3[] smoothedPoints = new Vector3[(inputs.Length * 2) + 1];
+      Vector3[] smoothedPoints = new Vector3[(inputs.Length * 2) - 1];
       for (int j = 1; j < smoothedPoints.Length - 1; j++) {
         int k = j/2;
         smoothedPoints[j] = (inputs[k] + inputs[k + 1]) / 2;

@@ -22,7 +22,7 @@ class ConvertToSubstanceWindow : EditorWindow
         var builder = Selection.activeGameObject.GetComponent<SceneSaveSettingsBaseInternal>();
 
         string error = "";
-        if (!SceneSaveSettingsEditorBaseInternal.ValidateScene(builder, ref error))
+        if (!SceneSaveSettingsEditorBaseInternal.ValidateScene(builder, out error))
         {
             EditorUtility.DisplayDialog("Invalid Scene", error, "OK");
             return;

@@ -44,9 +44,16 @@ namespace UnityEditor.StandIn
 			return path.Trim();
 		}
 
+		// Methods of assemblies whose attribute types don't load (test runners) have no menu items.
+		static IEnumerable<MenuItem> Items(MethodInfo m)
+		{
+			try { return m.GetCustomAttributes<MenuItem>(); }
+			catch (TypeLoadException) { return new MenuItem[0]; }
+		}
+
 		public static IEnumerable<string> Paths()
 		{
-			return StaticMethods().SelectMany(m => m.GetCustomAttributes<MenuItem>().Where(a => !a.validate).Select(a => Plain(a.menuItem)));
+			return StaticMethods().SelectMany(m => Items(m).Where(a => !a.validate).Select(a => Plain(a.menuItem)));
 		}
 
 		public static bool Run(string path)
@@ -54,7 +61,7 @@ namespace UnityEditor.StandIn
 			path = Plain(path);
 			foreach (var m in StaticMethods())
 			{
-				if (!m.GetCustomAttributes<MenuItem>().Any(a => !a.validate && Plain(a.menuItem) == path)) continue;
+				if (!Items(m).Any(a => !a.validate && Plain(a.menuItem) == path)) continue;
 				m.Invoke(null, m.GetParameters().Length == 0 ? null : new object[m.GetParameters().Length]);
 				return true;
 			}

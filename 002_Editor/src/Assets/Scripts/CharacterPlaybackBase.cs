@@ -22,10 +22,10 @@ public class CharacterPlaybackBaseInternal : MonoBehaviour {
 		int count = 0;
 		for (int x = CharacterIDStart; x < CharacterIDStop+1; x ++) {
 			GameObject statueGo = new GameObject("Statue");
-			statueGo.transform.position = new Vector3(0, 20 * count++, 0);
+			statueGo.transform.position = new Vector3(0, 20 * count, 0);
 			StatueBaseInternal statue = statueGo.AddComponent<StatueBaseInternal>();
 			statue.BaseTemplateID = x;
-			statue.Animation = this.Animations[count % this.Animations.Length];
+			statue.Animation = this.Animations[count++ % this.Animations.Length];
 		}
 	}
 }

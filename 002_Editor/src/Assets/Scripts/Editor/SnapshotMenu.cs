@@ -74,7 +74,7 @@ class CharacterSnapshot {
                 else
                 {
                     resHeight = 1024;
-                    resWidth = Mathf.RoundToInt(resHeight / ratio);
+                    resWidth = Mathf.RoundToInt(resHeight * ratio);
 
                     if (resWidth > 1024)
                     {
