@@ -18,8 +18,13 @@ namespace UnityEditor.StandIn
 	// Runs [MenuItem] and [InitializeOnLoadMethod] methods found in the loaded assemblies, and draws open editor windows.
 	public static class Menu
 	{
+		// The editor loads the project's script assemblies before it looks for menus and editors.
+		static readonly string[] ScriptAssemblies = { "Assembly-CSharp", "Assembly-CSharp-Editor" };
+
 		internal static IEnumerable<Type> AllTypes()
 		{
+			foreach (var name in ScriptAssemblies)
+				try { Assembly.Load(name); } catch (System.IO.FileNotFoundException) { }
 			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				if (asm.IsDynamic) continue;
