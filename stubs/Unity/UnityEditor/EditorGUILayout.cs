@@ -71,6 +71,7 @@ namespace UnityEditor
 		public static bool PropertyField(SerializedProperty property, GUIContent label, bool includeChildren, params GUILayoutOption[] options)
 		{
 			if (property == null) return false;
+			if (Drawers.Draw(property, label)) return false;
 			string text = label?.text ?? property.displayName;
 			switch (property.propertyType)
 			{
