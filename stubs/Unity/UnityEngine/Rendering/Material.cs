@@ -1,4 +1,5 @@
 // Part of the Unity engine stand-in: a material holds its shader and property values; nothing is drawn.
+using System.Linq;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -34,6 +35,7 @@ namespace UnityEngine {
 		public void SetTexture(int nameID, Texture value) { props[Shader.IDToName(nameID)] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name); }
 		public Texture GetTexture(int nameID) { return GetTexture(Shader.IDToName(nameID)); }
+		public string[] GetTexturePropertyNames() { return props.Where(p => p.Value is Texture).Select(p => p.Key).ToArray(); }
 		public void SetTextureOffset(string name, Vector2 value) { props[name + "_ST.offset"] = value; }
 		public void SetTextureScale(string name, Vector2 value) { props[name + "_ST.scale"] = value; }
 		public bool SetPass(int pass) { return true; }
