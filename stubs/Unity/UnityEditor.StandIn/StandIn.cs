@@ -18,8 +18,13 @@ namespace UnityEditor.StandIn
 	// Runs [MenuItem] and [InitializeOnLoadMethod] methods found in the loaded assemblies, and draws open editor windows.
 	public static class Menu
 	{
+		// The editor loads the project's script assemblies before it looks for menus and editors.
+		static readonly string[] ScriptAssemblies = { "Assembly-CSharp", "Assembly-CSharp-Editor" };
+
 		internal static IEnumerable<Type> AllTypes()
 		{
+			foreach (var name in ScriptAssemblies)
+				try { Assembly.Load(name); } catch (System.IO.FileNotFoundException) { }
 			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				if (asm.IsDynamic) continue;
@@ -50,6 +55,11 @@ namespace UnityEditor.StandIn
 		static IEnumerable<MenuItem> Items(MethodInfo m)
 		{
 			try { return m.GetCustomAttributes<MenuItem>().ToArray(); } catch (TypeLoadException) { return new MenuItem[0]; }
+		// Methods of assemblies whose attribute types don't load (test runners) have no menu items.
+		static IEnumerable<MenuItem> Items(MethodInfo m)
+		{
+			try { return m.GetCustomAttributes<MenuItem>(); }
+			catch (TypeLoadException) { return new MenuItem[0]; }
 		}
 
 		public static IEnumerable<string> Paths()
