@@ -38,7 +38,6 @@ namespace UnityEditor.StandIn
 		static IEnumerable<MethodInfo> StaticMethods()
 		{
 			const BindingFlags F = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			return AllTypes().SelectMany(t => { try { return t.GetMethods(F).Where(m => { try { m.GetCustomAttributes(false); return true; } catch { return false; } }).ToArray(); } catch { return new MethodInfo[0]; } });
 			return AllTypes().SelectMany(t => { try { return t.GetMethods(F); } catch { return new MethodInfo[0]; } })
 				.Where(m => { try { m.GetCustomAttributes<MenuItem>(); return true; } catch (TypeLoadException) { return false; } });
 		}
@@ -51,10 +50,6 @@ namespace UnityEditor.StandIn
 			return path.Trim();
 		}
 
-		// A test host's own assemblies can hold attributes that do not load: they have no menu items.
-		static IEnumerable<MenuItem> Items(MethodInfo m)
-		{
-			try { return m.GetCustomAttributes<MenuItem>().ToArray(); } catch (TypeLoadException) { return new MenuItem[0]; }
 		// Methods of assemblies whose attribute types don't load (test runners) have no menu items.
 		static IEnumerable<MenuItem> Items(MethodInfo m)
 		{
