@@ -6,7 +6,7 @@ public static class ScriptableObjectUtility
     public static T CreateAsset<T>(string folder, string name) where T : ScriptableObject
     {
         var asset = ScriptableObject.CreateInstance<T>();
-        AssetDatabase.CreateAsset(asset, folder + "/" + name + ".asset");
+        AssetDatabase.CreateAsset(asset, string.IsNullOrEmpty(name) ? AssetDatabase.GenerateUniqueAssetPath(folder + "/New " + typeof(T).Name + ".asset") : folder + "/" + name + ".asset");
         AssetDatabase.SaveAssets();
         Selection.activeObject = asset;
         return asset;
