@@ -74,7 +74,6 @@ public class BundleWinBaseInternal : MonoBehaviour {
                                         foreach(var node in response.Nodes) {
                                             if(node.GameItemNode != null && node.GameItemNode.Data.GameitemID == group.Items[j].ItemID) {
                                                 InitItem(new SearchResultData(node.GameItemNode.Data));
-                                                amt--;
                                                 break;
                                             }
                                         }
@@ -82,6 +81,7 @@ public class BundleWinBaseInternal : MonoBehaviour {
                                     }
                                 }
                             }
+                            amt--;
                         }
                     }
                 });
@@ -123,12 +123,12 @@ public class BundleWinBaseInternal : MonoBehaviour {
             }
             if(newIventoryItem.Type == InventoryItem.InventoryItemType.MultiSpawn) {
                 ConfirmWinBaseInternal.Instance.Show(() => {
-                    Session.WebClient.DeleteInventoryItem(_playerGameitemID, (deleteResponse) => {
+                    AppBootstrap.DeleteItemFromInventory(_playerGameitemID, (deleteResponse) => {
                         foreach(var node in response.Nodes) {
                             InitItem(new SearchResultData(node.GameItemNode.Data, true, false, false));
                         }
                     });
-                }, Hide, Translation.Get("ConfirmMultispawnText"));
+                }, Hide, "", Translation.Get("ConfirmMultispawnText"));
             } else {
                 foreach(var node in response.Nodes) {
                     InitItem(new SearchResultData(node.GameItemNode.Data, true, false, false));
