@@ -31,7 +31,7 @@ public class SynchronisedAnimatorBaseInternal : MonoBehaviour
 
             var stepPosition = tick % Mathf.FloorToInt(lengthNormalized);
 
-            if(Math.Abs(lengthNormalized - stepPosition) > 100)
+            if(Math.Abs(lengthNormalized * (state.normalizedTime % 1f) - stepPosition) > 100)
             {
                 Debug.Log("Resynchronising animation based on network tick");
 

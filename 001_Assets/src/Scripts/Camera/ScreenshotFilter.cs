@@ -35,7 +35,7 @@ public class ScreenshotFilterBaseInternal : MonoBehaviour
 			{
 				var length = Vector3.Distance(WorldManager.GetLocalEntityPlayer().Animator.Animator.GetBoneTransform(FocusBone).position, CameraManager.MainCamera.transform.position);
 				var dof = PostProfile.depthOfField.settings;
-				dof.focalLength = length;
+				dof.focusDistance = length;
 				PostProfile.depthOfField.settings = dof;
 			}
 		}

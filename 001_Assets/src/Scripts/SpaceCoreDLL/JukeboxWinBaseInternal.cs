@@ -266,8 +266,8 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 				if (_playerLists.Count > 0) {
 					
 					if (_playingIndex >= _playerLists.Count || _playingIndex < 0) {
-						_playingIndex = 0;
 						Debug.LogError("JukeboxWin - PlayMusic - the current playing index is out of range, reset it to 0.  PlayingIndex:" + _playingIndex);
+						_playingIndex = 0;
 					}
 					
 					JukeboxMusicPlayerBaseInternal.Instance.Play(_playerLists[_playingIndex].PlayInfoArray[0].Path, offset);
@@ -279,8 +279,8 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 	private void UpdateTopPanel() {
 		if (_playerLists.Count > 0) {
 			if (_playingIndex >= _playerLists.Count || _playingIndex < 0) {
-				_playingIndex = 0;
 				Debug.LogError("JukeboxWin - UpdateTopPanel - the current playing index is out of range, reset it to 0.  PlayingIndex:" + _playingIndex);
+				_playingIndex = 0;
 			}
 			
 			PlayingSongNameTxt.text = _playerLists[_playingIndex].PlayInfoArray[0].Name;

@@ -388,7 +388,7 @@ public class SeatImprovedBaseInternal : SynchronisedObjectBaseInternal
 
         UIBaseInternal.SetActivityButton(Translation.Get("ButtonStandUp"), UnSit, "");
 
-        if (App.PlatformChecks.GetPlatformAppId())
+        if (App.PlatformChecks.IsVrActive())
         {
             VRManager.MoveCameraToPlayer();
         }

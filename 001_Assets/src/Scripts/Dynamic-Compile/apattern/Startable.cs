@@ -48,7 +48,7 @@ public abstract class Startable : BaseScript
                     "Switch Activity",
 					delegate () 
 					{
-						Abort();
+						ActiveActivity.Abort();
 			            _endCallBack = endCallBack;
 			            if (IsExclusive)
 			            {
