@@ -1,0 +1,9 @@
+// Helpers for user content.
+public static class Global
+{
+    // An asset link as a full URL on the asset server.
+    public static string FixAssetLink(string url)
+    {
+        return App.AppBootstrap.GetAssetUrl(url);
+    }
+}
