@@ -75,7 +75,7 @@ public class ProbeNavMesh : MonoBehaviour
                 var v3 = tri.vertices[tri.indices[i+2]];
 
                 float baseLength = Vector3Utils.Distance(v1, v2);
-                float height = Vector3Utils.Distance(v1, v3);
+                float height = Vector3.Cross(v2 - v1, v3 - v1).magnitude / baseLength;
 
                 float area = baseLength * height / 2;
 
