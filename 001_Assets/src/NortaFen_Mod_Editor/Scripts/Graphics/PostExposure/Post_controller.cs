@@ -174,7 +174,7 @@ internal class PostFXControllerBaseInternal : MonoBehaviour
 
         GammaFakeLinearBaseInternal flcom = GetComponent<GammaFakeLinearBaseInternal>();
         _components.Add(new PostFX(flcom, PostFXType.FakeLinear, 10, gamma, gamma, gamma, gamma, false, false, false,
-            () => { }, () => { }, (a) => { }, () => flcom.Active));
+            () => { }, () => { }, (a) => { }, () => !flcom.Active));
 
         _components.Add(new PostFX(ppb, PostFXType.AA, 100, true, true, true, true, false, false, true,
             () => ppb.profile.antialiasing.enabled = true,
@@ -250,7 +250,7 @@ internal class PostFXControllerBaseInternal : MonoBehaviour
             () => atm.Active = true,
             () => atm.Active = false,
             (a) => atm.Active = true,
-            () => atm.Active));
+            () => !atm.Active));
         }
 
 
@@ -260,7 +260,7 @@ internal class PostFXControllerBaseInternal : MonoBehaviour
             if (matching.Any())
             {
                 var first = matching.First();
-                first.Active = PlatformChecks.IsFeatureLocked();
+                first.Active = !PlatformChecks.IsFeatureLocked();
                 first.ShouldBeEnabled = !PlatformChecks.IsFeatureLocked() && !first.DisableByDefault;
             }
         };
@@ -468,16 +468,16 @@ internal class PostFXControllerBaseInternal : MonoBehaviour
         LTDescr animation = LeanTween.value(_instance.gameObject, x =>
         {
             ColorUtils.LerpColorBlock(oldProfile.UberT, oldProfile.UberR, oldProfile.UberG, oldProfile.UberB, newProfile.UberT, newProfile.UberR, newProfile.UberG, newProfile.UberB,
-                                     holder.PostProcessing.UberT, holder.PostProcessing.UberR, holder.PostProcessing.UberG, holder.PostProcessing.UberB, x);
+                                     ref holder.PostProcessing.UberT, ref holder.PostProcessing.UberR, ref holder.PostProcessing.UberG, ref holder.PostProcessing.UberB, x);
 
             ColorUtils.LerpColorBlock(oldProfile.SunT, oldProfile.SunR, oldProfile.SunG, oldProfile.SunB, newProfile.SunT, newProfile.SunR, newProfile.SunG, newProfile.SunB,
-                                     holder.PostProcessing.SunT, holder.PostProcessing.SunR, holder.PostProcessing.SunG, holder.PostProcessing.SunB, x);
+                                     ref holder.PostProcessing.SunT, ref holder.PostProcessing.SunR, ref holder.PostProcessing.SunG, ref holder.PostProcessing.SunB, x);
 
             ColorUtils.LerpColorBlock(oldProfile.AmbT, oldProfile.AmbR, oldProfile.AmbG, oldProfile.AmbB, newProfile.AmbT, newProfile.AmbR, newProfile.AmbG, newProfile.AmbB,
-                                     holder.PostProcessing.AmbT, holder.PostProcessing.AmbR, holder.PostProcessing.AmbG, holder.PostProcessing.AmbB, x);
+                                     ref holder.PostProcessing.AmbT, ref holder.PostProcessing.AmbR, ref holder.PostProcessing.AmbG, ref holder.PostProcessing.AmbB, x);
 
             ColorUtils.LerpColorBlock(oldProfile.SkyT, oldProfile.SkyR, oldProfile.SkyG, oldProfile.SkyB, newProfile.SkyT, newProfile.SkyR, newProfile.SkyG, newProfile.SkyB,
-                                     holder.PostProcessing.SkyT, holder.PostProcessing.SkyR, holder.PostProcessing.SkyG, holder.PostProcessing.SkyB, x);
+                                     ref holder.PostProcessing.SkyT, ref holder.PostProcessing.SkyR, ref holder.PostProcessing.SkyG, ref holder.PostProcessing.SkyB, x);
         }, 0, 1, time);
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [AddComponentMenu("")]
-public class GammaFakeLinearBaseInternal : MonoBehaviour
+public partial class GammaFakeLinearBaseInternal : MonoBehaviour
 {
     public Material GammaMaterial;
     public float GammaPower = 1.51f;

@@ -1,0 +1,8 @@
+public partial class GammaFakeLinearBaseInternal
+{
+    public bool Active
+    {
+        get { return enabled; }
+        set { enabled = value; }
+    }
+}
