@@ -8,7 +8,7 @@ namespace UnityEngine.AI {
 
 	public static class NavMesh {
 		public static NavMeshTriangulation CalculateTriangulation() {
-			return new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0], areas = new int[0] };
+			return StandIn.BakedNavMesh.Triangulation ?? new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0], areas = new int[0] };
 		}
 	}
 

@@ -98,7 +98,7 @@ public class ProbeAreaBaseInternal : MonoBehaviour
 
         if (MustBeInside == true)
         {
-            candidatePoints.RemoveAll(p => Vector3.zero == new Vector3(Mathf.Clamp(p.x,0,Width), Mathf.Clamp(p.y,0,Height), Mathf.Clamp(p.z,0,Length)));
+            candidatePoints.RemoveAll(p => p != new Vector3(Mathf.Clamp(p.x,0,Width), Mathf.Clamp(p.y,0,Height), Mathf.Clamp(p.z,0,Length)));
         }
         
         var lightProbe = GetComponent<LightProbeGroup>();

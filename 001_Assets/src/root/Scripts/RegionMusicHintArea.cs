@@ -1,0 +1,6 @@
+// Where a music hint applies: within its MaxRange, or over the whole region.
+public enum RegionMusicHintArea
+{
+    Range,
+    Region
+}
