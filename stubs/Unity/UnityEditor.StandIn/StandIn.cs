@@ -50,10 +50,6 @@ namespace UnityEditor.StandIn
 			return path.Trim();
 		}
 
-		// A test host's own assemblies can hold attributes that do not load: they have no menu items.
-		static IEnumerable<MenuItem> Items(MethodInfo m)
-		{
-			try { return m.GetCustomAttributes<MenuItem>().ToArray(); } catch (TypeLoadException) { return new MenuItem[0]; }
 		// Methods of assemblies whose attribute types don't load (test runners) have no menu items.
 		static IEnumerable<MenuItem> Items(MethodInfo m)
 		{
