@@ -138,4 +138,18 @@ public partial class ShopInventoryItemBaseInternal : MonoBehaviour
             Session.Inventory.AddPurchasedItem(response);
         }
     }
+
+    private sealed partial class BuyContext
+    {
+        // Buys with Gold when a Gold price was chosen, else with Mios.
+        public void Confirm()
+        {
+            LoadingWinBaseInternal.Instance.Show();
+            AppBootstrap.BuyItem<XmlNode, XmlNode>(Owner.ItemInfo.ItemID, Price > 0, null, PurchaseHandler.Instance.OnPurchased, error =>
+            {
+                LoadingWinBaseInternal.Instance.Hide();
+                HintManager.Show(Owner.ItemInfo.Name, error.Message, Constants.NoticeType.Error);
+            }, "", 0);
+        }
+    }
 }

@@ -423,4 +423,25 @@ public partial class ShopItemDetailWinBaseInternal : MonoBehaviour
         public bool ByMios;
         public int GoldPrice;
     }
+
+    private sealed partial class BuyRequest
+    {
+        // Buys the shown item (in the chosen pattern) by Mios or by Gold.
+        public void Confirm()
+        {
+            PlayerInventoryItem item = Owner._shopItem;
+            LoadingWinBaseInternal.Instance.Show();
+            AppBootstrap.BuyItem<XmlNode, XmlNode>(item.ItemID, !ByMios, null, response =>
+            {
+                LoadingWinBaseInternal.Instance.Hide();
+                HintManager.Show("Item Bought", "You've bought " + response.GameItem.Name, Constants.NoticeType.Info);
+                UIBaseInternal.RefreshBalance();
+                Session.Inventory.AddPurchasedItem(response);
+            }, error =>
+            {
+                LoadingWinBaseInternal.Instance.Hide();
+                HintManager.Show(item.Name, error.Message, Constants.NoticeType.Error);
+            }, "", Owner._shopPattern == null ? 0 : Owner._shopPattern.PatternID);
+        }
+    }
 }

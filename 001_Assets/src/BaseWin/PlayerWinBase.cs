@@ -641,4 +641,23 @@ public partial class PlayerWinBaseInternal : MonoBehaviour
         public int MiosAmount;
         public int CreditsAmount;
     }
+
+    private sealed partial class SocialItemRequest
+    {
+        public void HandleBuyResponse(GenericResponse response)
+        {
+            LoadingWinBaseInternal.Instance.Hide();
+            TargetButton.interactable = true;
+            if (response.Code == 0)
+            {
+                HintManager.Show(ItemName, response.Message, Constants.NoticeType.Error);
+                return;
+            }
+            Session.Silver -= MiosAmount;
+            Session.Credits -= CreditsAmount;
+            Owner.UpdateSocialItemNumber(ItemType);
+            UIBaseInternal.RefreshBalance();
+            HintManager.Show(ItemName, response.Message, Constants.NoticeType.Info);
+        }
+    }
 }

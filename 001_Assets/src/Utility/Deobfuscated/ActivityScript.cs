@@ -213,4 +213,19 @@ public abstract partial class ActivityScript : Startable
         public ActivityScript Owner;
         public bool Succeeded;
     }
+
+    private sealed partial class ScoreResultState
+    {
+        // The score is in: show the result with the Mios earned and the rankings.
+        public void HandleRank(ActivityRank rank)
+        {
+            int earnedMios = 0;
+            if (Succeeded && Score > 0f)
+            {
+                earnedMios = Owner.MiosRewardBase + Mathf.FloorToInt(Owner.MiosRewardBonus * Mathf.Clamp01(Score));
+                UIBaseInternal.ShowEarnMios(earnedMios);
+            }
+            App.ActivityRewardHolder.ShowRewards(Owner.PreviewImage460X150, Succeeded ? Owner.VictoryText : Owner.FailText, Owner.Rewards, earnedMios, rank, Owner.OnClickStart);
+        }
+    }
 }

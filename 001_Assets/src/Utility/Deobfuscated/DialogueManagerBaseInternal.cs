@@ -69,4 +69,13 @@ public partial class DialogueManagerBaseInternal : MonoBehaviour
         public DialogueManagerBaseInternal Owner;
         public System.Action OnContinue;
     }
+
+    private sealed partial class DialogueCallbackState
+    {
+        public void HandleContinue()
+        {
+            Owner.Continue.gameObject.SetActive(false);
+            if (OnContinue != null) OnContinue();
+        }
+    }
 }

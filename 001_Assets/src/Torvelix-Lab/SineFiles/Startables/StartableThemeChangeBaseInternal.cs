@@ -19,7 +19,7 @@ using App;
         state.Owner = this;
         state.LastThemeId = PlayerPrefs.GetInt("LastThemeForPrivateRoom", -1);
 
-        AppBootstrap.UpdatePrivateTheme(state.ApplyTheme, 0);
+        AppBootstrap.UpdatePrivateTheme(state.ApplyTheme, ThemeID);
     }
 
     protected override void StartableAbort()
@@ -32,4 +32,20 @@ using App;
         public StartableThemeChangeBaseInternal Owner;
     }
 
+
+    private sealed partial class ThemeRequestState
+    {
+        // The private room now has the quest's theme; the one before is kept for reverting.
+        public void ApplyTheme(GenericResponse response)
+        {
+            if (response.Code == 0)
+            {
+                HintManager.Show("Theme", response.Message, Constants.NoticeType.Error);
+                Owner.EndCallBack(false);
+                return;
+            }
+            if (LastThemeId < 0) PlayerPrefs.SetInt("LastThemeForPrivateRoom", Owner.ThemeID);
+            Owner.EndCallBack(true);
+        }
+    }
 }
