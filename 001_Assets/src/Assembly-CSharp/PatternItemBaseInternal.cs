@@ -26,7 +26,7 @@ public class PatternItemBaseInternal : MonoBehaviour
         // download image
         if(!string.IsNullOrEmpty(pattern.IconURL))
         {
-            IconImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetBaseAssetURL(pattern.IconURL), false, false);
+            IconImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetAssetUrl(pattern.IconURL), false, false);
         }
         else
         {

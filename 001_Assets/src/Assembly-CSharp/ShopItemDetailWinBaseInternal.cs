@@ -211,7 +211,7 @@ public partial class ShopItemDetailWinBaseInternal : MonoBehaviour
 
         PreviewImg.texture = info.Icon2D;
 		if (!string.IsNullOrEmpty(info.Preview))
-			PreviewImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetBaseAssetURL(info.Preview), false, false);
+			PreviewImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetAssetUrl(info.Preview), false, false);
 
         if (_shopItem.Type == "InventoryClothing")
         {
@@ -351,7 +351,7 @@ public partial class ShopItemDetailWinBaseInternal : MonoBehaviour
             _shopPattern = gameItemPattern;
             string preview = !string.IsNullOrEmpty(gameItemPattern.PreviewURL) ? gameItemPattern.PreviewURL : gameItemPattern.IconURL;
             if (!string.IsNullOrEmpty(preview))
-                PreviewImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetBaseAssetURL(preview), false, false);
+                PreviewImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetAssetUrl(preview), false, false);
             else
                 PreviewImg.texture = AssetLoader.Texture2DFromResources("Interface/MissingInventoryItem");
         }

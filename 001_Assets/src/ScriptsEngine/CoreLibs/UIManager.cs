@@ -496,7 +496,7 @@ public class AddAuctionWinBaseInternal : MonoBehaviour
         {
             if (!String.IsNullOrEmpty(_attachment.Icon) && !_attachment.Icon.EndsWith("icon.png"))
             {
-                AttachmentImg.texture = AssetLoader.LoadTexture2DFromURL(AppBootstrap.GetMediaPath(_attachment.Icon), false, false);
+                AttachmentImg.texture = AssetLoader.LoadTexture2DFromURL(AppBootstrap.GetAssetUrl(_attachment.Icon), false, false);
             }
             else
             {
@@ -546,7 +546,7 @@ public class AuctionItemBaseInternal : MonoBehaviour
         ItemNameTxt.text = AuctionInfo.Name;
         if (!String.IsNullOrEmpty(AuctionInfo.Preview) && !AuctionInfo.Preview.EndsWith("icon.png"))
         {
-            ItemIconImg.texture = AssetLoader.LoadTexture2DFromURL(AppBootstrap.GetMediaPath(AuctionInfo.Preview), false, false);
+            ItemIconImg.texture = AssetLoader.LoadTexture2DFromURL(AppBootstrap.GetAssetUrl(AuctionInfo.Preview), false, false);
         }
         else
         {

@@ -40,7 +40,8 @@ public class LiveRoomFurnitureIcon : MonoBehaviour
         Name.text = item.Name;
         if (!string.IsNullOrEmpty(item.Icon))
         {
-            Icon.sprite = Sprite.Create(AssetLoader.LoadAsset(AppBootstrap.GetProperFilePath(item.Icon), false, false), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+            Texture2D tex = AssetLoader.LoadAsset(AppBootstrap.GetAssetUrl(item.Icon), false, false);
+            Icon.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         }
     }
 }

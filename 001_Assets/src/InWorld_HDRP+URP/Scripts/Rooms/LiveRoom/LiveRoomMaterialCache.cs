@@ -45,7 +45,7 @@ public class LiveRoomMaterialCache
 
 
 
-            AssetLoader.LoadAsset<GameObject>(AppBootstrap.GetProperFilePath(item.ResourcePath), (obj) =>
+            AssetLoader.LoadAsset<GameObject>(AppBootstrap.GetAssetUrl(item.ResourcePath), (obj) =>
             {
                 OnLoadCallback(obj, (InventoryMaterialPack)item1);
             }, 0, null);

@@ -48,7 +48,7 @@ public class RoomMaterialBaseInternal
                 }
 
         
-        AssetLoader.GetGameAssetOfType<GameObject>(AppBootstrap.combine(url.ResourcePath), (a) =>
+        AssetLoader.GetGameAssetOfType<GameObject>(AppBootstrap.GetAssetUrl(url.ResourcePath), (a) =>
         {
             MaterialPackageBaseInternal mat = a.GetComponent<MaterialPackageBase>();
             
