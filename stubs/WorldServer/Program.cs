@@ -35,6 +35,7 @@ namespace WorldServer
         public string Name, Password, Title;
         public uint PlayerID;
         public int IsGuest, Admin, Credits, Mios, LastVisited, Home;
+        public string HotBar;
     }
 
     public class World
@@ -205,6 +206,7 @@ namespace WorldServer
                 new XElement("AssetURL", "http://127.0.0.1:" + port + "/assets"),
                 new XElement("IPAddress", "127.0.0.1"),
                 new XElement("EmailValidated", 1),
+                new XElement("HotBar", user.HotBar ?? ""),
                 new XElement("Mios", user.Mios),
                 new XElement("Credits", user.Credits),
                 new XElement("IsPremium", 0),
