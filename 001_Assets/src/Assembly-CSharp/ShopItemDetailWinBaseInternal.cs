@@ -211,7 +211,7 @@ public partial class ShopItemDetailWinBaseInternal : MonoBehaviour
 
         PreviewImg.texture = info.Icon2D;
 		if (!string.IsNullOrEmpty(info.Preview))
-			PreviewImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetBaseAssetURL(info.Preview), false, false);
+			PreviewImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetAssetUrl(info.Preview), false, false);
 
         if (_shopItem.Type == "InventoryClothing")
         {
@@ -351,7 +351,7 @@ public partial class ShopItemDetailWinBaseInternal : MonoBehaviour
             _shopPattern = gameItemPattern;
             string preview = !string.IsNullOrEmpty(gameItemPattern.PreviewURL) ? gameItemPattern.PreviewURL : gameItemPattern.IconURL;
             if (!string.IsNullOrEmpty(preview))
-                PreviewImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetBaseAssetURL(preview), false, false);
+                PreviewImg.texture = AssetLoader.Texture2DFromUrl(AppBootstrap.GetAssetUrl(preview), false, false);
             else
                 PreviewImg.texture = AssetLoader.Texture2DFromResources("Interface/MissingInventoryItem");
         }
@@ -422,5 +422,26 @@ public partial class ShopItemDetailWinBaseInternal : MonoBehaviour
         public ShopItemDetailWinBaseInternal Owner;
         public bool ByMios;
         public int GoldPrice;
+    }
+
+    private sealed partial class BuyRequest
+    {
+        // Buys the shown item (in the chosen pattern) by Mios or by Gold.
+        public void Confirm()
+        {
+            PlayerInventoryItem item = Owner._shopItem;
+            LoadingWinBaseInternal.Instance.Show();
+            AppBootstrap.BuyItem<XmlNode, XmlNode>(item.ItemID, !ByMios, null, response =>
+            {
+                LoadingWinBaseInternal.Instance.Hide();
+                HintManager.Show("Item Bought", "You've bought " + response.GameItem.Name, Constants.NoticeType.Info);
+                UIBaseInternal.RefreshBalance();
+                Session.Inventory.AddPurchasedItem(response);
+            }, error =>
+            {
+                LoadingWinBaseInternal.Instance.Hide();
+                HintManager.Show(item.Name, error.Message, Constants.NoticeType.Error);
+            }, "", Owner._shopPattern == null ? 0 : Owner._shopPattern.PatternID);
+        }
     }
 }
