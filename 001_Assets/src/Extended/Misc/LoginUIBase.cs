@@ -1,4 +1,3 @@
-using ValviVik.Teldevik.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

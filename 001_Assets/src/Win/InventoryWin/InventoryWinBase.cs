@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using App;
 using ValviVik.Teldevik.Utility;
-using SpaceCore.AvatarSystem;
-using SpaceCore.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using SpaceCore.UI;
-using SpaceCore.WebCore;
 
 
 [AddComponentMenu("")]

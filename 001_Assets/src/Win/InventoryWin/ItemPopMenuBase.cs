@@ -1,8 +1,5 @@
 using App;
 using ValviVik.Teldevik.Utility;
-using SpaceCore.AvatarSystem;
-using SpaceCore.UI;
-using SpaceCore.WebCore;
 using UnityEngine;
 using UnityEngine.UI;
 

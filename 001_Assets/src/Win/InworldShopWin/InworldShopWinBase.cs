@@ -1,10 +1,6 @@
 using System.Xml;
 using App;
 using ValviVik.Teldevik.Utility;
-using SpaceCore.AvatarSystem;
-using SpaceCore.Common;
-using SpaceCore.UI;
-using SpaceCore.WebCore;
 using UnityEngine;
 using UnityEngine.UI;
 

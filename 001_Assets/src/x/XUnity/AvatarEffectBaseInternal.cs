@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using App;
 using ValviVik;
 using ValviVik.Teldevik.Utility;
-using ValviVik.Teldevik.Utility.Globalisation;
 using UnityEngine;
 
 using Random = UnityEngine.Random;

@@ -1,4 +1,3 @@
-using ValviVik.Teldevik.Api.Infrastructure;
 using ValviVik.Teldevik.Utility;
 using UnityEngine;
 using UnityEngine.UI;

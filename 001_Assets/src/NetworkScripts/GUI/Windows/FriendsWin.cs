@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ValviVik.Teldevik.Utility;
-using UISupport;
 using UnityEngine;
 using UnityEngine.UI;
 using Image = UnityEngine.UI.Image;

@@ -48,7 +48,7 @@ public class WebcamSurfaceBaseInternal : BaseScript
 
     float _webCamStartTime;
     bool _waitingForWebCam = false;
-    public override void Awake()
+    public void Awake()
     {
         SubscribeToNetworkMessages();
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValviVik.Teldevik.Comm;
 using UnityEngine.UI;
 
 public class LoginRegionInfo : MonoBehaviour {

@@ -7,7 +7,6 @@
 using UnityEngine;
 using ValviVik.Teldevik.Utility;
 using MoonSharp.Interpreter;
-using ValviVik.Teldevik.Utility.Json;
 
 public class StartableScriptRuntimeBaseInternal : Startable
 {

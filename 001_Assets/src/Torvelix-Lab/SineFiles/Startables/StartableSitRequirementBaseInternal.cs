@@ -1,6 +1,5 @@
 using UnityEngine;
 using ValviVik.Teldevik.Utility;
-using ValviVik.Teldevik.Utility.Json;
 using App;
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using ValviVik.Teldevik.UIv2;
 using ValviVik.Teldevik.Utility;
 using ValviVik.Teldevik.Commerce;
 

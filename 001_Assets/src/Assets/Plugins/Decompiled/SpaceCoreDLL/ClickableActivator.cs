@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SpaceWebSupport;
 using UnityEngine;
 using UnityEngine.Events;
 

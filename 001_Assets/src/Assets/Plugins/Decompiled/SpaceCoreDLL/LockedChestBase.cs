@@ -1,6 +1,5 @@
 using System.Linq;
 using App;
-using SpaceWebSupport;
 using UnityEngine;
 
 [AddComponentMenu("")]

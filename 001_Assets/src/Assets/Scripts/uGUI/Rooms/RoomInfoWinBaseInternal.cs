@@ -1,14 +1,10 @@
 using App;
-using ValviVik.Teldevik.Data;
-using ValviVik.Teldevik.Serialize;
 using ValviVik.Teldevik.Utility;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using SpaceNetwork;
-using SpaceCore;
 
 [UnityEngine.AddComponentMenu("")]
 public class RoomInfoWinBaseInternal : MonoBehaviour

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using App;
 using ValviVik.Teldevik;
 using ValviVik.Teldevik.Utility;
-using ValviVik.Teldevik.GameServices.Rest.Contract;
 
 [AddComponentMenu("")]
 public class MainUIBaseInternal : MonoBehaviour

@@ -5,9 +5,6 @@ using UnityEngine.UI;
 using App;
 using ValviVik.Teldevik;
 using ValviVik.Teldevik.Utility;
-using ValviVik.Teldevik.Room;
-using ValviVik.Teldevik.Player;
-using ValviVik.Teldevik.Inventory;
 
 
 

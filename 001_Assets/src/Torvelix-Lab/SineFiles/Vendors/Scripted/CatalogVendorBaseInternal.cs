@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ValviVik.Teldevik.UIv2;
 using ValviVik.Teldevik.Utility;
 using ValviVik.Teldevik.Commerce;
 using App;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Xml;
-using ValviVik.Teldevik.UIv2;
 using ValviVik.Teldevik.Utility;
 using ValviVik.Teldevik.Commerce;
 using App;

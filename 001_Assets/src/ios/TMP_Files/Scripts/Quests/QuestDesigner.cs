@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ValviVik.RestfulService;
 using ValviVik.Teldevik.Utility;
 using UnityEngine;
 using UnityEngine.Events;

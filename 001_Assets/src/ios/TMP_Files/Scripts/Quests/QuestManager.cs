@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ValviVik.RestfulService;
 using UnityEngine;
 using ValviVik.Teldevik.Utility;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Ralteza.Core;
-using QualeBex.LocomotionFramework;
 
 internal class InventoryBundle : PlayerInventoryItem
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ralteza.Core;
 
 public class InventoryCameraLayer : PlayerInventoryItem
 {

@@ -1,4 +1,3 @@
-using QualeBex.Vitrual.Management;
 using UnityEngine;
 
 using App;

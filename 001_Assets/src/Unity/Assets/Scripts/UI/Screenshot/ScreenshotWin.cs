@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System;
 using uGIF;
 using System.IO;
-using ValviVik.Uguardian.Utility;
 using System.Xml;
 using System.Xml.Serialization;
 using App;

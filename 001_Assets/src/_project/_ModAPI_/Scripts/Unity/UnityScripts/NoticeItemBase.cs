@@ -1,5 +1,4 @@
 using ValviVik.Teldevik.Utility;
-using SWU = ValviVik.Teldevik.Utility.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

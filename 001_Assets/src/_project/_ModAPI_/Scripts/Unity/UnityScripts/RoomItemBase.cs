@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using App;
 using ValviVik.Teldevik.Utility;
-using SWU = ValviVik.Teldevik.Utility.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,5 @@
+public enum ExportType
+{
+    SingleBundle,
+    MultiBundle
+}

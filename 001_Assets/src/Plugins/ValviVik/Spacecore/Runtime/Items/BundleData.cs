@@ -1,0 +1,8 @@
+using System;
+using space.ValviVik;
+
+[Serializable]
+public class BundleData
+{
+    public BundleGroup[] BundleGroups;
+}

@@ -1,0 +1,6 @@
+public enum VoipDefaults
+{
+	DefaultMuted,
+	DisableIfUnableToLoad,
+	VoipOn
+}

@@ -1,0 +1,7 @@
+public enum SnapNodeHint
+{
+    Any,
+    Wall,
+    Floor,
+    Roof
+}

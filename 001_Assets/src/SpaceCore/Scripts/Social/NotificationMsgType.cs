@@ -1,0 +1,12 @@
+using System;
+
+[Serializable]
+public enum NotificationMsgType
+{
+    MailReceived,
+    FriendRequested,
+    FriendRemoved,
+    RoomAccessRequest,
+    RoomAccessChanged,
+    RoomAccessBlocked
+}

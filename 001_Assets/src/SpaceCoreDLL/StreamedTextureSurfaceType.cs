@@ -1,0 +1,5 @@
+public enum StreamedTextureSurfaceType
+{
+    Webcam,
+    Desktop
+}

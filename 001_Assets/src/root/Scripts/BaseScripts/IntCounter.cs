@@ -1,0 +1,4 @@
+public class IntCounter
+{
+    public int Value;
+}

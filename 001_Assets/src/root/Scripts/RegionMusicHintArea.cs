@@ -1,0 +1,5 @@
+public enum RegionMusicHintArea
+{
+    Sphere,
+    Region
+}

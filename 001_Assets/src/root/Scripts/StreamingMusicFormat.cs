@@ -1,0 +1,5 @@
+public enum StreamingMusicFormat
+{
+    MP3,
+    OggVorbis
+}
