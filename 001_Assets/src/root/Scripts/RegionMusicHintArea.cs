@@ -2,5 +2,8 @@
 public enum RegionMusicHintArea
 {
     Range,
+public enum RegionMusicHintArea
+{
+    Sphere,
     Region
 }

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public interface ICreatureLocomotion
 {
+public interface ICreatureLocomotion {
 	void Stop();
 	void SetFollowTarget(Transform target, bool isCritter);
 	void GoToPosition(Vector3 position);

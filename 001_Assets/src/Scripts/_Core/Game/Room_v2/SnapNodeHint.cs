@@ -1,5 +1,6 @@
 public enum SnapNodeHint
 {
+    Any,
     Wall,
     Floor,
     Roof

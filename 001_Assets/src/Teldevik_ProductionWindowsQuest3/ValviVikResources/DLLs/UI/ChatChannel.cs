@@ -9,6 +9,10 @@ public enum ChannelType
 }
 
 // A chat conversation: a user, a chat room or group, or the system; ID is the user's or room's id.
+	Group,
+	Chatroom
+}
+
 public class ChatChannel
 {
 	public ChannelType Type;
@@ -30,4 +34,15 @@ public class ChatMessageInfo
 	public string Contents;
 	public ChatChannel Channel;
 	public DateTime MsgTime;
+}
+	public ChatChannel(ChannelType type, string name, string id)
+	{
+		Type = type;
+		Name = name;
+		ID = id;
+	}
+
+	public ChatChannel(ChannelType type, string name, uint id) : this(type, name, id.ToString())
+	{
+	}
 }
