@@ -46,7 +46,7 @@ public class SearchableDropDownTests
 		Assert.Equal(new[] { "Red Hat", "Blue Hat" }, Items(dd).Where(i => i.gameObject.activeSelf).Select(i => i.ItemText.text));
 		Assert.True(dd.ListPanelObj.activeSelf);
 
-		Items(dd)[0].ItemOnClick();
+		Items(dd)[0].ItemBtnOnClick();
 		Assert.Equal(new[] { "Red Hat#0" }, picked);
 		Assert.False(dd.ListPanelObj.activeSelf);
 	}
@@ -65,7 +65,7 @@ public class SearchableDropDownTests
 		PlayMode.Frame();
 		Assert.Equal(new[] { "Seven", "Nine" }, Items(dd).Select(i => i.ItemText.text));
 		Assert.Equal("Nine", dd.SelectedContent);
-		Items(dd)[0].ItemOnClick();
+		Items(dd)[0].ItemBtnOnClick();
 		Assert.Equal(new[] { "Seven#7" }, picked);
 	}
 }

@@ -12,10 +12,3 @@ public class Friend
 
     public int Intimity;
 }
-
-[Serializable]
-[XmlRootAttribute("FriendList")]
-public class FriendList
-{
-    public Friend[] Friends;
-}

@@ -7,8 +7,6 @@ public class ListItemBaseInternal : MonoBehaviour
 {
 	public Text ItemText;
 
-	int _id;
-	Action<string, int> _onSelected;
 	private int _id;
 	private Action<string, int> _onSelected;
 
@@ -20,7 +18,6 @@ public class ListItemBaseInternal : MonoBehaviour
 		gameObject.SetActive(true);
 	}
 
-	public void ItemOnClick()
 	public void ItemBtnOnClick()
 	{
 		if (_onSelected != null)
@@ -31,7 +28,6 @@ public class ListItemBaseInternal : MonoBehaviour
 
 	public void Dispose()
 	{
-		Destroy(gameObject);
 		DestroyObject(gameObject);
 	}
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public interface ICreatureLocomotion
-{
 public interface ICreatureLocomotion {
 	void Stop();
 	void SetFollowTarget(Transform target, bool isCritter);

@@ -16,8 +16,6 @@ public enum PostFXType
     Sharpen,
     Vignetting,
     VolumetricLights,
-    NewScattering,
-    FakeLinear
     NewScattering
 }
 
@@ -29,10 +27,6 @@ public enum PostBloomType
     LaserFocused
 }
 
-// One post effect the controller drives: where it runs, whether it is on, and how to switch it.
-public class PostFX
-{
-    public readonly Behaviour ManualBehaviour;
 public class PostFX
 {
     public readonly MonoBehaviour ManualBehaviour;
@@ -43,25 +37,6 @@ public class PostFX
     public readonly bool DisableByDefault;
     public bool Active;
     public bool ShouldBeEnabled;
-    public bool UserSetting;
-
-    readonly Action _enable;
-    readonly Action _disable;
-    readonly Func<bool> _isDisabled;
-
-    public PostFX(Behaviour manualBehaviour, PostFXType type, int priority, bool desktop, bool mobile, bool web, bool userSetting,
-        bool heavyEffect, bool disableByDefault, bool userToggle, Action enable, Action disable, Action<object> apply, Func<bool> isDisabled)
-    {
-        ManualBehaviour = manualBehaviour;
-        Type = type;
-        Priority = priority;
-        EnabledOnThisPlatform = Application.platform == RuntimePlatform.WebGLPlayer ? web : Application.isMobilePlatform ? mobile : desktop;
-        UserSetting = userSetting;
-        HeavyEffect = heavyEffect;
-        DisableByDefault = disableByDefault;
-        _enable = enable;
-        _disable = disable;
-        _isDisabled = isDisabled;
 
     private readonly Action _enable;
     private readonly Action _disable;
@@ -104,7 +79,6 @@ public class PostFX
 
     public bool IsEnabled()
     {
-        return !_isDisabled();
         return _enabled;
     }
 

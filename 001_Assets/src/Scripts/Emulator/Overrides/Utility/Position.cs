@@ -1,10 +1,5 @@
 using UnityEngine;
 
-// Where a networked object is placed.
-public class Position
-{
-    public Vector3 Vector;
-    public Quaternion Rotation;
 // Where a networked object is placed: its point and its rotation.
 public struct Position
 {
