@@ -11,13 +11,13 @@ public class CustomisationSlider
 	public CameraFocus Focus;
 	public Vector3 LengthAxis;
 
-	public CustomisationSlider(string name,string displayName,string posAxis,string negAxis, bool useNegAxis, CameraFocus focus,Vector3? length = null)
+	public CustomisationSlider(string name,string displayName,string posAxis,string negAxis, bool usesMorphs, CameraFocus focus,Vector3? length = null)
 	{
 		SerializedName = name;
 		DisplayName = displayName;
 		PositiveAxis = posAxis;
 		NegativeAxis = negAxis;
-		UsesBothAxis = useNegAxis;
+		UsesBothAxis = usesMorphs;
 		Focus = focus;
 		if(length.HasValue)
 			LengthAxis = length.Value;

@@ -1,7 +1,0 @@
-using UnityEngine;
-
-// Marks a camera as orbiting a preview; PreviewControlBaseInternal moves it.
-[AddComponentMenu("")]
-public class CameraOrbitBaseInternal : MonoBehaviour
-{
-}

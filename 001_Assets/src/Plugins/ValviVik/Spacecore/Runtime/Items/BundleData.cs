@@ -1,8 +1,0 @@
-using System;
-using space.ValviVik;
-
-[Serializable]
-public class BundleData
-{
-    public BundleGroup[] BundleGroups;
-}
