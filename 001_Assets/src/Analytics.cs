@@ -6,7 +6,7 @@ namespace App
     /// <summary>
     /// Usage events of this session (session start and length, scene loads), kept on the client.
     /// </summary>
-    internal static class Analytics
+    internal static partial class Analytics
     {
         private static bool _initialised;
         private static float _sessionStart;

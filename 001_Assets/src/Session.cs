@@ -54,6 +54,7 @@ public static partial class Session
             SocialSilver = response.SocialSilver;
             SocialFlower = response.SocialFlower;
             HotBarItems = response.HotBar;
+            ApplyLogin(response);
             FriendRequests = new FriendRequests();
             Debug.Log("Logged in as " + UserName + " (" + AvatarID + ")");
 

@@ -60,5 +60,32 @@ public static class LeanTween
 
 	public static LTDescr value(GameObject gameObject, Action<float> callOnUpdate, float from, float to, float time) { return add(gameObject, time, callOnUpdate, from, to, null); }
 
+	public static LTDescr alphaCanvas(CanvasGroup group, float to, float time) { return add(group.gameObject, time, a => group.alpha = a, group.alpha, to, null); }
+
+	public static LTDescr move(GameObject gameObject, Vector3 to, float time)
+	{
+		Vector3 from = gameObject.transform.position;
+		return add(gameObject, time, t => gameObject.transform.position = Vector3.Lerp(from, to, t), 0f, 1f, null);
+	}
+
+	public static LTDescr moveY(GameObject gameObject, float to, float time)
+	{
+		Transform tr = gameObject.transform;
+		return add(gameObject, time, y => tr.position = new Vector3(tr.position.x, y, tr.position.z), tr.position.y, to, null);
+	}
+
+	public static LTDescr rotate(GameObject gameObject, Vector3 to, float time)
+	{
+		Vector3 from = gameObject.transform.eulerAngles;
+		return add(gameObject, time, t => gameObject.transform.eulerAngles = new Vector3(Mathf.LerpAngle(from.x, to.x, t), Mathf.LerpAngle(from.y, to.y, t), Mathf.LerpAngle(from.z, to.z, t)), 0f, 1f, null);
+	}
+
+	public static LTDescr rotateY(GameObject gameObject, float to, float time)
+	{
+		Transform tr = gameObject.transform;
+		float from = tr.eulerAngles.y;
+		return add(gameObject, time, t => tr.eulerAngles = new Vector3(tr.eulerAngles.x, Mathf.LerpAngle(from, to, t), tr.eulerAngles.z), 0f, 1f, null);
+	}
+
 	public static void cancel(GameObject gameObject) { tweens.RemoveAll(d => d.hasTarget && d.target == gameObject); }
 }

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -91,6 +93,38 @@ namespace App
 		internal static BundleLoader btr(string url, bool isCdn, int version, BundleLoader.LoadSource mode)
 		{
 			return DownloadRequestFactory.Create(url, isCdn, version, mode);
+		}
+
+		// Empties the download cache folder.
+		internal static void ClearCache()
+		{
+			DirectoryInfo cache = new DirectoryInfo(AssetLoader.GetCacheLocation());
+			if (!cache.Exists)
+			{
+				return;
+			}
+			foreach (FileInfo file in cache.GetFiles("*", SearchOption.AllDirectories))
+			{
+				file.Delete();
+			}
+			foreach (DirectoryInfo dir in cache.GetDirectories())
+			{
+				dir.Delete(true);
+			}
+		}
+
+		// The size of the download cache folder, for the settings window ("12.3 MB").
+		internal static string GetCacheSize()
+		{
+			DirectoryInfo cache = new DirectoryInfo(AssetLoader.GetCacheLocation());
+			long bytes = cache.Exists ? cache.GetFiles("*", SearchOption.AllDirectories).Sum(f => f.Length) : 0;
+			return (bytes / (1024f * 1024f)).ToString("0.0") + " MB";
+		}
+
+		// Starts a plain download (music streams).
+		internal static WWW GetWWW(string url)
+		{
+			return new WWW(BundleLoader.btl(url));
 		}
 	}
 }

@@ -51,7 +51,7 @@ public class GridInfo
 
 
 [Serializable]
-    public class GridCustomization
+    public partial class GridCustomization
     {
         public int Currency = 1;
         public int Chat = 1;

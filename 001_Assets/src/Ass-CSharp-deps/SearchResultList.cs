@@ -4,6 +4,6 @@ using System.Xml.Serialization;
 
 [Serializable]
 [XmlRootAttribute("SearchResult")]
-public class SearchResultList : List<SearchResultData>
+public partial class SearchResultList : List<SearchResultData>
 {
 }

@@ -6,6 +6,7 @@ using System.Linq;
 using System;
 using ValviVik.Teldevik;
 using App;
+using System.Xml;
 
 /// <summary>
 /// 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace App
 {
-	internal static class HelpTips
+	internal static partial class HelpTips
 	{
 		private static readonly string[] tips = new string[]
 		{

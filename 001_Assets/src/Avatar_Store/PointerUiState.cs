@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace App
 {
-	internal class PointerUiState
+	internal partial class PointerUiState
 	{
 		public const int HiddenWindowId = -3;
 

@@ -226,7 +226,7 @@ public partial class PlayerWinBaseInternal : MonoBehaviour
         if (Session.IsAvatarFriend(_playerId))
         {
             Vector3 temp = WorldManager.GetSelfAvatar().transform.position;
-            FriendIdRegistry.SendTeleport(_playerId, WorldManager.GetSelfAvatar().CurrentUserPositionEnumID, temp.x + 0.5f, WorldManager.GetSelfAvatar().transform.position.y, WorldManager.GetSelfAvatar().transform.position.z);
+            FriendIdRegistry.SendTeleport(_playerId, WorldManager.GetSceneId(), temp.x + 0.5f, WorldManager.GetSelfAvatar().transform.position.y, WorldManager.GetSelfAvatar().transform.position.z);
         }
         else
         {

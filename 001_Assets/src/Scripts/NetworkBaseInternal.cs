@@ -7,7 +7,7 @@ using UnityEngine;
 /// Module for general network communication.
 /// </summary>
 [AddComponentMenu("")]
-internal class NetworkBaseInternal : MonoBehaviour 
+internal partial class NetworkBaseInternal : MonoBehaviour 
 {
 
     internal const byte GameQueueCode = 191;

@@ -8,6 +8,7 @@ public class ApiResponse
 {
     public srxmlParams @params;
     public srxmlOffers offers;
+    public srxmlDirectpay directpay;
 }
 
 [Serializable]
@@ -39,4 +40,34 @@ public class srxmlOffersOffer
     public string requirements;
     public string click_url;
     public string payout_text;
+}
+
+[Serializable]
+public class srxmlDirectpay
+{
+    [XmlArrayItem("provider")]
+    public srxmlDirectpayProvider[] providers;
+}
+
+[Serializable]
+public class srxmlDirectpayProvider
+{
+    public string image;
+    public string description;
+    public string pop_url;
+    public srxmlPricePoints price_points;
+}
+
+[Serializable]
+public class srxmlPricePoints
+{
+    [XmlElement("price")]
+    public srxmlPrice[] price;
+}
+
+[Serializable]
+public class srxmlPrice
+{
+    public int points;
+    public string local_text;
 }

@@ -124,5 +124,11 @@ namespace UnityEngine.UI
                 }
             }
         }
+        public virtual float minWidth { get { return 0; } }
+        public virtual float preferredWidth { get { return textComponent != null ? textComponent.preferredWidth : 0; } }
+        public virtual float flexibleWidth { get { return -1; } }
+        public virtual float minHeight { get { return 0; } }
+        public virtual float preferredHeight { get { return textComponent != null ? textComponent.preferredHeight : 0; } }
+        public virtual float flexibleHeight { get { return -1; } }
     }
 }

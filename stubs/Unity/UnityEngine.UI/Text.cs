@@ -27,5 +27,6 @@ namespace UnityEngine.UI
         public virtual float flexibleWidth { get { return -1; } }
         public virtual float flexibleHeight { get { return -1; } }
         public virtual int layoutPriority { get { return 0; } }
+        public float pixelsPerUnit { get { Canvas c = canvas; return c != null ? c.scaleFactor : 1f; } }
     }
 }

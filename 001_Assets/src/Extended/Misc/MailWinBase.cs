@@ -129,9 +129,9 @@ public class MailWinBaseInternal : MonoBehaviour
 	{
 		ConfirmWinBaseInternal.Instance.Show(delegate
 		{
-			App.AppBootstrap.DeleteMail(message.MailID, delegate(GenericResponse r)
+			App.AppBootstrap.DeleteMail(message.ID, delegate(GenericResponse r)
 			{
-				if (r.IsError)
+				if (r.Error)
 				{
 					InfoWinBaseInternal.Show(r.Message, "", "", null);
 				}
@@ -195,7 +195,7 @@ public class MailWinBaseInternal : MonoBehaviour
 			}
 			App.AppBootstrap.SendMailWithItem(uid, this._attachment.PlayerItemID, this.MiosToggle.isOn ? num : 0, this.MiosToggle.isOn ? 0 : num, this.ContentInput.text.Trim(), delegate(GenericResponse r)
 			{
-				if (r.IsError)
+				if (r.Error)
 				{
 					InfoWinBaseInternal.Show(r.Message, "", "", null);
 				}
@@ -208,7 +208,7 @@ public class MailWinBaseInternal : MonoBehaviour
 		}
 		App.AppBootstrap.SendMail(uid, this.ContentInput.text.Trim(), MailType.genericmessage, delegate(GenericResponse r)
 		{
-			if (r.IsError)
+			if (r.Error)
 			{
 				InfoWinBaseInternal.Show(r.Message, "", "", null);
 			}

@@ -136,7 +136,7 @@ public class ShopWinBaseInternal : MonoBehaviour
 		else if (!_isLoading)
 		{
 			_isLoading = true;
-			LoadingWinBaseInternal.Instance.Show(isSearching: false);
+			LoadingWinBaseInternal.Instance.Show(isModalWindow: false);
 			App.AppBootstrap.RequestGameItems<XmlNode, XmlNode>(0, delegate(GameItemsResponse<XmlNode, XmlNode> gameItems)
 			{
 				_isLoading = false;
@@ -609,7 +609,7 @@ public class ShopWinBaseInternal : MonoBehaviour
 			}
 			else
 			{
-				SortItems[i].SetIconDirection(isUp: false, isDown: false);
+				SortItems[i].SetIconDirection(up: false, down: false);
 			}
 		}
 	}

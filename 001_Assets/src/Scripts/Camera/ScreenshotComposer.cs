@@ -14,6 +14,7 @@ public class ScreenshotComposerBaseInternal : MonoBehaviour {
 
     [HideInInspector]
     public Texture2D BuiltInIcon = null;
+    public Texture2D Thumbnail { get { return BuiltInIcon; } }
 
     [Header("Simple Mode")]
     public HumanBodyBones PrimaryFollowBone;

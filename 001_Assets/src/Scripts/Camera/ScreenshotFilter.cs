@@ -8,6 +8,7 @@ public class ScreenshotFilterBaseInternal : MonoBehaviour
 
 	public bool AutoFocus;
 	public HumanBodyBones FocusBone;
+	public Texture2D Thumbnail;
 	
 	private PostProcessingProfile _original;
 

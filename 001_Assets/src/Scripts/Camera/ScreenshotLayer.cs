@@ -9,6 +9,8 @@ public class ScreenshotLayerBaseInternal : MonoBehaviour
     [Comment("Attach child objects containing 'Screenshot Layer Element' components.")]
     public bool IgnoreMe;
 
+    public Texture2D Thumbnail;
+
     internal void Setup()
     {
         Teardown();

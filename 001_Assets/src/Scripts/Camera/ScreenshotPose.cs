@@ -9,6 +9,8 @@ public class ScreenshotPoseBaseInternal : MonoBehaviour
     [Tooltip("Should this suspend normal animation sequences, such as facial blinking, and others.")]
     public bool SuspendNormalAnimation;
 
+    public Texture2D Thumbnail;
+
     internal void Setup()
     {
         if (WorldManager.GetLocalEntityPlayer() != null)

@@ -31,7 +31,7 @@ using Time = UnityEngine.Time;
 /// <summary>
 /// This script will run a lua file on Start.
 /// </summary>
-public class ScriptingRuntimeBaseInternal : BaseScript
+public partial class ScriptingRuntimeBaseInternal : BaseScript
 {
     /// <summary>
     /// A buffer of actions for execution the next time the Lua engine runs.
@@ -444,7 +444,7 @@ public class ScriptingRuntimeBaseInternal : BaseScript
         }
     }
 
-    internal static void ReportFault(string s, bool severe, Object problem = null)
+    internal static void ReportFault(string s, bool severe = false, Object problem = null)
     {
         Debug.LogError($"SCRIPT FAULT: {s}", problem);
         if (!Session.ProductionServer)
@@ -617,7 +617,7 @@ public class ScriptingRuntimeBaseInternal : BaseScript
 
             if (OnRecieveNetworkMessage2 != null)
             {
-                var table = JsonTableConverter.JsonToTable((string)message["v"]);
+                var table = JsonTableConverter.ParseString((string)message["v"]).Table;
                 if (Application.isEditor)
                 {
                     Debug.Log($"Table contains {table.Length} entries;");

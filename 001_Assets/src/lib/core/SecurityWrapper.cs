@@ -4,7 +4,7 @@ using System.Text;
 /// <summary>
 /// Simple wrapper around base 64 encoding and decoding
 /// </summary>
-public static class SecurityWrapper
+public static partial class SecurityWrapper
 {
     /// <summary>
     /// Encode a string using base 64

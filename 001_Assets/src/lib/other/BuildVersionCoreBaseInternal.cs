@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class BuildVersionCoreBaseInternal
+public static partial class BuildVersionCoreBaseInternal
 {
     public static int BuildVersion
     {

@@ -120,7 +120,7 @@ public class Seat
                 
                 CameraManager.SwitchToCamera(CameraType.AvatarCam);
 
-                UIBaseInternal.SetActivityButton(ValviVik.Teldevik.Utility.Translation.Get("ButtonStandUp"), avatar.UnSitOnSeat);
+                UIBaseInternal.SetActivityButton(ValviVik.Teldevik.Utility.Translation.Get("ButtonStandUp"), () => UnSit(avatar));
                 
                 VariableHashtable message = new VariableHashtable
                 {

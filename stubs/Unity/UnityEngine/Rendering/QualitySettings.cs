@@ -7,5 +7,8 @@ namespace UnityEngine {
 		public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
 		public static ColorSpace activeColorSpace { get { return desiredColorSpace; } }
 		public static ColorSpace desiredColorSpace = ColorSpace.Linear;
+		static int level = 2;
+		public static int GetQualityLevel() { return level; }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = Mathf.Clamp(index, 0, names.Length - 1); }
 	}
 }

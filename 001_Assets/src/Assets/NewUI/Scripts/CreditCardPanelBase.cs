@@ -213,7 +213,7 @@ public class CreditCardPanelBaseInternal : MonoBehaviour
 		LoadingWinBaseInternal.Instance.Show(true);
 		App.AppBootstrap.ChargeCard(Session.AvatarID, _pricePoint.ID, 
 			_pricePoint.ChannelID, _cardType, cardNumber, 
-			int.Parse(month), int.Parse(year), int.Parse(cvv), firstname, surname ,line1, line2, 
+			int.Parse(month), int.Parse(year), cvv, firstname, surname ,line1, line2, 
 			city, state, countryCode, zipCode, OnChargeResponse);
 	}
 

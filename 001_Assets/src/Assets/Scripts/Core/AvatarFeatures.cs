@@ -1,6 +1,6 @@
 namespace App
 {
-    internal static class AvatarFeatures
+    internal static partial class AvatarFeatures
     {
         // The modern skin shader is too costly on the reduced performance preset.
         internal static bool SupportsSkinShader()

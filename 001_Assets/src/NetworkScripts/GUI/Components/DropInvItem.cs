@@ -157,7 +157,7 @@ using UnityEngine.EventSystems;
             else // Pressed an empty drop item - this will then show the items window to choose from to populate this drop item
             {
 
-                UIManager.InventoryWin.Show(listener: selectedItem =>
+                UIManager.InventoryWin.Show(itemOnClick: selectedItem =>
                 {
                     UIManager.MainUI.HotBar.OnDropItem(ItemIndex, selectedItem);
                     UIManager.InventoryWin.Hide();

@@ -24,5 +24,15 @@ namespace App
 			}
 			return result;
 		}
+
+		internal static short[] bwa(float[] values, float range)
+		{
+			return FixedRangeVector3ToBitArray(values, range);
+		}
+
+		internal static float[] bwa(short[] values, float range)
+		{
+			return FixedRangeBitArrayToVector3(values, range);
+		}
 	}
 }

@@ -37,7 +37,7 @@ public class AuctionWinBaseInternal : MonoBehaviour {
     public void Show() {
         if(Session.IsGuest) {
             ConfirmWinBaseInternal.Instance.Show(() => {
-                UIManager.RegisterWin.Show(UIManager.AppType.Guest);
+                PlatformChecks.ShowRegister();
             }, null, "", Translation.Get("ConfirmRegister"), Translation.Get("ButtonRegisterNow"), Translation.Get("ButtonNotNow"));
         } else {
             gameObject.SetActive(true);

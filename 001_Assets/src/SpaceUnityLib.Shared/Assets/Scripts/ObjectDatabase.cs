@@ -16,6 +16,9 @@ public class ObjectDatabase
     
     private readonly Dictionary<GameObject, string> _gameObjectToID = new Dictionary<GameObject, string>();
 
+    // The database of the scene that is loaded now (null when it has none).
+    internal static ObjectDatabase Instance => App.WorldManager.GetDatabase();
+
     internal bool ContainsObject(GameObject go)
     {
         if (go == null)

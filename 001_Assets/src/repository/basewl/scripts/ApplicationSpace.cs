@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace App {
-    internal static class CounterStore {
+    internal static partial class CounterStore {
         private static Dictionary<global::App.CounterScope, Dictionary<byte, long>> countersByScope = new Dictionary<global::App.CounterScope, Dictionary<byte, long>>();
 
         private static Dictionary<global::App.CounterScope, Dictionary<byte, long>> previousCountersByScope = new Dictionary<global::App.CounterScope, Dictionary<byte, long>>();

@@ -34,11 +34,11 @@ public class LockedChestBaseInternal : MonoBehaviour
 			AppBootstrap.ResolveCrafting(RecipeID, playerInventoryItem.PlayerItemID.ToString(), delegate(GameReward reward)
 			{
 				AnimateOpen();
-				if (reward.RewardType == GameReward.RewardTypes.Silver)
+				if (reward.RewardType == (int)GameReward.GameRewardType.SILVER)
 				{
 					HintManager.ShowNotice("Recieved Item", "You got " + reward.RewardValue + " " + Constants.SilverName, Constants.NoticeType.Info);
 				}
-				if (reward.RewardType == GameReward.RewardTypes.Item)
+				if (reward.RewardType == (int)GameReward.GameRewardType.GAMEITEM)
 				{
 					Session.Inventory.Refresh();
 					HintManager.ShowNotice("Recieved Item", "You got a new item", Constants.NoticeType.Info);

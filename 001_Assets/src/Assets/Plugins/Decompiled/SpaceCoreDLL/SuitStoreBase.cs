@@ -40,10 +40,10 @@ public class SuitStoreBaseInternal : BaseScript
 			if (GUI.Button(new Rect(_prevVec.x, _prevVec.y, 120f, 35f), "Open"))
 			{
 				int result;
-				if (!int.TryParse(((Object)this).gameObject.name, out result))
+				if (!int.TryParse(((Component)this).gameObject.name, out result))
 				{
 					_suitId = 0;
-					Debug.Log((object)("SuitStore: int.TryParse return false, gameObject name = " + ((Object)this).gameObject.name));
+					Debug.Log((object)("SuitStore: int.TryParse return false, gameObject name = " + ((Component)this).gameObject.name));
 				}
 				else
 				{

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class Vector3Utils
 {
-    public static float SqrDistance(Vector3 a, Vector3 b)
+    public static float SqrDistance(this Vector3 a, Vector3 b)
     {
         float x = a.x - b.x;
         float y = a.y - b.y;

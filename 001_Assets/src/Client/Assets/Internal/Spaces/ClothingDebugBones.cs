@@ -4,9 +4,9 @@ using UnityEngine;
 [Serializable]
 public class DebugBoneMap
 {
-    public string Name;
-    public int Index;
-    public Transform MappedTo;
+    public string OriginalName;
+    public int index;
+    public Transform orgTransform;
 }
 
 public class ClothingDebugBones : MonoBehaviour

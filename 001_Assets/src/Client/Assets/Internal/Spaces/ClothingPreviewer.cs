@@ -60,7 +60,7 @@ class ClothingPreviewer : MonoBehaviour
             PrefabURL = "",
             Skeleton = cis.Skeleton,
             Slots = ClothingSlot.ConvertToValidClothingSlots(cis.Slots)
-        }, ClothingLoad, progressText: "", fail: null, waitForOptimise: false, raceAll: true, cis.gameObject);
+        }, ClothingLoad, "", null, false, true, cis.gameObject);
     }
 
     void ClothingLoad(AvatarLoaderBaseInternal.AttachObjectResult obj)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace App
 {
-    internal class FriendIdRegistry
+    internal partial class FriendIdRegistry
     {
         public static Dictionary<uint, Queue<string>> PendingMessages = new Dictionary<uint, Queue<string>>();
         public static List<uint> FriendIds = new List<uint>();

@@ -6,4 +6,10 @@ public static class Global
     {
         return App.AppBootstrap.GetAssetUrl(url);
     }
+
+    // A short message to the user, as a notice on screen.
+    public static void ShowMessage(string message)
+    {
+        App.HintManager.ShowNotice("", message, Constants.NoticeType.Info);
+    }
 }

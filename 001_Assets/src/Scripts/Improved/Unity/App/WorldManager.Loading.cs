@@ -24,6 +24,7 @@ namespace App
             }
 
             requestPending = true;
+            currentInstanceId = instanceId;
             LoadingInProgress = true;
             Debug.Log("Loading region " + backgroundId);
             AppBootstrap.LoadRegion(backgroundId, instanceId, OnRegionData, error =>

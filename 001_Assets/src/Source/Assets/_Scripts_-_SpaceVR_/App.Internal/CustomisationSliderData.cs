@@ -210,7 +210,7 @@ internal class CustomisationSliderData
 		for (int j = 0; j < playerSliders.Length; j++)
 		{
 			PlayerSliderData srcSlider = playerSliders[j];
-			CustomisationSlider customisationSlider = Sliders.FirstOrDefault((CustomisationSlider x) => x.SerializedName == srcSlider.IdName);
+			CustomisationSlider customisationSlider = Sliders.FirstOrDefault((CustomisationSlider x) => x.SerializedName == srcSlider.SliderName);
 			if (customisationSlider == null)
 			{
 				continue;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using ValviVik.Teldevik;
+using Utility = ValviVik.Teldevik.Utility;
 
 [AddComponentMenu("")]
 public class AbuseWinBaseInternal : MonoBehaviour
@@ -24,7 +25,7 @@ public class AbuseWinBaseInternal : MonoBehaviour
     private uint _userId;
     private string _userName;
 
-    public void Show(uint userId, string userName, Action okHandler, Action cancelHandler = null, string title = "", string message = "", string okButton = "", string cancelButton = "")
+    public void Show(uint userId, string userName, Action okHandler = null, Action cancelHandler = null, string title = "", string message = "", string okButton = "", string cancelButton = "")
     {
         if (Session.IsGuest)
         {

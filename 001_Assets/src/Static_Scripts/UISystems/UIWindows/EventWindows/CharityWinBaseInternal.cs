@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using ValviVik.Teldevik;
+using Utility = ValviVik.Teldevik.Utility;
 
 [AddComponentMenu("")]
 public class CharityWinBaseInternal : MonoBehaviour

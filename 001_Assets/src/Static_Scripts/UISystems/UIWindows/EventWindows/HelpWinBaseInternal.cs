@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 using ValviVik.Teldevik;
+using Utility = ValviVik.Teldevik.Utility;
 
 [AddComponentMenu("")]
 public class HelpWinBaseInternal : MonoBehaviour

@@ -26,6 +26,22 @@ public class ChatWinBaseInternal : MonoBehaviour
 		ShowChatBtnOnClick();
 	}
 
+	// The received lines, oldest first ("[time] sender: text").
+	public readonly List<string> Messages = new List<string>();
+
+	// A received message: its channel joins the list (the current one stays selected) and its line is kept.
+	public void QueueChatMessage(string message, string senderName, uint senderAvatarID, ChatChannel channel, string msgTimeStr)
+	{
+		if (IndexOf(channel) < 0)
+		{
+			_channels.Add(channel);
+			if (_currentIndex < 0)
+				SelectChannel(0);
+		}
+		string line = message.StartsWith("/me ") ? senderName + " " + message.Substring(4) : senderName + ": " + message;
+		Messages.Add(string.IsNullOrEmpty(msgTimeStr) ? line : "[" + msgTimeStr + "] " + line);
+	}
+
 	public void ChannelClosed(ChatChannel channel)
 	{
 		int index = IndexOf(channel);

@@ -50,11 +50,11 @@ public class UserRoomsWinBaseInternal : MonoBehaviour
             // load rooms
             for (var i = 0; i < 5; i++)
             {
-                if (i < response.Rooms.Count)
+                if (i < response.AvailableRegions.Length)
                 {
-                    if (response.Rooms[i].Access != AccessType.Disabled)
+                    if (response.AvailableRegions[i].Access != AccessType.Disabled)
                         _enabledNumberOfRegions++;
-                    AddRoomItem(response.Rooms[i]);
+                    AddRoomItem(response.AvailableRegions[i]);
                 }
             }
 

@@ -523,7 +523,7 @@ public class QuestDesignerBaseInternal : MonoBehaviour
 }
 
 [Serializable]
-public class QuestDesignerStep
+public partial class QuestDesignerStep
 {
     public enum StepType
     {

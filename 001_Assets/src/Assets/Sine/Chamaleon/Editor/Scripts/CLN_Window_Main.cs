@@ -7,7 +7,7 @@ namespace App
     {
     }
 
-    internal static class ShaderHelpers
+    internal static partial class ShaderHelpers
     {
         private static Shader cachedShader;
         private static string[] shaderNames = new string[] { "Diffuse", "Specular" };

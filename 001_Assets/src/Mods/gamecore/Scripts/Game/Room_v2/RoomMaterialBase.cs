@@ -50,7 +50,7 @@ public class RoomMaterialBaseInternal
         
         AssetLoader.GetGameAssetOfType<GameObject>(AppBootstrap.GetAssetUrl(url.ResourcePath), (a) =>
         {
-            MaterialPackageBaseInternal mat = a.GetComponent<MaterialPackageBase>();
+            MaterialPackageBaseInternal mat = a.GetComponent<MaterialPackageBaseInternal>();
             
             // Store for later, so loading assetbundles once!
             if (LiveRoomWindow.Instance != null)

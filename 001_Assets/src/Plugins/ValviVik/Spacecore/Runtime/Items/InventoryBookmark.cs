@@ -43,7 +43,7 @@ class InventoryBookmark : PlayerInventoryItem
     {
         var t = WorldManager.cbj().transform;
         var p = 4001;
-        var d = new BookmarkData { RegionID = WorldManager.cbj(), Rotation = t.eulerAngles.y, X = t.position.x, Y = t.position.y, Z = t.position.z, Name = WorldManager.cbj() };
+        var d = new BookmarkData { RegionID = WorldManager.GetSceneId(), Rotation = t.eulerAngles.y, X = t.position.x, Y = t.position.y, Z = t.position.z, Name = WorldManager.GetRegionName() };
 
         AppBootstrap.bmq<BookmarkData>(p, d, (o) => 
         {

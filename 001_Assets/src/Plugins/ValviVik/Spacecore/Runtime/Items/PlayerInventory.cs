@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using App;
 using System.Xml;
 
-public class PlayerInventory : List<PlayerInventoryItem>
+public partial class PlayerInventory : List<PlayerInventoryItem>
 {
     protected Dictionary<int, GameItem<XmlNode, XmlNode>> StoreItemsCache = new Dictionary<int, GameItem<XmlNode, XmlNode>>();
 
@@ -11,6 +11,7 @@ public class PlayerInventory : List<PlayerInventoryItem>
         if (StoreItemsCache.ContainsKey(itemId))
         {
             onLocate(StoreItemsCache[itemId]);
+            return;
         }
 
         int retry = 0;
@@ -48,6 +49,7 @@ public class PlayerInventory : List<PlayerInventoryItem>
             AppBootstrap.bmr<XmlNode, XmlNode>(0, (response) =>
             {
                 Clear();
+                if (response.GameItems != null) response.GameItems.ForEach(gi => Add(ItemFactory.bet(gi)));
 
                 if (onRefreshed != null)
                 {

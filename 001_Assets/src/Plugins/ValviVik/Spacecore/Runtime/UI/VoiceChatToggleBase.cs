@@ -59,9 +59,9 @@ public class VoiceChatToggleBaseInternal : BaseScript
 
 	public override void OnGlobalPropertyUpdate(IDictionary<object, object> updates)
 	{
-		if (updates.ContainsKey("space.voip.default_" + WorldManager.cbj()))
+		if (updates.ContainsKey("space.voip.default_" + WorldManager.GetRegionId()))
 		{
-			int iMSetting = GetGlobalProperty<int>("space.voip.default_" + WorldManager.cbj());
+			int iMSetting = GetGlobalProperty<int>("space.voip.default_" + WorldManager.GetRegionId());
 
 			if (WorldManager.GetVoip() != iMSetting)
             {

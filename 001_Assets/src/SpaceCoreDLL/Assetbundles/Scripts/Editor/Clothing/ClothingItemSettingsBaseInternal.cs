@@ -468,7 +468,7 @@ public class ClothingItemSettingsBaseInternal : MonoBehaviour
         {
             var ws = ExtraSettings.WeightSettings;
             useCoreBones = ws.UseCoreBoneWeighting;
-            coreBones = ws.AutoRigType == ClothingAutoRigType.TypicalClothing ? coreBonesTypical : coreBonesDress;
+            coreBones = ws.AutoRigType == ClothingAutoWeightType.TypicalClothing ? coreBonesTypical : coreBonesDress;
             coreBoneSkinDistanceMin = ws.SkinDistanceMinimum;
             coreBoneSkinDistanceMax = ws.SkinDistanceMaximum;
             relaxationPasses = ws.RelaxationRounds;

@@ -659,7 +659,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 					}
 					
 					_activeComposer = cmp;
-					_activeComposer.Boot();
+					_activeComposer.Setup();
 					
 					if (_activeComposer != null)
 					{
@@ -696,7 +696,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 					}
 					
 					_activePose = pose;
-					_activePose.Boot();
+					_activePose.Setup();
 					
 					if (_activePose != null)
 					{
@@ -731,7 +731,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 				}
 				
 				_activeLayer = layer;
-				_activeLayer.Boot();
+				_activeLayer.Setup();
 				
 				if (_activeLayer != null)
 				{
@@ -766,7 +766,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 				}
 				
 				_activeFilter = filter;
-				_activeFilter.Boot();
+				_activeFilter.Setup();
 				
 				if (_activeFilter != null)
 				{

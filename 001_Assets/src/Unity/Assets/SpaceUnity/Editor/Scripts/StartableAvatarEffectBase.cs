@@ -44,7 +44,7 @@ public class StartableAvatarEffectBaseInternal : Startable
 			if(_timeFinished > 0f)
 			{
 				_timeFinished = -1;
-				EndCallBack();
+				EndCallBack(true);
 			}
 		}
 	}

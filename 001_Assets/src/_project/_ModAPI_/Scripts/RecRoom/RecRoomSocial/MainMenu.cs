@@ -49,7 +49,7 @@ public static class MainMenuModule
                     FunctionChildren = () =>
                     {
                         var friends = Session.FriendList.Friends;
-                        return friends.OrderByDescending(a => PresenceTracker.IsOnline((uint) a.ID) ? 1 : 0).Select(a => new MainMenuItem()
+                        return friends.OrderByDescending(a => WorldBook.IsUserIdInSpace((uint) a.ID) ? 1 : 0).Select(a => new MainMenuItem()
                         {
                             Name = a.Name,
                             Type = MenuItemType.Button,

@@ -171,6 +171,7 @@ using UnityEngine.UI;
             button.ButtonText.text = option.OptionName;
           }
 
+          button.onClick.RemoveAllListeners();
           button.onClick.AddListener(() => { BranchButtonOnClick(option); });
           button.gameObject.SetActive(true);
         }

@@ -24,7 +24,7 @@ public class LiveRoomTemplateItem : MonoBehaviour
         // Wait a moment before reloading
         yield return new WaitForSeconds(3f);
         
-        RegionManager.LoadRegion(Session.CurrentlyBuildingRegion.ID, Session.CurrentlyBuildingRegion.Elevation);
+        WorldManager.LoadWorld(Session.CurrentlyBuildingRegion.ID, Session.CurrentlyBuildingRegion.Elevation, true);
     }
 
     public void Setup(PlayerInventoryItem item)

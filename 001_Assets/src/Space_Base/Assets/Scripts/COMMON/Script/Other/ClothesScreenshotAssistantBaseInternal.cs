@@ -142,7 +142,7 @@ public class ClothesScreenshotAssistantBehaviourBaseInternal : MonoBehaviour {
             GameObject usedGameObject = null;
             al.Optimised = false;
             al.ManuallyAddItem(pci, (result) => {
-                usedGameObject = result.go;
+                usedGameObject = result.GameObject;
             });
             sbi.SkipMaterialChangeID = item.ItemID;
 

@@ -5,7 +5,7 @@ using UnityEngine.Rendering;
 
 namespace App
 {
-	internal static class ClothingCoverage
+	internal static partial class ClothingCoverage
 	{
 		private static bool _active;
 

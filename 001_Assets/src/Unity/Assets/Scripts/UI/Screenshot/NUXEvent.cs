@@ -1,0 +1,5 @@
+// New-user-experience (tutorial) milestones the client reports.
+public enum NUXEvent
+{
+	SocialPhotoTaken
+}
