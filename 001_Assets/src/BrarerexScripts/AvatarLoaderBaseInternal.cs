@@ -746,11 +746,10 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 				{
 					ManuallyAddItem(new PlayerClothesItem
 					{
-						Skinned = true,
 						Name = "Embedded Costume",
 						PrefabURL = prefabURL,
 						BoneName = item.BoneName,
-						Colors = item.Colors
+						Appearance = item.Appearance
 					}, delegate
 					{
 						FinaliseAvatar(skelRender, optimizeRedundantMeshes);

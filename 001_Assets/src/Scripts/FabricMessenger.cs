@@ -22,7 +22,10 @@ namespace App
 
 		internal static void ReceiveGroupChat(string channel, string sender, string message, string timeString)
 		{
-			UIBaseInternal.QueueChatMessage(message, sender, 0, new ChatChannel(ChannelType.Chatroom, channel, Id(channel)), timeString);
+			ChatChannel room = new ChatChannel(ChannelType.Chatroom, channel, Id(channel));
+			UIBaseInternal.QueueChatMessage(message, sender, 0, room, timeString);
+			if (sender == Session.UserName)
+				ChatService.ChatSubmitted(room, message);
 		}
 	}
 }

@@ -283,7 +283,7 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
                     return;
                 }
 
-                if (!SubmissionService.CreateItem(v))
+                if (!SpaceComms.SubmissionService.CreateItem(v))
                 {
                     Debug.LogError("Unable to create item ID due to errors, aborting.");
                     if (!EditorUtility.DisplayDialog("An error ocurred",
@@ -1193,7 +1193,7 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
         deps.AddRange(dependencies.Where(i => !badExtensions.Any(e => i.Contains(e))));
         deps.AddRange(originalScenePaths);
 
-        UnityPackager.PackageAssets(deps.ToArray(), 
+        SpacePackUtility.UnityPackager.PackageAssets(deps.ToArray(), 
             false, 
             zpath, 
             scenes,
@@ -1319,7 +1319,7 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
     {
         var item = target.GetComponent<space.ValviVik.VirtualGoodBaseInternal>();
 
-        if (!SubmissionService.CreateItem(item))
+        if (!SpaceComms.SubmissionService.CreateItem(item))
         {
             Debug.LogError("Unable to create item ID due to errors, aborting.");
             return;
@@ -1352,7 +1352,7 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
         {
             Debug.Log("Submitting Package...");
             
-            var conf = SubmissionService.SubmitFile(item, tmpcreationfilename, space.ValviVik.ContentType.Region);
+            var conf = SpaceComms.SubmissionService.SubmitFile(item, tmpcreationfilename, space.ValviVik.ContentType.Region);
 
             EditorSceneManager.SaveScene(SceneManager.GetActiveScene());
         }

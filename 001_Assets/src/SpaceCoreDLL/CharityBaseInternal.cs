@@ -15,14 +15,14 @@ using UnityEngine.Video;
     // Use this for initialization
     void Start()
     {
-	    long id = GetComponent<Context>().ID;
+	    long id = GetComponent<NetworkedObject>().OwnerID;
 	    string name = "";
-	    SessionManager.RequestAvatarProfile((uint)id, delegate (UserProfile profile)
+	    App.AppBootstrap.GetUserInfo(delegate (UserProfile profile)
 	    {
 		    if (profile != null)
 		    {
 			    name = profile.UserName;
 		    }
-	    });
+	    }, (uint)id);
     }
 }

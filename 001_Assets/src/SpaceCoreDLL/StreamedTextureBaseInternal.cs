@@ -60,9 +60,9 @@ using UnityEngine.Video;
 			if (_id != null) {
 				return _id;
 			}
-			if (Session.SpaceContext != null) {
-				if (Session.SpaceContext.HasKey(this.gameObject)) {
-					_id = Session.SpaceContext[this.gameObject];
+			if (ObjectDatabase.Instance != null) {
+				if (ObjectDatabase.Instance.ContainsObject(this.gameObject)) {
+					_id = ObjectDatabase.Instance[this.gameObject];
 					return _id;
 				}
 			}
@@ -100,7 +100,7 @@ using UnityEngine.Video;
 			
 				
 		} else {
-			UtilityBaseInternal.DisplayDialog("Unsupported", "Streamed captures are unsupported on this platform.", Constants.NoticeType.Info);
+			App.HintManager.ShowNotice("Unsupported", "Streamed captures are unsupported on this platform.", Constants.NoticeType.Info);
 		}
 	}
 

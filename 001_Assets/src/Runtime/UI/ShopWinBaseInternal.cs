@@ -140,32 +140,19 @@ public class ShopWinBaseInternal : MonoBehaviour
 			App.AppBootstrap.RequestGameItems<XmlNode, XmlNode>(0, delegate(GameItemsResponse<XmlNode, XmlNode> gameItems)
 			{
 				_isLoading = false;
-				XmlNode requestRet = gameItems.requestRet;
+				List<GameItem<XmlNode, XmlNode>> requestRet = gameItems.GameItems;
 				if (requestRet == null)
 				{
-					ValviVik.Teldevik.Utility.Debug.LogWarning(Translation.Get("ShopShopEmpty"));
+					UnityEngine.Debug.LogWarning(Translation.Get("ShopShopEmpty"));
 					Hide();
 					LoadingWinBaseInternal.Instance.Hide();
 				}
 				else
 				{
-					XmlNode listResponse = requestRet.SelectSingleNode("Response/GetItemListResponse");
-					string baseUrl = listResponse.SelectSingleNode("BaseURL").InnerText;
-					List<XmlNode> itemNodes = listResponse.SelectNodes("ItemList/Item").Cast<XmlNode>().ToList();
 					List<PlayerInventoryItem> items = new List<PlayerInventoryItem>();
-					foreach (XmlNode item in itemNodes)
+					foreach (GameItem<XmlNode, XmlNode> item in requestRet)
 					{
-						PlayerInventoryItem playerInventoryItem = new PlayerInventoryItem((Constants.ItemType)topCategory, item, "", "", true, baseUrl);
-						int skuId = playerInventoryItem.SkuID;
-						if (gameItems.returnRet != null)
-						{
-							XmlNode orderNode = gameItems.returnRet.SelectSingleNode("Response/GetItemListResponse/ItemList/Item[ItemID=" + skuId + "]");
-							if (orderNode != null)
-							{
-								playerInventoryItem.DefaultOrder = int.Parse(orderNode.SelectSingleNode("DefaultOrder").InnerText);
-							}
-						}
-						items.Add(playerInventoryItem);
+						items.Add(ItemFactory.ItemInstanceFromXML(item));
 					}
 					TopCategoryInvDict.Add(topCategory, items);
 					_inventory = TopCategoryInvDict[topCategory];

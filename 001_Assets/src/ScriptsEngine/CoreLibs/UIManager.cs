@@ -579,7 +579,7 @@ public class AuctionItemBaseInternal : MonoBehaviour
             AppBootstrap.BidForAuctionItem(AuctionInfo.ID, bid, response =>
             {
                 if (response.Code == 0) InfoWinBaseInternal.Show(Translation.Get("AuctionBidFailed") + " " + response.Message);
-                else UIManager.AuctionWin.MyAuctionOnClick();
+                else UIManager.AuctionWin.MyAuctionsBtnOnClick();
             });
         }
         else

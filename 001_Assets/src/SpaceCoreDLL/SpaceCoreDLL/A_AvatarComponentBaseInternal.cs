@@ -791,7 +791,7 @@ public class AvatarComponentBaseInternal : MonoBehaviour
     {
         if (AvatarID == Session.AvatarID)
         {
-            App.AudioManager.StopAllSounds();
+            AudioManagerBaseInternal.StopAllSounds();
         }
     }
 

@@ -81,7 +81,7 @@ namespace App
         }
     }
 
-    internal class ActivityRewardViews
+    internal partial class ActivityRewardViews
     {
         public class ActivityRewardViewState
         {

@@ -88,7 +88,7 @@ public class AvatarWinBaseInternal : MonoBehaviour {
                 (response) => {
                     foreach(var node in response.Nodes) {
                         if(node.GameItemNode != null) {
-                            AddInventoryItem(node.InventoryItemNode);
+                            AddInventoryItem(ItemFactory.ItemInstanceFromXML(node.GameItemNode.Data));
                         }
                     }
                     //@formatter:on

@@ -72,8 +72,8 @@ public class BundleWinBaseInternal : MonoBehaviour {
                                     t += (int)(group.Items[j].Weight * 100);
                                     if(rnd <= t) {
                                         foreach(var node in response.Nodes) {
-                                            if(node.GameItemNode != null && node.GameItemNode.Data.GameitemID == group.Items[j].ItemID) {
-                                                InitItem(new SearchResultData(node.GameItemNode.Data));
+                                            if(node.GameItemNode != null && node.GameItemNode.Data.ItemID == group.Items[j].ItemID) {
+                                                InitItem(ToResult(node.GameItemNode.Data));
                                                 break;
                                             }
                                         }
@@ -108,10 +108,10 @@ public class BundleWinBaseInternal : MonoBehaviour {
         var ids = _playerGameitemID;
         AppBootstrap.GetGameInventoryByID<XmlNode, XmlNode>(ids, (response) => {
             LoadingWinBaseInternal.Instance.Hide();
-            var newIventoryItem = (InventoryItem)null;
-            var newGameItem = (GameItem)null;
+            var newIventoryItem = (GameItem<XmlNode, XmlNode>)null;
+            var newGameItem = (GameItem<XmlNode, XmlNode>)null;
             foreach(var node in response.Nodes) {
-                if(node.InventoryItemNode.Data.PlayerGameitemID == ids) {
+                if(node.InventoryItemNode.Data.PlayerGameItemID == ids) {
                     newGameItem = node.GameItemNode.Data;
                     newIventoryItem = node.InventoryItemNode.Data;
                 }
@@ -121,20 +121,24 @@ public class BundleWinBaseInternal : MonoBehaviour {
                 Debug.LogError("can't get game item & inventory");
                 return;
             }
-            if(newIventoryItem.Type == InventoryItem.InventoryItemType.MultiSpawn) {
+            if(newIventoryItem.TypeCode == "MultiSpawn") {
                 ConfirmWinBaseInternal.Instance.Show(() => {
                     AppBootstrap.DeleteItemFromInventory(_playerGameitemID, (deleteResponse) => {
                         foreach(var node in response.Nodes) {
-                            InitItem(new SearchResultData(node.GameItemNode.Data, true, false, false));
+                            InitItem(ToResult(node.GameItemNode.Data));
                         }
                     });
                 }, Hide, "", Translation.Get("ConfirmMultispawnText"));
             } else {
                 foreach(var node in response.Nodes) {
-                    InitItem(new SearchResultData(node.GameItemNode.Data, true, false, false));
+                    InitItem(ToResult(node.GameItemNode.Data));
                 }
             }
         });
+    }
+
+    private static SearchResultData ToResult(GameItem<XmlNode, XmlNode> item) {
+        return new SearchResultData { ID = item.ItemID, Type = item.TypeCode == "InventoryClothing" ? SearchResultType.Clothing : SearchResultType.Others, Name = item.Name, PreviewUrl = item.Preview, Description = item.Description, Category = item.Category };
     }
 
     private void InitItem(SearchResultData data) {

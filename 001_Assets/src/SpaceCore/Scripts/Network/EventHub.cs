@@ -40,5 +40,19 @@ namespace App
         {
             return 0;
         }
+
+        // An extended avatar property: the value under the accessor in the last message from that avatar's key.
+        internal T GetAvatarProperty<T>(uint avatarId, byte accessor)
+        {
+            IDictionary<object, object> message;
+            foreach (KeyValuePair<int, uint> user in UserIdsByKey)
+            {
+                if (user.Value == avatarId && MessagesByKey.TryGetValue(user.Key, out message) && message.ContainsKey((int)accessor) && message[(int)accessor] is T)
+                {
+                    return (T)message[(int)accessor];
+                }
+            }
+            return default(T);
+        }
     }
 }

@@ -220,7 +220,7 @@ public class RoomInfoWinBaseInternal : MonoBehaviour
                     }
                     else
                     {
-                        XrCore.Instance.ChangeScene(SceneManager.GetActiveScene().buildIndex);
+                        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
                     }
                 });
             }

@@ -31,11 +31,8 @@ namespace App
             return avatarComponents.TryGetValue(avatarId, out avatar) ? avatar : null;
         }
 
-        internal static Vector3 GetAvatarPosition()
-        {
-            AvatarComponentBaseInternal avatar = GetPlayer();
-            return avatar != null ? avatar.transform.position : Vector3.zero;
-        }
+        // The local avatar, whose transform gives the position (null before it is spawned).
+        internal static AvatarComponentBaseInternal GetAvatarPosition() => GetPlayer();
 
         // The current region's background (scene) id under the callers' names.
         internal static int GetCurrentBackgroundID() => GetSceneId();

@@ -304,6 +304,15 @@ public class AudioManagerBaseInternal : MonoBehaviour
 
     #region Utils
 
+    // Stops every sound playing in the scene.
+    public static void StopAllSounds()
+    {
+        foreach (AudioSource source in FindObjectsOfType<AudioSource>())
+        {
+            source.Stop();
+        }
+    }
+
     /// <summary>
     /// Plays the chat new message from new source.
     /// </summary>

@@ -113,7 +113,8 @@ public class PopMenuBaseInternal : MonoBehaviour {
                 b.ButtonText.text = clickableAction.Name;
             }
             b.onClick.AddListener(() => {
-                SystemLocator.Get<ClickableActionManager, ClickableActionManagerBaseInternal>().ProcessClick(clickableAction);
+                clickableAction.OnClick();
+                if (clickableAction.RemoveAfterClick) Hide();
             });
             b.ToolTipText = clickableAction.Tooltip;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using App;
 using UnityEngine;
 
@@ -56,7 +57,7 @@ public class RoomMaterialBaseInternal
             if (LiveRoomWindow.Instance != null)
                 if (LiveRoomWindow.Instance.MaterialWin != null)
                     if (LiveRoomWindow.Instance.MaterialWin.Cache != null)
-                        LiveRoomWindow.Instance.MaterialWin.Cache.GetLoadedPackages[url.PlayerItemID] = new SerializedPlayerItemPackage() { Package = mat, ResourcePath = url.ResourcePath };
+                        LiveRoomWindow.Instance.MaterialWin.Cache.GetLoadedPackages[url.PlayerItemID] = new LiveRoomMaterialCachedItem() { Package = mat, Item = Session.Inventory.FirstOrDefault(i => i.PlayerItemID == url.PlayerItemID) as InventoryMaterialPack };
             
             // And inject
             foreach (RoomMaterialInstanceBaseInternal roomMaterial in AssociatedMaterials)

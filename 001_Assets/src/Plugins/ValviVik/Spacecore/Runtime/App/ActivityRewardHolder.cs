@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace App
 {
-	internal class ActivityRewardHolder
+	internal partial class ActivityRewardHolder
 	{
 		public class ActivityRewardData
 		{

@@ -22,6 +22,7 @@ using Random = UnityEngine.Random;
 
 namespace space.ValviVik
 {
+    using SubmissionService = SpaceComms.SubmissionService;
     public class VirtualGoodEditorBaseInternal : Editor
     {
         private readonly ValidationList<VirtualGoodBaseInternal> mRules;

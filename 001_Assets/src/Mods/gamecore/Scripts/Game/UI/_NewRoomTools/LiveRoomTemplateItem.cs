@@ -24,7 +24,7 @@ public class LiveRoomTemplateItem : MonoBehaviour
         // Wait a moment before reloading
         yield return new WaitForSeconds(3f);
         
-        WorldManager.LoadWorld(Session.CurrentlyBuildingRegion.ID, Session.CurrentlyBuildingRegion.Elevation, true);
+        WorldManager.LoadWorld(WorldManager.GetCurrent().ID, WorldManager.GetInstanceId(), true);
     }
 
     public void Setup(PlayerInventoryItem item)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace App
 {
-	internal static class TextureCache
+	internal static partial class TextureCache
 	{
 		private static TextureCache.TextureEntry _current;
 

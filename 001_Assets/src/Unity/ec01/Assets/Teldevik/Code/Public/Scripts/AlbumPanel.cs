@@ -167,7 +167,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
 
         ConfirmWinBaseInternal.Instance.Show(() =>
         {
-            Session.SessionService.DeleteImages(imagelist,
+            AppBootstrap.DeleteImages(imagelist,
                 (response) =>
                 {
                     if (response.Code == Constants.CommonResponseCodes.Succeed)
@@ -179,7 +179,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
                     }
                     else
                     {
-                        UIManager.Notice.Show(
+                        HintManager.ShowNotice(
                             Translation.Get("ProfileAlbumDeleteFailed"),
                             response.Message,
                             Constants.NoticeType.Error);
@@ -401,7 +401,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
                     {
                         if (response.Code == 1)
                         {
-                            Session.SessionService.GetUserImageComments(
+                            AppBootstrap.GetUserImageComments(
                                 _currentUserImageOnDetail.Id, _commentPageSize, 0,
                                 (ImageCommentList list) =>
                                 {
@@ -415,7 +415,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
                         }
                         else
                         {
-                            UIManager.Notice.Show(
+                            HintManager.ShowNotice(
                                 Translation.Get("DeletefCommentFailed"),
                                 response.Message,
                                 Constants.NoticeType.Error);

@@ -43,5 +43,21 @@ namespace App
             form.AddField("id", userId.ToString());
             Request<AchievementsResponse>("achievements/", form, onAchievements, null);
         }
+
+        // Awards an achievement to the user; the answer is the achievement when newly awarded, an empty one (ID 0) when held already.
+        internal static void AwardAchievement(int id, Action<Achievement> onAwarded)
+        {
+            WWWForm form = new WWWForm();
+            form.AddField("id", id);
+            Request<Achievement>("achievements/award/", form, onAwarded, null);
+        }
+
+        // Deletes the user's own album images (ids comma separated).
+        internal static void DeleteImages(string imageIds, Action<GenericResponse> callback)
+        {
+            WWWForm form = new WWWForm();
+            form.AddField("ids", imageIds);
+            Request<GenericResponse>("album/images/delete/", form, callback, e => callback(new GenericResponse { Code = 0, Message = e }));
+        }
     }
 }

@@ -3,7 +3,7 @@ using System.Threading;
 
 namespace App
 {
-	internal static class ThreadHelper
+	internal static partial class ThreadHelper
 	{
 		[Serializable]
 		private sealed class ThreadAliveFilter

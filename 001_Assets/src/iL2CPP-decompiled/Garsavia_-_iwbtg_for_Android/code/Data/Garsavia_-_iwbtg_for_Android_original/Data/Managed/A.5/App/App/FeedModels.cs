@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace App
 {
-	internal static class FeedModels
+	public static partial class FeedModels
 	{
 		[Serializable]
 		public class Media

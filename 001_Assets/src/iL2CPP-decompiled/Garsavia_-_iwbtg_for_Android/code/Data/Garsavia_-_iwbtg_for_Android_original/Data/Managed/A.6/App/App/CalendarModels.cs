@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace App
 {
-	internal static class CalendarModels
+	public static partial class CalendarModels
 	{
 		[Serializable]
 		public class Creator

@@ -1,0 +1,13 @@
+using System;
+
+namespace App
+{
+	public static partial class FeedModels
+	{
+		// The photo gallery's feed from the server.
+		internal static void bmc(Action<RootObject> onLoaded, Action<string> onError)
+		{
+			AppBootstrap.Request<RootObject>("gallery/feed/", null, onLoaded, onError);
+		}
+	}
+}
