@@ -241,7 +241,7 @@ public partial class PlayerWinBaseInternal : MonoBehaviour
     {
         if (_playerId > 0 && _playerId != Session.AvatarID)
         {
-            UIManager.AbuseWin.Show(_playerId, UserNameTxt.text);
+            UIManager.AbuseWin.Show(_playerId, UserNameTxt.text, null);
         }
     }
     #endregion

@@ -277,6 +277,7 @@ public class UIManager : MonoBehaviour
 
     void Update()
     {
+        if (_mainUI == null) return; // no HUD yet (login, loading): no shortcuts
         // FREE KEYBOARD WINDOW SHORTCUTS GO HERE
         if (Input.GetKeyUp(KeyCode.F1))
         {

@@ -66,9 +66,9 @@ public abstract class BaseScript : MonoBehaviour
         var y = Mathf.FloorToInt(position.y * 10f);
         var z = Mathf.FloorToInt(position.z * 10f);
         var fnvHash = 17;
-        fnvHash = fnvHash * 486187739 * x.GetHashCode();
-        fnvHash = fnvHash * 486187739 * y.GetHashCode();
-        fnvHash = fnvHash * 486187739 * z.GetHashCode();
+        fnvHash = fnvHash * 486187739 + x.GetHashCode();
+        fnvHash = fnvHash * 486187739 + y.GetHashCode();
+        fnvHash = fnvHash * 486187739 + z.GetHashCode();
 
         return new MessageChannel
         {

@@ -13,6 +13,7 @@ public class CollectibleRaceCounterBaseInternal
 
     public void StartRace()
     {
+        RaceStartTime = Time.time;
     }
 
     public void OnGUI()

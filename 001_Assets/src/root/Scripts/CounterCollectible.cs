@@ -37,7 +37,7 @@ public class CounterCollectibleBaseInternal
         if (CollectionObject != null)
             {
             GameObject obj = App.ObjectSpawner.FillArray(CollectionObject, transform.position, transform.rotation);
-            Destroy(this.gameObject);
             }
+        Destroy(this.gameObject);
     }
 }

@@ -45,12 +45,12 @@ public class StartableScriptRuntimeBaseInternal : Startable
             if (Time.frameCount % CheckEveryNFrames == 0)
             {
                 DynValue result = LinkedRuntime.InvokeMethodNow(UpdateMethodName);
-                if (result.String.ToLowerInvariant() == "finished") // expect 'finished' or 'failed'
+                if (result.String?.ToLowerInvariant() == "finished") // expect 'finished' or 'failed'
                 {
                     _active = false;
                     EndCallBack(true);
                 }
-                else if (result.String.ToLowerInvariant() == "failed")
+                else if (result.String?.ToLowerInvariant() == "failed")
                 {
                     _active = false;
                     EndCallBack(false);

@@ -54,6 +54,8 @@ public abstract class ProgressiveActivityScript<T, TGameItem>
     { // Finish ()
         Active = false;
         Startable.ActiveActivity = null;
+        WorldManager.cbj().ClearLock();
+        EndCallBack(success);
 
         if (WorldManager.allowPlayerSearch) 
             return;

@@ -135,6 +135,7 @@ public class LiveRoomFloorWin : MonoBehaviour
             }
         }
 
+        LoadingWinBaseInternal.Instance.Hide();
     }
 
     /// <summary>

@@ -226,7 +226,7 @@ internal class CustomisationSliderData
 					Vector3 v = Vector3.Scale(vector, new Vector3(-1f, 1f, 1f));
 					if (!string.IsNullOrEmpty(axisPos))
 					{
-						Transform transform = renderer.bones.FirstOrDefault((Transform x) => x.name == axisPos);
+						Transform transform = renderer.bones.FirstOrDefault((Transform x) => x.name == axisPos.Substring(axisPos.LastIndexOf('.') + 1));
 						if (transform != null)
 						{
 							BoneSlider item = new BoneSlider
@@ -244,7 +244,7 @@ internal class CustomisationSliderData
 					}
 					if (!string.IsNullOrEmpty(axisNeg))
 					{
-						Transform transform2 = renderer.bones.FirstOrDefault((Transform x) => x.name == axisNeg);
+						Transform transform2 = renderer.bones.FirstOrDefault((Transform x) => x.name == axisNeg.Substring(axisNeg.LastIndexOf('.') + 1));
 						if (transform2 != null)
 						{
 							BoneSlider item2 = new BoneSlider
@@ -268,7 +268,7 @@ internal class CustomisationSliderData
 				Vector3 one = Vector3.one * num * 0.2f;
 				if (!string.IsNullOrEmpty(axisPos))
 				{
-					Transform transform3 = renderer.bones.FirstOrDefault((Transform x) => x.name == axisPos);
+					Transform transform3 = renderer.bones.FirstOrDefault((Transform x) => x.name == axisPos.Substring(axisPos.LastIndexOf('.') + 1));
 					if (transform3 != null)
 					{
 						BoneSlider item3 = new BoneSlider
@@ -286,7 +286,7 @@ internal class CustomisationSliderData
 				}
 				if (!string.IsNullOrEmpty(axisNeg))
 				{
-					Transform transform4 = renderer.bones.FirstOrDefault((Transform x) => x.name == axisNeg);
+					Transform transform4 = renderer.bones.FirstOrDefault((Transform x) => x.name == axisNeg.Substring(axisNeg.LastIndexOf('.') + 1));
 					if (transform4 != null)
 					{
 						BoneSlider item4 = new BoneSlider
@@ -322,7 +322,8 @@ internal class CustomisationSliderData
 				if (customisationSlider.UsesBothAxis)
 				{
 					int num6 = CalculateBlendShapeIndex(customisationSlider.NegativeAxis, array, dictionary);
-					renderer.SetBlendShapeWeight(num6, num3);
+					if (num6 >= 0 && num6 < array.Length)
+						renderer.SetBlendShapeWeight(num6, num3);
 				}
 			}
 		}

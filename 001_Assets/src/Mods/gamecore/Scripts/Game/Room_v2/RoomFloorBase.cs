@@ -68,7 +68,7 @@ public class RoomFloorBaseInternal : MonoBehaviour
         
         foreach (RoomSettingBaseInternal _setting in Settings)
         {
-            if (Settings.Any(a => string.IsNullOrEmpty(a.ID)))
+            if (string.IsNullOrEmpty(_setting.ID))
             {
                 reason = Name + "'s " + _setting.Name + " is missing an ID";
                 return false;
@@ -83,7 +83,7 @@ public class RoomFloorBaseInternal : MonoBehaviour
         
         foreach (RoomLightBaseInternal _light in Lights)
         {
-            if (Lights.Any(a => string.IsNullOrEmpty(a.ID)))
+            if (string.IsNullOrEmpty(_light.ID))
             {
                 reason = Name + "'s " + _light.Name + " is missing an ID";
                 return false;
@@ -98,7 +98,7 @@ public class RoomFloorBaseInternal : MonoBehaviour
         
         foreach (RoomMaterialBaseInternal _material in Materials)
         {
-            if (Materials.Any(a => string.IsNullOrEmpty(a.ID)))
+            if (string.IsNullOrEmpty(_material.ID))
             {
                 reason = Name + "'s " + _material.Name + " is missing an ID";
                 return false;
