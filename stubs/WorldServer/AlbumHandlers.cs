@@ -35,5 +35,19 @@ namespace WorldServer
             c.Remove();
             return Generic(1, "Comment deleted");
         }
+
+        // POST album/images/delete/ (ids, comma separated) -> Response; only the user's own images go, with their comments.
+        [Route("album/images/delete")]
+        static Reply DeleteAlbumImages(Call call)
+        {
+            User user = SessionUser(call);
+            string[] ids = call["ids"].Split(',');
+            var images = Album.Elements("UserImages").Where(i => ids.Contains((string)i.Attribute("Id"))).ToList();
+            if (user == null || images.Count == 0) return Generic(0, "No such image.");
+            if (images.Any(i => (uint)i.Attribute("Owner") != user.PlayerID)) return Generic(0, "Not your image.");
+            Album.Elements("Comment").Where(c => ids.Contains((string)c.Attribute("Image"))).Remove();
+            images.Remove();
+            return Generic(1, "Images deleted");
+        }
     }
 }

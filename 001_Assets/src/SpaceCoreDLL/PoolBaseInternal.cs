@@ -40,7 +40,7 @@ using UnityEngine.Video;
 					anim.ReplaceAnimation("walking", Swim);
 					anim.ReplaceAnimation("WalkFwd", Swim);
 
-					string[] gestures = AvatarAnimatorBaseInternal.GetGestures(appearance.Gender);
+					string[] gestures = App.AnimationNames.GetIdlesForGender(appearance.Gender);
 					foreach (string gesture in gestures)
 					{
 						anim.ReplaceAnimation(gesture, SwimIdle);
@@ -66,7 +66,7 @@ using UnityEngine.Video;
 					anim.RestoreAnimation("walking");
 					anim.RestoreAnimation("WalkFwd");
 
-					string[] gestures = AvatarAnimatorBaseInternal.GetGestures(appearance.Gender);
+					string[] gestures = App.AnimationNames.GetIdlesForGender(appearance.Gender);
 					foreach (string gesture in gestures)
 					{
 						anim.RestoreAnimation(gesture);

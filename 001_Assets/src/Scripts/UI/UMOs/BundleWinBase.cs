@@ -84,7 +84,7 @@ public class BundleWinBaseInternal : MonoBehaviour {
                             amt--;
                         }
                     }
-                });
+                }, false, 0);
             }
         }
 

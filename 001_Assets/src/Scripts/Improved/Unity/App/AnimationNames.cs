@@ -1,7 +1,7 @@
 namespace App
 {
     [UnityEngine.AddComponentMenu("")]
-    class AnimationNames
+    partial class AnimationNames
     {
         public const string WalkFwd = "WalkFwd";
         public const string Walking = "walking";

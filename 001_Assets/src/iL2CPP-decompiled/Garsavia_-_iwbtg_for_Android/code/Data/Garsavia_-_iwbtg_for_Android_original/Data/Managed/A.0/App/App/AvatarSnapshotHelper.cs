@@ -7,7 +7,7 @@ using Debug = UnityEngine.Debug;
 
 namespace App
 {
-	internal static class AvatarSnapshotHelper
+	internal static partial class AvatarSnapshotHelper
 	{
 		private static CoRoutineExecutorBaseInternal coroutineExecutor;
 
