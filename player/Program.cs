@@ -29,6 +29,7 @@ static class Program
 
         // Frames follow the clock, so that the server's answers arrive in the frames the client waits.
         PlayMode.Pace = true;
+        Prefabs.Register();
         // A new scene's camera, then the start object.
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         var start = new GameObject("Bootstrap");
