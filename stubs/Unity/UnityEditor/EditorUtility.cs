@@ -78,5 +78,9 @@ namespace UnityEditor
 			Debug.LogError("ExecuteMenuItem failed because there is no menu named '" + menuItemPath + "'");
 			return false;
 		}
+
+		// Called once per editor tick; in the stand-in, once per play-mode frame.
+		public delegate void CallbackFunction();
+		public static CallbackFunction update;
 	}
 }

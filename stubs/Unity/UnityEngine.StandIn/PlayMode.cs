@@ -67,6 +67,7 @@ namespace UnityEngine.StandIn
 			Broadcast("Update");
 			RunInvokes();
 			RunCoroutines(Phase.Normal);
+			try { UnityEditor.EditorApplication.update?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 			Broadcast("LateUpdate");
 			if (GuiRunner != null) GuiRunner(RunOnGUI); else RunOnGUI();
 			s_inEndOfFrame = true;
@@ -95,6 +96,7 @@ namespace UnityEngine.StandIn
 			Input.StandInReset();
 			Resources.StandInReset();
 			QuitRequested = false;
+			UnityEditor.EditorApplication.update = null;
 		}
 
 		internal static void Register(GameObject go) => s_objects.Add(go);

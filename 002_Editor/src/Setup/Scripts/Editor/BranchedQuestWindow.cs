@@ -120,7 +120,7 @@ public class BranchedQuestWindow : EditorWindow
         }
         GUILayout.EndHorizontal();
         
-        if (_questSerialized.FindProperty("Type").intValue != (int) questTypes.achievement) {
+        if (_questSerialized.FindProperty("Type").intValue != (int) QuestDesignerBaseInternal.QuestType.Achievement) {
             EditorGUILayout.PropertyField(_questSerialized.FindProperty("QuestDependencyIDs"), true);
             EditorGUILayout.PropertyField(_questSerialized.FindProperty("SuppressReward"), new GUIContent("Suppress Reward and End Dialog"), true);
             if (!_questSerialized.FindProperty("SuppressReward").boolValue) {

@@ -29,6 +29,7 @@ public class QuestDesignerBaseInternal : MonoBehaviour
         SideQuest = 2,       
         ActivityQuest = 3,
         TemporaryQuest = 4,
+        Achievement = 5,
     }
 
     public int BackgroundID;
@@ -536,6 +537,16 @@ public partial class QuestDesignerStep
         Counter = 16,
         Conversation = 17,
         BranchNpc = 18,
+        BranchAdvanced = BranchNpc,
+        SubQuest = Quest,
+        Dialogue = Conversation,
+        InventoryItem = Collection,
+        Location = VisitLocation,
+        Proficiency = 19,
+        Trigger = 20,
+        Collider = 21,
+        Teleport = 22,
+        CameraPath = 23,
     }
 
     public Rect CanvasPosition;
