@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The logged-in session: who is logged in on which grid, and the login calls that set it.
 /// </summary>
-public static class Session
+public static partial class Session
 {
     public static uint AvatarID;
     public static string UserName;

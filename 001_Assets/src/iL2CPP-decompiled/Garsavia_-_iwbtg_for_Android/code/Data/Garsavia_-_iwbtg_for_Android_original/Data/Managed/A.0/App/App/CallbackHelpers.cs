@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace App
 {
-	internal static class CallbackHelpers
+	internal static partial class CallbackHelpers
 	{
 		private class ActionPair
 		{
