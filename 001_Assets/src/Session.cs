@@ -53,6 +53,7 @@ public static partial class Session
             SocialGold = response.SocialGold;
             SocialSilver = response.SocialSilver;
             SocialFlower = response.SocialFlower;
+            HotBarItems = response.HotBar;
             FriendRequests = new FriendRequests();
             Debug.Log("Logged in as " + UserName + " (" + AvatarID + ")");
 

@@ -9,6 +9,8 @@ public class ListItemBaseInternal : MonoBehaviour
 
 	int _id;
 	Action<string, int> _onSelected;
+	private int _id;
+	private Action<string, int> _onSelected;
 
 	public void Init(string content, int id, Action<string, int> onSelected)
 	{
@@ -19,6 +21,7 @@ public class ListItemBaseInternal : MonoBehaviour
 	}
 
 	public void ItemOnClick()
+	public void ItemBtnOnClick()
 	{
 		if (_onSelected != null)
 		{
@@ -29,5 +32,6 @@ public class ListItemBaseInternal : MonoBehaviour
 	public void Dispose()
 	{
 		Destroy(gameObject);
+		DestroyObject(gameObject);
 	}
 }
