@@ -1,0 +1,81 @@
+using System.Linq;
+using App;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The web calls of the auction, friends, jukebox and quest windows, answered by the server stand-in.
+[Collection("PlayMode")]
+public class Part2WebCallTests
+{
+	static void Login()
+	{
+		PlayMode.Reset();
+		PlayMode.Pace = true;
+		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
+		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
+		PlayMode.RunUntil(() => done, 300);
+	}
+
+	static T Call<T>(System.Action<System.Action<T>> call) where T : class
+	{
+		T result = null;
+		call(r => result = r);
+		PlayMode.RunUntil(() => result != null, 300);
+		return result;
+	}
+
+	[Fact]
+	public void AuctionListsFollowModeSearchAndPaging()
+	{
+		Login();
+		string[] Names(AuctionList l) => (l.AuctionInfos ?? new AuctionInfo[0]).Select(a => a.Name).ToArray();
+		Assert.Equal(new[] { "Red Hat", "Blue Sofa", "Green Hat" }, Names(Call<AuctionList>(cb => AppBootstrap.GetAuctionList(cb, "allauctions", "", 0, 0))));
+		Assert.Equal(new[] { "Red Hat", "Green Hat" }, Names(Call<AuctionList>(cb => AppBootstrap.GetAuctionList(cb, "allauctions", "HAT", 0, 0))));
+		Assert.Equal(new[] { "Green Hat" }, Names(Call<AuctionList>(cb => AppBootstrap.GetAuctionList(cb, "allauctions", "", 2, 1))));
+		var bids = Call<AuctionList>(cb => AppBootstrap.GetAuctionList(cb, "mybids", "", 0, 0));
+		Assert.Equal(40, bids.AuctionInfos.Single().MyBid);
+		Assert.Equal(new[] { "Blue Sofa" }, Names(Call<AuctionList>(cb => AppBootstrap.GetAuctionList(cb, "myauctions", "", 0, 0))));
+	}
+
+	[Fact]
+	public void AcceptingAFriendRequestOnceMakesAFriendAndAnUnknownRequestChangesNothing()
+	{
+		Login();
+		Session.FriendRequests.Add(new FriendRequest { ID = 1003, RequestID = 501, Name = "Ann" });
+		Session.FriendRequests.Add(new FriendRequest { ID = 1004, RequestID = 502, Name = "Bob" });
+		AppBootstrap.AcceptFriendRequest(1003, 501);
+		PlayMode.RunUntil(() => Session.FriendRequests.Count == 1, 300);
+		Assert.Contains(1003u, FriendIdRegistry.FriendIds);
+
+		Session.FriendRequests.Add(new FriendRequest { ID = 1003, RequestID = 501, Name = "Ann" });
+		AppBootstrap.DeclineFriendRequest(501);
+		PlayMode.Run(60);
+		Assert.Equal(2, Session.FriendRequests.Count);
+	}
+
+	[Fact]
+	public void JukeboxPlaylistTracksPlayFromTheAssetServerAndVotesNeedATrack()
+	{
+		Login();
+		var list = Call<PlayerPlaylist>(cb => AppBootstrap.GetPlaylist("Pop", cb));
+		Assert.Equal(new[] { "Morning", "Evening" }, list.PlayInfoArray.Select(p => p.Name));
+		Assert.Equal(AppBootstrap.AssetUrl.TrimEnd('/') + "/music/morning.ogg", AppBootstrap.FixJukeboxLink(list.PlayInfoArray[0].Path));
+		Assert.Empty(Call<PlayerPlaylist>(cb => AppBootstrap.GetPlaylist("Rock", cb)).PlayInfoArray ?? new PlayInfo[0]);
+		Assert.False(Call<GenericResponse>(cb => AppBootstrap.RecordJukeboxVote(11, 1, cb)).Error);
+		Assert.True(Call<GenericResponse>(cb => AppBootstrap.RecordJukeboxVote(0, 1, cb)).Error);
+	}
+
+	[Fact]
+	public void RewardsComeWithTheirTypeAndAMissingIconStillAnswers()
+	{
+		Login();
+		var gold = Call<GameReward>(cb => AppBootstrap.GetReward(2, cb));
+		Assert.Equal((int)Constants.GameRewardType.Gold, gold.RewardType);
+		Assert.Equal(3, gold.RewardValue);
+		var item = Call<GameReward>(cb => AppBootstrap.GetReward(3, cb));
+		Assert.Equal("A red hat", item.RewardDescription);
+		Assert.False(System.IO.File.Exists(AppBootstrap.GetGameRewardIconLocalPath(item.RewardIcon)));
+	}
+}
