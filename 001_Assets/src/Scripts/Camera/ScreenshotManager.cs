@@ -67,6 +67,7 @@ public class ScreenshotManager
         foreach (var item in items)
         {
             if (existingIds.Contains(item.PlayerItemID)) continue;
+            existingIds.Add(item.PlayerItemID);
 
             bool isLoaded = false;
             var path = item.ResourcePath;

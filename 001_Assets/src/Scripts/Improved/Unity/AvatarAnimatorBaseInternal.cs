@@ -273,6 +273,7 @@ public class AvatarAnimatorBaseInternal : MonoBehaviour
 
                 SetFloat(AnimatorMagnitudeProperty, magnitude);
                 SetFloat(AnimatorAngleProperty, axisRotation * 0.01f);
+                SetFloat(AnimatorFloorAngleProperty, groundAngle);
                 SetFloat(AnimatorFlyVerticalProperty, flyAxis);
                 SetBool(AnimatorIsCrouchProperty, isCrouch);
 

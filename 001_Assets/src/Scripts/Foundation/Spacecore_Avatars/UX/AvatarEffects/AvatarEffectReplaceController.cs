@@ -14,7 +14,7 @@ internal class AvatarEffectReplaceController : AvatarEffectBase
 
     public override void Initialise(AvatarEffectBaseInternal baseEffect)
     {
-        _animator = baseEffect.AvatarA.GetComponent<Animator>();
+        _animator = baseEffect.AvatarA.GetComponentInChildren<Animator>();
     }
 
     public override void Play()
