@@ -260,7 +260,6 @@ public class QuickClothingWindow : EditorWindow {
 				mesh = UnityEngine.Object.Instantiate (mesh);
 				mesh.vertices = verticies;
 
-				go.transform.localScale = new Vector3 (this.FinalScale, this.FinalScale, this.FinalScale);
 				Debug.Log ("Resize complete");
 
 				// Load the original and target body data, as well as lookup
@@ -326,6 +325,7 @@ public class QuickClothingWindow : EditorWindow {
 					meshFilter.sharedMesh = mesh;
 				}
 			}
+			go.transform.localScale = new Vector3 (this.FinalScale, this.FinalScale, this.FinalScale);
 			gender = this.CustomGender;
 
 		} else if (SkeletonIndex == 1) {
@@ -335,12 +335,12 @@ public class QuickClothingWindow : EditorWindow {
 		}
 
 		// Convert to correct type as ClothingItemSettings is in a different assembly.
-		var t = Type.GetType ("ClothingItemSettings");
+		var t = typeof (ClothingItemSettingsBaseInternal);
 		var component = go.AddComponent (t) as ClothingItemSettingsBaseInternal;
 		component.Gender = gender;
 		component.Skeleton = (gender == Gender.Male ? 1 : 2);
 
-        var virtualGoodType = Type.GetType("VirtualGood");
+        var virtualGoodType = typeof(space.ValviVik.VirtualGoodBaseInternal);
         var component2 = go.AddComponent(virtualGoodType) as space.ValviVik.VirtualGoodBaseInternal;
         component2.Description = new space.ValviVik.VirtualGoodDescription() {
             Brand = CreatorSettings.Stored.Business,
