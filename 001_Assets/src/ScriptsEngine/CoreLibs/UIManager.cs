@@ -277,6 +277,7 @@ public class UIManager : MonoBehaviour
 
     void Update()
     {
+        if (_mainUI == null) return; // no HUD yet (login, loading): no shortcuts
         // FREE KEYBOARD WINDOW SHORTCUTS GO HERE
         if (Input.GetKeyUp(KeyCode.F1))
         {
@@ -579,7 +580,7 @@ public class AuctionItemBaseInternal : MonoBehaviour
             AppBootstrap.BidForAuctionItem(AuctionInfo.ID, bid, response =>
             {
                 if (response.Code == 0) InfoWinBaseInternal.Show(Translation.Get("AuctionBidFailed") + " " + response.Message);
-                else UIManager.AuctionWin.MyAuctionOnClick();
+                else UIManager.AuctionWin.MyAuctionsBtnOnClick();
             });
         }
         else
