@@ -1,3 +1,4 @@
+// Stand-in for the outside library EditorCoroutine: only the members the project calls, written from its callers.
 using System.Collections;
 using UnityEditor;
 

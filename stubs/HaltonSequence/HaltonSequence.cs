@@ -1,3 +1,4 @@
+// Stand-in for the outside library HaltonSequence: only the members the project calls, written from its callers.
 using UnityEngine;
 
 // Halton low-discrepancy sequence in 3D (bases 2, 3, 5).

@@ -1,3 +1,4 @@
+// Stand-in for the outside library KDTree: only the members the project calls, written from its callers.
 using System;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+// Stand-in for the outside library LeanTween: only the members the project calls, written from its callers.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,4 @@
+// Stand-in for the outside library TextureScale: only the members the project calls, written from its callers.
 using UnityEngine;
 
 // Resizes a readable texture in place, sampling its old pixels bilinearly.

@@ -1,3 +1,4 @@
+// Stand-in for the outside library VolumetricLight: only the members the project calls, written from its callers.
 using UnityEngine;
 
 // Volumetric scattering settings of a light; rendering has no effect in the stand-in, the values are held.

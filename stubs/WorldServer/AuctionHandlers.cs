@@ -1,3 +1,4 @@
+// Part of the game server's plain stand-in: the Auction calls.
 using System;
 using System.Linq;
 using System.Xml.Linq;

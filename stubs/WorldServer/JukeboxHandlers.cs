@@ -1,3 +1,4 @@
+// Part of the game server's plain stand-in: the Jukebox calls.
 using System.Linq;
 using System.Xml.Linq;
 

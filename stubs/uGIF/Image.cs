@@ -1,3 +1,4 @@
+// Stand-in for the outside library uGIF: only the members the project calls, written from its callers.
 using UnityEngine;
 
 namespace uGIF
