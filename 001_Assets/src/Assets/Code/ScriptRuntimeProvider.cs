@@ -728,7 +728,6 @@ namespace TeldeVik.Scripting.Types
 			}
 		}
 
-		[MoonSharpHidden]
 		public void OnFixedUpdate (Closure e)
 		{
 			if (eventReciever != null)
@@ -751,7 +750,6 @@ namespace TeldeVik.Scripting.Types
 			}
 		}
 
-		[MoonSharpHidden]
 		public void OnLateUpdate (Closure e)
 		{
 			if (eventReciever != null)
@@ -764,7 +762,6 @@ namespace TeldeVik.Scripting.Types
 			}
 		}
 
-		[MoonSharpHidden]
 		public void OnTriggerStart (Closure e)
 		{
 			OnTriggerStart (delegate(SGameObject g) {
@@ -772,7 +769,6 @@ namespace TeldeVik.Scripting.Types
 			});
 		}
 
-		[MoonSharpHidden]
 		public void OnTriggerStay (Closure e)
 		{
 			OnTriggerStay (delegate(SGameObject g) {
@@ -780,7 +776,6 @@ namespace TeldeVik.Scripting.Types
 			});
 		}
 
-		[MoonSharpHidden]
 		public void OnTriggerExit (Closure e)
 		{
 			OnTriggerExit (delegate(SGameObject g) {
@@ -788,7 +783,6 @@ namespace TeldeVik.Scripting.Types
 			});
 		}
 
-		[MoonSharpHidden]
 		public void OnCollisionEnter (Closure e)
 		{
 			OnCollisionEnter (delegate(SPhysicsHit hit) {
@@ -796,7 +790,6 @@ namespace TeldeVik.Scripting.Types
 			});
 		}
 
-		[MoonSharpHidden]
 		public void OnCollisionStay (Closure e)
 		{
 			OnCollisionStay (delegate(SPhysicsHit hit) {
@@ -804,7 +797,6 @@ namespace TeldeVik.Scripting.Types
 			});
 		}
 
-		[MoonSharpHidden]
 		public void OnCollisionExit (Closure e)
 		{
 			OnCollisionExit (delegate(SPhysicsHit hit) {
@@ -822,7 +814,6 @@ namespace TeldeVik.Scripting.Types
 			}
 		}
 
-		[MoonSharpHidden]
 		public void OnUpdate (Closure e)
 		{
 			if (eventReciever != null)
@@ -845,7 +836,6 @@ namespace TeldeVik.Scripting.Types
 			}
 		}
 
-		[MoonSharpHidden]
 		public void OnMouseDown (Closure e)
 		{
 			if (eventReciever != null)
