@@ -1,0 +1,39 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+// The host's part for window tests: the UI root as the scene holds it, and a window prefab in its plainest form
+// (the component, and a blank child for each UI field it references).
+static class Part2Ui
+{
+	public static void Root(string prefabField, Type window)
+	{
+		var root = new GameObject("UI");
+		root.AddComponent<CanvasScaler>();
+		var ui = root.AddComponent<UIManager>();
+		ui.CanvasScaler = root.GetComponent<CanvasScaler>();
+		ui.FullScreenFitter = new GameObject("FullScreenFitter");
+		new GameObject("ToolTip").AddComponent<ToolTipBaseInternal>();
+		typeof(UIManager).GetField(prefabField).SetValue(ui, Prefab(window));
+	}
+
+	public static GameObject Prefab(Type type)
+	{
+		var prefab = new GameObject(type.Name);
+		prefab.SetActive(false);
+		prefab.AddComponent<RectTransform>();
+		Component component = prefab.AddComponent(type);
+		foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Type t = field.FieldType;
+			if (t.IsAbstract || field.GetValue(component) != null || !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
+				continue;
+			var child = new GameObject(field.Name);
+			child.transform.SetParent(prefab.transform);
+			field.SetValue(component, t == typeof(GameObject) ? child : t == typeof(Transform) ? child.transform : child.AddComponent(t));
+		}
+		return prefab;
+	}
+}
