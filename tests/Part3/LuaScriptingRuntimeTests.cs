@@ -9,12 +9,15 @@ public class LuaScriptingRuntimeTests
 {
 	static readonly List<string> Errors = new List<string>();
 
-	static ScriptingRuntimeBaseInternal Run(string lua, int frames = 3)
+	static ScriptingRuntimeBaseInternal Run(string lua, int frames = 3, bool reset = true)
 	{
-		PlayMode.Reset();
-		Errors.Clear();
-		Application.logMessageReceived -= OnLog;
-		Application.logMessageReceived += OnLog;
+		if (reset)
+		{
+			PlayMode.Reset();
+			Errors.Clear();
+			Application.logMessageReceived -= OnLog;
+			Application.logMessageReceived += OnLog;
+		}
 		var go = new GameObject("Lamp");
 		go.AddComponent<Light>();
 		var runtime = go.AddComponent<ScriptingRuntimeBaseInternal>();
@@ -67,5 +70,69 @@ Space.Host.InvokeDelayed(function() obj.Name = obj.Name .. 'd' end, 2)", 5);
 		PlayMode.Run(40);
 		Assert.Equal("abcd", runtime.gameObject.name);
 		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void LuaFromOutsideRunsOnlyOnAPremiumGrid()
+	{
+		var search = typeof(App.WorldManager).GetField("allowPlayerSearch", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+		search.SetValue(null, false);
+		try
+		{
+			var runtime = Run("x = 1");
+			Session.Grid = new GridInfo { ID = 1 };
+			runtime.CallExecLua("Space.Host.ExecutingObject.Name = 'exec'");
+			PlayMode.Run(2);
+			Assert.Equal("Lamp", runtime.gameObject.name);
+			Assert.Contains(Errors, e => e.Contains("Executing Lua is not allowed on public grids"));
+			Session.Grid = new GridInfo { ID = 200 };
+			runtime.CallExecLua("Space.Host.ExecutingObject.Name = 'exec'");
+			PlayMode.Run(2);
+			Assert.Equal("exec", runtime.gameObject.name);
+		}
+		finally
+		{
+			search.SetValue(null, true);
+			Session.Grid = null;
+		}
+	}
+
+	[Fact]
+	public void NetworkMessagesReachSubscribersAndSendingIsCappedAt12PerSecond()
+	{
+		var runtime = Run(@"
+Space.Network.SubscribeToNetwork('score', function(m) Space.Host.ExecutingObject.Name = m.Key .. m.Message['n'] end)
+for i = 1, 14 do Space.Network.SendNetworkMessage('ping', 'x') end");
+		Assert.Single(Errors, e => e.Contains("exceeded threshold of 12 messages"));
+		runtime.OnRecieveMessage("UserScript2", new Dictionary<object, object> { { "k", "score" }, { "v", "{\"n\":5}" } });
+		PlayMode.Run(2);
+		Assert.Equal("score5", runtime.gameObject.name);
+	}
+
+	[Fact]
+	public void SharedFunctionOfOneScriptIsCalledFromAnotherWithTheArguments()
+	{
+		var callee = Run("Space.Shared.RegisterFunction('shop', 'sum', function(a, b) Space.Host.ExecutingObject.Name = 'sum' .. (a + b) end)", 2);
+		Run("Space.Shared.CallFunction('shop', 'sum', {2, 3})", 3, false);
+		Assert.Empty(Errors);
+		Assert.Equal("sum5", callee.gameObject.name);
+	}
+
+	[Fact]
+	public void TweenCallsTheClosureWithValuesUpToTheEnd()
+	{
+		var runtime = Run("Space.Tween.Tween(0, 10, 1, function(v) Space.Host.ExecutingObject.Name = tostring(v) end)", 60);
+		Assert.Empty(Errors);
+		Assert.Equal("10", runtime.gameObject.name);
+	}
+
+	[Fact]
+	public void ScriptErrorIsReportedWithItsLineAndAnEndlessLoopIsCut()
+	{
+		Run("local t = nil\nlocal n = t.field");
+		Assert.Contains(Errors, e => e.Contains("Script error while executing script attached to Lamp") && e.Contains("t.field"));
+		Errors.Clear();
+		var runtime = Run("while true do end", 3, false);
+		Assert.Contains(Errors, e => e.Contains("Execution of script went on too long"));
 	}
 }
