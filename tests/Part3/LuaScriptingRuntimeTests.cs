@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// A region's script object: the runtime starts from its Start coroutine and runs ScriptContents with the S* types.
+[Collection("PlayMode")]
+public class LuaScriptingRuntimeTests
+{
+	static readonly List<string> Errors = new List<string>();
+
+	static ScriptingRuntimeBaseInternal Run(string lua, int frames = 3, bool reset = true)
+	{
+		if (reset)
+		{
+			PlayMode.Reset();
+			Errors.Clear();
+			Application.logMessageReceived -= OnLog;
+			Application.logMessageReceived += OnLog;
+		}
+		var go = new GameObject("Lamp");
+		go.AddComponent<Light>();
+		var runtime = go.AddComponent<ScriptingRuntimeBaseInternal>();
+		runtime.ScriptContents = lua;
+		runtime.ScriptLibraries = new TextAsset[0];
+		runtime.Resources = new SResource[0];
+		runtime.Events = new SUnityEvent[0];
+		runtime.ObjectReferences = new SGameObjectReference[0];
+		PlayMode.Run(frames);
+		return runtime;
+	}
+
+	static void OnLog(string text, string stack, LogType type)
+	{
+		if (type == LogType.Error || type == LogType.Exception) Errors.Add(text);
+	}
+
+	[Fact]
+	public void ScriptReachesItsObjectComponentsAndGlobals()
+	{
+		var runtime = Run(@"
+local obj = Space.Host.ExecutingObject
+obj.Light.Intensity = Space.Math.Clamp(7, 0, 4)
+obj.Light.Color = Vector.New(Color.New(0.5, 0.25, 1, 1).R, 0, 0)
+obj.Name = Space.String.Replace('Lamp-on', '-', ' ') .. ' ' .. #{1,2,3}");
+		Assert.Empty(Errors);
+		Assert.True(runtime.Running);
+		Assert.Equal("Lamp on 3", runtime.gameObject.name);
+		Assert.Equal(4f, runtime.GetComponent<Light>().intensity);
+		Assert.Equal(0.5f, runtime.GetComponent<Light>().color.r);
+	}
+
+	[Fact]
+	public void CoroutineWaitsTheSecondsItYieldsAndDelayedCallbacksRunFromUpdate()
+	{
+		var runtime = Run(@"
+local obj = Space.Host.ExecutingObject
+function steps()
+  obj.Name = 'a'
+  coroutine.yield(1)
+  obj.Name = obj.Name .. 'b'
+  coroutine.yield()
+  obj.Name = obj.Name .. 'c'
+end
+Space.Host.StartCoroutine(steps)
+Space.Host.InvokeDelayed(function() obj.Name = obj.Name .. 'd' end, 2)", 5);
+		Assert.Equal("a", runtime.gameObject.name);
+		PlayMode.Run(40);
+		Assert.Equal("abc", runtime.gameObject.name);
+		PlayMode.Run(40);
+		Assert.Equal("abcd", runtime.gameObject.name);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void LuaFromOutsideRunsOnlyOnAPremiumGrid()
+	{
+		var search = typeof(App.WorldManager).GetField("allowPlayerSearch", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+		search.SetValue(null, false);
+		try
+		{
+			var runtime = Run("x = 1");
+			Session.Grid = new GridInfo { ID = 1 };
+			runtime.CallExecLua("Space.Host.ExecutingObject.Name = 'exec'");
+			PlayMode.Run(2);
+			Assert.Equal("Lamp", runtime.gameObject.name);
+			Assert.Contains(Errors, e => e.Contains("Executing Lua is not allowed on public grids"));
+			Session.Grid = new GridInfo { ID = 200 };
+			runtime.CallExecLua("Space.Host.ExecutingObject.Name = 'exec'");
+			PlayMode.Run(2);
+			Assert.Equal("exec", runtime.gameObject.name);
+		}
+		finally
+		{
+			search.SetValue(null, true);
+			Session.Grid = null;
+		}
+	}
+
+	[Fact]
+	public void NetworkMessagesReachSubscribersAndSendingIsCappedAt12PerSecond()
+	{
+		var runtime = Run(@"
+Space.Network.SubscribeToNetwork('score', function(m) Space.Host.ExecutingObject.Name = m.Key .. m.Message['n'] end)
+for i = 1, 14 do Space.Network.SendNetworkMessage('ping', 'x') end");
+		Assert.Single(Errors, e => e.Contains("exceeded threshold of 12 messages"));
+		runtime.OnRecieveMessage("UserScript2", new Dictionary<object, object> { { "k", "score" }, { "v", "{\"n\":5}" } });
+		PlayMode.Run(2);
+		Assert.Equal("score5", runtime.gameObject.name);
+	}
+
+	[Fact]
+	public void SharedFunctionOfOneScriptIsCalledFromAnotherWithTheArguments()
+	{
+		var callee = Run("Space.Shared.RegisterFunction('shop', 'sum', function(a, b) Space.Host.ExecutingObject.Name = 'sum' .. (a + b) end)", 2);
+		Run("Space.Shared.CallFunction('shop', 'sum', {2, 3})", 3, false);
+		Assert.Empty(Errors);
+		Assert.Equal("sum5", callee.gameObject.name);
+	}
+
+	[Fact]
+	public void TweenCallsTheClosureWithValuesUpToTheEnd()
+	{
+		var runtime = Run("Space.Tween.Tween(0, 10, 1, function(v) Space.Host.ExecutingObject.Name = tostring(v) end)", 60);
+		Assert.Empty(Errors);
+		Assert.Equal("10", runtime.gameObject.name);
+	}
+
+	[Fact]
+	public void ScriptErrorIsReportedWithItsLineAndAnEndlessLoopIsCut()
+	{
+		Run("local t = nil\nlocal n = t.field");
+		Assert.Contains(Errors, e => e.Contains("Script error while executing script attached to Lamp") && e.Contains("t.field"));
+		Errors.Clear();
+		var runtime = Run("while true do end", 3, false);
+		Assert.Contains(Errors, e => e.Contains("Execution of script went on too long"));
+	}
+}
