@@ -443,7 +443,7 @@ public class ShopWinBaseInternal : MonoBehaviour
 					return false;
 				}
 			}
-			else if (!inv.Name.ToLower().Contains(searchStr) && !inv.Description.ToLower().Contains(searchStr) && !inv.Brand.ToLower().Contains(searchStr))
+			else if (!inv.Name.ToLower().Contains(text) && !inv.Description.ToLower().Contains(text) && !inv.Brand.ToLower().Contains(text))
 			{
 				return false;
 			}

@@ -56,6 +56,7 @@ public class AvatarAnimationEffectBaseInternal : AvatarEffectBase
     public override void Initialise(AvatarEffectBaseInternal baseEffect)
     {
         Effect = baseEffect;
+        Started = Ended = false;
 
         if(Participant == AvatarParticipants.Initiator)
         {

@@ -175,7 +175,8 @@ public class AvatarEffectBaseInternal : SynchronisedObjectBaseInternal
             {
                 if(Looped)
                 {
-                    if(Session.AvatarID == NetworkOwnerID && !_stopLoop && Participants < 2)
+                    if(Session.AvatarID == NetworkOwnerID && !_stopLoop && Participants < 2) { SetParameters(AvatarA, AvatarB); return; }
+                    if(Session.AvatarID == NetworkOwnerID && _stopLoop && Participants < 2)
                     {
                         UIBaseInternal.ClearActivityButton(Translation.Get("ButtonStopLooping"));
                     }

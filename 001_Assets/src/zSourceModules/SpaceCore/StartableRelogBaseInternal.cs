@@ -25,7 +25,7 @@ public class StartableRelogBaseInternal : Startable
         }
         if ((Session.LoginWebServerTimestamp - lastLogin) > 3600 * (HoursToRelog > 1 ? HoursToRelog : 0))
         {
-            if (Session.LoginWebServerTimestamp - lastLogin < 3600 * HoursToRelog)
+            if (Session.LoginWebServerTimestamp - lastLogin > 3600 * HoursToRelog)
             {
                 PlayerPrefs.DeleteKey("LastLoginTime");
                 EndCallBack(true);

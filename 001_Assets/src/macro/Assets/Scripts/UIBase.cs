@@ -144,7 +144,7 @@ public class UIBaseInternal : MonoBehaviour
         private get
         {
             //Query to see if main ui has toolbar displayed
-            return UIManager.Instance != null ? UIManager.MainUI.gameObject.activeSelf : false;
+            return UIManager.Instance != null ? !UIManager.MainUI.gameObject.activeSelf : false;
         }
         set
         {
@@ -330,7 +330,7 @@ public class UIBaseInternal : MonoBehaviour
     /// </summary>
     public static bool HideToolbar
     {
-        get { return UIManager.MainUI.gameObject.activeSelf; }
+        get { return !UIManager.MainUI.gameObject.activeSelf; }
         set
         {
             if (value) { UIManager.MainUI.Hide(); }
