@@ -13,7 +13,7 @@ public class GameItemTests
 		return result;
 	}
 
-	static void Login()
+	internal static void Login()
 	{
 		PlayMode.Reset();
 		PlayMode.Pace = true;

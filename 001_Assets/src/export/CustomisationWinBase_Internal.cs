@@ -277,7 +277,7 @@ public class CustomisationWinBaseInternal : PreviewControlBaseInternal
 
             TargetObject = go;
             // Activate painting system
-            Manager.Init(go);
+            (Manager = go.AddComponent<PaintModeManager>()).Init(go);
 
             // Hide buttons and sliders, enable fonts
             Hide();

@@ -27,7 +27,7 @@ namespace ValviVik.PlayerAPI
         public static int RegionID => Preview ? 1 : WorldManager.GetRegionId();
 
         //! This property returns a PlayerID corresponding to the owner of the region.
-        public static PlayerID RegionOwner => new PlayerID(WorldManager.GetRegionId());
+        public static PlayerID RegionOwner => new PlayerID((int)WorldManager.GetOwnerId());
 
         //! This property returns the name of the current region.
         public static string RegionName => Preview ? "Preview Test" : WorldManager.GetRegionName();

@@ -47,6 +47,9 @@ public class UserRoomsWinBaseInternal : MonoBehaviour
 
         AppBootstrap.FetchRoomList(userid, delegate(UserRegions response)
         {
+            _allowedNumberOfRegions = response.NumberOfRegions;
+            _roomItemList.ForEach(item => item.Dispose());
+            _roomItemList.Clear();
             // load rooms
             for (var i = 0; i < 5; i++)
             {

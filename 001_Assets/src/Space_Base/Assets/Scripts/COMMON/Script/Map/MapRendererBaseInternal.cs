@@ -61,6 +61,7 @@ public class MapRendererBaseInternal : BaseScript {
 	}
 
 	public void Start() {
+		_mapRender = this;
 		CanUseMap = true;
 		InitLocalMap();
 		if (_mapType == MapType.Local) {
