@@ -11,8 +11,8 @@ using Xunit;
 [Collection("PlayMode")]
 public class CuratorStatusWindowTests
 {
-	// A local curator: GET api/1/<key>/items answers the account's items as JSON.
-	static HttpListener Curator(string json)
+	// A local curator: GET <path> (by default api/1/KEY1/items, the account's items) answers the JSON.
+	internal static HttpListener Curator(string json, string path = "/api/1/KEY1/items")
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -27,8 +27,8 @@ public class CuratorStatusWindowTests
 			{
 				HttpListenerContext ctx;
 				try { ctx = http.GetContext(); } catch { return; }
-				byte[] body = Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath == "/api/1/KEY1/items" ? json : "{}");
-				ctx.Response.StatusCode = ctx.Request.Url.AbsolutePath == "/api/1/KEY1/items" ? 200 : 403;
+				byte[] body = Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath == path ? json : "{}");
+				ctx.Response.StatusCode = ctx.Request.Url.AbsolutePath == path ? 200 : 403;
 				ctx.Response.OutputStream.Write(body, 0, body.Length);
 				ctx.Response.Close();
 			}

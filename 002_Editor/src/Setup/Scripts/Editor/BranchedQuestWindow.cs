@@ -24,7 +24,7 @@ public class BranchedQuestWindow : EditorWindow
     public static void ShowEditor(QuestDesignerBaseInternal quest)
     {
         BranchedQuestWindow window = GetWindow<BranchedQuestWindow>();
-        window._quest = Selection.activeGameObject.GetComponent<QuestDesignerBaseInternal>();
+        window._quest = quest;
         window._questSerialized = new SerializedObject(window._quest);
 
         window.Init();

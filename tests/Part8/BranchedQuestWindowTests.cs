@@ -1,0 +1,39 @@
+using System.Linq;
+using UnityEditor;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+[Collection("PlayMode")]
+public class BranchedQuestWindowTests
+{
+	static void Pass() => GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+
+	[Fact]
+	public void QuestInspectorOpensTheNodeEditorWhichAddsStepsAndReservesAnId()
+	{
+		PlayMode.Reset();
+		using var curator = CuratorStatusWindowTests.Curator("{\"id\":4711}", "/api/1/KEY1/quests/reserve");
+		EditorPrefs.SetString("CuratorAPIKey", "KEY1");
+		var quest = new GameObject("Quest").AddComponent<QuestDesignerBaseInternal>();
+		quest.QuestTitle = "Lost Cat";
+		quest.Steps = new[] { new QuestDesignerStep { Name = "Ask", NextStepIndex = -1 }, new QuestDesignerStep { Name = "Find", NextStepIndex = -1 } };
+		Selection.activeGameObject = null;
+
+		var inspector = Editor.CreateEditor(quest);
+		GuiInput.RunPass(inspector.OnInspectorGUI);
+		Assert.True(GuiInput.ClickButton("Open Quest Editor"));
+		GuiInput.RunPass(inspector.OnInspectorGUI);
+		Pass();
+		Assert.Equal(new[] { "Ask (0)", "Find (1)" }, GUI.Drawn.Where(c => c.Kind == "Window").Select(c => c.Text));
+
+		Assert.True(GuiInput.ClickButton("Add Step"));
+		Pass();
+		Assert.Equal(3, quest.Steps.Length);
+		Assert.Equal(-1, quest.Steps[2].NextStepIndex);
+		Assert.True(GuiInput.ClickButton("Reserve"));
+		Pass();
+		Assert.Equal(4711, quest.QuestID);
+		EditorWindow.GetWindow<BranchedQuestWindow>().Close();
+	}
+}
