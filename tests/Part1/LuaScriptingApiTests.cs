@@ -101,4 +101,22 @@ public class LuaScriptingApiTests
 		PlayMode.RunUntil(() => reader.name != "Reader", 300);
 		Assert.Equal("42", reader.name);
 	}
+
+	[Fact]
+	public void ScriptReachesInspectorReferencesAndEventsAndMissingOnesGiveNil()
+	{
+		PlayMode.Reset();
+		var door = new GameObject("Door");
+		int opened = 0;
+		var go = Script("local d = Space.Host.GetReference('door'); d.Active = false; Space.Host.InvokeEvent('open'); " +
+			"Space.Host.ExecutingObject.Name = tostring(Space.Host.GetReference('window'))");
+		var rt = go.GetComponent<ScriptingRuntimeBaseInternal>();
+		rt.ObjectReferences = new[] { new SGameObjectReference { Name = "door", Reference = door } };
+		rt.Events = new[] { new SUnityEvent { Name = "open", Event = new UnityEngine.Events.UnityEvent() } };
+		rt.Events[0].Event.AddListener(() => opened++);
+		PlayMode.Run(3);
+		Assert.False(door.activeSelf);
+		Assert.Equal(1, opened);
+		Assert.Equal("nil", go.name);
+	}
 }
