@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 // (the component, and a blank child for each UI field it references).
 static class Part2Ui
 {
-	public static void Root(string prefabField, Type window)
+	public static GameObject Root(string prefabField, Type window)
 	{
 		var root = new GameObject("UI");
 		root.AddComponent<CanvasScaler>();
@@ -16,7 +16,9 @@ static class Part2Ui
 		ui.CanvasScaler = root.GetComponent<CanvasScaler>();
 		ui.FullScreenFitter = new GameObject("FullScreenFitter");
 		new GameObject("ToolTip").AddComponent<ToolTipBaseInternal>();
-		typeof(UIManager).GetField(prefabField).SetValue(ui, Prefab(window));
+		var prefab = Prefab(window);
+		typeof(UIManager).GetField(prefabField).SetValue(ui, prefab);
+		return prefab;
 	}
 
 	public static GameObject Prefab(Type type)

@@ -1,0 +1,42 @@
+using System.Linq;
+using App;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+[Collection("PlayMode")]
+public class BundleWinTests
+{
+	static BundleData Bundle(BundleGroup.BundleGroupModeType mode, int value, params int[] itemIds) => new BundleData
+	{
+		BundleGroups = new[] { new BundleGroup { Mode = mode, ModeValue = value, Amount = value, Items = itemIds.Select(id => new BundleGroupItem { ItemID = id }).ToArray() } }
+	};
+
+	[Fact]
+	public void UsingABundlePreviewsWeightedDrawsOfItsItemsFromTheServer()
+	{
+		PlayMode.Reset();
+		PlayMode.Pace = true;
+		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
+		PlayMode.RunUntil(() => done, 300);
+		Part2Ui.Prefab(typeof(LoadingWinBaseInternal)).SetActive(true);
+		var prefab = Part2Ui.Root("BundleWinPrefab", typeof(BundleWinBaseInternal));
+		var row = Part2Ui.Prefab(typeof(SearchResultItemBaseInternal));
+		row.transform.SetParent(prefab.transform);
+		prefab.GetComponent<BundleWinBaseInternal>().OriginalItemObj = row;
+		var win = UIManager.BundleWin;
+		string[] Rows() => win.GetComponentsInChildren<SearchResultItemBaseInternal>(true).Where(r => r.ItemInfo != null && r.gameObject.activeSelf).Select(r => r.NameTxt.text).ToArray();
+
+		win.Show(7, "Starter Pack", Bundle(BundleGroup.BundleGroupModeType.Percentage, 150, 42, 44));
+		PlayMode.RunUntil(() => Rows().Length > 0, 300);
+		Assert.Equal("Starter Pack", win.TitleTxt.text);
+		Assert.Equal(3, Rows().Length);
+		Assert.All(Rows(), n => Assert.Contains(n, new[] { "Red Shirt", "Green Hat" }));
+
+		win.Show(7, "Hat Box", Bundle(BundleGroup.BundleGroupModeType.Amount, 1, 44));
+		PlayMode.RunUntil(() => Rows().Length == 1, 300);
+		Assert.Equal(new[] { "Green Hat" }, Rows());
+	}
+}
