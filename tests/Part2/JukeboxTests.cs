@@ -1,0 +1,43 @@
+using App;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+[Collection("PlayMode")]
+public class JukeboxTests
+{
+	static PlayerPlaylist List(int player, string name, params string[] tracks)
+	{
+		var infos = new PlayInfo[tracks.Length];
+		for (int i = 0; i < tracks.Length; i++) infos[i] = new PlayInfo { Id = player * 10 + i, Name = tracks[i], Brand = "Band", Path = "music/" + tracks[i] + ".ogg" };
+		return new PlayerPlaylist { PlayerId = player, PlayerName = name, PlayInfoArray = infos };
+	}
+
+	[Fact]
+	public void JukeboxInTheSceneOpensTheWindowAndTheRegionQueuePlaysRoundRobin()
+	{
+		PlayMode.Reset();
+		PlayMode.Pace = true;
+		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
+		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
+		PlayMode.RunUntil(() => done, 300);
+		Part2Ui.Root("JukeboxWinPrefab", typeof(JukeboxWinBaseInternal));
+		new GameObject("Jukebox").AddComponent<JukeboxVolumeHintBaseInternal>().MusicCategory = "Pop";
+		PlayMode.Frame();
+		var win = UIManager.JukeboxWin;
+		Assert.True(win.gameObject.activeSelf);
+		Assert.Equal("Pop", win.MusicCategory);
+
+		win.UpdateAllPlaylists(0, 5, 2, 1, new JukeboxPlayerLists { List(1002, "Ann", "Sunrise", "Dusk"), List(1003, "Bob", "Rain") });
+		Assert.Equal("Sunrise", win.PlayingSongNameTxt.text);
+		Assert.Equal("Ann", win.PlayingUserNameTxt.text);
+		Assert.Equal("Rain", win.WaitingSongNameTxt.text);
+		Assert.Equal("(2)", win.VoteUpTxt.text);
+
+		win.UpdateCurrentPlaying(1, 6, 0, 0);
+		Assert.Equal("Rain", win.PlayingSongNameTxt.text);
+		Assert.Equal("Dusk", win.WaitingSongNameTxt.text);
+	}
+}
