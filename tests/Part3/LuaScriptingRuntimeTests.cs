@@ -135,4 +135,20 @@ for i = 1, 14 do Space.Network.SendNetworkMessage('ping', 'x') end");
 		var runtime = Run("while true do end", 3, false);
 		Assert.Contains(Errors, e => e.Contains("Execution of script went on too long"));
 	}
+
+	[Fact]
+	public void ClickOnAnObjectRunsTheScriptsClickClosure()
+	{
+		var runtime = Run(@"
+local obj = Space.Host.ExecutingObject
+local click = obj.AddClickable()
+click.Tooltip = 'Ring the bell'
+click.OnClick(function() obj.Name = 'rung' end)");
+		var clickable = runtime.GetComponent<ClickableBaseInternal>();
+		Assert.Equal("Ring the bell", clickable.Tooltip);
+		clickable.InvokeClick();
+		PlayMode.Run(2);
+		Assert.Empty(Errors);
+		Assert.Equal("rung", runtime.gameObject.name);
+	}
 }
