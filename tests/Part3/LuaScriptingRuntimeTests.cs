@@ -20,6 +20,7 @@ public class LuaScriptingRuntimeTests
 		}
 		var go = new GameObject("Lamp");
 		go.AddComponent<Light>();
+		go.AddComponent<AudioReactiveBaseInternal>();
 		var runtime = go.AddComponent<ScriptingRuntimeBaseInternal>();
 		runtime.ScriptContents = lua;
 		runtime.ScriptLibraries = new TextAsset[0];
@@ -42,12 +43,14 @@ public class LuaScriptingRuntimeTests
 local obj = Space.Host.ExecutingObject
 obj.Light.Intensity = Space.Math.Clamp(7, 0, 4)
 obj.Light.Color = Vector.New(Color.New(0.5, 0.25, 1, 1).R, 0, 0)
+obj.AudioReactive.MinValue = obj.AudioReactive.Power + 0.25
 obj.Name = Space.String.Replace('Lamp-on', '-', ' ') .. ' ' .. #{1,2,3}");
 		Assert.Empty(Errors);
 		Assert.True(runtime.Running);
 		Assert.Equal("Lamp on 3", runtime.gameObject.name);
 		Assert.Equal(4f, runtime.GetComponent<Light>().intensity);
 		Assert.Equal(0.5f, runtime.GetComponent<Light>().color.r);
+		Assert.Equal(0.25f, runtime.GetComponent<AudioReactiveBaseInternal>().MinValue);
 	}
 
 	[Fact]
