@@ -20,6 +20,7 @@ public class LuaScriptingRuntimeTests
 		}
 		var go = new GameObject("Lamp");
 		go.AddComponent<Light>();
+		go.AddComponent<AudioReactiveBaseInternal>();
 		var runtime = go.AddComponent<ScriptingRuntimeBaseInternal>();
 		runtime.ScriptContents = lua;
 		runtime.ScriptLibraries = new TextAsset[0];
@@ -42,12 +43,14 @@ public class LuaScriptingRuntimeTests
 local obj = Space.Host.ExecutingObject
 obj.Light.Intensity = Space.Math.Clamp(7, 0, 4)
 obj.Light.Color = Vector.New(Color.New(0.5, 0.25, 1, 1).R, 0, 0)
+obj.AudioReactive.MinValue = obj.AudioReactive.Power + 0.25
 obj.Name = Space.String.Replace('Lamp-on', '-', ' ') .. ' ' .. #{1,2,3}");
 		Assert.Empty(Errors);
 		Assert.True(runtime.Running);
 		Assert.Equal("Lamp on 3", runtime.gameObject.name);
 		Assert.Equal(4f, runtime.GetComponent<Light>().intensity);
 		Assert.Equal(0.5f, runtime.GetComponent<Light>().color.r);
+		Assert.Equal(0.25f, runtime.GetComponent<AudioReactiveBaseInternal>().MinValue);
 	}
 
 	[Fact]
@@ -134,5 +137,21 @@ for i = 1, 14 do Space.Network.SendNetworkMessage('ping', 'x') end");
 		Errors.Clear();
 		var runtime = Run("while true do end", 3, false);
 		Assert.Contains(Errors, e => e.Contains("Execution of script went on too long"));
+	}
+
+	[Fact]
+	public void ClickOnAnObjectRunsTheScriptsClickClosure()
+	{
+		var runtime = Run(@"
+local obj = Space.Host.ExecutingObject
+local click = obj.AddClickable()
+click.Tooltip = 'Ring the bell'
+click.OnClick(function() obj.Name = 'rung' end)");
+		var clickable = runtime.GetComponent<ClickableBaseInternal>();
+		Assert.Equal("Ring the bell", clickable.Tooltip);
+		clickable.InvokeClick();
+		PlayMode.Run(2);
+		Assert.Empty(Errors);
+		Assert.Equal("rung", runtime.gameObject.name);
 	}
 }
