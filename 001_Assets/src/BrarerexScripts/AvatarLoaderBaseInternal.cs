@@ -788,6 +788,7 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 					}, 0, delegate(string e)
 					{
 						Debug.LogWarning("Unable to download asset for clothing - may be corrupted? " + e + ", AvID: " + data.AvatarID);
+						if (Skeleton != null) loadedClothingCount = IncrementAndAssignClothing(data, isSelf, onLoadComplete, optimizeRedundantMeshes, loadedClothingCount, skelRender);
 					});
 					if (!isSelf)
 					{

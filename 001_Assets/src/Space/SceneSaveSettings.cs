@@ -13,6 +13,7 @@ using UnityEngine.SceneManagement;
 #pragma warning disable 618
 
 
+[CustomEditor(typeof(SceneSaveSettingsBaseInternal))]
 public class SceneSaveSettingsEditorBaseInternal:Editor
 {
     #region Inspector
@@ -732,15 +733,15 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
                 {
                     continue;
                 }
-                if (ApplyTextureSettings(target.CompressionStandalone, textureImporter, "Standalone") ||
-                    ApplyTextureSettings(target.CompressionStandalone, textureImporter, "WSAPlayer") ||
-                    ApplyTextureSettings(target.CompressionMobile, textureImporter, "Android") ||
-                    ApplyTextureSettings(target.CompressionMobile, textureImporter, "iPhone") ||
-                    ApplyTextureSettings(target.CompressionMobile, textureImporter, "WP8") ||
-                    ApplyTextureSettings(target.CompressionMobile, textureImporter, "PSP2") ||
-                    ApplyTextureSettings(target.CompressionConsole, textureImporter, "XboxOne") ||
-                    ApplyTextureSettings(target.CompressionConsole, textureImporter, "PS4") ||
-                    ApplyTextureSettings(target.CompressionConsole, textureImporter, "WiiU") ||
+                if (ApplyTextureSettings(target.CompressionStandalone, textureImporter, "Standalone") |
+                    ApplyTextureSettings(target.CompressionStandalone, textureImporter, "WSAPlayer") |
+                    ApplyTextureSettings(target.CompressionMobile, textureImporter, "Android") |
+                    ApplyTextureSettings(target.CompressionMobile, textureImporter, "iPhone") |
+                    ApplyTextureSettings(target.CompressionMobile, textureImporter, "WP8") |
+                    ApplyTextureSettings(target.CompressionMobile, textureImporter, "PSP2") |
+                    ApplyTextureSettings(target.CompressionConsole, textureImporter, "XboxOne") |
+                    ApplyTextureSettings(target.CompressionConsole, textureImporter, "PS4") |
+                    ApplyTextureSettings(target.CompressionConsole, textureImporter, "WiiU") |
                     ApplyTextureSettings(target.CompressionWebGL, textureImporter, "WebGL"))
                 {
                     assetsToRewrite.Add(assetPath);
@@ -752,15 +753,15 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
                 if (audioImporter != null)
                 {
                     {
-                        if (ApplyAudioSettings(target.CompressionStandalone, audioImporter, "Standalone") ||
-                            ApplyAudioSettings(target.CompressionStandalone, audioImporter, "WSAPlayer") ||
-                            ApplyAudioSettings(target.CompressionMobile, audioImporter, "Android") ||
-                            ApplyAudioSettings(target.CompressionMobile, audioImporter, "iPhone") ||
-                            ApplyAudioSettings(target.CompressionMobile, audioImporter, "WP8") ||
-                            ApplyAudioSettings(target.CompressionMobile, audioImporter, "PSP2") ||
-                            ApplyAudioSettings(target.CompressionConsole, audioImporter, "XboxOne") ||
-                            ApplyAudioSettings(target.CompressionConsole, audioImporter, "PS4") ||
-                            ApplyAudioSettings(target.CompressionConsole, audioImporter, "WiiU") ||
+                        if (ApplyAudioSettings(target.CompressionStandalone, audioImporter, "Standalone") |
+                            ApplyAudioSettings(target.CompressionStandalone, audioImporter, "WSAPlayer") |
+                            ApplyAudioSettings(target.CompressionMobile, audioImporter, "Android") |
+                            ApplyAudioSettings(target.CompressionMobile, audioImporter, "iPhone") |
+                            ApplyAudioSettings(target.CompressionMobile, audioImporter, "WP8") |
+                            ApplyAudioSettings(target.CompressionMobile, audioImporter, "PSP2") |
+                            ApplyAudioSettings(target.CompressionConsole, audioImporter, "XboxOne") |
+                            ApplyAudioSettings(target.CompressionConsole, audioImporter, "PS4") |
+                            ApplyAudioSettings(target.CompressionConsole, audioImporter, "WiiU") |
                             ApplyAudioSettings(target.CompressionWebGL, audioImporter, "WebGL"))
                         {
                             assetsToRewrite.Add(assetPath);

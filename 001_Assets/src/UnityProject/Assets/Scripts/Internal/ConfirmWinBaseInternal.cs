@@ -26,6 +26,10 @@ public class ConfirmWinBaseInternal : MonoBehaviour {
         }
     }
 
+    private void Awake() {
+        _self = this;
+    }
+
     //
     // Variables
     //

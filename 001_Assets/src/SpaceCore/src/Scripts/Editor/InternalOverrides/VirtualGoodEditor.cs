@@ -23,6 +23,7 @@ using Random = UnityEngine.Random;
 namespace space.ValviVik
 {
     using SubmissionService = SpaceComms.SubmissionService;
+    [CustomEditor(typeof(VirtualGoodBaseInternal), true)]
     public class VirtualGoodEditorBaseInternal : Editor
     {
         private readonly ValidationList<VirtualGoodBaseInternal> mRules;

@@ -611,7 +611,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 		GenericResponse errorMessage = Deserialize<GenericResponse>(www.text);
 		if (result != null)
 		{
-			if (errorMessage.Code == 0)
+			if (errorMessage.Code != Constants.CommonResponseCodes.Succeed)
 			{
 				result(false, errorMessage.Message);
 			}

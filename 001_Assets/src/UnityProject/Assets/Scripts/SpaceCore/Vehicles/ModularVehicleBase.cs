@@ -466,7 +466,7 @@ public class ModularWheel
 
 		if (Backward)
 			if (forward < 0)
-				WheelCollider.motorTorque = Mathf.Lerp(0, -BackwardTorque, forward * -1);
+				WheelCollider.motorTorque = Mathf.Lerp(0, BackwardTorque, forward * -1);
 
 		if (Left)
 			if (steering < 0)
