@@ -7,7 +7,7 @@ namespace WorldServer
 {
     public static partial class Program
     {
-        static XElement GameItem(XElement item) => new XElement("GameItem", item.Attributes().Where(a => a.Name != "Owner" && a.Name != "Game").Select(a => new XElement(a.Name, a.Value)));
+        static XElement GameItem(XElement item) => new XElement("GameItem", item.Attributes().Where(a => a.Name != "Owner" && a.Name != "Game").Select(a => a.Name == "Customization" ? CustomizationNode(a.Value) : new XElement(a.Name, a.Value)));
 
         static XElement ItemNode(XElement shopItem, XElement owned) => new XElement("Node",
             new XElement("GameItemNode", new XElement("Data", GameItem(shopItem).Elements())),
