@@ -16,12 +16,15 @@ static class UIBlank
 		foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			Type t = field.FieldType;
+			if (t.IsArray && field.GetValue(component) == null)
+				field.SetValue(component, Array.CreateInstance(t.GetElementType(), 0));
 			if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject) || t.IsAbstract || field.GetValue(component) as Object != null)
 				continue;
 			var child = new GameObject(field.Name);
 			child.transform.SetParent(go.transform);
 			Type item = items.FirstOrDefault(i => i.field == field.Name).type ?? (t.Assembly == type.Assembly && t.Assembly != typeof(Object).Assembly && depth > 0 ? t : null);
 			Component built = item != null ? Build(item, child, depth - 1, items) : null;
+			child.SetActive(!items.Any(i => i.field == field.Name));
 			field.SetValue(component, t == typeof(GameObject) ? child : t == typeof(Transform) ? child.transform : built ?? child.AddComponent(t));
 		}
 		return component;

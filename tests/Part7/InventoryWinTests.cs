@@ -1,0 +1,40 @@
+using System.Linq;
+using App;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The inventory window in picker mode from the mail window: refresh from the server, pick an item, send it with a price;
+// the item leaves the sender's inventory.
+[Collection("PlayMode")]
+public class InventoryWinTests
+{
+	[Fact]
+	public void PickedItemIsMailedWithAPriceAndLeavesTheInventory()
+	{
+		GameItemTests.Login();
+		UIBlank.Window<MailWinBaseInternal>("MailWinPrefab", ("OriginalMailItemObj", typeof(MailItemBaseInternal)), ("ListItemOriginalObj", typeof(ListItemBaseInternal)));
+		UIBlank.Window<InventoryWinBaseInternal>("InventoryWinPrefab", ("OriginalInventoryObj", typeof(InventoryItemBaseInternal)),
+			("OriginalCategoryObj", typeof(CategoryItemBaseInternal)), ("OriginalSubCategoryObj", typeof(CategoryItemBaseInternal)));
+		UIManager.MailWin.ShowSendMail(1002);
+		UIManager.MailWin.AttachBtnOnClick();
+		UIManager.InventoryWin.RefreshBtnOnClick();
+		PlayMode.RunUntil(() => UIManager.InventoryWin.RefreshBtn.interactable, 300);
+		UIManager.InventoryWin.SelectCategory("Keys");
+		InventoryItemBaseInternal key = Object.FindObjectsOfType<InventoryItemBaseInternal>().Single(i => i.gameObject.activeInHierarchy);
+		Assert.Equal("Chest Key", key.ItemInfo.Name);
+		key.ItemOnClick();
+		Assert.False(UIManager.InventoryWin.gameObject.activeSelf);
+		Assert.Equal("Chest Key", UIManager.MailWin.AttachmentNameTxt.text);
+
+		UIManager.MailWin.ContentInput.text = "A key for you";
+		UIManager.MailWin.PriceInput.text = "10";
+		UIManager.MailWin.MiosToggle.isOn = true;
+		UIManager.MailWin.SendBtnOnClick();
+		PlayMode.RunUntil(() => UIManager.MailWin.InboxPanelObj.activeSelf, 300);
+		bool refreshed = false;
+		Session.Inventory.Refresh(() => refreshed = true);
+		PlayMode.RunUntil(() => refreshed, 300);
+		Assert.DoesNotContain(Session.Inventory, i => i.Name == "Chest Key");
+	}
+}
