@@ -11,7 +11,7 @@ public static partial class Session
     public static string UserName;
     public static string SessionID;
     public static bool IsGuest;
-    public static GridInfo Grid;
+    public static GridInfo Grid = new GridInfo();
     public static FriendRequests FriendRequests;
     public static bool ProductionServer;
 

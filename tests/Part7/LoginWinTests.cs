@@ -1,0 +1,65 @@
+using ValviVik.Teldevik.Utility;
+using App;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The login screens: the login window logs in and enters the world; the sign-up window makes a guest account and enters it.
+[Collection("PlayMode")]
+public class LoginWinTests
+{
+	static LoginUIBaseInternal Open()
+	{
+		PlayMode.Reset();
+		PlayMode.Pace = true;
+		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
+		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		Session.UserName = null;
+		WorldManager.ClearScene();
+		Prefabs.Register();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		UIBlank.Window<LoginUIBaseInternal>("LoginUIMiniPrefab");
+		UIManager.LoginUI.gameObject.SetActive(true);
+		return UIManager.LoginUI;
+	}
+
+	[Fact]
+	public void LoginWindowLogsInAndLoadsTheLastVisitedRegion()
+	{
+		LoginWinBaseInternal win = Open().LoginWin;
+		win.UsernameInput.text = "tester";
+		win.PasswordInput.text = "secret";
+		win.LoginBtnOnClick();
+		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21, 600);
+		Assert.Equal("tester", Session.UserName);
+		Assert.False(UIManager.LoginUI.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WrongPasswordShowsTheServersReasonAndKeepsTheWindow()
+	{
+		LoginWinBaseInternal win = Open().LoginWin;
+		win.UsernameInput.text = "tester";
+		win.PasswordInput.text = "wrong";
+		win.LoginBtnOnClick();
+		PlayMode.RunUntil(() => win.LoginBtn.interactable, 300);
+		Assert.Equal("Invalid username or password.", win.ErrorInfo.text);
+		Assert.Null(Session.UserName);
+	}
+
+	[Fact]
+	public void GuestSignUpMakesTheAccountAndEntersTheWorld()
+	{
+		SignUpWinBaseInternal win = Open().SignUpWin;
+		win.SetGuest(true);
+		win.NameInput.text = "Guest";
+		win.ContinueBtnOnClick();
+		Assert.Equal("LoginUILongerName".Translate(), win.ErrorInfo.text);
+		string name = "Visitor" + System.Environment.TickCount % 100000;
+		win.NameInput.text = name;
+		win.ContinueBtnOnClick();
+		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21, 600);
+		Assert.Equal(name, Session.UserName);
+		Assert.True(Session.IsGuest);
+	}
+}
