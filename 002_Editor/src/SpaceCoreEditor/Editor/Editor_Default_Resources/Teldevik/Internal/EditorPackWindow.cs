@@ -195,7 +195,7 @@ public class EditorPackWindow : EditorWindow
 					{
 						if(EditorSceneManager.SaveCurrentModifiedScenesIfUserWantsTo())
 						{
-							EditorSceneManager.OpenScene("Sample Art/Quickstart Vehicle.unity");
+							EditorSceneManager.OpenScene("Assets/Sample Art/Quickstart Vehicle.unity");
 							Close();
 						}
 					}

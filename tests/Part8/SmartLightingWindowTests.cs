@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+using UnityEditor;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.StandIn;
+using Xunit;
+
+[Collection("PlayMode")]
+public class SmartLightingWindowTests
+{
+	static void Pass() => GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+
+	[Fact]
+	public void BakedTabAppliesTheBakeSettingsAndBuildsAProbeRigOverTheNavMesh()
+	{
+		PlayMode.Reset();
+		BakedNavMesh.Triangulation = new NavMeshTriangulation { vertices = new[] { Vector3.zero, new Vector3(40, 0, 0), new Vector3(0, 0, 40) }, indices = new[] { 0, 1, 2 }, areas = new[] { 0 } };
+		try
+		{
+			Assert.True(UnityEditor.StandIn.Menu.Run("Space/Lighting/Smart Lighting Presets"));
+			Pass();
+			Assert.True(GuiInput.ClickButton("Apply"));
+			Pass();
+		}
+		finally { BakedNavMesh.Triangulation = null; }
+
+		// Indoors, no baking: building-sized resolutions, GI off, progressive lightmapper for static lighting.
+		Assert.Equal((7f, 0.1f), (LightmapEditorSettings.bakeResolution, LightmapEditorSettings.realtimeResolution));
+		Assert.False(Lightmapping.bakedGI || Lightmapping.realtimeGI);
+		Assert.Equal(LightmapEditorSettings.Lightmapper.ProgressiveCPU, LightmapEditorSettings.lightmapper);
+		var placer = GameObject.Find("Automatic Light Probe Rig").GetComponentInChildren<ProbeNavMesh>();
+		Assert.Equal(20f, placer.Density);
+		Assert.Equal(4, placer.Levels.Length);
+		Assert.NotEmpty(placer.GetComponent<LightProbeGroup>().probePositions);
+		EditorWindow.GetWindow<SmartLightingWindow>().Close();
+	}
+
+	[Fact]
+	public void PresetsTabSavesTheSceneAsAPresetAppliesItAndBuildsTheThreeLightRig()
+	{
+		PlayMode.Reset();
+		var oldSun = new GameObject("Old Sun").AddComponent<Light>();
+		oldSun.type = LightType.Directional;
+		oldSun.intensity = 0.7f;
+		string name = "Part8 Dusk " + Guid.NewGuid().ToString("N").Substring(0, 6);
+		UnityEditor.StandIn.Answers.Panel = "Assets/Lighting/" + name + ".asset";
+		UnityEditor.StandIn.Menu.Run("Space/Lighting/Smart Lighting Presets");
+		Pass();
+		Assert.True(GuiInput.ClickButton("Presets"));
+		Pass();
+		Assert.True(GuiInput.ClickButton("Save Current Scene to Preset"));
+		Pass();
+		UnityEditor.StandIn.Answers.Panel = "";
+
+		SmartLightingWindow.Init();
+		Pass();
+		Assert.True(GuiInput.ClickButton(name));
+		Pass();
+		var applied = UnityEngine.Object.FindObjectsOfType<Light>().Single(l => l.type == LightType.Directional);
+		Assert.Equal(("Directional Light", 0.7f), (applied.name, applied.intensity));
+
+		Assert.True(GuiInput.ClickButton("Apply"));
+		Pass();
+		var rig = UnityEngine.Object.FindObjectOfType<SmartLightingInstanceBaseInternal>().transform;
+		Assert.Equal(new[] { "Sun Light", "Sky Light", "Bounce Light" }, Enumerable.Range(0, rig.childCount).Select(i => rig.GetChild(i).name));
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Light>().Count(l => l.type == LightType.Directional));
+		Assert.Equal(1.25f, rig.GetChild(0).GetComponent<Light>().intensity);
+		Assert.Equal(UnityEngine.Rendering.AmbientMode.Trilight, RenderSettings.ambientMode);
+		Assert.False(RenderSettings.fog);
+		EditorWindow.GetWindow<SmartLightingWindow>().Close();
+	}
+}
