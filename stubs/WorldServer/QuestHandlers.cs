@@ -16,7 +16,8 @@ namespace WorldServer
         {
             var s = questStates.TryGetValue((user, (int)q.Attribute("QuestID")), out var st) ? st : (1, 0);
             return new XElement("Quest", new XElement("QuestID", (int)q.Attribute("QuestID")), new XElement("Name", (string)q.Attribute("Name") ?? ""),
-                new XElement("RewardID", (int?)q.Attribute("RewardID") ?? 0), new XElement("Status", s.Item1), new XElement("CurrentStep", s.Item2));
+                new XElement("RewardID", (int?)q.Attribute("RewardID") ?? 0), new XElement("Status", s.Item1), new XElement("CurrentStep", s.Item2),
+                new XElement("Description", (string)q.Attribute("Description") ?? ""), new XElement("BackgroundName", (string)q.Attribute("BackgroundName") ?? ""), new XElement("Type", (int?)q.Attribute("Type") ?? 0));
         }
 
         // The quest's reward paid to the user (gold: Credits, silver: Mios); RewardID 0 when there is none.

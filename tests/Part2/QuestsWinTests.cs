@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using App;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("PlayMode")]
+public class QuestsWinTests
+{
+	[Fact]
+	public void StartedQuestsFromTheServerAreListedUnderTheirTypeAndFilteredBySearch()
+	{
+		PlayMode.Reset();
+		PlayMode.Pace = true;
+		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
+		PlayMode.RunUntil(() => done, 300);
+		int accepted = 0;
+		AppBootstrap.RequestQuestAccept(1, -1, r => accepted++);
+		AppBootstrap.RequestQuestAccept(2, -1, r => accepted++);
+		PlayMode.RunUntil(() => accepted == 2, 300);
+		QuestManager.RefreshTrackedQuests(true);
+		PlayMode.RunUntil(() => QuestManager.QuestTracker != null, 300);
+
+		var prefab = Part2Ui.Root("QuestsWinPrefab", typeof(QuestsWinBaseInternal));
+		var win = prefab.GetComponent<QuestsWinBaseInternal>();
+		var row = Part2Ui.Prefab(typeof(QuestsWinItemBaseInternal));
+		row.GetComponent<QuestsWinItemBaseInternal>().ProgressImages = new List<Image>();
+		row.transform.SetParent(prefab.transform);
+		win.OriginalQuestObj = row;
+		var category = Part2Ui.Prefab(typeof(CategoryItemBaseInternal));
+		category.transform.SetParent(prefab.transform);
+		win.OriginalCategoryObj = category;
+		win = UIManager.QuestsWin;
+		string[] Rows() => win.GetComponentsInChildren<QuestsWinItemBaseInternal>().Where(r => r.gameObject.activeSelf).Select(r => r.TitleTxt.text).ToArray();
+
+		win.Show();
+		Assert.Equal(new[] { "Welcome Plaza - Welcome tour", "Lost hat" }, Rows());
+		Assert.Single(win.CategoryDict.Keys, (int)Constants.QuestType.Main);
+
+		win.SearchInput.text = "HAT";
+		win.SearchValueOnChanged();
+		Assert.Equal(new[] { "Lost hat" }, Rows());
+		win.SearchInput.text = "plaza";
+		win.SearchValueOnChanged();
+		Assert.Equal(new[] { "Welcome Plaza - Welcome tour" }, Rows());
+	}
+}
