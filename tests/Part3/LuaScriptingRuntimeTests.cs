@@ -15,6 +15,7 @@ public class LuaScriptingRuntimeTests
 		{
 			PlayMode.Reset();
 			Errors.Clear();
+			Logs.Clear();
 			Application.logMessageReceived -= OnLog;
 			Application.logMessageReceived += OnLog;
 		}
@@ -31,8 +32,11 @@ public class LuaScriptingRuntimeTests
 		return runtime;
 	}
 
+	static readonly List<string> Logs = new List<string>();
+
 	static void OnLog(string text, string stack, LogType type)
 	{
+		Logs.Add(text);
 		if (type == LogType.Error || type == LogType.Exception) Errors.Add(text);
 	}
 
@@ -153,5 +157,12 @@ click.OnClick(function() obj.Name = 'rung' end)");
 		PlayMode.Run(2);
 		Assert.Empty(Errors);
 		Assert.Equal("rung", runtime.gameObject.name);
+	}
+
+	[Fact]
+	public void ScriptPostsANoticeToTheClient()
+	{
+		Run("Space.UI.AddNotification('Treasure', 'The chest is open')");
+		Assert.Contains("Notice (Info): Script Treasure - The chest is open", Logs);
 	}
 }
