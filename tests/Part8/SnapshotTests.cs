@@ -9,8 +9,17 @@ using Xunit;
 [Collection("PlayMode")]
 public class SnapshotTests
 {
-	// The user's My Pictures folder (made if this machine has none).
-	static readonly string Pictures = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures, Environment.SpecialFolderOption.Create);
+	// The user's My Pictures folder, one of this test run's own (test runs of other checkouts share the machine's).
+	static readonly string Pictures = OwnPictures();
+
+	static string OwnPictures()
+	{
+		var config = Path.Combine(Path.GetTempPath(), "tests-config-" + Environment.ProcessId);
+		Directory.CreateDirectory(config);
+		File.WriteAllText(Path.Combine(config, "user-dirs.dirs"), "XDG_PICTURES_DIR=\"" + Path.Combine(config, "Pictures") + "\"\n");
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+		return Environment.GetFolderPath(Environment.SpecialFolder.MyPictures, Environment.SpecialFolderOption.Create);
+	}
 
 	// Runs the menu and returns the sizes of the images it wrote to My Pictures (which are then removed).
 	static (int w, int h, string name)[] Shots(string menu)
