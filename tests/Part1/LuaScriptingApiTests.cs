@@ -119,4 +119,17 @@ public class LuaScriptingApiTests
 		Assert.Equal(1, opened);
 		Assert.Equal("nil", go.name);
 	}
+
+	[Fact]
+	public void ScriptEditsItsRenderersMaterial()
+	{
+		PlayMode.Reset();
+		var go = Script("local m = Space.Host.ExecutingObject.Renderer.Material; m.SetFloat('_Glow', 0.5); m.SetColor('_Color', 1, 0, 0, 1); m.SetTextureOffset('_MainTex', 0.25, 0); " +
+			"Space.Host.ExecutingObject.Name = m.GetFloat('_Glow') .. '|' .. m.GetColor('_Color').R");
+		var r = go.AddComponent<MeshRenderer>();
+		r.sharedMaterial = new Material(Shader.Find("Standard"));
+		PlayMode.Run(3);
+		Assert.Equal("0.5|1", go.name);
+		Assert.Equal(Color.red, r.material.GetColor("_Color"));
+	}
 }
