@@ -15,7 +15,7 @@ public static class Prefabs
         Resources.Register("Prefabs/NewUI/INTERNAL_AudioManager", Blank("INTERNAL_AudioManager", typeof(AudioManagerBaseInternal)));
     }
 
-    static GameObject Blank(string name, Type type)
+    public static GameObject Blank(string name, Type type)
     {
         var prefab = new GameObject(name);
         prefab.SetActive(false);

@@ -1,5 +1,5 @@
 // Shop calls: the items for sale (<Shop><Item ItemID="" Name="" Price="" CreditPrice="" .../></Shop> in data.xml; Price in
-// Mios, CreditPrice in Gold, 0 = not sold for that currency). A purchase is paid from the balance and joins the inventory.
+// Mios, CreditPrice in Gold, 0 or -1 (shown "-") = not sold for that currency). A purchase is paid from the balance and joins the inventory.
 using System.Linq;
 using System.Xml.Linq;
 
