@@ -70,11 +70,11 @@ public class LiveRoomFloorWin : MonoBehaviour
 
         if (roomFloor.FilesizeAssigned > 0)
         {
-            _maxFreeSize += roomFloor.FilesizeAssigned;
+            _maxFreeSize = roomFloor.FilesizeAssigned;
         }
         else
         {
-            _maxFreeSize += roomFloor.FilesizeUsed;
+            _maxFreeSize = roomFloor.FilesizeUsed;
         }
 
         CapacityTipTxt.text = "MB [Max " + _maxFreeSize.ToString() + "MB]";
