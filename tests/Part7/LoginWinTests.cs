@@ -16,6 +16,9 @@ public class LoginWinTests
 		AppBootstrap.AssetUrl = Host.Server + "/assets";
 		Session.UserName = null;
 		WorldManager.ClearScene();
+		// A fresh program: no region load left pending by an earlier run.
+		foreach (string flag in new[] { "requestPending", "loadingInProgress" })
+			typeof(WorldManager).GetField(flag, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Prefabs.Register();
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		UIBlank.Window<LoginUIBaseInternal>("LoginUIMiniPrefab");
@@ -30,8 +33,9 @@ public class LoginWinTests
 		win.UsernameInput.text = "tester";
 		win.PasswordInput.text = "secret";
 		win.LoginBtnOnClick();
-		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21, 600);
+		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21 && !WorldManager.IsBusy(), 600);
 		Assert.Equal("tester", Session.UserName);
+		Assert.Equal(21, WorldManager.GetCurrent()?.ID);
 		Assert.False(UIManager.LoginUI.gameObject.activeSelf);
 	}
 
@@ -58,8 +62,9 @@ public class LoginWinTests
 		string name = "Visitor" + System.Environment.TickCount % 100000;
 		win.NameInput.text = name;
 		win.ContinueBtnOnClick();
-		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21, 600);
+		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21 && !WorldManager.IsBusy(), 600);
 		Assert.Equal(name, Session.UserName);
 		Assert.True(Session.IsGuest);
+		Assert.Equal(21, WorldManager.GetCurrent()?.ID);
 	}
 }
