@@ -38,10 +38,6 @@ public class ConfirmWinBaseInternal : MonoBehaviour {
     private int    _priceMios       = 0;
     private int    _priceCredits    = 0;
 
-    private void Awake() {
-        _self = this;
-    }
-
 
     public void Show(Action okHandler, Action cancelHandler = null, string title="", string message="", string okButton="", string cancelButton = "", string name="", int mios=0, int credits=0, string previewUrl="") {
         this.transform.SetAsLastSibling();
