@@ -20,14 +20,14 @@ public class InventoryWinTests
 		UIManager.MailWin.AttachBtnOnClick();
 		UIManager.InventoryWin.RefreshBtnOnClick();
 		PlayMode.RunUntil(() => UIManager.InventoryWin.RefreshBtn.interactable, 300);
-		UIManager.InventoryWin.SelectCategory("Keys");
-		InventoryItemBaseInternal key = Object.FindObjectsOfType<InventoryItemBaseInternal>().Single(i => i.gameObject.activeInHierarchy);
-		Assert.Equal("Chest Key", key.ItemInfo.Name);
-		key.ItemOnClick();
+		UIManager.InventoryWin.SelectCategory("Gifts");
+		InventoryItemBaseInternal seal = Object.FindObjectsOfType<InventoryItemBaseInternal>().Single(i => i.gameObject.activeInHierarchy);
+		Assert.Equal("Letter Seal", seal.ItemInfo.Name);
+		seal.ItemOnClick();
 		Assert.False(UIManager.InventoryWin.gameObject.activeSelf);
-		Assert.Equal("Chest Key", UIManager.MailWin.AttachmentNameTxt.text);
+		Assert.Equal("Letter Seal", UIManager.MailWin.AttachmentNameTxt.text);
 
-		UIManager.MailWin.ContentInput.text = "A key for you";
+		UIManager.MailWin.ContentInput.text = "A seal for you";
 		UIManager.MailWin.PriceInput.text = "10";
 		UIManager.MailWin.MiosToggle.isOn = true;
 		UIManager.MailWin.SendBtnOnClick();
@@ -35,6 +35,6 @@ public class InventoryWinTests
 		bool refreshed = false;
 		Session.Inventory.Refresh(() => refreshed = true);
 		PlayMode.RunUntil(() => refreshed, 300);
-		Assert.DoesNotContain(Session.Inventory, i => i.Name == "Chest Key");
+		Assert.DoesNotContain(Session.Inventory, i => i.Name == "Letter Seal");
 	}
 }
