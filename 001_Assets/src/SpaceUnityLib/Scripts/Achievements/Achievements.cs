@@ -6,7 +6,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 [Serializable]
-[XmlRootAttribute("A.\u0008\n")]
+[XmlRootAttribute("Achievements")]
 public class AchievementsResponse : List<Achievement>
 {
 }

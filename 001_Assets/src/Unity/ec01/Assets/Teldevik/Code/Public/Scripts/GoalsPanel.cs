@@ -180,6 +180,8 @@ public class GoalsPanelBaseInternal : MonoBehaviour
             {
                 if (index < _goalItems.Count)
                 {
+                    _goalItems[index].transform.position = OriginalGoalObj.transform.position;
+                    _goalItems[index].MoveItem(totalHight);
                     totalHight += _goalItems[index].Init(_achievements[i], 40);
                 }
                 else
