@@ -8,7 +8,8 @@ namespace WorldServer
     {
         static XElement PublicRegion(XElement r) => new XElement("PublicRegion",
             new XElement("ID", (int)r.Attribute("ID")), new XElement("OwnerID", (uint)r.Attribute("OwnerID")), new XElement("Name", (string)r.Attribute("Name")),
-            new XElement("MaxAvatars", (int?)r.Attribute("MaxAvatars") ?? 0), new XElement("Access", (string)r.Attribute("Access") ?? "Full"));
+            new XElement("MaxAvatars", (int?)r.Attribute("MaxAvatars") ?? 0), new XElement("Access", (string)r.Attribute("Access") ?? "Full"),
+            new XElement("Landmarks"), new XElement("Regions", new XElement("Region", new XElement("RegionID", (int)r.Attribute("ID")), new XElement("Count", 0))));
 
         // POST region/profile/ (id; 0 = the grid's default region) -> RoomProfile, the owner as its member.
         [Route("region/profile")]

@@ -193,7 +193,7 @@ public class MapWinBaseInternal : MonoBehaviour
     /// </summary>
     public void SearchBtn_Onclick()
     {
-        LoadRooms(RoomCategory.PrivateRoom);
+        LoadRooms(CurrentCategory);
     }
 
     /// <summary>
