@@ -119,8 +119,8 @@ public class InworldShopWinBaseInternal : MonoBehaviour
             InitPreviewer(focus);
         }
 
-        Session.Inventory.RequestStoreItemDetails(productId, ShowFromProductID);
         this.Show(productId,"Loading...", "", "", "Loading...", "Just a moment", -1, -1);
+        Session.Inventory.RequestStoreItemDetails(productId, ShowFromProductID);
     }
 
     private void ShowFromProductID(GameItem<XmlNode, XmlNode> gameItem)
