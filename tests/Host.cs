@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using UnityEngine.StandIn;
 
 // Does the host's part for the tests: PlayerPrefs in a file of their own, and the game server's stand-in on this machine.
 static class Host
@@ -13,6 +14,17 @@ static class Host
 	internal static void Init()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".txt"));
+	}
+
+	// Logs in as the stand-in server's tester through the program's own login call, with a fresh play mode.
+	public static void Login()
+	{
+		PlayMode.Reset();
+		PlayMode.Pace = true;
+		App.AppBootstrap.BaseUrl = Server + "/worldapi";
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
+		PlayMode.RunUntil(() => done, 300);
 	}
 
 	// The stand-in server's base address (http://127.0.0.1:port), started once for all tests.

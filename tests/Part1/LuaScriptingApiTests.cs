@@ -89,12 +89,7 @@ public class LuaScriptingApiTests
 	[Fact]
 	public void ScriptStoresAValueOnTheServerThatAnotherScriptReadsBack()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		Script("Space.Persistence.SetValue('best', '42')");
 		PlayMode.Run(30);
 		var reader = Script("Space.Persistence.UpdateInfo(function() Space.Host.ExecutingObject.Name = Space.Persistence.RetrieveValue('best') end)", "Reader");

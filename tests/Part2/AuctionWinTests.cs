@@ -10,12 +10,7 @@ public class AuctionWinTests
 	[Fact]
 	public void OpensOnMyBidsThenListsAllAuctionsAndFiltersBySearch()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		var prefab = Part2Ui.Root("AuctionWinPrefab", typeof(AuctionWinBaseInternal));
 		var row = Part2Ui.Prefab(typeof(AuctionItemBaseInternal));
 		row.transform.SetParent(prefab.transform);

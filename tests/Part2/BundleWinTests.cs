@@ -15,12 +15,7 @@ public class BundleWinTests
 	[Fact]
 	public void UsingABundlePreviewsWeightedDrawsOfItsItemsFromTheServer()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		Part2Ui.Prefab(typeof(LoadingWinBaseInternal)).SetActive(true);
 		var prefab = Part2Ui.Root("BundleWinPrefab", typeof(BundleWinBaseInternal));
 		var row = Part2Ui.Prefab(typeof(SearchResultItemBaseInternal));

@@ -9,12 +9,7 @@ public class MailboxTests
 	[Fact]
 	public void MailboxIsClickableWithinTenMetresAndItsClickOpensTheInboxFromTheServer()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		Part2Ui.Root("MailWinPrefab", typeof(MailWinBaseInternal));
 		var player = new GameObject("PlayerChar");
 		var avatar = new GameObject("Player Avatar");

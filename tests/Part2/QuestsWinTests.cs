@@ -12,12 +12,7 @@ public class QuestsWinTests
 	[Fact]
 	public void StartedQuestsFromTheServerAreListedUnderTheirTypeAndFilteredBySearch()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		int accepted = 0;
 		AppBootstrap.RequestQuestAccept(1, -1, r => accepted++);
 		AppBootstrap.RequestQuestAccept(2, -1, r => accepted++);

@@ -12,12 +12,7 @@ public class InventoryClothingTests
 	[Fact]
 	public void WearSavesTheOutfitOnTheServerAndLoadsTheAvatarInIt()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		var notices = new List<string>();
 		Application.LogCallback log = (text, stack, type) => notices.Add(text);
 		Application.logMessageReceived += log;

@@ -8,12 +8,7 @@ public class CreaturePrizeTests
 	[Fact]
 	public void PetMeetingIssuesThePrizeOncePerPlayerAndPet()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 
 		Assert.False(CreaturePrizeManager.Eligible(Session.AvatarID, 50, 60));
 		Assert.True(CreaturePrizeManager.Eligible(2001, 51, 61));

@@ -10,12 +10,7 @@ public class InventoryBookmarkTests
 	[Fact]
 	public void ABoughtBookmarkTeleportsBackToWhereItWasMade()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		var player = new GameObject("Player");
 		var avatar = new GameObject("Avatar");
 		avatar.transform.SetParent(player.transform);
