@@ -22,6 +22,7 @@ static class Host
 		PlayMode.Reset();
 		PlayMode.Pace = true;
 		App.AppBootstrap.BaseUrl = Server + "/worldapi";
+		App.AppBootstrap.AssetUrl = Server + "/assets";
 		bool done = false;
 		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
 		PlayMode.RunUntil(() => done, 300);

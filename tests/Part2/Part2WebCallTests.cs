@@ -7,17 +7,6 @@ using Xunit;
 [Collection("PlayMode")]
 public class Part2WebCallTests
 {
-	static void Login()
-	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		AppBootstrap.AssetUrl = Host.Server + "/assets";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
-	}
-
 	static T Call<T>(System.Action<System.Action<T>> call) where T : class
 	{
 		T result = null;
@@ -29,7 +18,7 @@ public class Part2WebCallTests
 	[Fact]
 	public void AuctionListsFollowModeSearchAndPaging()
 	{
-		Login();
+		Host.Login();
 		string[] Names(AuctionList l) => (l.AuctionInfos ?? new AuctionInfo[0]).Select(a => a.Name).ToArray();
 		Assert.Equal(new[] { "Red Hat", "Blue Sofa", "Green Hat" }, Names(Call<AuctionList>(cb => AppBootstrap.GetAuctionList(cb, "allauctions", "", 0, 0))));
 		Assert.Equal(new[] { "Red Hat", "Green Hat" }, Names(Call<AuctionList>(cb => AppBootstrap.GetAuctionList(cb, "allauctions", "HAT", 0, 0))));
@@ -42,7 +31,7 @@ public class Part2WebCallTests
 	[Fact]
 	public void AcceptingAFriendRequestOnceMakesAFriendAndAnUnknownRequestChangesNothing()
 	{
-		Login();
+		Host.Login();
 		Session.FriendRequests.Add(new FriendRequest { ID = 1003, RequestID = 501, Name = "Ann" });
 		Session.FriendRequests.Add(new FriendRequest { ID = 1004, RequestID = 502, Name = "Bob" });
 		AppBootstrap.AcceptFriendRequest(1003, 501);
@@ -58,7 +47,7 @@ public class Part2WebCallTests
 	[Fact]
 	public void JukeboxPlaylistTracksPlayFromTheAssetServerAndVotesNeedATrack()
 	{
-		Login();
+		Host.Login();
 		var list = Call<PlayerPlaylist>(cb => AppBootstrap.GetPlaylist("Pop", cb));
 		Assert.Equal(new[] { "Morning", "Evening" }, list.PlayInfoArray.Select(p => p.Name));
 		Assert.Equal(AppBootstrap.AssetUrl.TrimEnd('/') + "/music/morning.ogg", AppBootstrap.FixJukeboxLink(list.PlayInfoArray[0].Path));
@@ -70,7 +59,7 @@ public class Part2WebCallTests
 	[Fact]
 	public void RewardsComeWithTheirTypeAndAMissingIconStillAnswers()
 	{
-		Login();
+		Host.Login();
 		var gold = Call<GameReward>(cb => AppBootstrap.GetReward(2, cb));
 		Assert.Equal((int)Constants.GameRewardType.Gold, gold.RewardType);
 		Assert.Equal(3, gold.RewardValue);

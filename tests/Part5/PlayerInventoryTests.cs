@@ -7,21 +7,10 @@ using Xunit;
 [Collection("PlayMode")]
 public class PlayerInventoryTests
 {
-	static void Login()
-	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		AppBootstrap.AssetUrl = Host.Server + "/assets";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
-	}
-
 	[Fact]
 	public void RefreshFillsTheInventoryFromTheServer()
 	{
-		Login();
+		Host.Login();
 		bool refreshed = false;
 		Session.Inventory.Refresh(() => refreshed = true);
 		PlayMode.RunUntil(() => refreshed, 300);
@@ -31,7 +20,7 @@ public class PlayerInventoryTests
 	[Fact]
 	public void StoreItemDetailsAreAskedOnceThenCachedAndAnUnknownItemIsNull()
 	{
-		Login();
+		Host.Login();
 		int calls = 0;
 		GameItem<XmlNode, XmlNode> found = null;
 		Session.Inventory.RequestStoreItemDetails(44, i => { calls++; found = i; });

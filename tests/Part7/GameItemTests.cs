@@ -13,15 +13,10 @@ public class GameItemTests
 		return result;
 	}
 
-	internal static void Login()
-	{
-		Host.Login();
-	}
-
 	[Fact]
 	public void UpdateThenDeleteAnOwnedItem()
 	{
-		Login();
+		Host.Login();
 		var item = new GameItem<string, string> { PlayerGameItemID = 502, Customization = "red" };
 		Assert.False(Run(item.Update).Error);
 		Assert.False(Run(item.Delete).Error);

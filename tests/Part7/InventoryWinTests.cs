@@ -12,7 +12,7 @@ public class InventoryWinTests
 	[Fact]
 	public void PickedItemIsMailedWithAPriceAndLeavesTheInventory()
 	{
-		GameItemTests.Login();
+		Host.Login();
 		UIBlank.Window<MailWinBaseInternal>("MailWinPrefab", ("OriginalMailItemObj", typeof(MailItemBaseInternal)), ("ListItemOriginalObj", typeof(ListItemBaseInternal)));
 		UIBlank.Window<InventoryWinBaseInternal>("InventoryWinPrefab", ("OriginalInventoryObj", typeof(InventoryItemBaseInternal)),
 			("OriginalCategoryObj", typeof(CategoryItemBaseInternal)), ("OriginalSubCategoryObj", typeof(CategoryItemBaseInternal)));

@@ -18,7 +18,7 @@ public class MailWinTests
 	[Fact]
 	public void ComposedMailReachesTheFriendsInbox()
 	{
-		GameItemTests.Login();
+		Host.Login();
 		UIBlank.Window<MailWinBaseInternal>("MailWinPrefab", ("OriginalMailItemObj", typeof(MailItemBaseInternal)), ("ListItemOriginalObj", typeof(ListItemBaseInternal)));
 		UIManager.MailWin.ShowSendMail(1002);
 		PlayMode.RunUntil(() => UIManager.MailWin.FriendsDropDown.SelectedId == 1002, 300);

@@ -11,7 +11,7 @@ public class PaymentWinTests
 	[Fact]
 	public void PricePointsListAndAnUnpaidPaypalOpensNothing()
 	{
-		GameItemTests.Login();
+		Host.Login();
 		UIBlank.Window<PaymentWinBaseInternal>("PaymentWinPrefab", ("OriginalAmountItemObj", typeof(GoldAmountItemBaseInternal)));
 		UIManager.PaymentWin.Show();
 		PlayMode.RunUntil(() => Object.FindObjectsOfType<GoldAmountItemBaseInternal>().Length == 2, 300);

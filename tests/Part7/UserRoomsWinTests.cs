@@ -11,7 +11,7 @@ public class UserRoomsWinTests
 	[Fact]
 	public void ShowListsTheRoomsOnceAndTheAllowedCountFromTheServer()
 	{
-		GameItemTests.Login();
+		Host.Login();
 		UIBlank.Build<LoadingWinBaseInternal>();
 		var win = UIBlank.Build<UserRoomsWinBaseInternal>();
 		UIBlank.Build<UserRoomItemBaseInternal>(win.OriginalRoomObj);

@@ -8,7 +8,7 @@ public class WorldApiTests
 	[Fact]
 	public void RegionOwnerIsTheOwnerNotTheRegion()
 	{
-		GameItemTests.Login();
+		Host.Login();
 		App.WorldManager.Deserialise(21, 0, false);
 		UnityEngine.StandIn.PlayMode.RunUntil(() => App.WorldManager.GetCurrent()?.ID == 21, 600);
 		Assert.Equal(1001, World.RegionOwner.ID);
