@@ -19,13 +19,7 @@ public class JukeboxLibraryTests
 	[Fact]
 	public void MusicButtonOpensTheLibraryWithTheQueueAndSearchFiltersTheLibrary()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		AppBootstrap.AssetUrl = Host.Server + "/assets";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		var prefab = Part2Ui.Root("JukeboxWinPrefab", typeof(JukeboxWinBaseInternal));
 		var lib = Part2Ui.Prefab(typeof(MusicLibWinBaseInternal)).GetComponent<MusicLibWinBaseInternal>();
 		lib.transform.SetParent(prefab.transform);

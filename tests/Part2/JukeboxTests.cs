@@ -16,13 +16,7 @@ public class JukeboxTests
 	[Fact]
 	public void JukeboxInTheSceneOpensTheWindowAndTheRegionQueuePlaysRoundRobin()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		AppBootstrap.AssetUrl = Host.Server + "/assets";
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		Host.Login();
 		Part2Ui.Root("JukeboxWinPrefab", typeof(JukeboxWinBaseInternal));
 		new GameObject("Jukebox").AddComponent<JukeboxVolumeHintBaseInternal>().MusicCategory = "Pop";
 		PlayMode.Frame();
