@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: colliders hold their shape; there is no collision world.
+// Part of the Unity engine stand-in: colliders hold their shape; only a character controller's fall is stopped by them.
 namespace UnityEngine {
 	public class Collider : Component {
 		public bool enabled = true, isTrigger;
@@ -49,12 +49,25 @@ namespace UnityEngine {
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
 		internal override Bounds LocalBounds { get { return new Bounds(center, new Vector3(radius * 2f, height, radius * 2f)); } }
-		// Nothing to collide with: the move is made in full and the controller is never grounded.
+		// The move is made in full, except that a downward move stops on the top of a solid collider below (of another object).
 		public CollisionFlags Move(Vector3 motion) {
+			Vector3 from = transform.position;
 			transform.position += motion;
-			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
 			isGrounded = false;
-			return CollisionFlags.None;
+			if (motion.y < 0) {
+				Bounds b = bounds;
+				foreach (var c in FindObjectsOfType<Collider>()) {
+					if (!c.enabled || c.isTrigger || c.transform.root == transform.root || !c.gameObject.activeInHierarchy) continue;
+					Bounds o = c.bounds;
+					if (b.min.y <= o.max.y && b.min.y - motion.y >= o.max.y - 0.001f && b.min.x < o.max.x && b.max.x > o.min.x && b.min.z < o.max.z && b.max.z > o.min.z) {
+						transform.position += Vector3.up * (o.max.y - b.min.y);
+						isGrounded = true;
+						break;
+					}
+				}
+			}
+			velocity = Time.deltaTime > 0 ? (transform.position - from) / Time.deltaTime : Vector3.zero;
+			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
 		public bool SimpleMove(Vector3 speed) { Move(new Vector3(speed.x, 0, speed.z) * Time.deltaTime); return false; }
 	}

@@ -137,7 +137,7 @@ public static class GlobalSettings
 
     public static float KeyboardInputSensitivity
     {
-        get { return 1f; }
+        get { return _keyboardInputSensitivity; }
         set
         {
             PlayerPrefs.SetFloat("space.input.sensitivity.keyboard", value);
