@@ -51,6 +51,6 @@ public class ChatZoneBaseInternal : MonoBehaviour
 		{
 			AreaName = "Area Chat";
 		}
-		_channelID = MD5Wrapper.Md5Sum(WorldManager.GetLocalPlayer().ToString() + AreaName);
+		_channelID = MD5Wrapper.Md5Sum(WorldManager.GetCurrentRoomId() + AreaName);
 	}
 }

@@ -37,7 +37,7 @@ public class ModularVendorBaseInternal : MonoBehaviour
 		_item = ItemFactory.ItemInstanceFromXML(gameItem);
 		if (SingleItem.UIFields.AverageRating != null)
 		{
-			SingleItem.UIFields.AverageRating.text = ((float)gameItem.RateScore / (float)gameItem.RateNumber).ToString("F1");
+			SingleItem.UIFields.AverageRating.text = ((float)gameItem.RateScore / (float)Mathf.Max(1, gameItem.RateNumber)).ToString("F1");
 		}
 		if (SingleItem.UIFields.TotalRatingBuyers != null)
 		{

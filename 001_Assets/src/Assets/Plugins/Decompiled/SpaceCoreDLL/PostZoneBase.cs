@@ -178,7 +178,7 @@ public class PostZoneBaseInternal : MonoBehaviour
 
 	public void LoadProfile(PostProcessingProfile newProfile)
 	{
-		PostFXControllerBaseInternal.SetPostProfile(Profile);
+		PostFXControllerBaseInternal.SetPostProfile((SpacePostProcessingProfile)newProfile);
 	}
 
 	private IEnumerator WaitForCameraSetupRoutine()
