@@ -196,12 +196,12 @@ public class RoomInfoWinBaseInternal : MonoBehaviour
         if (InfoEditPanel.activeSelf)
         {
             string name = NameInput.text.Trim();
-            int spawnLimit = !string.IsNullOrEmpty(SpawnInput.text) ? int.Parse(SpawnInput.text) : 2;
+            int spawnLimit = int.TryParse(SpawnInput.text, out int typed) ? typed : 2;
             if (name.Length < 3 || name.Length > 50)
             {
                 ErrorInfoTxt.text = Translation.Get("RoomNameError");
             }
-            else if (AnyoneTgl.isOn && !string.IsNullOrEmpty(SpawnInput.text) && int.Parse(SpawnInput.text) < 3)
+            else if (AnyoneTgl.isOn && !string.IsNullOrEmpty(SpawnInput.text) && spawnLimit < 3)
             {
                 ErrorInfoTxt.text = Translation.Get("RoomSpawnLimitError");
             }
@@ -211,7 +211,7 @@ public class RoomInfoWinBaseInternal : MonoBehaviour
                 AccessType access = FreeTgl.isOn ? AccessType.FreeForall : FriendsTgl.isOn ? AccessType.FriendsOnly : AccessType.ApprovedOnly;
                 spawnLimit = NoSpawnTgl.isOn ? 0 : AdminOnlyTgl.isOn ? 1 : spawnLimit > 2 ? spawnLimit : 2;
                 int voip = VoipDisableTgl.isOn ? 0 : VoipAdminOnlyTgl.isOn ? 1 : 2;
-                AppBootstrap.SetRoomInfo(_roomId, NameInput.text, DescriptionInput.text, (int)access, spawnLimit, voip, (response) =>
+                AppBootstrap.SetRoomInfo(_roomId, name, DescriptionInput.text, (int)access, spawnLimit, voip, (response) =>
                 {
                     if (response.Code == 0)
                     {
@@ -625,6 +625,7 @@ public class RoomInfoWinBaseInternal : MonoBehaviour
                 if (response.Code == 1)
                 {
                     _profile.Members.Remove(member);
+                    DisplayMembers();
                 }
                 else
                 {
