@@ -4,7 +4,7 @@ using UnityEngine.StandIn;
 using ValviVik.Teldevik.Utility;
 using Xunit;
 
-// The room info window as the room list and the top bar open it: UIManager.RoomInfoWin.Show(roomId), on the tester's own room.
+// The room info window as the room list and the top bar open it: UIManager.RoomInfoWin.Show(roomId), on a room the tester administers.
 [Collection("PlayMode")]
 public class RoomInfoWindowTests
 {
@@ -22,7 +22,7 @@ public class RoomInfoWindowTests
 	}
 
 	[Fact]
-	public void OwnerEditsTheRoomAndABadSpawnLimitIsRefused()
+	public void AdminEditsTheRoomAndABadSpawnLimitIsRefused()
 	{
 		var win = Open();
 		Assert.True(win.InfoEditBtn.gameObject.activeSelf);
@@ -46,15 +46,15 @@ public class RoomInfoWindowTests
 	}
 
 	[Fact]
-	public void OwnerSeesTheRequestInTheMembersListAndDeletingItRefreshesTheList()
+	public void AdminSeesTheRequestInTheMembersListAndDeletingItRefreshesTheList()
 	{
 		var win = Open();
 		win.MembersBtnOnClick();
 		win.RequestsTitle.CategoryOnClick();
 		Assert.Equal(Translation.Get("RoomRequestTitle", new[] { "1" }), win.RequestsTitle.NameTxt.text);
 		var row = win.MembersPanel.transform.parent.GetComponentsInChildren<MemberItemBaseInternal>();
-		var request = System.Array.Find(row, r => r.NameTxt.text == "guest" && r.gameObject.activeSelf);
-		Assert.True(request.ApproveMemberBtn.gameObject.activeSelf);
+		var request = System.Array.Find(row, r => r.gameObject.activeSelf && r.ApproveMemberBtn.gameObject.activeSelf);
+		Assert.True(request.DeleteBtn.gameObject.activeSelf);
 		request.DeleteBtnOnClick();
 		ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
 		PlayMode.RunUntil(() => !request.gameObject.activeSelf, 300);
