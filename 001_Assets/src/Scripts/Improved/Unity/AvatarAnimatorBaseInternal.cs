@@ -75,7 +75,7 @@ public class AvatarAnimatorBaseInternal : MonoBehaviour
 
                         RuntimeAnimatorController original = Instantiate(Animator.runtimeAnimatorController);
                         Animator.runtimeAnimatorController = null;
-                        Animator.runtimeAnimatorController = Override = (AnimatorOverrideController)original;
+                        Animator.runtimeAnimatorController = Override = original as AnimatorOverrideController ?? new AnimatorOverrideController { runtimeAnimatorController = original };
                     }
                 }
             }
@@ -86,7 +86,7 @@ public class AvatarAnimatorBaseInternal : MonoBehaviour
 
         _setup = true;
 
-        if (InitialiseOnStartup)
+        if (InitialiseOnStartup || Animator == null)
         {
 
             Animator = GetComponent<Animator>();
@@ -203,7 +203,7 @@ public class AvatarAnimatorBaseInternal : MonoBehaviour
             Animator.runtimeAnimatorController = ControllerTemplate;
             var orig = Instantiate(ControllerTemplate);
             Animator.runtimeAnimatorController = null;
-            Animator.runtimeAnimatorController = Override = (AnimatorOverrideController)orig;
+            Animator.runtimeAnimatorController = Override = orig as AnimatorOverrideController ?? new AnimatorOverrideController { runtimeAnimatorController = orig };
 
             return;
         }
@@ -215,7 +215,7 @@ public class AvatarAnimatorBaseInternal : MonoBehaviour
             
             RuntimeAnimatorController newController = Instantiate(orig);
             Animator.runtimeAnimatorController = null;
-            Animator.runtimeAnimatorController = Override = (AnimatorOverrideController)newController;
+            Animator.runtimeAnimatorController = Override = newController as AnimatorOverrideController ?? new AnimatorOverrideController { runtimeAnimatorController = newController };
 
         }
 
