@@ -24,5 +24,7 @@ using UnityEngine.Video;
 			    name = profile.UserName;
 		    }
 	    }, (uint)id);
+	    _clickable = gameObject.AddComponent<ClickableBaseInternal>();
+	    _clickable.OnClick = delegate { UIManager.CharityWin.Show((uint)id, name); };
     }
 }

@@ -1,0 +1,33 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// A browser surface in a region, driven from its Lua script: pages load from the web into the surface's simple web view; Back and Forward walk the history.
+[Collection("PlayMode")]
+public class BrowserSurfaceTests
+{
+	static bool Shows(string text) => GUI.Drawn.Any(c => c.Text == text);
+
+	[Fact]
+	public void ScriptOpensPagesAndWalksBackAndForward()
+	{
+		PlayMode.Reset();
+		string site = Host.Server + "/worldapi/page?name=";
+		var screen = new GameObject("Screen");
+		screen.AddComponent<BrowserSurfaceBaseInternal>().URL = site + "welcome";
+		var runtime = screen.AddComponent<ScriptingRuntimeBaseInternal>();
+		runtime.ScriptContents = "local b = Space.Host.ExecutingObject.Browser\nfunction news() b.SetURL('" + site + "news') end\nfunction back() b.Back() end\nfunction fwd() b.Forward() end";
+		runtime.ScriptLibraries = new TextAsset[0];
+		runtime.Resources = new SResource[0];
+		runtime.Events = new SUnityEvent[0];
+		runtime.ObjectReferences = new SGameObjectReference[0];
+		Assert.True(PlayMode.RunUntil(() => Shows("Welcome"), 300));
+		runtime.CallScriptFunction("news");
+		Assert.True(PlayMode.RunUntil(() => Shows("News") && Shows("The plaza reopens."), 300));
+		runtime.CallScriptFunction("back");
+		Assert.True(PlayMode.RunUntil(() => Shows("Welcome"), 300));
+		runtime.CallScriptFunction("fwd");
+		Assert.True(PlayMode.RunUntil(() => Shows("News"), 300));
+	}
+}
