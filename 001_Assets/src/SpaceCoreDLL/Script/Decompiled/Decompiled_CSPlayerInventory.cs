@@ -337,6 +337,7 @@ public class InventoryGesture : PlayerInventoryItem
         LastPlayedGesture = ItemID;
 
         string objUrl = AppBootstrap.GetUrl(Storage.Path);
+        NetworkedObjectManagerBaseInternal.Instantiate(objUrl, Session.AvatarID, new Position(pos, rot), new VariableHashtable { { 0, (int)Session.AvatarID }, { 1, objUrl } }, false);
     }
 
     /// <summary>
