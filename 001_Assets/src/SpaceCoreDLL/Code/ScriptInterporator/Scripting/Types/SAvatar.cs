@@ -154,10 +154,10 @@ namespace TeldeVik.Scripting.Types
 
             if (_AvatarIKMultiTask == null)
             {
-                _AvatarIKMultiTask = avatar.GetComponent<AvatarIKMultiTask>();
+                _AvatarIKMultiTask = avatar.Appearance.Skeleton.GetComponent<AvatarIKMultiTask>();
                 if (_AvatarIKMultiTask == null)
                 {
-                    _AvatarIKMultiTask = avatar.gameObject.AddComponent<AvatarIKMultiTask>();
+                    _AvatarIKMultiTask = avatar.Appearance.Skeleton.gameObject.AddComponent<AvatarIKMultiTask>();
                     return;
                 }
             }

@@ -1,0 +1,53 @@
+using App;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// A region script reaches the player's avatar (an object reference): names, attach to a seat, teleport by position and by landmark; the outfit calls stay white-label only.
+[Collection("PlayMode")]
+public class LuaAvatarTests
+{
+	[Fact]
+	public void ScriptAttachesAndTeleportsThePlayerAvatar()
+	{
+		PlayMode.Reset();
+		Session.AvatarID = 1001;
+		var playerChar = new GameObject("PlayerChar");
+		playerChar.AddComponent<CharacterController>();
+		var avatarGo = new GameObject("Player Avatar");
+		avatarGo.transform.SetParent(playerChar.transform);
+		var avatar = avatarGo.AddComponent<AvatarComponentBaseInternal>();
+		avatar.AvatarID = 1001;
+		avatar.Username = "tester";
+		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
+		WorldManager.RegisterPlayer(playerChar);
+		var seat = new GameObject("Seat");
+		seat.transform.position = new Vector3(3, 1, 4);
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
+		var runtime = new GameObject("Stage").AddComponent<ScriptingRuntimeBaseInternal>();
+		runtime.ScriptContents = @"
+local av = Space.Host.GetReference('me').Avatar
+Space.Host.ExecutingObject.Name = av.Username .. ' ' .. av.ID
+av.AttachTo(Space.Host.GetReference('seat'))
+function off() av.Detach() av.Teleport(Vector.New(7, 0, -2)) end
+function outfit() av.LoadOutfit(3) end";
+		runtime.ScriptLibraries = new TextAsset[0];
+		runtime.Resources = new SResource[0];
+		runtime.Events = new SUnityEvent[0];
+		runtime.ObjectReferences = new[] { new SGameObjectReference { Name = "me", Reference = avatarGo }, new SGameObjectReference { Name = "seat", Reference = seat } };
+		PlayMode.Run(3);
+		Assert.Equal("tester 1001", runtime.gameObject.name);
+		Assert.True(avatar.IsAttached);
+		Assert.Equal(new Vector3(3, 1, 4), playerChar.transform.position);
+		runtime.CallScriptFunction("off");
+		PlayMode.Run(2);
+		Assert.False(avatar.IsAttached);
+		Assert.Equal(new Vector3(7, 0, -2), playerChar.transform.position);
+		runtime.CallScriptFunction("outfit");
+		PlayMode.Run(2);
+		Application.logMessageReceived -= log;
+		Assert.Contains(errors, e => e.Contains("only operate on a white-label grid"));
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// A region script asks the player through the client's dialogs: a yes/no question, a text prompt and a colour picker; each answer reaches the script's closure.
+[Collection("PlayMode")]
+public class LuaDialoguesTests
+{
+	[Fact]
+	public void AnswersToTheScriptsDialogsReachItsClosures()
+	{
+		UIHost.LogIn();
+		Object.Instantiate(UIHost.Make(typeof(PromptWinBaseInternal))).SetActive(true);
+		var runtime = new GameObject("Kiosk").AddComponent<ScriptingRuntimeBaseInternal>();
+		runtime.ScriptContents = @"
+local d = Space.Dialogues
+local obj = Space.Host.ExecutingObject
+d.YesNoInput('Join the tour?', 'Yes', 'No', function(yes) obj.Name = obj.Name .. tostring(yes) end)
+function ask() d.TextInput('Your name?', 'OK', function(s) obj.Name = obj.Name .. ' ' .. s end) end
+function paint() d.ColorPicker('Paint', 'OK', function(c) end, function(c) obj.Name = obj.Name .. ' ' .. c.G end, function() end, Color.New(0, 0.5, 0, 1)) end";
+		runtime.ScriptLibraries = new TextAsset[0];
+		runtime.Resources = new SResource[0];
+		runtime.Events = new SUnityEvent[0];
+		runtime.ObjectReferences = new SGameObjectReference[0];
+		runtime.gameObject.name = "";
+		PlayMode.Run(3);
+		Assert.Equal("Join the tour?", ConfirmWinBaseInternal.Instance.ContentText.text);
+		ConfirmWinBaseInternal.Instance.CancelBtn_OnClick();
+		runtime.CallScriptFunction("ask");
+		PlayMode.Run(2);
+		var prompt = Object.FindObjectOfType<PromptWinBaseInternal>();
+		prompt.PromptInput.text = "Ada";
+		prompt.OKBtn_OnClick();
+		runtime.CallScriptFunction("paint");
+		PlayMode.Run(2);
+		UIManager.ColorPickerWin.OnOKBtnClicked();
+		Assert.Equal("false Ada 0.5", runtime.gameObject.name);
+	}
+}
