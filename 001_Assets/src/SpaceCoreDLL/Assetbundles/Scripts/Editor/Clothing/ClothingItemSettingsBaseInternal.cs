@@ -422,6 +422,7 @@ public class ClothingItemSettingsBaseInternal : MonoBehaviour
             else
             {
                 AssetDatabase.DeleteAsset(outputPath);
+                path = outputPath;
             }
         }
         else
@@ -1252,17 +1253,17 @@ public class ClothingItemSettingsBaseInternal : MonoBehaviour
             {
                 if (lod.MediumDetail != null)
                 {
-                    if (BoneTransformsOK(ClothingItemInternalSettings.FindOrCreate(ClothingLOD.Medium, this).BoneTransformIDs))
+                    if (!BoneTransformsOK(ClothingItemInternalSettings.FindOrCreate(ClothingLOD.Medium, this).BoneTransformIDs))
                         ClothingItemInternalSettings.FindOrCreate(ClothingLOD.Medium, this).BoneTransformIDs = InternalSettings.DoNotEditBoneData;
                 }
                 if (lod.HighDetail != null)
                 {
-                    if (BoneTransformsOK(ClothingItemInternalSettings.FindOrCreate(ClothingLOD.High, this).BoneTransformIDs))
+                    if (!BoneTransformsOK(ClothingItemInternalSettings.FindOrCreate(ClothingLOD.High, this).BoneTransformIDs))
                         ClothingItemInternalSettings.FindOrCreate(ClothingLOD.High, this).BoneTransformIDs = InternalSettings.DoNotEditBoneData;
                 }
                 if (lod.LowDetail != null)
                 {
-                    if (BoneTransformsOK(ClothingItemInternalSettings.FindOrCreate(ClothingLOD.Low, this).BoneTransformIDs))
+                    if (!BoneTransformsOK(ClothingItemInternalSettings.FindOrCreate(ClothingLOD.Low, this).BoneTransformIDs))
                         ClothingItemInternalSettings.FindOrCreate(ClothingLOD.Low, this).BoneTransformIDs = InternalSettings.DoNotEditBoneData;
                 }
             }
@@ -1310,7 +1311,7 @@ public class ClothingItemSettingsBaseInternal : MonoBehaviour
         {
             Debug.LogWarning("Warning; clothing item has issues. " + this.name + (smr.bones != null ? "" + smr.bones.Length : "smr.bones == null"));
 
-            for (int i = 0; i < smr.bones.Length; i++)
+            for (int i = 0; smr.bones != null && i < smr.bones.Length; i++)
                 Debug.LogWarning("Prepare: " + (smr.bones[i] == null ? i + " bone is null" : smr.bones[i].name));
 
             boneData = null;
