@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEditor;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -41,5 +42,45 @@ public class ClothingAuthoringTests
 		Assert.Equal("Head", item.InternalSettings.DoNotEditBonePath);
 		Assert.Equal(0.2f, item.InternalSettings.DoNotEditOffsetPosition.y, 4);
 		Assert.True(item.InternalSettings.HasPrepared);
+	}
+
+	static Mesh Mesh(Vector3[] v) => new Mesh { vertices = v, normals = System.Array.ConvertAll(v, _ => Vector3.forward) };
+
+	// The inspector's "Convert to Skinned" rigs a static mesh to the avatar template: each vertex takes the weights of the nearest body vertex, and the mesh is saved as an asset.
+	[Fact]
+	public void ConvertToSkinnedRigsEachVertexToTheNearestBodyBone()
+	{
+		PlayMode.Reset();
+		var template = new GameObject("Male template");
+		var bones = new[] { new GameObject("Hips").transform, new GameObject("Head").transform };
+		var body = new GameObject("Body");
+		body.transform.parent = template.transform;
+		var bodyMesh = Mesh(new[] { new Vector3(0, 1, 0), new Vector3(0.1f, 1, 0), new Vector3(0, 1.7f, 0), new Vector3(0.1f, 1.7f, 0) });
+		bodyMesh.boneWeights = new[] { 0, 0, 1, 1 }.Select(b => new BoneWeight { boneIndex0 = b, weight0 = 1 }).ToArray();
+		bodyMesh.bindposes = new[] { Matrix4x4.identity, Matrix4x4.identity };
+		var skin = body.AddComponent<SkinnedMeshRenderer>();
+		skin.sharedMesh = bodyMesh;
+		skin.bones = bones;
+		Resources.Register("Prefabs/Avatars/Male", template);
+
+		var shirt = new GameObject("Long Shirt");
+		shirt.AddComponent<MeshFilter>().sharedMesh = Mesh(new[] { new Vector3(0, 1.05f, 0.05f), new Vector3(0, 1.65f, 0.05f), new Vector3(0.05f, 1.1f, 0) });
+		shirt.AddComponent<MeshRenderer>();
+		var item = shirt.AddComponent<ClothingItemSettingsBaseInternal>();
+		item.Gender = Gender.Male;
+		item.ExtraSettings = new ClothingItemExtendedSettings { LevelOfDetail = new ClothingMultiLOD() }; // as Unity's serializer fills it
+		var inspector = Editor.CreateEditor(item);
+		GuiInput.RunPass(inspector.OnInspectorGUI);
+		Assert.True(GuiInput.ClickButton("Convert to Skinned"));
+		GuiInput.RunPass(inspector.OnInspectorGUI);
+
+		var rigged = shirt.GetComponent<SkinnedMeshRenderer>();
+		Assert.Null(shirt.GetComponent<MeshFilter>());
+		Assert.Equal(bones, rigged.bones);
+		Assert.Equal(new[] { 0, 1, 0 }, rigged.sharedMesh.boneWeights.Select(w => w.boneIndex0));
+		Assert.Equal(2, rigged.sharedMesh.bindposes.Length);
+		string saved = AssetDatabase.GetAssetPath(rigged.sharedMesh);
+		Assert.EndsWith(".asset", saved);
+		AssetDatabase.DeleteAsset(saved);
 	}
 }
