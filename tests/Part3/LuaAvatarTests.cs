@@ -32,7 +32,8 @@ local av = Space.Host.GetReference('me').Avatar
 Space.Host.ExecutingObject.Name = av.Username .. ' ' .. av.ID
 av.AttachTo(Space.Host.GetReference('seat'))
 function off() av.Detach() av.Teleport(Vector.New(7, 0, -2)) end
-function outfit() av.LoadOutfit(3) end";
+function outfit() av.LoadOutfit(3) end
+function fountain() av.Teleport('Fountain') end";
 		runtime.ScriptLibraries = new TextAsset[0];
 		runtime.Resources = new SResource[0];
 		runtime.Events = new SUnityEvent[0];
@@ -45,6 +46,13 @@ function outfit() av.LoadOutfit(3) end";
 		PlayMode.Run(2);
 		Assert.False(avatar.IsAttached);
 		Assert.Equal(new Vector3(7, 0, -2), playerChar.transform.position);
+		var landmarks = typeof(WorldManager).GetField("landmarks", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+		var had = landmarks.GetValue(null);
+		landmarks.SetValue(null, new[] { new Landmark { Name = "Fountain", Position = new Vector3(-4, 0, 9), Rotation = Quaternion.identity } });
+		runtime.CallScriptFunction("fountain");
+		PlayMode.Run(2);
+		landmarks.SetValue(null, had);
+		Assert.Equal(new Vector3(-4, 0, 9), playerChar.transform.position);
 		runtime.CallScriptFunction("outfit");
 		PlayMode.Run(2);
 		Application.logMessageReceived -= log;

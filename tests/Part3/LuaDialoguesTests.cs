@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// A region script asks the player through the client's dialogs: a yes/no question, a text prompt and a colour picker; each answer reaches the script's closure.
+// A region script asks the player through the client's dialogs: a yes/no question, a text prompt and a colour picker, each answer reaching the script's closure; and a line in the local chat.
 [Collection("PlayMode")]
 public class LuaDialoguesTests
 {
@@ -15,6 +15,7 @@ public class LuaDialoguesTests
 		runtime.ScriptContents = @"
 local d = Space.Dialogues
 local obj = Space.Host.ExecutingObject
+d.SendLocalChat('welcomes you', 'Guide')
 d.YesNoInput('Join the tour?', 'Yes', 'No', function(yes) obj.Name = obj.Name .. tostring(yes) end)
 function ask() d.TextInput('Your name?', 'OK', function(s) obj.Name = obj.Name .. ' ' .. s end) end
 function paint() d.ColorPicker('Paint', 'OK', function(c) end, function(c) obj.Name = obj.Name .. ' ' .. c.G end, function() end, Color.New(0, 0.5, 0, 1)) end";
@@ -25,6 +26,7 @@ function paint() d.ColorPicker('Paint', 'OK', function(c) end, function(c) obj.N
 		runtime.gameObject.name = "";
 		PlayMode.Run(3);
 		Assert.Equal("Join the tour?", ConfirmWinBaseInternal.Instance.ContentText.text);
+		Assert.Contains("Guide welcomes you", UIManager.MainUI.ChatWin.Messages);
 		ConfirmWinBaseInternal.Instance.CancelBtn_OnClick();
 		runtime.CallScriptFunction("ask");
 		PlayMode.Run(2);
