@@ -13,6 +13,7 @@ public class InventoryGestureTests
 	public void GestureSpawnsItsEffectUnlessAnotherEffectPlays()
 	{
 		PlayMode.Reset();
+		PlayMode.Pace = false;
 		AppBootstrap.AssetUrl = Host.Server + "/assets";
 		var logs = new List<string>();
 		Application.LogCallback log = (text, stack, type) => logs.Add(text);
