@@ -5,12 +5,12 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// A gesture from the inventory: its avatar-effect asset is spawned at the player and remembered as the last gesture; while another effect plays, it is refused.
+// A gesture from the inventory: its avatar-effect asset is spawned for everyone and plays on the player, and it is remembered as the last gesture; while another effect plays, it is refused.
 [Collection("PlayMode")]
 public class InventoryGestureTests
 {
 	[Fact]
-	public void GestureSpawnsItsEffectUnlessAnotherEffectPlays()
+	public void GestureSpawnsItsEffectOnThePlayerUnlessAnotherEffectPlays()
 	{
 		PlayMode.Reset();
 		PlayMode.Pace = false;
@@ -18,19 +18,33 @@ public class InventoryGestureTests
 		var logs = new List<string>();
 		Application.LogCallback log = (text, stack, type) => logs.Add(text);
 		Application.logMessageReceived += log;
-		new GameObject("PlayerChar").AddComponent<AvatarComponentBaseInternal>().enabled = false;
+		var player = new GameObject("PlayerChar");
+		player.AddComponent<AvatarComponentBaseInternal>().enabled = false;
 		var wave = ItemFactory.ItemInstanceFromXML(new GameItem<XmlNode, XmlNode> { TypeCode = "InventoryGesture", PlayerGameItemID = 909, ItemID = 94, Name = "Wave", Path = "items/94/wave.bundle" });
 		var bow = ItemFactory.ItemInstanceFromXML(new GameItem<XmlNode, XmlNode> { TypeCode = "InventoryGesture", PlayerGameItemID = 910, ItemID = 95, Name = "Bow", Path = "items/95/bow.bundle" });
+		var bundle = new GameObject("Bundle"); // the wave's downloaded bundle holds its effect prefab
+		bundle.SetActive(false);
+		var effect = new GameObject("Wave effect");
+		effect.transform.parent = bundle.transform;
+		effect.AddComponent<NetworkedObject>();
+		effect.AddComponent<AvatarEffectBaseInternal>();
+		var cache = (IDictionary<string, Object>)typeof(AssetLoader).GetField("objectCache", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		cache[AppBootstrap.GetUrl("items/94/wave.bundle")] = effect;
 		PlayMode.Run(700);
+
 		AvatarEffectBaseInternal.CurrentOwnedEffect = new GameObject("Dance");
 		bow.Use();
 		AvatarEffectBaseInternal.CurrentOwnedEffect = null;
 		wave.Use();
+		PlayMode.Run(2);
 		Application.logMessageReceived -= log;
+		string playing = AvatarEffectBaseInternal.CurrentOwnedEffect.name;
+		AvatarEffectBaseInternal.CurrentOwnedEffect = null;
+		Assert.StartsWith("Wave effect", playing);
+		Assert.Contains("Participating in animation", logs);
 		Assert.True(bow.Usable);
 		Assert.False(wave.Usable);
 		Assert.Equal(94, InventoryGesture.LastPlayedGesture);
-		Assert.Contains(logs, l => l.StartsWith("Got request to instantiate a networked object") && l.EndsWith("/assets/items/94/wave.bundle"));
 		Assert.DoesNotContain(logs, l => l.EndsWith("bow.bundle"));
 	}
 }

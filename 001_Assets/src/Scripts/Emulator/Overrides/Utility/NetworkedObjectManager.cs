@@ -82,6 +82,11 @@ public class NetworkedObjectManagerBaseInternal : BaseScript
 
                         Position position = new Position {Vector = vector, Rotation = rotation};
                         script.AssignDetails(position, rotation, avatarID, channelobj);
+                        foreach (SynchronisedObjectBaseInternal synchronised in obj.GetComponents<SynchronisedObjectBaseInternal>())
+                        {
+                            synchronised.Channel = channelobj;
+                            synchronised.SpawnParameters = startParameters;
+                        }
 
                         string assetPath = Global.FixAssetLink(url);
                         int assetPos = assetPath.IndexOf("/asset-");
