@@ -1,0 +1,86 @@
+using System.Linq;
+using UnityEditor;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Clothing authoring in the editor: "Import Clothing" turns a model into a clothing item; its inspector's Prepare records where an attachment sits on its bone.
+[Collection("PlayMode")]
+public class ClothingAuthoringTests
+{
+	[Fact]
+	public void ImportedHatIsPreparedAsAnAttachmentOnTheHeadBone()
+	{
+		PlayMode.Reset();
+		AssetDatabase.CreateAsset(ScriptableObject.CreateInstance<CreatorSettings>(), "Assets/Editor Default Resources/Space Upload Settings.asset");
+		var model = new GameObject("Sun Hat");
+		GameObject.CreatePrimitive(PrimitiveType.Cube).transform.parent = model.transform;
+		Assert.True(UnityEditor.StandIn.Menu.Run("Space/Quick Start/Import Clothing"));
+		var window = EditorWindow.GetWindow<QuickClothingWindow>();
+		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+		Assert.True(GuiInput.ClickButton("From GameObject"));
+		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+		window.SourceModel = model; // dragged into the object field
+		Assert.True(GuiInput.ClickButton("Create Item"));
+		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+		window.Close();
+		var item = Selection.activeGameObject.GetComponent<ClothingItemSettingsBaseInternal>();
+		Assert.Equal((Gender.Female, 2), (item.Gender, item.Skeleton));
+
+		item.InternalSettings = new ClothingItemInternalSettings(); // Unity's serializer fills [Serializable] fields
+		item.ExtraSettings = new ClothingItemExtendedSettings { LevelOfDetail = new ClothingMultiLOD() };
+		var head = new GameObject("Head").transform;
+		head.position = new Vector3(0, 1.6f, 0);
+		item.transform.position = new Vector3(0, 1.8f, 0);
+		item.name = "Sun Hat";
+		item.Attachment = true;
+		item.AttachToThisBone = head;
+		var inspector = Editor.CreateEditor(item);
+		GuiInput.RunPass(inspector.OnInspectorGUI);
+		Assert.True(GuiInput.ClickButton("Prepare"));
+		GuiInput.RunPass(inspector.OnInspectorGUI);
+		Assert.Equal("Head", item.InternalSettings.DoNotEditBonePath);
+		Assert.Equal(0.2f, item.InternalSettings.DoNotEditOffsetPosition.y, 4);
+		Assert.True(item.InternalSettings.HasPrepared);
+	}
+
+	static Mesh Mesh(Vector3[] v) => new Mesh { vertices = v, normals = System.Array.ConvertAll(v, _ => Vector3.forward) };
+
+	// The inspector's "Convert to Skinned" rigs a static mesh to the avatar template: each vertex takes the weights of the nearest body vertex, and the mesh is saved as an asset.
+	[Fact]
+	public void ConvertToSkinnedRigsEachVertexToTheNearestBodyBone()
+	{
+		PlayMode.Reset();
+		var template = new GameObject("Male template");
+		var bones = new[] { new GameObject("Hips").transform, new GameObject("Head").transform };
+		var body = new GameObject("Body");
+		body.transform.parent = template.transform;
+		var bodyMesh = Mesh(new[] { new Vector3(0, 1, 0), new Vector3(0.1f, 1, 0), new Vector3(0, 1.7f, 0), new Vector3(0.1f, 1.7f, 0) });
+		bodyMesh.boneWeights = new[] { 0, 0, 1, 1 }.Select(b => new BoneWeight { boneIndex0 = b, weight0 = 1 }).ToArray();
+		bodyMesh.bindposes = new[] { Matrix4x4.identity, Matrix4x4.identity };
+		var skin = body.AddComponent<SkinnedMeshRenderer>();
+		skin.sharedMesh = bodyMesh;
+		skin.bones = bones;
+		Resources.Register("Prefabs/Avatars/Male", template);
+
+		var shirt = new GameObject("Long Shirt");
+		shirt.AddComponent<MeshFilter>().sharedMesh = Mesh(new[] { new Vector3(0, 1.05f, 0.05f), new Vector3(0, 1.65f, 0.05f), new Vector3(0.05f, 1.1f, 0) });
+		shirt.AddComponent<MeshRenderer>();
+		var item = shirt.AddComponent<ClothingItemSettingsBaseInternal>();
+		item.Gender = Gender.Male;
+		item.ExtraSettings = new ClothingItemExtendedSettings { LevelOfDetail = new ClothingMultiLOD() }; // as Unity's serializer fills it
+		var inspector = Editor.CreateEditor(item);
+		GuiInput.RunPass(inspector.OnInspectorGUI);
+		Assert.True(GuiInput.ClickButton("Convert to Skinned"));
+		GuiInput.RunPass(inspector.OnInspectorGUI);
+
+		var rigged = shirt.GetComponent<SkinnedMeshRenderer>();
+		Assert.Null(shirt.GetComponent<MeshFilter>());
+		Assert.Equal(bones, rigged.bones);
+		Assert.Equal(new[] { 0, 1, 0 }, rigged.sharedMesh.boneWeights.Select(w => w.boneIndex0));
+		Assert.Equal(2, rigged.sharedMesh.bindposes.Length);
+		string saved = AssetDatabase.GetAssetPath(rigged.sharedMesh);
+		Assert.EndsWith(".asset", saved);
+		AssetDatabase.DeleteAsset(saved);
+	}
+}
