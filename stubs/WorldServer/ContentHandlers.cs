@@ -66,7 +66,7 @@ namespace WorldServer
             return Generic(1, "Bid placed");
         }
 
-        // POST search/ (categories, search, offsets "Type:n,...") -> SearchResult: up to 10 of each asked type from its offset (-1: skipped).
+        // POST search/ (categories, search, offsets "Type:n,...") -> SearchResult: up to 10 of each asked type (none asked: all) from its offset (-1: skipped).
         [Route("search")]
         static Reply Search(Call call)
         {
@@ -75,7 +75,7 @@ namespace WorldServer
             var found = new List<XElement>();
             void Add(string type, IEnumerable<(int id, string name)> all)
             {
-                if (!call["categories"].Split(',').Contains(type) || !offsets.TryGetValue(type, out int at) || at < 0) return;
+                if (call["categories"] != "" && !call["categories"].Split(',').Contains(type) || !offsets.TryGetValue(type, out int at) || at < 0) return;
                 found.AddRange(all.Where(x => x.name.ToLowerInvariant().Contains(text)).Skip(at).Take(10)
                     .Select(x => new XElement("Data", new XElement("ID", x.id), new XElement("Type", type), new XElement("Name", x.name))));
             }

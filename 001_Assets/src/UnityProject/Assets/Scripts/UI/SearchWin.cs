@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 [AddComponentMenu("")]
-public abstract class SearchWinBaseInternal : MonoBehaviour
+public class SearchWinBaseInternal : MonoBehaviour
 {
     public SWInputFieldBaseInternal SearchInput;
     public SWButtonBaseInternal SearchBtn;

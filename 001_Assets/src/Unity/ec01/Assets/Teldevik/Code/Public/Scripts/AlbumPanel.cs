@@ -205,6 +205,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
 
         if (AlbumScrollbar.value < 0.01 || ImageDetailScrollbar.value > 0.99)
         {
+            _isLoading = true;
             AppBootstrap.GetUserImages((list) =>
             {
                 ImageOnLoad(list);
@@ -224,6 +225,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
         }
         if (CommentsScrollbar.value < 0.01)
         {
+            _isCommentsLoading = true;
             AppBootstrap.GetUserImageComments(
                 _currentUserImageOnDetail.Id, _commentPageSize, _commentList.Count,
                 (ImageCommentList list) =>
