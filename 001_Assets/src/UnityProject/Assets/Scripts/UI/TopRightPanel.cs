@@ -224,8 +224,8 @@ public class TopRightPanelBaseInternal : MonoBehaviour
             if(a.Value==null)
             { continue; }
             
-            points2 = new Vector2((a.Value.transform.position.x - positon2.x - _mapBounds.x) * unitPerPxX,
-                (a.Value.transform.position.z - positon2.y - _mapBounds.y) * unitPerPxY);
+            points2 = new Vector2((a.Value.transform.position.x - positon2.x) * unitPerPxX,
+                (a.Value.transform.position.z - positon2.y) * unitPerPxY);
             if (index < _otherAvatars.Count)
             {
                 _otherAvatars[index].transform.localPosition = points2;
@@ -345,6 +345,8 @@ public class TopRightPanelBaseInternal : MonoBehaviour
                 {
                     if (index < _questItems.Count)
                     {
+                        _questItems[index].transform.position = OriginalQuestObj.transform.position;
+                        _questItems[index].MoveItem(totalHeight);
                         totalHeight += _questItems[index].Init(q.QuestID,
                             $"{q.QuestTitle} ({q.CurrentStep}/{q.Steps.Length})",
                             q.Steps[stepIndex].Hint.Replace("%PLAYER%", Session.UserName), 15, 20);
