@@ -525,7 +525,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 			int countDown = 0;
 			foreach (uGIF.Image frame in frames)
 			{
-				if (countDown % 5 == 0)
+				if (countDown++ % 5 == 0)
 				{
 					yield return null;
 				}
@@ -536,7 +536,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 
 			encoder.Finish();
 
-			byte[] data = memoryStream.GetBuffer();
+			byte[] data = memoryStream.ToArray();
 			memoryStream.Close();
 			
 			yield return null;

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The photo window, opened by the main UI's snapshot button: a shot is taken, then uploaded to the server's snapshot/save/.
+[Collection("PlayMode")]
+public class PhotoWinTests
+{
+	static List<string> TakeAndUpload(string title, string session = null)
+	{
+		UIHost.LogIn();
+		var notices = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (text.StartsWith("Notice")) notices.Add(text); };
+		Application.logMessageReceived += log;
+		try
+		{
+			UIManager.MainUI.SnapshotBtnOnClick();
+			var win = UIManager.PhotoWin;
+			Assert.True(win.PhotoMode.activeSelf);
+			win.TakeSnapshotButton();
+			PlayMode.RunUntil(() => win.UploadMode.activeSelf && UIBaseInternal.Enabled, 300);   // the shot is done and the UI back
+			Assert.NotNull(win.Preview.texture);
+			win.PhotoName.text = title;
+			win.ShareImage.isOn = false;   // shared to Flickr only, so the user's album stays as other tests know it
+			win.FlickrEmailField.text = "me@example.org";
+			win.ShareFlickr.isOn = true;
+			Session.SessionID = session ?? Session.SessionID;
+			win.UploadPhotoButton();
+			PlayMode.RunUntil(() => notices.Any(n => n.Contains("Picture Upload")), 600);
+			Assert.False(win.gameObject.activeSelf);
+			return notices;
+		}
+		finally { Application.logMessageReceived -= log; }
+	}
+
+	[Fact]
+	public void ATakenPhotoIsUploaded()
+	{
+		var notices = TakeAndUpload("Pier at dusk");
+		Assert.True(UIManager.PhotoWin.HasSavedSnapshot);
+		Assert.Contains(notices, n => n.Contains("Your screenshot has uploaded."));
+	}
+
+	[Fact]
+	public void AnUploadRefusedWithAnErrorCodeOtherThanZeroIsReportedAsAnError()
+	{
+		var notices = TakeAndUpload("Lost", "expired");
+		Assert.False(UIManager.PhotoWin.HasSavedSnapshot);
+		Assert.Contains(notices, n => n.Contains("Upload Error: Not logged in."));
+	}
+}
