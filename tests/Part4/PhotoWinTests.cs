@@ -26,6 +26,8 @@ public class PhotoWinTests
 			win.ShareImage.isOn = false;   // shared to Flickr only, so the user's album stays as other tests know it
 			win.FlickrEmailField.text = "me@example.org";
 			win.ShareFlickr.isOn = true;
+			win.EmailField.text = "pal@example.travel, nobody";
+			win.ShareEmail.isOn = true;
 			Session.SessionID = session ?? Session.SessionID;
 			win.UploadPhotoButton();
 			PlayMode.RunUntil(() => notices.Any(n => n.Contains("Picture Upload")), 600);
@@ -41,6 +43,7 @@ public class PhotoWinTests
 		var notices = TakeAndUpload("Pier at dusk");
 		Assert.True(UIManager.PhotoWin.HasSavedSnapshot);
 		Assert.Contains(notices, n => n.Contains("Your screenshot has uploaded."));
+		Assert.Equal("pal@example.travel", UIManager.PhotoWin.EmailField.text);   // only valid addresses are sent
 	}
 
 	[Fact]

@@ -65,4 +65,22 @@ public class TopRightPanelTests
 		var mark = panel.MarkOtherAvatar.transform.parent.GetComponentsInChildren<Transform>(true).Single(t => t.name.StartsWith(panel.MarkOtherAvatar.name) && t.gameObject != panel.MarkOtherAvatar);
 		Assert.Equal(new Vector3(20, -5, 0), mark.localPosition);
 	}
+
+	[Fact]
+	public void AddCreditsOpensThePaymentWindowButAGuestIsAskedToRegister()
+	{
+		UIHost.LogIn();
+		UIManager.MainUI.TopRightPanel.AddCreditsBtnOnClick();
+		Assert.True(UIManager.PaymentWin.gameObject.activeSelf);
+		UIManager.PaymentWin.gameObject.SetActive(false);
+
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "guest", "guest", "lastvisited");
+		PlayMode.RunUntil(() => done, 300);
+		UIManager.MainUI.TopRightPanel.AddCreditsBtnOnClick();
+		Assert.False(UIManager.PaymentWin.gameObject.activeSelf);
+		Assert.True(ConfirmWinBaseInternal.Instance.gameObject.activeSelf);
+		ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
+		Assert.True(UIManager.UpgradeAccountWin.gameObject.activeSelf);
+	}
 }

@@ -329,7 +329,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 
 	private static bool IsMailAddressValid(string address)
 	{
-		return System.Text.RegularExpressions.Regex.IsMatch(address, @"\b[A-Z0-9._%-]+@[A-Z0-9.-]+\.[A-Z]{2,4}\b", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+		return System.Text.RegularExpressions.Regex.IsMatch(address, @"\b[A-Z0-9._%-]+@[A-Z0-9.-]+\.[A-Z]{2,}\b", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 	}
 	
 	public void UploadPhotoButton()
@@ -883,6 +883,6 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 		}
 		
 		_shotPicker.gameObject.SetActive(true);
-		_shotPicker.transform.position = CurrentShotIcon.transform.position - new Vector3(24, 24);
+		_shotPicker.transform.position = CurrentShotIcon.transform.position - new Vector3(24*UIManager.CanvasScaleFactor, 24*UIManager.CanvasScaleFactor);
 	}
 }
