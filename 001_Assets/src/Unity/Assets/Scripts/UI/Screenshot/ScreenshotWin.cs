@@ -329,7 +329,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 
 	private static bool IsMailAddressValid(string address)
 	{
-		return System.Text.RegularExpressions.Regex.IsMatch(address, @"\b[A-Z0-9._%-]+@[A-Z0-9.-]+\.[A-Z]{2,4}\b", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+		return System.Text.RegularExpressions.Regex.IsMatch(address, @"\b[A-Z0-9._%-]+@[A-Z0-9.-]+\.[A-Z]{2,}\b", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 	}
 	
 	public void UploadPhotoButton()
@@ -525,7 +525,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 			int countDown = 0;
 			foreach (uGIF.Image frame in frames)
 			{
-				if (countDown % 5 == 0)
+				if (countDown++ % 5 == 0)
 				{
 					yield return null;
 				}
@@ -536,7 +536,7 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 
 			encoder.Finish();
 
-			byte[] data = memoryStream.GetBuffer();
+			byte[] data = memoryStream.ToArray();
 			memoryStream.Close();
 			
 			yield return null;
@@ -883,6 +883,6 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 		}
 		
 		_shotPicker.gameObject.SetActive(true);
-		_shotPicker.transform.position = CurrentShotIcon.transform.position - new Vector3(24, 24);
+		_shotPicker.transform.position = CurrentShotIcon.transform.position - new Vector3(24*UIManager.CanvasScaleFactor, 24*UIManager.CanvasScaleFactor);
 	}
 }
