@@ -20,7 +20,7 @@ namespace WorldServer
             User owner = world.Users.FirstOrDefault(u => u.PlayerID == (uint)r.Attribute("OwnerID"));
             return Reply.Xml(new XElement("RoomProfile",
                 new XElement("RoomId", id), new XElement("Name", (string)r.Attribute("Name")), new XElement("Description", (string)r.Attribute("Description") ?? ""),
-                new XElement("Icon", ""), new XElement("PreviewImage", "regions/" + id + "/preview.png"),
+                new XElement("Icon", (string)r.Attribute("Icon") ?? ""), new XElement("PreviewImage", "regions/" + id + "/preview.png"),
                 new XElement("Likes", ((string)r.Attribute("LikedBy") ?? "").Split(',', System.StringSplitOptions.RemoveEmptyEntries).Length),
                 new XElement("Visits", (int?)r.Attribute("Visits") ?? 0), new XElement("SpawnLimit", (int?)r.Attribute("MaxAvatars") ?? 0),
                 new XElement("Acess", (string)r.Attribute("Access") ?? "Full"),

@@ -8,8 +8,7 @@ using Xunit;
 [Collection("PlayMode")]
 public class MapWinTests
 {
-	[Fact]
-	public void ExploreOpensTheMapWithARowPerRegionAndARowClickShowsItsRegion()
+	static MapWinBaseInternal Open()
 	{
 		UIHost.LogIn();
 		UIBlank.Window<MapWinBaseInternal>("MapWinPrefab", ("OriginalRoomObj", typeof(RoomItemBaseInternal)));
@@ -19,6 +18,16 @@ public class MapWinTests
 		UIManager.MainUI.ExploreBtnOnClick();
 		MapWinBaseInternal map = UIManager.MapWin;
 		Assert.True(PlayMode.RunUntil(() => map.MapRegionName.text == "Welcome Plaza", 300));
+		map.RoomsScrollbar.value = 0;   // the list of an earlier opening is kept: ask for the whole list again
+		map.SearchBtn_Onclick();
+		Assert.True(PlayMode.RunUntil(() => map.RoomsScrollbar.value == 1, 300));
+		return map;
+	}
+
+	[Fact]
+	public void ExploreOpensTheMapWithARowPerRegionAndARowClickShowsItsRegion()
+	{
+		MapWinBaseInternal map = Open();
 		var rows = map.GetComponentsInChildren<RoomItemBaseInternal>();
 		var garden = System.Array.Find(rows, r => r.NameTxt.text == "Garden");
 		Assert.Equal("0 / 50", garden.AmountTxt.text);
@@ -28,5 +37,19 @@ public class MapWinTests
 		map.SearchInput.text = "plaza";
 		map.SearchBtn_Onclick();
 		Assert.True(PlayMode.RunUntil(() => !garden.gameObject.activeSelf, 300));
+	}
+
+	[Fact]
+	public void ARegionsIconShowsAsItsBrandAndASearchWithNoMatchSelectsNoHiddenRow()
+	{
+		MapWinBaseInternal map = Open();
+		Assert.False(map.MapBrand.enabled);
+		System.Array.Find(map.GetComponentsInChildren<RoomItemBaseInternal>(), r => r.NameTxt.text == "Garden").ItemBtnOnClick();
+		Assert.True(PlayMode.RunUntil(() => map.MapBrand.enabled, 300));
+		Assert.Equal(4, map.MapBrand.sprite.texture.width);
+		map.SearchInput.text = "no such room";
+		map.SearchBtn_Onclick();
+		Assert.True(PlayMode.RunUntil(() => map.GetComponentsInChildren<RoomItemBaseInternal>().Length == 0, 300));
+		Assert.Equal("Garden", map.MapRegionName.text);
 	}
 }

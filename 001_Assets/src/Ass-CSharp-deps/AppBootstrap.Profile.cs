@@ -47,7 +47,7 @@ namespace App
             WWWForm form = new WWWForm();
             form.AddField("id", userId.ToString());
             form.AddField("type", type);
-            Request<GenericResponse>("social/give/", form, callback, e => callback(new GenericResponse { Code = 0, Message = e }));
+            Request<GenericResponse>("social/give/", form, r => { if (!r.Error) CurrentState = type; callback(r); }, e => callback(new GenericResponse { Code = 0, Message = e }));
         }
 
         internal static void RequestFriend(uint userId, string message, Action<GenericResponse> callback)

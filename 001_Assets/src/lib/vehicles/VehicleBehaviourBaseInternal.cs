@@ -381,6 +381,7 @@ public class BaseVehicleBehaviourBaseInternal : SynchronisedObjectBaseInternal, 
         if (!WorldManager.GetLock().Lock(transform))
         {
             Debug.Log("Unable to activate vehicle - player is currently locked due to " + WorldManager.GetLock().GetLockName());
+            Time.fixedDeltaTime = OriginalPhysicsTimestep;
             return;
         }
         

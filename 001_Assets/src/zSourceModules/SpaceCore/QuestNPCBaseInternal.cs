@@ -246,7 +246,7 @@ public class QuestNPCBaseInternal : MonoBehaviour
                     }
                     else
                     {
-                        _questSign = ObjectSpawner.FillArray((GameObject)Resources.Load("Prefabs/QuestBang", typeof(GameObject)), skipQuestBangPosition, new Quaternion(0, 0, 0, 0));
+                        _questSign = ObjectSpawner.FillArray((GameObject)Resources.Load("Prefabs/QuestBang", typeof(GameObject)), skipQuestBangPosition, Quaternion.identity);
                         _questSign.transform.parent = (transform);
                         _questSign.transform.localScale *= QuestBangSize;
                         _questSign.transform.name = "QuestSymbol";
@@ -260,7 +260,7 @@ public class QuestNPCBaseInternal : MonoBehaviour
                     }
                     else
                     {
-                        _questSignQuestion = ObjectSpawner.FillArray((GameObject)Resources.Load("Prefabs/QuestQuestion", typeof(GameObject)), skipQuestBangPosition, new Quaternion(0, 0, 0, 0));
+                        _questSignQuestion = ObjectSpawner.FillArray((GameObject)Resources.Load("Prefabs/QuestQuestion", typeof(GameObject)), skipQuestBangPosition, Quaternion.identity);
                         _questSignQuestion.transform.parent = (transform);
                         _questSignQuestion.transform.localScale *= QuestBangSize;
                         _questSignQuestion.transform.name = "QuestSymbol";

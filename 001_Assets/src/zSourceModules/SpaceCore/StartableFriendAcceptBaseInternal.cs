@@ -40,6 +40,7 @@ public class StartableFriendAcceptBaseInternal : Startable
             {
                 AppBootstrap.SendFriendRequest((uint) statueToAdd.BaseUserID, "I'd like to add you as a friend", response =>
                 {
+                    EndCallBack(true);
                 });
                 return;
             }

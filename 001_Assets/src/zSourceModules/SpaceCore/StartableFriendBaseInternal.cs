@@ -21,7 +21,7 @@ public class StartableFriendBaseInternal : Startable
     {
         if (Live)
         {
-            if (Time.frameCount % EveryFrameCount == 0 && ((FriendsNumber>0 && Session.FriendList != null && Session.FriendList.Friends!=null && Session.FriendList.Friends.Length > FriendsNumber) ||(FriendsNumber<=0 && AppBootstrap.IsInitialised)))
+            if (Time.frameCount % EveryFrameCount == 0 && ((FriendsNumber>0 && Session.FriendList != null && Session.FriendList.Friends!=null && Session.FriendList.Friends.Length >= FriendsNumber) ||(FriendsNumber<=0 && AppBootstrap.IsInitialised)))
             {
                 AppBootstrap.IsInitialised = false;
                 Init();

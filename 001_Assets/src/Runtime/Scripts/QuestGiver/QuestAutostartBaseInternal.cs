@@ -37,6 +37,8 @@ public class QuestAutostartBaseInternal : MonoBehaviour
 
         if (autoStartQuest == null)
             AppBootstrap.SetActivityInfoSetting(InternalGameID, "AutoStartQuest", "true", chk);
+        else
+            chk(null);
     }
 
     void chk(GenericResponse response)

@@ -155,6 +155,7 @@ public class WebcamSurfaceBaseInternal : BaseScript
                     {
                         ri.texture = new Texture2D(2, 2, TextureFormat.RGB24, false);
                         UITemplate[sender] = ri;
+                        ((Texture2D)ri.texture).LoadImage(data, true);
                     }
                     else
                     {

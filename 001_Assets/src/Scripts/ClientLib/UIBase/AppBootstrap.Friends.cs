@@ -13,6 +13,7 @@ namespace App
 			{
 				if (!FriendIdRegistry.FriendIds.Contains(friendId))
 					FriendIdRegistry.FriendIds.Add(friendId);
+				IsLoading = IsInitialised = true;   // what the friend quest steps wait for
 			});
 		}
 

@@ -66,6 +66,7 @@ namespace App
                 return;
             }
 
+            if (CurrentRegion != null) pendingIds.Add(CurrentRegion.ID);   // the regions this visit came from
             ClearScene();
             CurrentRegion = region;
             sceneVersion++;

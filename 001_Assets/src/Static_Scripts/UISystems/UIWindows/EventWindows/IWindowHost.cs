@@ -14,6 +14,6 @@ namespace App
     {
         internal static IWindowHost Wint;
 
-        internal static IWindowHost NoticeWin;
+        internal static NoticeWinBaseInternal NoticeWin;
     }
 }

@@ -26,7 +26,7 @@ public class MapWinBaseInternal : MonoBehaviour
 
     public RoomCategory CurrentCategory { get; private set; }
 
-    private static readonly List<RoomItemBaseInternal> _roomItems = new List<RoomItemBaseInternal>();
+    private readonly List<RoomItemBaseInternal> _roomItems = new List<RoomItemBaseInternal>();
     private static readonly Dictionary<RoomCategory, PublicRegions> _roomLists = new Dictionary<RoomCategory, PublicRegions>();
     private RoomItemBaseInternal _currentSelectedRoom;
     private Dictionary<LandmarkType, MapIcon> _mapIconDict = new Dictionary<LandmarkType, MapIcon>();
@@ -134,7 +134,7 @@ public class MapWinBaseInternal : MonoBehaviour
             index++;
         }
 
-        if (_roomItems.Count > 0)
+        if (_roomItems.Count > 0 && _roomItems[0].gameObject.activeSelf)
             RoomSelected(_roomItems[0]);
 
         RoomsContentRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, itemHeight / UIManager.CanvasScaleFactor);
@@ -286,6 +286,8 @@ public class MapWinBaseInternal : MonoBehaviour
                 AssetLoader.TryLoadCachedTexture(iconPath,
                 (tex) =>
                 {
+                    MapBrand.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+                    MapBrand.enabled = true;
                 }, false, true, true);
             }
         }

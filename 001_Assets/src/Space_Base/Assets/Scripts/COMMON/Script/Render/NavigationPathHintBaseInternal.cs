@@ -51,6 +51,8 @@ namespace App
 			{
 				_hints.RemoveAt(0);
 			}
+			IWindowHost host = ChatWindowRegistry.Wint as Object ? ChatWindowRegistry.Wint : ChatWindowRegistry.NoticeWin;
+			if (host as Object) host.Notify(title, text, type);
 		}
 
 		public static void DisplayNoticeMessage(string title, string text, Constants.NoticeType type) { ShowNotice(title, text, type); }
