@@ -210,6 +210,7 @@ namespace WorldServer
                 new XElement("Mios", user.Mios),
                 new XElement("Credits", user.Credits),
                 new XElement("IsPremium", 0),
+                SocialNames.Skip(2).Select(n => new XElement(n, (int?)Profile(user).Attribute(n) ?? 0)),
                 new XElement("SiteName", (string)world.Grid.Attribute("Name"))));
         }
 
@@ -266,7 +267,8 @@ namespace WorldServer
             User user = SessionUser(call);
             if (user == null) return Reply.Xml(new XElement("LoginResponse", new XElement("Error", "Not logged in.")));
             return Reply.Xml(new XElement("LoginResponse",
-                new XElement("PlayerID", user.PlayerID), new XElement("Mios", user.Mios), new XElement("Credits", user.Credits), new XElement("IsPremium", 0)));
+                new XElement("PlayerID", user.PlayerID), new XElement("Mios", user.Mios), new XElement("Credits", user.Credits), new XElement("IsPremium", 0),
+                SocialNames.Skip(2).Select(n => new XElement(n, (int?)Profile(user).Attribute(n) ?? 0))));
         }
 
         // billing/... -> every payment call answers unpaid.

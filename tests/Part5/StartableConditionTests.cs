@@ -14,6 +14,13 @@ public class StartableConditionTests
 		return () => result;
 	}
 
+	static void LogInAs(string user, string password)
+	{
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, user, password, "lastvisited");
+		PlayMode.RunUntil(() => done, 300);
+	}
+
 	[Fact]
 	public void ChatSucceedsOnlyOnAMessageOfThePlayerWithTheKeyword()
 	{
@@ -107,9 +114,7 @@ public class StartableConditionTests
 	public void GivingAGoldBadgeEndsTheGoldBadgeStepOnly()
 	{
 		UIHost.LogIn();
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "gifter", "gift", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		LogInAs("gifter", "gift");
 		var gold = new GameObject("Gold").AddComponent<StartableBadgeGiveBaseInternal>();
 		gold.BadgeType = Constants.Type.SocialGold;
 		var given = Start(gold);
@@ -145,11 +150,63 @@ public class StartableConditionTests
 		var registered = Start(new GameObject("Registered").AddComponent<StartableRegistrationBaseInternal>());
 		PlayMode.Run(11);
 		Assert.True(registered());
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "guest", "guest", "lastvisited");
-		PlayMode.RunUntil(() => done, 300);
+		LogInAs("guest", "guest");
 		var guest = Start(new GameObject("Guest").AddComponent<StartableRegistrationBaseInternal>());
 		PlayMode.Run(11);
 		Assert.Null(guest());
+	}
+
+	[Fact]
+	public void AGoldBadgeReceivedSinceTheStepStartedEndsTheBadgeGetStep()
+	{
+		UIHost.LogIn();
+		LogInAs("pal", "pal");
+		var got = new GameObject("Got").AddComponent<StartableBadgeGetBaseInternal>();
+		got.BadgeType = Constants.Type.SocialGold;
+		var received = Start(got);
+		PlayMode.Run(11);
+		Assert.Null(received());
+		LogInAs("gifter", "gift");
+		int credits = Session.Credits;
+		UIManager.PlayerWin.Show(1010);
+		UIManager.PlayerWin.SocialGoldAddBtnOnClick();
+		Assert.True(PlayMode.RunUntil(() => Session.Credits < credits, 300));
+		Assert.Null(received());
+		LogInAs("pal", "pal");
+		Assert.True(PlayMode.RunUntil(() => received() == true, 300));
+	}
+
+	[Fact]
+	public void MusicEndsOnceTheTrackIsQueuedFromTheLibrary()
+	{
+		Host.Login();
+		LogInAs("pal", "pal");
+		var prefab = Part2Ui.Root("JukeboxWinPrefab", typeof(JukeboxWinBaseInternal));
+		var lib = Part2Ui.Prefab(typeof(MusicLibWinBaseInternal)).GetComponent<MusicLibWinBaseInternal>();
+		lib.transform.SetParent(prefab.transform);
+		foreach (var list in new[] { "Queue", "Library" })
+		{
+			var item = Part2Ui.Prefab(typeof(MusicItemBaseInternal));
+			item.transform.SetParent(new GameObject(list).transform);
+			item.transform.parent.SetParent(lib.transform);
+			if (list == "Queue") lib.OriginalQueueItemObj = item; else lib.OriginalMusicLibItemObj = item;
+		}
+		prefab.GetComponent<JukeboxWinBaseInternal>().MusicLibWin = lib;
+		new GameObject("Jukebox").AddComponent<JukeboxVolumeHintBaseInternal>().MusicCategory = "Pop";
+		PlayMode.Frame();
+		var noonStep = new GameObject("Noon").AddComponent<StartableMusicBaseInternal>();
+		var eveningStep = new GameObject("Evening").AddComponent<StartableMusicBaseInternal>();
+		noonStep.TrackID = 13;
+		eveningStep.TrackID = 12;
+		var noon = Start(noonStep);
+		var evening = Start(eveningStep);
+		UIManager.JukeboxWin.MusicBtn_OnClick();
+		lib = UIManager.JukeboxWin.MusicLibWin;
+		MusicItemBaseInternal row = null;
+		PlayMode.RunUntil(() => (row = System.Array.Find(lib.GetComponentsInChildren<MusicItemBaseInternal>(), i => i.transform.parent.name == "Library" && i.NameTxt.text == "Noon")) != null, 300);
+		row.AddBtnOnClick();
+		lib.ApplyBtnOnClicked();
+		Assert.True(PlayMode.RunUntil(() => noon() == true, 300));
+		Assert.Null(evening());
 	}
 }

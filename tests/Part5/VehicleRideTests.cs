@@ -19,8 +19,7 @@ public class VehicleRideTests
 		return vehicle;
 	}
 
-	[Fact]
-	public void AClickRidesTheVehicleAnotherCarWaitsAndASecondClickGetsOff()
+	static (GameObject, AvatarComponentBaseInternal) Player()
 	{
 		Host.Login();
 		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -34,6 +33,13 @@ public class VehicleRideTests
 		component.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
 		component.Animator = avatar.AddComponent<AvatarAnimatorBaseInternal>();
 		App.WorldManager.RegisterPlayer(playerChar);
+		return (playerChar, component);
+	}
+
+	[Fact]
+	public void AClickRidesTheVehicleAnotherCarWaitsAndASecondClickGetsOff()
+	{
+		var (playerChar, component) = Player();
 		var car = Car("Car");
 		var van = Car("Van");
 		car.transform.position = new Vector3(10, 0, 0);
@@ -50,5 +56,27 @@ public class VehicleRideTests
 		Assert.True(component.Controller.CanMove);
 		Assert.Equal(0.02f, Time.fixedDeltaTime);
 		Assert.False(App.WorldManager.GetLock().Locked);
+	}
+
+	[Fact]
+	public void AVehicleTheUserSpawnedGoesUnused90sOr10sAfterTheRide()
+	{
+		Player();
+		var unused = Car("Unused");
+		var ridden = Car("Ridden");
+		unused.Channel = ridden.Channel = new MessageChannel { PlayerID = Session.AvatarID, Channel = 7 };
+		PlayMode.Pace = false;
+		PlayMode.Run(2);
+		ridden.GetComponent<ClickableBaseInternal>().InvokeClick();
+		PlayMode.Step = 1f;
+		PlayMode.Run(60);
+		ridden.GetComponent<ClickableBaseInternal>().InvokeClick();
+		PlayMode.Run(5);
+		Assert.True(unused != null && ridden != null);
+		PlayMode.Run(10);
+		Assert.True(unused != null && ridden == null);
+		PlayMode.Run(20);
+		PlayMode.Step = 1f / 30f;
+		Assert.True(unused == null);
 	}
 }
