@@ -13,7 +13,8 @@ namespace WorldServer
         static Reply AlbumImages(Call call) =>
             Reply.Xml(new XElement("UserImageList", Album.Elements("UserImages").Where(i => (string)i.Attribute("Owner") == call["id"])
                 .Skip(call.Int("offset")).Take(call.Int("count", 12)).Select(i => new XElement("UserImages",
-                    new[] { "Id", "Name", "Thumburl", "Url" }.Select(n => new XElement(n, (string)i.Attribute(n))),
+                    new[] { "Id", "Name" }.Select(n => new XElement(n, (string)i.Attribute(n))),
+                    new[] { "Thumburl", "Url" }.Select(n => new XElement(n, AlbumPictureUrl((string)i.Attribute(n)))),
                     new XElement("CommentsNumber", Album.Elements("Comment").Count(c => (string)c.Attribute("Image") == (string)i.Attribute("Id")))))));
 
         // POST album/comments/ (image, offset, count) -> Messages
