@@ -41,7 +41,7 @@ static class UIHost
 		var prefab = Prefabs.Blank(type.Name, type);
 		foreach (var t in prefab.GetComponentsInChildren<Transform>(true)) t.gameObject.AddComponent<RectTransform>();
 		Component c = prefab.GetComponent(type);
-		foreach (var f in type.GetFields())
+		foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 			if (depth > 0 && f.FieldType.Assembly == type.Assembly && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 			{
 				var child = Make(f.FieldType, depth - 1);

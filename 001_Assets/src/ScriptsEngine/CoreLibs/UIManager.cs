@@ -126,7 +126,7 @@ public class UIManager : MonoBehaviour
 
     public static PlayerWinBaseInternal PlayerWin { get { _playerWin = InitWindow<PlayerWinBaseInternal>(_playerWin, _self.PlayerWinPrefab); return _playerWin; } }
     public static InworldShopWinBaseInternal InworldShopWin { get { if (_inworldShopWin == null) { _inworldShopWin = InitWindow<InworldShopWinBaseInternal>(_inworldShopWin, _self.InworldShopWinPrefab, true); _inworldShopWin.Init(); } return _inworldShopWin; } }
-    public static LiveRoomWindow RoomEditorWin { get { return _roomEditorWin; } }
+    public static LiveRoomWindow RoomEditorWin { get { _roomEditorWin = InitWindow<LiveRoomWindow>(_roomEditorWin, _self.RoomEditorWinPrefab); return _roomEditorWin; } }
     public static AbuseWinBaseInternal AbuseWin { get { _abuseWin = InitWindow<AbuseWinBaseInternal>(_abuseWin, _self.AbuseWinPrefab); return _abuseWin; } }
     public static FriendsWinBaseInternal FriendsWin { get { if (_friendsWin == null) { _friendsWin = InitWindow<FriendsWinBaseInternal>(_friendsWin, _self.FriendsWinPrefab); _friendsWin.Init(); } return _friendsWin; } }
     public static QuestsWinBaseInternal QuestsWin { get { _questsWin = InitWindow<QuestsWinBaseInternal>(_questsWin, _self.QuestsWinPrefab); return _questsWin; } }

@@ -27,6 +27,7 @@ public class LiveRoomColourEntry : MonoBehaviour
             (color) =>
             {
                 SelectedColor = color;
+                LightChanged();
             },
             () =>
             {
@@ -39,7 +40,15 @@ public class LiveRoomColourEntry : MonoBehaviour
     /// <param name="item">Item.</param>
     public void Setup(RoomLightBaseInternal item)
     {
+        _light = item;
+        ID = item.ID;
+        Name.text = item.Name;
+        SelectedColor = item.CurrentColor;
+        Brightness.value = item.CurrentIntensity;
+        Brightness.onValueChanged.AddListener(OnScrollChange);
     }
+
+    private RoomLightBaseInternal _light;
 
     private void OnScrollChange(float arg0)
     {
@@ -49,5 +58,6 @@ public class LiveRoomColourEntry : MonoBehaviour
 
     public void LightChanged()
     {
+        _light.SetFromNetwork(SelectedColor, Brightness.value);
     }
 }

@@ -54,5 +54,14 @@ public class LiveRoomObjectsWin : MonoBehaviour
             Destroy(item);
         }
         _spawned.Clear();
+
+        foreach (var furn in FindObjectsOfType<RoomFurnitureBaseInternal>())
+        {
+            var obj = Instantiate(Template.gameObject);
+            _spawned.Add(obj);
+            obj.SetActive(true);
+            obj.transform.SetParent(Container, false);
+            obj.GetComponent<LiveRoomObjectListItem>().Setup(furn);
+        }
     }
 }
