@@ -40,7 +40,17 @@ public class ChatWinBaseInternal : MonoBehaviour
 		}
 		string line = message.StartsWith("/me ") ? senderName + " " + message.Substring(4) : senderName + ": " + message;
 		Messages.Add(string.IsNullOrEmpty(msgTimeStr) ? line : "[" + msgTimeStr + "] " + line);
+		if (OriginalMessageItem != null)
+		{
+			System.DateTime time;
+			System.DateTime.TryParse(msgTimeStr, out time);
+			MessageItemBaseInternal item = Instantiate(OriginalMessageItem.gameObject, OriginalMessageItem.transform.parent, false).GetComponent<MessageItemBaseInternal>();
+			item.Init(new ChatMessageInfo { Contents = message, Sender = senderName, SenderID = senderAvatarID, Channel = channel, MsgTime = time });
+		}
 	}
+
+	// The row template of the chat lines (inactive in the prefab).
+	public MessageItemBaseInternal OriginalMessageItem;
 
 	public void ChannelClosed(ChatChannel channel)
 	{
