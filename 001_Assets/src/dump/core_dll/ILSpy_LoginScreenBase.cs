@@ -115,15 +115,15 @@ public class LoginScreenBaseInternal : MonoBehaviour
     while (index < objectsOfType.Length)
     {
       PickableTemplateBaseInternal template = objectsOfType[index];
-      screenBaseInternal._minPosx = Mathf.Min(screenBaseInternal._minPosx, ((Component) template).transform.position.x);
-      screenBaseInternal._maxPosx = Mathf.Max(screenBaseInternal._maxPosx, ((Component) template).transform.position.x);
+      screenBaseInternal._minPosx = index == 0 ? ((Component) template).transform.position.x : Mathf.Min(screenBaseInternal._minPosx, ((Component) template).transform.position.x);
+      screenBaseInternal._maxPosx = index == 0 ? ((Component) template).transform.position.x : Mathf.Max(screenBaseInternal._maxPosx, ((Component) template).transform.position.x);
       template.LoadAvatar();
       yield return (object) null;
       template.OnClick += new Action<PickableTemplateBaseInternal>(screenBaseInternal.OnTemplateClicked);
       screenBaseInternal._templates.Add(template);
       ++index;
     }
-    screenBaseInternal._templates.Sort((Comparison<PickableTemplateBaseInternal>)((a, b) => ((Component) a).transform.GetSiblingIndex() >= ((Component) b).transform.GetSiblingIndex() ? 1 : -1));
+    screenBaseInternal._templates.Sort((Comparison<PickableTemplateBaseInternal>)((a, b) => ((Component) a).transform.GetSiblingIndex().CompareTo(((Component) b).transform.GetSiblingIndex())));
   }
 
   private void SwitchToCharacterPicker(PickableTemplateBaseInternal showTemplate = null)
