@@ -22,6 +22,16 @@ namespace App
         }
 
         /// <summary>
+        /// The SuperRewards offer wall for an avatar (offers that pay gold, direct-pay providers); null when it can't be had.
+        /// </summary>
+        internal static void GetSuperRewardsOffers(uint avatarId, Action<ApiResponse> onOffers)
+        {
+            WWWForm form = new WWWForm();
+            form.AddField("uid", avatarId.ToString());
+            Request<ApiResponse>("superrewards/offers/", form, onOffers, e => onOffers(null));
+        }
+
+        /// <summary>
         /// Charges a card for a price point; the CVV is kept as typed (leading zeros count).
         /// </summary>
         internal static void ChargeCard(uint avatarId, int pricePointId, int channelId, PaymentCardType cardType, string cardNumber, int month, int year, string cvv,

@@ -102,6 +102,21 @@ public class PaymentWinBaseInternal : MonoBehaviour
 
     public void LoadSuperRewardsXML()
     {
+        _isLoadingSuperRewardsXML = true;
+        AppBootstrap.GetSuperRewardsOffers(Session.AvatarID, delegate(ApiResponse response)
+        {
+            _isLoadingSuperRewardsXML = false;
+            _superRewardsXML = response;
+            LoadingWinBaseInternal.Instance.Hide();
+            if (response != null && FreeGoldPanel.gameObject.activeSelf)
+            {
+                FreeGoldPanel.Show(response, false);
+            }
+            if (response != null && AlternativesPanel.gameObject.activeSelf)
+            {
+                AlternativesPanel.Show(response, false);
+            }
+        });
     }
 
     public void Hide()
