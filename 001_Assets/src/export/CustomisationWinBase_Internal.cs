@@ -269,8 +269,8 @@ public class CustomisationWinBaseInternal : PreviewControlBaseInternal
         if(item != null && item.Appearance != null && item.Appearance.Colors != null && item.Appearance.Colors.Length > 0)
         {
             ColA.SetColor(item.Appearance.Colors[0]);
-            ColB.SetColor(item.Appearance.Colors[1]);
-            ColC.SetColor(item.Appearance.Colors[2]);
+            if(item.Appearance.Colors.Length > 1) ColB.SetColor(item.Appearance.Colors[1]);
+            if(item.Appearance.Colors.Length > 2) ColC.SetColor(item.Appearance.Colors[2]);
         }
 
         AvatarLoaderBaseInternal.GetClothingGameObject(clothingItem, (GameObject go) => {
@@ -280,7 +280,7 @@ public class CustomisationWinBaseInternal : PreviewControlBaseInternal
             (Manager = go.AddComponent<PaintModeManager>()).Init(go);
 
             // Hide buttons and sliders, enable fonts
-            Hide();
+            LoadingWinBaseInternal.Instance.Hide();
         },
         OnObjectLoadError, true, false);
     }
