@@ -3,7 +3,7 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The login scene: its controller shows the login window; sign-up loads the scene's avatar templates (an outfit and a
-// template), the camera pans only across them, a click picks one (step two), the arrows move the pick, and the confirmed
+// template), the camera pans only across them, a click picks one (step two; again, back to step one), the arrows move the pick, and the confirmed
 // pick is the one template left.
 [Collection("PlayMode")]
 public class LoginScreenTests
@@ -53,8 +53,12 @@ public class LoginScreenTests
 		for (int i = 0; i < 2; i++) { ui.WholeRightBtnOnClick(); PlayMode.Run(40); }
 		Assert.Equal(3f, cam.transform.position.x, 2);
 
-		templates[0].GetComponent<ClickableBaseInternal>().InvokeClick();
+		var click = templates[0].GetComponent<ClickableBaseInternal>();
+		click.InvokeClick();
 		Assert.True(ui.SignUpWin.ChooseNamePanelObj.activeSelf);
+		click.InvokeClick();   // the picked one again: back to the picker
+		Assert.False(ui.SignUpWin.ChooseNamePanelObj.activeSelf);
+		click.InvokeClick();
 		ui.RightArrowBtnOnClick();
 		PlayMode.Run(40);
 		Assert.Equal(new Vector3(6f, 1.6f, 1.5f), cam.transform.position);
