@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace space.ValviVik
 {
+    [CustomEditor(typeof(VirtualGoodBundleBaseInternal), true)]
     public class VirtualGoodBundleEditorBaseInternal : Editor
     {
         public override void OnInspectorGUI()
