@@ -24,7 +24,7 @@ public class CreatorSettingsEditor : Editor
             GUI.enabled = !string.IsNullOrEmpty(obj.UsernameOrEmail) && !string.IsNullOrEmpty(obj.Password);
             if (GUILayout.Button("Login", GUILayout.Width(60)))
             {
-                var url = Constants.CuratorUrl + @"api/login";
+                var url = EditorPrefs.GetString("CuratorAddress", Constants.CuratorUrl) + @"api/login";
 
                 var reqData = new WWWForm();
                 reqData.AddField("username", obj.UsernameOrEmail);
@@ -94,7 +94,7 @@ public class CreatorSettingsEditor : Editor
 
             if (GUILayout.Button("I Accept", GUILayout.Width(60)))
             {
-                var url = string.Format(Constants.CuratorUrl + @"api/1/{0}/set/eula", obj.CuratorAPIKey);
+                var url = string.Format(EditorPrefs.GetString("CuratorAddress", Constants.CuratorUrl) + @"api/1/{0}/set/eula", obj.CuratorAPIKey);
 
                 var reqData = new WWWForm();
                 reqData.AddField("real_name", obj.RealName);
@@ -137,7 +137,7 @@ public class CreatorSettingsEditor : Editor
             GUILayout.Space(25);
             if (GUILayout.Button("Check", GUILayout.Width(60)))
             {
-                var url = Constants.CuratorUrl + @"api/1/" + obj.CuratorAPIKey + @"/status";
+                var url = EditorPrefs.GetString("CuratorAddress", Constants.CuratorUrl) + @"api/1/" + obj.CuratorAPIKey + @"/status";
 
                 WWW http = new WWW(url);
 
