@@ -179,8 +179,10 @@ namespace UnityEditor
 			{
 				result.Add(p);
 				var o = LoadMainAssetAtPath(p);
-				if (o == null) continue;
-				result.AddRange(EditorUtility.CollectDependencies(new[] { o }).Select(GetAssetPath).Where(d => d.Length > 0));
+				var scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName(p); // a loaded scene: what its objects use
+				var roots = o != null ? new[] { o } : scene.IsValid() && scene.path == p ? scene.GetRootGameObjects() : null;
+				if (roots == null) continue;
+				result.AddRange(EditorUtility.CollectDependencies(roots).Select(GetAssetPath).Where(d => d.Length > 0));
 			}
 			return result.Distinct().ToArray();
 		}
