@@ -1171,7 +1171,7 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
         deps.AddRange(dependencies.Where(i => !badExtensions.Any(e => i.Contains(e))));
         deps.AddRange(originalScenePaths);
 
-        LargestFilesWin.WindowShow(deps
+        LargestFilesWin.WindowShow(deps.Distinct()
             .Select(i => new LargeFileEntry { Bytes = new FileInfo(i).Length, Filename = i })
             .OrderByDescending(i => i.Bytes)
             .ToArray());
