@@ -1,4 +1,3 @@
-using System.Linq;
 using space.ValviVik;
 using SpaceDev.EditorOnly;
 using UnityEditor;
