@@ -9,7 +9,7 @@ public class AvatarMovementTests
 	static (GameObject, Animator) Player()
 	{
 		Host.Login();
-		GlobalSettings.KeyboardInputSensitivity = 0.5f;
+		GlobalSettings.KeyboardInputSensitivity = 0.25f;   // the keyboard speed setting at half: walk 0.125, run 0.5
 		var ground = new GameObject("Ground").AddComponent<BoxCollider>();
 		ground.size = new Vector3(100, 1, 100);
 		ground.transform.position = new Vector3(0, -0.5f, 0);
@@ -37,19 +37,28 @@ public class AvatarMovementTests
 		Assert.Equal(0f, player.transform.position.y, 3);
 		Input.FeedKeyDown(KeyCode.W);
 		PlayMode.Run(10);
-		Assert.Equal(0.25f, animator.GetFloat("InputMagnitude"), 3);
+		Assert.Equal(0.125f, animator.GetFloat("InputMagnitude"), 3);
 		float z = player.transform.position.z;
 		Assert.True(z > 0);
 		Input.FeedButtonDown("Run");
 		PlayMode.Run(10);
-		Assert.Equal(1f, animator.GetFloat("InputMagnitude"), 3);
+		Assert.Equal(0.5f, animator.GetFloat("InputMagnitude"), 3);
 		Input.FeedButtonUp("Run");
+		Input.FeedKeyDown(KeyCode.LeftControl);
+		Input.FeedKeyTap(KeyCode.R);   // Ctrl+R locks running on
+		PlayMode.Run(2);
+		Input.FeedKeyUp(KeyCode.LeftControl);
+		PlayMode.Run(3);
+		Assert.True(AvatarControllerBaseInternal.RunToggleOn);
+		Assert.Equal(0.5f, animator.GetFloat("InputMagnitude"), 3);
+		AvatarControllerBaseInternal.RunToggleOn = false;
 		Input.FeedKeyUp(KeyCode.W);
 		PlayMode.Run(3);
 		Assert.Equal(0f, animator.GetFloat("InputMagnitude"), 3);
 		Input.FeedKeyTap(KeyCode.Space);
 		PlayMode.Run(3);
 		Assert.True(animator.GetBool("IsJump"));
+		GlobalSettings.KeyboardInputSensitivity = 0.5f;
 		Assert.True(player.transform.position.y > 0.4f);
 	}
 }
