@@ -20,7 +20,8 @@ public class AnimationLibraryTests
 		skin.sharedMesh = new Mesh();
 		skin.transform.SetParent(body.transform);
 		body.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
-		Resources.Register("Prefabs/Avatars/Female", body);
+		foreach (var path in new[] { "Male", "MaleHD", "Female", "FemaleHD" })   // whichever body the server's avatar has
+			Resources.Register("Prefabs/Avatars/" + path, body);
 		var npc = new GameObject("Shopkeeper");
 		npc.AddComponent<CharacterController>();
 		npc.AddComponent<WanderingNPCBaseInternal>().AvatarBodyID = 1001;

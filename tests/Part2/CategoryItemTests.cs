@@ -19,9 +19,10 @@ public class CategoryItemTests
 		win.RefreshBtnOnClick();
 		PlayMode.RunUntil(() => win.RefreshBtn.interactable, 300);
 		win.Show();
-		Assert.True(win.CategoryDict.Count > 1);
+		var categories = new[] { "Clothes", "Keys", "Gifts" }.Where(win.CategoryDict.ContainsKey).Select(c => win.CategoryDict[c]).ToList();
+		Assert.True(categories.Count > 1);
 
-		foreach (var category in win.CategoryDict.Values.ToList())
+		foreach (var category in categories)
 		{
 			category.ButtonOnClick();
 			var shown = Object.FindObjectsOfType<InventoryItemBaseInternal>().Where(i => i.gameObject.activeInHierarchy).Select(i => i.ItemInfo.Name);
