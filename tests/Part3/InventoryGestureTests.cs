@@ -19,7 +19,10 @@ public class InventoryGestureTests
 		Application.LogCallback log = (text, stack, type) => logs.Add(text);
 		Application.logMessageReceived += log;
 		var player = new GameObject("PlayerChar");
-		player.AddComponent<AvatarComponentBaseInternal>().enabled = false;
+		var avatar = player.AddComponent<AvatarComponentBaseInternal>();
+		avatar.enabled = false;
+		avatar.AvatarID = Session.AvatarID = 1001;
+		WorldManager.RegisterPlayer(player);
 		var wave = ItemFactory.ItemInstanceFromXML(new GameItem<XmlNode, XmlNode> { TypeCode = "InventoryGesture", PlayerGameItemID = 909, ItemID = 94, Name = "Wave", Path = "items/94/wave.bundle" });
 		var bow = ItemFactory.ItemInstanceFromXML(new GameItem<XmlNode, XmlNode> { TypeCode = "InventoryGesture", PlayerGameItemID = 910, ItemID = 95, Name = "Bow", Path = "items/95/bow.bundle" });
 		var bundle = new GameObject("Bundle"); // the wave's downloaded bundle holds its effect prefab

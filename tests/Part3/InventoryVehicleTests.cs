@@ -16,7 +16,10 @@ public class InventoryVehicleTests
 		PlayMode.Pace = false;
 		AppBootstrap.AssetUrl = Host.Server + "/assets";
 		var player = new GameObject("PlayerChar");
-		player.AddComponent<AvatarComponentBaseInternal>().enabled = false;
+		var avatar = player.AddComponent<AvatarComponentBaseInternal>();
+		avatar.enabled = false;
+		avatar.AvatarID = Session.AvatarID = 1001;
+		WorldManager.RegisterPlayer(player);
 		player.transform.position = new Vector3(3, 0, 5);
 		player.transform.rotation = Quaternion.Euler(0, 90, 0);
 		var car = ItemFactory.ItemInstanceFromXML(new GameItem<XmlNode, XmlNode> { TypeCode = "InventoryVehicle", PlayerGameItemID = 907, ItemID = 92, Name = "Buggy", Path = "items/92/buggy.bundle" });
