@@ -43,4 +43,32 @@ public class AlbumTests
 		PlayMode.Run(20);
 		Assert.Equal(21, Shown<CommentItemBaseInternal>(album.CommentsGridGroupRect).Length);
 	}
+
+	[Fact]
+	public void ACommentSentOnTheOwnImageIsShownAndItsDeleteButtonRemovesIt()
+	{
+		UIHost.LogIn();
+		var win = UIManager.PlayerWin;
+		win.Show(Session.AvatarID);
+		var album = win.AlbumPanel;
+		album.ImageItemOriginalObj = Template(typeof(ImageItemBaseInternal), album.AlbumGridGroupRect);
+		album.CommentItemOriginalObj = Template(typeof(CommentItemBaseInternal), album.CommentsGridGroupRect);
+		win.AlbumBtnOnClick();
+		PlayMode.RunUntil(() => Shown<ImageItemBaseInternal>(album.AlbumGridGroupRect).Length == 2, 600);
+		var garden = Shown<ImageItemBaseInternal>(album.AlbumGridGroupRect)[1];
+		garden.OnClick();
+
+		album.CommentInput.text = "  Lovely  ";
+		album.SendBtnOnClick();
+		PlayMode.RunUntil(() => Shown<CommentItemBaseInternal>(album.CommentsGridGroupRect).Length == 1, 600);
+		var comment = Shown<CommentItemBaseInternal>(album.CommentsGridGroupRect)[0];
+		Assert.Equal("Lovely", comment.ContentTxt.text);
+		Assert.Equal("(1)", garden.CommentsNumberTxt.text);
+		Assert.True(comment.DeleteBtn.gameObject.activeSelf);
+
+		comment.DeleteBtnOnClick();
+		PlayMode.RunUntil(() => garden.CommentsNumberTxt.text == "(0)", 600);
+		Assert.Equal("(0)", garden.CommentsNumberTxt.text);
+		Assert.Empty(Shown<CommentItemBaseInternal>(album.CommentsGridGroupRect));
+	}
 }

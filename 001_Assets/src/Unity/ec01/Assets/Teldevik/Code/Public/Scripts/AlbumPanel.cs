@@ -408,7 +408,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
                                 (ImageCommentList list) =>
                                 {
                                     ClearCommentList();
-                                    _currentUserImageOnDetail.Comments = list.Comments;
+                                    _currentUserImageOnDetail.Comments = list.Comments ?? new MailMessage[0];
                                     DisplayCommentList(_currentUserImageOnDetail.Comments);
                                     _currentUserImageOnDetail.CommentsNumber--;
                                     UpdateCommentsNumber(_currentUserImageOnDetail.Id, _currentUserImageOnDetail.CommentsNumber);
