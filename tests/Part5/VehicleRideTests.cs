@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -78,5 +79,29 @@ public class VehicleRideTests
 		PlayMode.Run(20);
 		PlayMode.Step = 1f / 30f;
 		Assert.True(unused == null);
+	}
+
+	[Fact]
+	public void AnotherPlayersVehicleFollowsTheNetworkIgnoresClicksWhileDrivenAndDespawnsOnRequest()
+	{
+		Player();
+		var taxi = Car("Taxi");
+		var channel = new MessageChannel { PlayerID = 1003, Channel = 9 };
+		taxi.Channel = channel;
+		PlayMode.Run(2);
+		float[] zero = { 0, 0, 0 };
+		taxi.OnRecieveMessage("VehiclePosition", new Dictionary<object, object> { { 0, (byte[])channel }, { 1, new float[] { 4, 0, 0 } }, { 2, new float[] { 0, 0, 0, 1 } }, { 3, zero }, { 4, zero } });
+		Assert.True(PlayMode.RunUntil(() => Vector3.Distance(taxi.transform.position, new Vector3(4, 0, 0)) < 0.1f, 300));
+		taxi.GetComponent<ClickableBaseInternal>().InvokeClick();
+		Assert.False(taxi.Active);
+		Assert.True(taxi.Locked);
+		taxi.OnRecieveMessage("DeactivateVehicle", new Dictionary<object, object> { { 0, (byte[])channel }, { 1, 1003 } });
+		Assert.False(taxi.Locked);
+		taxi.OnRecieveMessage("VehicleDespawn", new Dictionary<object, object> { { 0, (byte[])new MessageChannel { PlayerID = 1004, Channel = 9 } }, { 1, 1004 } });
+		PlayMode.Run(1);
+		Assert.True(taxi != null);
+		taxi.OnRecieveMessage("VehicleDespawn", new Dictionary<object, object> { { 0, (byte[])channel }, { 1, 1003 } });
+		PlayMode.Run(1);
+		Assert.True(taxi == null);
 	}
 }
