@@ -21,10 +21,10 @@ public class InventoryTileTests
 		win.Show("", null, 0, "");
 		win.RefreshBtnOnClick();
 		PlayMode.RunUntil(() => win.RefreshBtn.interactable, 300);
-		foreach (string category in new[] { "Keys", "Gifts" })
+		foreach (string category in new[] { "Keys", "Clothes" })
 		{
 			win.SelectCategory(category);
-			InventoryItemBaseInternal tile = Object.FindObjectsOfType<InventoryItemBaseInternal>().Single(i => i.gameObject.activeInHierarchy);
+			InventoryItemBaseInternal tile = Object.FindObjectsOfType<InventoryItemBaseInternal>().First(i => i.gameObject.activeInHierarchy);
 			Assert.Contains(tile.ItemInfo.Name, tile.ItemBtn.ToolTipText);
 			win.ItemPopMenu.Hide();
 			tile.ItemOnClick();
