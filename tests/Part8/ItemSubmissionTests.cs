@@ -1,3 +1,4 @@
+using System.Linq;
 using space.ValviVik;
 using SpaceDev.EditorOnly;
 using UnityEditor;
@@ -8,14 +9,17 @@ using Xunit;
 [Collection("PlayMode")]
 public class ItemSubmissionTests
 {
-	// A virtual good prefab's inspector, Upload tab, "Automatic Submission" clicked while the curator takes the package.
-	static VirtualGoodBaseInternal Submit(string name, ContentType type)
+	// A virtual good prefab's inspector on its Upload tab.
+	static (VirtualGoodBaseInternal, Editor) Open(string name, ContentType type)
 	{
 		PlayMode.Reset();
 		var creator = ScriptableObject.CreateInstance<CreatorSettings>();
 		creator.CuratorAPIKey = "KEY9";
 		AssetDatabase.CreateAsset(creator, "Assets/Editor Default Resources/Space Upload Settings.asset");
 		var go = new GameObject(name);
+		System.IO.Directory.CreateDirectory("Assets/Part8");
+		System.IO.File.WriteAllBytes("Assets/Part8/paint.png", new Texture2D(8, 8).EncodeToPNG());
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = AssetDatabase.LoadAssetAtPath<Texture2D>("Assets/Part8/paint.png") };
 		var good = go.AddComponent<VirtualGoodBaseInternal>();
 		(good.Type, good.Category, good.ResumeID, good.DeveloperName) = (type, "Toys/Others", 21, "Ann"); // resumes curator item 21
 		good.Description = new VirtualGoodDescription { Name = name, Brand = "Ann Designs" };
@@ -24,6 +28,13 @@ public class ItemSubmissionTests
 		GuiInput.RunPass(() => inspector.OnInspectorGUI());
 		Assert.True(GuiInput.ClickButton("Upload"));
 		GuiInput.RunPass(() => inspector.OnInspectorGUI());
+		return (prefab.GetComponent<VirtualGoodBaseInternal>(), inspector);
+	}
+
+	// "Automatic Submission" clicked while the curator takes the package.
+	static VirtualGoodBaseInternal Submit(string name, ContentType type)
+	{
+		var (good, inspector) = Open(name, type);
 		var old = CuratorRequest.BaseUrl;
 		using (CuratorStatusWindowTests.Curator("{\"id\":21,\"task\":\"T5\"}", "/api/items/submit"))
 		{
@@ -35,7 +46,7 @@ public class ItemSubmissionTests
 			}
 			finally { CuratorRequest.BaseUrl = old; }
 		}
-		return prefab.GetComponent<VirtualGoodBaseInternal>();
+		return good;
 	}
 
 	[Fact]
@@ -51,5 +62,25 @@ public class ItemSubmissionTests
 		var puppy = Submit("Puppy", ContentType.Pet);
 		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("[dialog] Unable to upload: This content type is locked."));
 		Assert.Equal(0, puppy.ID); // never resumed nor submitted
+	}
+
+	[Fact]
+	public void ManualExportWritesThePrefabAndItsAssetsAsAPackageInTheChosenFolder()
+	{
+		var (good, inspector) = Open("Drum", ContentType.Generic);
+		var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "part8-export");
+		System.IO.Directory.CreateDirectory(folder);
+		UnityEditor.StandIn.Answers.Panel = folder;
+		try
+		{
+			Assert.True(GuiInput.ClickButton("Export Package (Manual)"));
+			GuiInput.RunPass(() => inspector.OnInspectorGUI());
+		}
+		finally { UnityEditor.StandIn.Answers.Panel = ""; }
+		using var tar = new System.Formats.Tar.TarReader(new System.IO.Compression.GZipStream(System.IO.File.OpenRead(System.IO.Path.Combine(folder, "Original.unitypackage")), System.IO.Compression.CompressionMode.Decompress));
+		var names = new System.Collections.Generic.List<string>();
+		for (var e = tar.GetNextEntry(); e != null; e = tar.GetNextEntry())
+			if (e.Name.EndsWith("pathname")) names.Add(new System.IO.StreamReader(e.DataStream).ReadToEnd());
+		Assert.Equal(new[] { "Assets/Part8/Drum.prefab", "Assets/Part8/paint.png" }, names.OrderBy(n => n));
 	}
 }
