@@ -9,43 +9,59 @@ using Xunit;
 [Collection("PlayMode")]
 public class ItemSubmissionTests
 {
-	// A virtual good prefab's inspector on its Upload tab.
-	static (VirtualGoodBaseInternal, Editor) Open(string name, ContentType type)
+	static void Creator()
 	{
 		PlayMode.Reset();
 		var creator = ScriptableObject.CreateInstance<CreatorSettings>();
 		creator.CuratorAPIKey = "KEY9";
 		AssetDatabase.CreateAsset(creator, "Assets/Editor Default Resources/Space Upload Settings.asset");
+	}
+
+	// A textured virtual good prefab that resumes a curator item.
+	static VirtualGoodBaseInternal Prefab(string name, ContentType type, int resume)
+	{
 		var go = new GameObject(name);
 		System.IO.Directory.CreateDirectory("Assets/Part8");
 		System.IO.File.WriteAllBytes("Assets/Part8/paint.png", new Texture2D(8, 8).EncodeToPNG());
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = AssetDatabase.LoadAssetAtPath<Texture2D>("Assets/Part8/paint.png") };
 		var good = go.AddComponent<VirtualGoodBaseInternal>();
-		(good.Type, good.Category, good.ResumeID, good.DeveloperName) = (type, "Toys/Others", 21, "Ann"); // resumes curator item 21
+		(good.Type, good.Category, good.ResumeID, good.DeveloperName) = (type, "Toys/Others", resume, "Ann");
 		good.Description = new VirtualGoodDescription { Name = name, Brand = "Ann Designs" };
-		var prefab = PrefabUtility.CreatePrefab("Assets/Part8/" + name + ".prefab", go, ReplacePrefabOptions.Default);
-		var inspector = Editor.CreateEditor(prefab.GetComponent<VirtualGoodBaseInternal>());
+		return PrefabUtility.CreatePrefab("Assets/Part8/" + name + ".prefab", go, ReplacePrefabOptions.Default).GetComponent<VirtualGoodBaseInternal>();
+	}
+
+	// A virtual good prefab's inspector on its Upload tab.
+	static (VirtualGoodBaseInternal, Editor) Open(string name, ContentType type)
+	{
+		Creator();
+		var good = Prefab(name, type, 21);
+		var inspector = Editor.CreateEditor(good);
 		GuiInput.RunPass(() => inspector.OnInspectorGUI());
 		Assert.True(GuiInput.ClickButton("Upload"));
 		GuiInput.RunPass(() => inspector.OnInspectorGUI());
-		return (prefab.GetComponent<VirtualGoodBaseInternal>(), inspector);
+		return (good, inspector);
 	}
 
-	// "Automatic Submission" clicked while the curator takes the package.
-	static VirtualGoodBaseInternal Submit(string name, ContentType type)
+	// The button clicked while the curator takes the packages.
+	static void Click(Editor inspector, string button)
 	{
-		var (good, inspector) = Open(name, type);
 		var old = CuratorRequest.BaseUrl;
 		using (CuratorStatusWindowTests.Curator("{\"id\":21,\"task\":\"T5\"}", "/api/items/submit"))
 		{
 			CuratorRequest.BaseUrl = EditorPrefs.GetString("CuratorAddress");
 			try
 			{
-				Assert.True(GuiInput.ClickButton("Automatic Submission\n(Uploads and submits the item to Curator)"));
+				Assert.True(GuiInput.ClickButton(button));
 				GuiInput.RunPass(() => inspector.OnInspectorGUI());
 			}
 			finally { CuratorRequest.BaseUrl = old; }
 		}
+	}
+
+	static VirtualGoodBaseInternal Submit(string name, ContentType type)
+	{
+		var (good, inspector) = Open(name, type);
+		Click(inspector, "Automatic Submission\n(Uploads and submits the item to Curator)");
 		return good;
 	}
 
@@ -82,5 +98,18 @@ public class ItemSubmissionTests
 		for (var e = tar.GetNextEntry(); e != null; e = tar.GetNextEntry())
 			if (e.Name.EndsWith("pathname")) names.Add(new System.IO.StreamReader(e.DataStream).ReadToEnd());
 		Assert.Equal(new[] { "Assets/Part8/Drum.prefab", "Assets/Part8/paint.png" }, names.OrderBy(n => n));
+	}
+
+	[Fact]
+	public void BulkUploadOfSeveralSelectedItemsSubmitsEachValidOne()
+	{
+		Creator();
+		var goods = new[] { Prefab("Flute", ContentType.Generic, 31), Prefab("Harp", ContentType.Generic, 32), Prefab("Gong", ContentType.Generic, 33) };
+		goods[2].DeveloperName = "";
+		var inspector = Editor.CreateEditor(goods);
+		GuiInput.RunPass(() => inspector.OnInspectorGUI());
+		Click(inspector, "Upload 3 items");
+		Assert.Equal(new[] { 31, 32, 0 }, goods.Select(g => g.ID));
+		Assert.Contains(LogHistory.Entries, e => e.Message == "The item Gong had errors, and could not be uploaded.");
 	}
 }

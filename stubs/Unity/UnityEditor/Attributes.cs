@@ -34,4 +34,7 @@ namespace UnityEditor
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public class InitializeOnLoadMethodAttribute : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class CanEditMultipleObjects : Attribute { }
 }

@@ -46,6 +46,16 @@ namespace UnityEditor
 			StandIn.Menu.Call(e, "OnEnable");
 			return e;
 		}
+
+		// Several objects, as the Inspector shows them: a custom editor only when it can edit several at once.
+		public static Editor CreateEditor(Object[] targetObjects)
+		{
+			var e = CreateEditor(targetObjects[0]);
+			if (targetObjects.Length > 1 && !e.GetType().IsDefined(typeof(CanEditMultipleObjects), true)) e = CreateInstance<Editor>();
+			e._targets = targetObjects;
+			e._serializedObject = null;
+			return e;
+		}
 	}
 
 	public abstract class PropertyDrawer

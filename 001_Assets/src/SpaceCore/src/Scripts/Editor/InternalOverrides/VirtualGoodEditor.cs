@@ -24,6 +24,7 @@ namespace space.ValviVik
 {
     using SubmissionService = SpaceComms.SubmissionService;
     [CustomEditor(typeof(VirtualGoodBaseInternal), true)]
+    [CanEditMultipleObjects]
     public class VirtualGoodEditorBaseInternal : Editor
     {
         private readonly ValidationList<VirtualGoodBaseInternal> mRules;
