@@ -25,4 +25,27 @@ public class VirtualGoodInspectorTests
 		Assert.StartsWith("Assets/Teldevik Prefabs/Inspector Lamp", AssetDatabase.GetAssetPath(Selection.activeGameObject));
 		Assert.NotNull(Selection.activeGameObject.GetComponent<VirtualGoodBaseInternal>());
 	}
+
+	[Fact]
+	public void TabsPickACategoryAddATranslationAndCopyTheBrandIcon()
+	{
+		PlayMode.Reset();
+		var creator = ScriptableObject.CreateInstance<CreatorSettings>();
+		creator.DefaultBrandIcon = new Texture2D(16, 16);
+		AssetDatabase.CreateAsset(creator, "Assets/Editor Default Resources/Space Upload Settings.asset");
+		var good = new GameObject("Tab Chair").AddComponent<VirtualGoodBaseInternal>();
+		good.Description = new VirtualGoodDescription();
+		var inspector = Editor.CreateEditor(good);
+		void Click(string button) { GuiInput.RunPass(() => inspector.OnInspectorGUI()); Assert.True(GuiInput.ClickButton(button)); GuiInput.RunPass(() => inspector.OnInspectorGUI()); }
+		UnityEditor.StandIn.Answers.MenuChoice = 6;
+		try { Click("Pick..."); }
+		finally { UnityEditor.StandIn.Answers.MenuChoice = -1; }
+		Assert.Equal("Furniture/Seating", good.Category);
+		Click("Detail");
+		Click("Add New Translation");
+		Assert.Single(good.Localised);
+		Click("Icons");
+		Click("Copy");
+		Assert.Same(creator.DefaultBrandIcon, good.BrandIcon);
+	}
 }
