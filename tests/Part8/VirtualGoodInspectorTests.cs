@@ -48,4 +48,22 @@ public class VirtualGoodInspectorTests
 		Click("Copy");
 		Assert.Same(creator.DefaultBrandIcon, good.BrandIcon);
 	}
+
+	[Fact]
+	public void UploadTabClearsARegionsCuratorIdAndResumesAnother()
+	{
+		PlayMode.Reset();
+		var region = new GameObject("Old Harbour").AddComponent<SceneSaveSettingsBaseInternal>();
+		(region.RegionURL, region.RegionURLSaved, region.RegionIDSaved) = ("harbour", "harbour", 314);
+		var good = region.gameObject.AddComponent<VirtualGoodBaseInternal>();
+		(good.Type, good.ID, good.Description) = (ContentType.Region, 5, new VirtualGoodDescription());
+		var inspector = Editor.CreateEditor(good);
+		void Click(string button) { GuiInput.RunPass(() => inspector.OnInspectorGUI()); Assert.True(GuiInput.ClickButton(button)); GuiInput.RunPass(() => inspector.OnInspectorGUI()); }
+		Click("Upload");
+		Click("Clear ID");
+		Assert.Equal((0, 0, ""), (good.ID, region.RegionIDSaved, region.RegionURL));
+		good.ResumeID = 12; // typed into Resume ID
+		Click("Apply Resume ID");
+		Assert.Equal(12, good.ID);
+	}
 }
