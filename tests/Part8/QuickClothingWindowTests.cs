@@ -74,6 +74,14 @@ public class QuickClothingWindowTests
 		Assert.Equal(new[] { -0.5f, 0.6f }, ys); // the top, on the body, follows it; the bottom, away from it, stays
 		Assert.Equal(0.9182736f, vest.transform.localScale.x);
 		Assert.Equal(Gender.Female, vest.GetComponent<ClothingItemSettingsBaseInternal>().Gender);
+
+		var skirt = new GameObject("Skirt");
+		var skin = new GameObject("Skin").AddComponent<SkinnedMeshRenderer>();
+		skin.transform.parent = skirt.transform;
+		(skin.sharedMesh, skin.sharedMaterials) = (mesh, new[] { new Material(Shader.Find("Standard")) });
+		var ported = Import("Custom", "Skirt", skirt, body); // a skinned model is flattened into one mesh first
+		Assert.Equal(0, ported.transform.childCount);
+		Assert.Equal(new[] { -0.5f, 0.6f }, ported.GetComponent<MeshFilter>().sharedMesh.vertices.Select(v => Mathf.Round(v.y * 100) / 100).Distinct().OrderBy(y => y));
 		EditorWindow.GetWindow<QuickClothingWindow>().Close();
 	}
 }
