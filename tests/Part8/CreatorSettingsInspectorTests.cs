@@ -50,4 +50,26 @@ public class CreatorSettingsInspectorTests
 		Assert.True(settings.IsSetEULA);
 		Assert.Contains(GUI.Drawn, c => c.Text == "Key is valid. Creator ID 00000042");
 	}
+
+	[Fact]
+	public void CheckReportsAnExpiredKeyAndLogoutForgetsIt()
+	{
+		PlayMode.Reset();
+		var settings = ScriptableObject.CreateInstance<CreatorSettings>();
+		(settings.CuratorAPIKey, settings.IsSetEULA) = ("KEY8", true);
+		var inspector = Editor.CreateEditor(settings);
+		void Pass() => GuiInput.RunPass(() => inspector.OnInspectorGUI());
+		Pass();
+		using (CuratorStatusWindowTests.Curator("{\"message\":[\"Key expired\",\"Log in again\"]}", "/api/1/KEY8/status"))
+		{
+			Assert.True(GuiInput.ClickButton("Check"));
+			Pass();
+		}
+		Pass();
+		Assert.Contains(GUI.Drawn, c => c.Text == "Key expired Log in again");
+		Assert.True(GuiInput.ClickButton("Logout"));
+		Pass();
+		Assert.Equal("", settings.CuratorAPIKey);
+		Assert.Contains(GUI.Drawn, c => c.Text == "Login");
+	}
 }
