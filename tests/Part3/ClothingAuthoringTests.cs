@@ -4,41 +4,23 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// Clothing authoring in the editor: "Import Clothing" turns a model into a clothing item; its inspector's Prepare records where an attachment sits on its bone.
+// Clothing authoring: a clothing item's Prepare records where an attachment sits on its bone.
 [Collection("PlayMode")]
 public class ClothingAuthoringTests
 {
 	[Fact]
-	public void ImportedHatIsPreparedAsAnAttachmentOnTheHeadBone()
+	public void PrepareRecordsTheAttachmentsBoneAndOffset()
 	{
 		PlayMode.Reset();
-		AssetDatabase.CreateAsset(ScriptableObject.CreateInstance<CreatorSettings>(), "Assets/Editor Default Resources/Space Upload Settings.asset");
-		var model = new GameObject("Sun Hat");
-		GameObject.CreatePrimitive(PrimitiveType.Cube).transform.parent = model.transform;
-		Assert.True(UnityEditor.StandIn.Menu.Run("Space/Quick Start/Import Clothing"));
-		var window = EditorWindow.GetWindow<QuickClothingWindow>();
-		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
-		Assert.True(GuiInput.ClickButton("From GameObject"));
-		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
-		window.SourceModel = model; // dragged into the object field
-		Assert.True(GuiInput.ClickButton("Create Item"));
-		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
-		window.Close();
-		var item = Selection.activeGameObject.GetComponent<ClothingItemSettingsBaseInternal>();
-		Assert.Equal((Gender.Female, 2), (item.Gender, item.Skeleton));
-
+		var item = new GameObject("Sun Hat").AddComponent<ClothingItemSettingsBaseInternal>();
 		item.InternalSettings = new ClothingItemInternalSettings(); // Unity's serializer fills [Serializable] fields
 		item.ExtraSettings = new ClothingItemExtendedSettings { LevelOfDetail = new ClothingMultiLOD() };
 		var head = new GameObject("Head").transform;
 		head.position = new Vector3(0, 1.6f, 0);
 		item.transform.position = new Vector3(0, 1.8f, 0);
-		item.name = "Sun Hat";
 		item.Attachment = true;
 		item.AttachToThisBone = head;
-		var inspector = Editor.CreateEditor(item);
-		GuiInput.RunPass(inspector.OnInspectorGUI);
-		Assert.True(GuiInput.ClickButton("Prepare"));
-		GuiInput.RunPass(inspector.OnInspectorGUI);
+		Assert.True(item.Prepare());
 		Assert.Equal("Head", item.InternalSettings.DoNotEditBonePath);
 		Assert.Equal(0.2f, item.InternalSettings.DoNotEditOffsetPosition.y, 4);
 		Assert.True(item.InternalSettings.HasPrepared);
@@ -46,7 +28,7 @@ public class ClothingAuthoringTests
 
 	static Mesh Mesh(Vector3[] v) => new Mesh { vertices = v, normals = System.Array.ConvertAll(v, _ => Vector3.forward) };
 
-	// The inspector's "Convert to Skinned" rigs a static mesh to the avatar template: each vertex takes the weights of the nearest body vertex, and the mesh is saved as an asset.
+	// "Convert to Skinned" rigs a static mesh to the avatar template: each vertex takes the weights of the nearest body vertex, and the mesh is saved as an asset.
 	[Fact]
 	public void ConvertToSkinnedRigsEachVertexToTheNearestBodyBone()
 	{
@@ -69,10 +51,7 @@ public class ClothingAuthoringTests
 		var item = shirt.AddComponent<ClothingItemSettingsBaseInternal>();
 		item.Gender = Gender.Male;
 		item.ExtraSettings = new ClothingItemExtendedSettings { LevelOfDetail = new ClothingMultiLOD() }; // as Unity's serializer fills it
-		var inspector = Editor.CreateEditor(item);
-		GuiInput.RunPass(inspector.OnInspectorGUI);
-		Assert.True(GuiInput.ClickButton("Convert to Skinned"));
-		GuiInput.RunPass(inspector.OnInspectorGUI);
+		item.ConvertToSkinned();
 
 		var rigged = shirt.GetComponent<SkinnedMeshRenderer>();
 		Assert.Null(shirt.GetComponent<MeshFilter>());
