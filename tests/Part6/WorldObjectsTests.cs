@@ -1,0 +1,82 @@
+using App;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+// Scene objects run from their Unity messages and clicks: collectibles picked up by the player's own avatar, the
+// renaming NPC, the cutscene dialogue panel.
+[Collection("PlayMode")]
+public class WorldObjectsTests
+{
+	[Fact]
+	public void OwnAvatarCollectsEachCollectibleOnceIntoTheRaceScore()
+	{
+		PlayMode.Reset();
+		var player = new GameObject("PlayerChar");
+		player.AddComponent<AvatarComponentBaseInternal>().AvatarID = 7;
+		player.AddComponent<CapsuleCollider>();
+		WorldManager.RegisterPlayer(player);
+		var other = new GameObject("Other");
+		other.AddComponent<AvatarComponentBaseInternal>().AvatarID = 8;
+		var race = new GameObject("race").AddComponent<CollectibleRaceCounterBaseInternal>();
+		PlayMode.Run(5);
+		race.StartRace();
+		Assert.Equal(Time.time, race.RaceStartTime);
+		CounterCollectibleBaseInternal Coin(int value)
+		{
+			var coin = new GameObject("coin").AddComponent<CounterCollectibleBaseInternal>();
+			coin.ScoreValue = value;
+			coin.CounterObject = race;
+			return coin;
+		}
+		CounterCollectibleBaseInternal small = Coin(100), big = Coin(500);
+		PlayMode.Run(1);
+		small.OnTriggerEnter(other.AddComponent<CapsuleCollider>());
+		Assert.Equal(0, race.Counter.Value);
+		small.OnTriggerEnter(player.GetComponent<Collider>());
+		big.OnTriggerEnter(player.GetComponent<Collider>());
+		PlayMode.Run(1);
+		Assert.Equal(600, race.Counter.Value);
+		Assert.True(small == null && big == null);
+	}
+
+	[Fact]
+	public void RenamerNpcRenamesForGoldAfterPromptAndConfirm()
+	{
+		UIHost.LogIn();
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "renamer6", "secret", "lastvisited");
+		PlayMode.RunUntil(() => done, 600);
+		Object.Instantiate(UIHost.Make(typeof(PromptWinBaseInternal))).SetActive(true);
+		var npc = new GameObject("npc").AddComponent<RenamerNPCBaseInternal>();
+		PlayMode.Run(2);
+		npc.GetComponent<ClickableBaseInternal>().OnClick();
+		PromptWinBaseInternal prompt = Object.FindObjectOfType<PromptWinBaseInternal>();
+		Assert.Equal("renamer6", prompt.PromptInput.text);
+		prompt.PromptInput.text = "Renamed6";
+		prompt.OKBtn_OnClick();
+		Assert.Equal("Rename to Renamed6? This will cost 100G.", ConfirmWinBaseInternal.Instance.ContentText.text);
+		ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
+		PlayMode.RunUntil(() => Session.UserName == "Renamed6", 300);
+		Assert.Equal("Renamed6", Session.UserName);
+	}
+
+	[Fact]
+	public void DialoguePanelShowsTheLineAndContinues()
+	{
+		UIHost.LogIn();
+		var panel = UIHost.Make(typeof(DialogueManagerBaseInternal));
+		panel.SetActive(true);
+		DialogueManagerBaseInternal.SetupInstance();
+		Assert.Same(panel.GetComponent<DialogueManagerBaseInternal>(), DialogueManagerBaseInternal.Instance);
+		int continued = 0;
+		DialogueManagerBaseInternal.Instance.Set("Guide", "Hello %PLAYER%!", true, () => continued++);
+		Assert.Equal("<color=#B4FF00FF><b>Guide:</b></color> Hello tester!", DialogueManagerBaseInternal.Instance.Text.text);
+		DialogueManagerBaseInternal.Instance.Continue.onClick.Invoke();
+		Assert.Equal(1, continued);
+		Assert.False(DialogueManagerBaseInternal.Instance.Continue.gameObject.activeSelf);
+		DialogueManagerBaseInternal.Instance.Clear();
+		Assert.False(DialogueManagerBaseInternal.Instance.Panel.activeSelf);
+	}
+}
