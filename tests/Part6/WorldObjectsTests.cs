@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Scene objects run from their Unity messages and clicks: collectibles picked up by the player's own avatar, the
-// renaming NPC, the cutscene dialogue panel.
+// renaming NPC, the cutscene dialogue panel, the moving platform and the boat.
 [Collection("PlayMode")]
 public class WorldObjectsTests
 {
@@ -78,5 +78,42 @@ public class WorldObjectsTests
 		Assert.False(DialogueManagerBaseInternal.Instance.Continue.gameObject.activeSelf);
 		DialogueManagerBaseInternal.Instance.Clear();
 		Assert.False(DialogueManagerBaseInternal.Instance.Panel.activeSelf);
+	}
+
+	[Fact]
+	public void MovingPlatformCarriesRigidbodiesStandingOnIt()
+	{
+		PlayMode.Reset();
+		var platform = new GameObject("platform").AddComponent<PlatformZoneBaseInternal>();
+		var crate = new GameObject("crate").AddComponent<BoxCollider>();
+		crate.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		var post = new GameObject("post").AddComponent<BoxCollider>();
+		PlayMode.Run(2);
+		platform.OnTriggerEnter(crate);
+		platform.OnTriggerEnter(post);
+		platform.transform.position = new Vector3(2, 0, 0);
+		PlayMode.Run(1);
+		Assert.Equal(new Vector3(2, 0, 0), crate.transform.position);
+		Assert.Equal(Vector3.zero, post.transform.position);
+		platform.OnTriggerExit(crate);
+		platform.transform.position = new Vector3(5, 0, 0);
+		PlayMode.Run(1);
+		Assert.Equal(new Vector3(2, 0, 0), crate.transform.position);
+	}
+
+	[Fact]
+	public void BoatDrivesForwardOnInputButNotInReverse()
+	{
+		PlayMode.Reset();
+		var boat = new GameObject("boat");
+		boat.AddComponent<Rigidbody>().useGravity = false;
+		boat.AddComponent<BoatPhysicsBaseInternal>();
+		Input.FeedAxis("Vertical", -1);
+		PlayMode.Run(5);
+		Assert.Equal(0f, boat.GetComponent<Rigidbody>().velocity.z);
+		Input.FeedAxis("Vertical", 1);
+		PlayMode.Run(5);
+		Input.FeedAxis("Vertical", 0);
+		Assert.True(boat.GetComponent<Rigidbody>().velocity.z > 1f);
 	}
 }
