@@ -14,6 +14,9 @@ public class InventoryTileTests
 	public void TileClickOpensTheItemMenuOnItsItem()
 	{
 		Host.Login();
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "giver6", "secret", "lastvisited");   // an inventory no other test changes
+		PlayMode.RunUntil(() => done, 300);
 		UIBlank.Window<InventoryWinBaseInternal>("InventoryWinPrefab", ("OriginalInventoryObj", typeof(InventoryItemBaseInternal)),
 			("OriginalCategoryObj", typeof(CategoryItemBaseInternal)), ("OriginalSubCategoryObj", typeof(CategoryItemBaseInternal)));
 		InventoryWinBaseInternal win = UIManager.InventoryWin;
@@ -21,10 +24,10 @@ public class InventoryTileTests
 		win.Show("", null, 0, "");
 		win.RefreshBtnOnClick();
 		PlayMode.RunUntil(() => win.RefreshBtn.interactable, 300);
-		foreach (string category in new[] { "Keys", "Gifts" })
+		foreach (string category in new[] { "Clothes", "Regions" })
 		{
 			win.SelectCategory(category);
-			InventoryItemBaseInternal tile = Object.FindObjectsOfType<InventoryItemBaseInternal>().Single(i => i.gameObject.activeInHierarchy);
+			InventoryItemBaseInternal tile = Object.FindObjectsOfType<InventoryItemBaseInternal>().First(i => i.gameObject.activeInHierarchy);
 			Assert.Contains(tile.ItemInfo.Name, tile.ItemBtn.ToolTipText);
 			win.ItemPopMenu.Hide();
 			tile.ItemOnClick();
