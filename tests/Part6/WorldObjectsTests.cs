@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Scene objects run from their Unity messages and clicks: collectibles picked up by the player's own avatar, the
-// renaming NPC, the cutscene dialogue panel, the moving platform and the boat.
+// renaming and regendering NPCs, the cutscene dialogue panel, the moving platform and the boat.
 [Collection("PlayMode")]
 public class WorldObjectsTests
 {
@@ -60,6 +60,28 @@ public class WorldObjectsTests
 		ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
 		PlayMode.RunUntil(() => Session.UserName == "Renamed6", 300);
 		Assert.Equal("Renamed6", Session.UserName);
+	}
+
+	[Fact]
+	public void RegenderNpcSwitchesGenderAfterTwoConfirms()
+	{
+		UIHost.LogIn();
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "gender6", "secret", "lastvisited");
+		PlayMode.RunUntil(() => done, 600);
+		var npc = new GameObject("npc").AddComponent<RegenderNPC>();
+		PlayMode.Run(2);
+		for (int i = 0; i < 2; i++)
+		{
+			Gender gender = Session.AvatarGender == Gender.Male ? Gender.Female : Gender.Male;   // the other one of the avatar's
+			npc.GetComponent<ClickableBaseInternal>().OnClick();
+			Assert.Equal("Change your character gender to " + gender + "?", ConfirmWinBaseInternal.Instance.ContentText.text);
+			ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
+			Assert.Equal("Confirm change to " + gender.ToString().ToLower() + "?", ConfirmWinBaseInternal.Instance.ContentText.text);
+			ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
+			PlayMode.RunUntil(() => Session.AvatarGender == gender, 300);
+			Assert.Equal(gender, Session.AvatarGender);
+		}
 	}
 
 	[Fact]
