@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Scene objects run from their Unity messages and clicks: collectibles picked up by the player's own avatar, the
-// renaming and regendering NPCs, the cutscene dialogue panel, the moving platform and the boat.
+// renaming and regendering NPCs, the cutscene dialogue panel, the moving platform, the boat, timed objects and the camera arrow.
 [Collection("PlayMode")]
 public class WorldObjectsTests
 {
@@ -137,5 +137,36 @@ public class WorldObjectsTests
 		PlayMode.Run(5);
 		Input.FeedAxis("Vertical", 0);
 		Assert.True(boat.GetComponent<Rigidbody>().velocity.z > 1f);
+	}
+
+	[Fact]
+	public void TimedObjectGoesAfterItsSecondsAndCallsBack()
+	{
+		PlayMode.Reset();
+		var timed = new GameObject("effect").AddComponent<DestroyAfterSecondsBaseInternal>();
+		bool ended = false;
+		timed.Init(1, () => ended = true);
+		float start = Time.time;
+		PlayMode.RunUntil(() => timed == null, 600);
+		Assert.True(ended && timed == null);
+		Assert.True(Time.time - start >= 1f);
+	}
+
+	[Fact]
+	public void CameraArrowRidesTheCameraAndPointsAtItsTarget()
+	{
+		PlayMode.Reset();
+		new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+		CameraManager.ResetCamera();
+		var arrow = new GameObject("arrow", typeof(MeshRenderer)).AddComponent<CameraArrowBaseInternal>();
+		arrow.Target = new GameObject("target").transform;
+		arrow.Target.position = new Vector3(10, 0, 0);
+		PlayMode.Run(2);
+		Assert.Same(CameraManager.MainCamera.transform, arrow.transform.parent);
+		Assert.False(arrow.GetComponent<Renderer>().enabled);
+		arrow.Enable();
+		Assert.True(arrow.GetComponent<Renderer>().enabled);
+		Vector3 toTarget = (arrow.Target.position - arrow.transform.position).normalized;
+		Assert.True(Vector3.Dot(arrow.transform.forward, toTarget) > 0.999f);
 	}
 }
