@@ -1,5 +1,5 @@
 // Profile and social calls: each user's profile (<Profile PlayerID=""/> in data.xml), social gifts (priced by
-// <SocialItem Type="" Mios="" Credits=""/>, Type as the client's Constants.Type) and friend lists, changed in memory.
+// <SocialItem Type="" Mios="" Credits=""/>, Type as the client's Constants.Type) and friends (<Friends> links and requests), changed in memory.
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -9,7 +9,6 @@ namespace WorldServer
     public static partial class Program
     {
         static readonly Dictionary<uint, XElement> profiles = new Dictionary<uint, XElement>();
-        static readonly Dictionary<uint, HashSet<uint>> friends = new Dictionary<uint, HashSet<uint>>();
         static readonly string[] SocialNames = { "", "", "SocialGold", "SocialSilver", "SocialFlower" };
 
         static XElement Profile(User user)
@@ -20,12 +19,6 @@ namespace WorldServer
                 profiles[user.PlayerID] = p = d != null ? new XElement(d) : new XElement("Profile");
             }
             return p;
-        }
-
-        static HashSet<uint> Friends(User user)
-        {
-            if (!friends.TryGetValue(user.PlayerID, out var set)) friends[user.PlayerID] = set = new HashSet<uint>();
-            return set;
         }
 
         static User UserById(Call call) => world.Users.FirstOrDefault(u => u.PlayerID == (uint)call.Int("id"));
@@ -104,24 +97,30 @@ namespace WorldServer
             return Generic(1, "Gift sent to " + target.Name);
         }
 
-        // POST friend/request/ (session, id, message) -> GenericResponse; the two become friends.
+        // POST friend/request/ (session, id, message) -> GenericResponse; a <Request/> to the other user, who accepts it (friends/accept/).
         [Route("friend/request")]
         static Reply RequestFriend(Call call)
         {
             User user = SessionUser(call), other = UserById(call);
+            XElement friends = world.Data.Element("Friends");
             if (user == null || other == null || other == user) return Generic(0, "No such user.");
-            if (!Friends(user).Add(other.PlayerID)) return Generic(0, other.Name + " is already your friend.");
-            Friends(other).Add(user.PlayerID);
+            if (FriendLink(user, other) != null) return Generic(0, other.Name + " is already your friend.");
+            int id = friends.Elements("Request").Select(r => (int)r.Attribute("ID")).DefaultIfEmpty(500).Max() + 1;
+            friends.Add(new XElement("Request", new XAttribute("ID", id), new XAttribute("From", user.PlayerID), new XAttribute("To", other.PlayerID)));
             return Generic(1, "Friend request sent");
         }
 
-        // POST friend/remove/ (session, id) -> GenericResponse
+        static XElement FriendLink(User a, User b) => world.Data.Element("Friends").Elements("Friend").FirstOrDefault(f =>
+            (uint)f.Attribute("A") == a.PlayerID && (uint)f.Attribute("B") == b.PlayerID || (uint)f.Attribute("A") == b.PlayerID && (uint)f.Attribute("B") == a.PlayerID);
+
+        // POST friend/remove/ (session, id) -> GenericResponse; the two are no longer friends.
         [Route("friend/remove")]
         static Reply RemoveFriend(Call call)
         {
             User user = SessionUser(call), other = UserById(call);
-            if (user == null || other == null || !Friends(user).Remove(other.PlayerID)) return Generic(0, "Not your friend.");
-            Friends(other).Remove(user.PlayerID);
+            XElement link = user == null || other == null ? null : FriendLink(user, other);
+            if (link == null) return Generic(0, "Not your friend.");
+            link.Remove();
             return Generic(1, "Friend removed");
         }
     }
