@@ -18,7 +18,7 @@ public class CatalogVendorTests
 		new GameObject("button", typeof(Button)).transform.SetParent(vendor.transform);
 		PlayMode.Run(2);
 		Assert.Equal("Browse Stand-in's items", vendor.GetComponent<ClickableBaseInternal>().Tooltip);
-		vendor.GetComponent<ClickableBaseInternal>().OnClick();
+		vendor.GetComponent<ClickableBaseInternal>().InvokeClick();
 		PlayMode.Run(30);
 		Assert.True(UIManager.ShopWin.gameObject.activeSelf);
 	}

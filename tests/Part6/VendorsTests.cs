@@ -20,9 +20,9 @@ public class VendorsTests
 	public void AtmAndStallClicksOpenPaymentAndShop()
 	{
 		UIHost.LogIn();
-		Vendor<ATMBaseInternal>().GetComponent<ClickableBaseInternal>().OnClick();
+		Vendor<ATMBaseInternal>().GetComponent<ClickableBaseInternal>().InvokeClick();
 		Assert.True(UIManager.PaymentWin.gameObject.activeSelf);
-		Vendor<CustomisableItemShopBaseInternal>().GetComponent<ClickableBaseInternal>().OnClick();
+		Vendor<CustomisableItemShopBaseInternal>().GetComponent<ClickableBaseInternal>().InvokeClick();
 		PlayMode.Run(30);
 		Assert.True(UIManager.ShopWin.gameObject.activeSelf);
 	}
@@ -54,7 +54,7 @@ public class VendorsTests
 			parent.gameObject.AddComponent(path.EndsWith("Text") ? typeof(Text) : path.EndsWith("Button") ? typeof(SWButtonBaseInternal) : typeof(RawImage));
 		}
 		foreach (string name in new[] { "MiosButton", "GoldButton" }) UIManager.Instance.InworldShopWinPrefab.transform.Find(name).gameObject.AddComponent<Button>();
-		one.GetComponent<ClickableBaseInternal>().OnClick();
+		one.GetComponent<ClickableBaseInternal>().InvokeClick();
 		Assert.True(UIManager.InworldShopWin.gameObject.activeSelf);
 	}
 
@@ -71,9 +71,9 @@ public class VendorsTests
 		vendor.BuyClickable = new GameObject("buy");
 		new GameObject("button", typeof(Button)).transform.SetParent(vendor.transform);
 		PlayMode.Run(2);
-		vendor.GetComponent<ClickableBaseInternal>().OnClick();
+		vendor.GetComponent<ClickableBaseInternal>().InvokeClick();
 		PlayMode.Run(30);
-		vendor.BuyClickable.GetComponent<ClickableBaseInternal>().OnClick();
+		vendor.BuyClickable.GetComponent<ClickableBaseInternal>().InvokeClick();
 		Assert.EndsWith("for 3", ConfirmWinBaseInternal.Instance.ContentText.text);
 		ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
 		PlayMode.RunUntil(() => Session.Inventory.Exists(i => i.Name == "Wave Dance"), 300);

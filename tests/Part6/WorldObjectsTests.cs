@@ -5,7 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 // Scene objects run from their Unity messages and clicks: collectibles picked up by the player's own avatar, the
-// renaming and regendering NPCs, the cutscene dialogue panel, the moving platform, the boat, timed objects and the camera arrow.
+// renaming and regendering NPCs, the cutscene dialogue panel, the moving platform, the boat, timed objects, the camera arrow
+// and the floating action tag.
 [Collection("PlayMode")]
 public class WorldObjectsTests
 {
@@ -51,7 +52,7 @@ public class WorldObjectsTests
 		Object.Instantiate(UIHost.Make(typeof(PromptWinBaseInternal))).SetActive(true);
 		var npc = new GameObject("npc").AddComponent<RenamerNPCBaseInternal>();
 		PlayMode.Run(2);
-		npc.GetComponent<ClickableBaseInternal>().OnClick();
+		npc.GetComponent<ClickableBaseInternal>().InvokeClick();
 		PromptWinBaseInternal prompt = Object.FindObjectOfType<PromptWinBaseInternal>();
 		Assert.Equal("renamer6", prompt.PromptInput.text);
 		prompt.PromptInput.text = "Renamed6";
@@ -74,7 +75,7 @@ public class WorldObjectsTests
 		for (int i = 0; i < 2; i++)
 		{
 			Gender gender = Session.AvatarGender == Gender.Male ? Gender.Female : Gender.Male;   // the other one of the avatar's
-			npc.GetComponent<ClickableBaseInternal>().OnClick();
+			npc.GetComponent<ClickableBaseInternal>().InvokeClick();
 			Assert.Equal("Change your character gender to " + gender + "?", ConfirmWinBaseInternal.Instance.ContentText.text);
 			ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
 			Assert.Equal("Confirm change to " + gender.ToString().ToLower() + "?", ConfirmWinBaseInternal.Instance.ContentText.text);
@@ -168,5 +169,32 @@ public class WorldObjectsTests
 		Assert.True(arrow.GetComponent<Renderer>().enabled);
 		Vector3 toTarget = (arrow.Target.position - arrow.transform.position).normalized;
 		Assert.True(Vector3.Dot(arrow.transform.forward, toTarget) > 0.999f);
+	}
+
+	[Fact]
+	public void ActionTagShowsNearTheCameraAndGrowsOnHoverThenClicks()
+	{
+		PlayMode.Reset();
+		var cam = new GameObject("Main Camera", typeof(Camera));
+		UIBaseInternal.MainCamera = cam.GetComponent<Camera>();   // as the camera's UIBase sets it
+		var prefab = new GameObject("Action Tag", typeof(MeshRenderer), typeof(SphereCollider), typeof(ActionTagBaseInternal));
+		prefab.SetActive(false);
+		prefab.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+		Resources.Register("Prefabs/Action Tag", prefab);
+		var tag = ActionTagBaseInternal.CreateTag().GetComponent<ActionTagBaseInternal>();
+		int clicks = 0;
+		tag.OnClick = () => clicks++;
+		tag.gameObject.SetActive(true);
+		tag.transform.position = new Vector3(0, 0, 20);
+		PlayMode.Run(31);
+		Assert.False(tag.GetComponent<Renderer>().enabled);
+		tag.transform.position = new Vector3(0, 0, 5);
+		PlayMode.Run(31);
+		Assert.True(tag.GetComponent<Renderer>().enabled);
+		Assert.Equal(tag.NormalScale, tag.transform.localScale);
+		tag.GetComponent<ClickableBaseInternal>().InvokeClick();
+		PlayMode.Run(1);
+		Assert.Equal(1, clicks);
+		Assert.Equal(tag.HoverScale, tag.transform.localScale);
 	}
 }
