@@ -23,7 +23,7 @@ public class ShopRowTests
 	public void BuyThroughTheConfirmDialogPaysAndAddsTheItem()
 	{
 		UIHost.LogIn();
-		var row = Row("Bookmark");
+		var row = Row("Paper Lantern");
 		int mios = Session.Silver, owned = Session.Inventory.Count;
 		Assert.True(row.MiosTgl.isOn && row.BuyBtn.interactable && row.BuyBtn.gameObject.activeSelf);
 		row.BuyBtnOnClick();
@@ -31,7 +31,7 @@ public class ShopRowTests
 		PlayMode.RunUntil(() => Session.Silver != mios && !LoadingWinBaseInternal.Instance.gameObject.activeSelf, 600);
 		Assert.Equal(mios - 1, Session.Silver);
 		Assert.Equal(owned + 1, Session.Inventory.Count);
-		Assert.Contains(Session.Inventory, i => i.Name == "Bookmark");
+		Assert.Contains(Session.Inventory, i => i.Name == "Paper Lantern");
 	}
 
 	[Fact]
