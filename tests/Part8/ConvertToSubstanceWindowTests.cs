@@ -52,17 +52,31 @@ public class ConvertToSubstanceWindowTests
 	}
 
 	[Fact]
-	public void ForceUploadRefusesASceneWithoutASpawnLandmark()
+	public void ForceUploadRefusesASceneWithoutASpawnLandmarkAndUploadsOneWithIt()
 	{
 		PlayMode.Reset();
 		var settings = ScriptableObject.CreateInstance<CreatorSettings>();
 		settings.CuratorAPIKey = "KEY1";
 		AssetDatabase.CreateAsset(settings, "Assets/Editor Default Resources/Space Upload Settings.asset");
 		Selection.activeGameObject = new GameObject("Scene Settings");
-		Selection.activeGameObject.AddComponent<SceneSaveSettingsBaseInternal>();
+		Selection.activeGameObject.AddComponent<SceneSaveSettingsBaseInternal>().RegionIDSaved = 315;
+		var good = Selection.activeGameObject.AddComponent<space.ValviVik.VirtualGoodBaseInternal>();
+		(good.ID, good.Type, good.NotForSale) = (12, space.ValviVik.ContentType.Region, true);
 		LogHistory.Clear();
 		Assert.True(UnityEditor.StandIn.Menu.Run("Space/Tools/Debug/Force Scene Upload"));
 		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("[dialog] Invalid Scene: Scene must contain a landmark"));
 		Assert.DoesNotContain(LogHistory.Entries, e => e.Message == "Uploading scene...");
+
+		new GameObject("Spawn").AddComponent<LandmarkBehaviourBaseInternal>().SpawnPoint = true;
+		UnityEditor.Lightmapping.giWorkflowMode = UnityEditor.Lightmapping.GIWorkflowMode.OnDemand;
+		var old = SpaceDev.EditorOnly.CuratorRequest.BaseUrl;
+		using (CuratorStatusWindowTests.Curator("{\"id\":12,\"task\":\"T78\"}", "/api/items/submit"))
+		{
+			SpaceDev.EditorOnly.CuratorRequest.BaseUrl = EditorPrefs.GetString("CuratorAddress");
+			try { Assert.True(UnityEditor.StandIn.Menu.Run("Space/Tools/Debug/Force Scene Upload")); }
+			finally { SpaceDev.EditorOnly.CuratorRequest.BaseUrl = old; }
+		}
+		Assert.Contains(LogHistory.Entries, e => e.Message == "Uploading scene...");
+		Assert.Contains(LogHistory.Entries, e => e.Message == "Submitted item 12 to Curator, task T78");
 	}
 }

@@ -43,26 +43,59 @@ public class QuickFurnitureWindowTests
 		UnityEditor.StandIn.Answers.DialogComplex = 0;
 	}
 
+	static GameObject Import(QuickFurnitureWindow window, GameObject model, string name)
+	{
+		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+		Assert.True(GuiInput.ClickButton("From GameObject"));
+		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+		window.ConvertToModel = model; // dragged into the object field
+		window.ItemName = ""; // the user clears the last name
+		GuiInput.FocusField(0);
+		GuiInput.Type(name);
+		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+		Assert.True(GuiInput.ClickButton("Create Item"));
+		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+		return (GameObject)Selection.activeObject;
+	}
+
 	[Fact]
-	public void FurnitureImportMakesANamedFurniturePrefabFromAGameObject()
+	public void FurnitureImportMakesANamedFurniturePrefabFromEachGameObject()
 	{
 		PlayMode.Reset();
 		AssetDatabase.CreateAsset(ScriptableObject.CreateInstance<CreatorSettings>(), "Assets/Editor Default Resources/Space Upload Settings.asset");
 		Assert.True(UnityEditor.StandIn.Menu.Run("Space/Quick Start/Import Furniture"));
 		var window = EditorWindow.GetWindow<QuickFurnitureWindow>();
-		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
-		Assert.True(GuiInput.ClickButton("From GameObject"));
-		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
-		window.ConvertToModel = Model("Sofa", true); // dragged into the object field
-		GuiInput.FocusField(0);
-		GuiInput.Type("Red Sofa");
-		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
-		Assert.True(GuiInput.ClickButton("Create Item"));
-		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
+		var sofa = Import(window, Model("Sofa", true), "Red Sofa");
+		var bench = Import(window, Model("Bench", false), "Oak Bench");
 
-		var prefab = (GameObject)Selection.activeObject;
-		Assert.StartsWith("Assets/Teldevik Prefabs/", AssetDatabase.GetAssetPath(prefab));
-		Assert.Equal("Red Sofa", prefab.GetComponent<VirtualGoodBaseInternal>().Description.Name);
+		Assert.NotEqual(AssetDatabase.GetAssetPath(sofa), AssetDatabase.GetAssetPath(bench));
+		foreach (var (prefab, name) in new[] { (sofa, "Red Sofa"), (bench, "Oak Bench") })
+		{
+			Assert.StartsWith("Assets/Teldevik Prefabs/", AssetDatabase.GetAssetPath(prefab));
+			Assert.Equal(name, prefab.GetComponent<VirtualGoodBaseInternal>().Description.Name);
+			Assert.True(prefab.GetComponent<RoomFurnitureBaseInternal>().PlaceOnFloor);
+		}
 		window.Close();
+	}
+
+	// A project's own furniture component, registered under the name the tools add.
+	public class Shelf : RoomFurnitureBaseInternal { }
+
+	[Fact]
+	public void FurnitureToolsAddTheComponentRegisteredUnderTheirName()
+	{
+		PlayMode.Reset();
+		ComponentCache.Registrations["RoomFurniture"] = typeof(Shelf);
+		try
+		{
+			var shelf = Model("Shelf", true);
+			var desk = Model("Desk", true);
+			Selection.objects = new Object[] { shelf, desk };
+			UnityEditor.StandIn.Answers.DialogComplex = 1; // keep them in the scene
+			Assert.True(UnityEditor.StandIn.Menu.Run("Space/Quick Start/Furniture/Make furniture from selection"));
+			Assert.All(new[] { shelf, desk }, go => Assert.IsType<Shelf>(go.GetComponent<RoomFurnitureBaseInternal>()));
+			Assert.IsType<VirtualGoodBaseInternal>(desk.GetComponent<VirtualGoodBaseInternal>());
+		}
+		finally { ComponentCache.Registrations.Remove("RoomFurniture"); UnityEditor.StandIn.Answers.DialogComplex = 0; }
 	}
 }
