@@ -79,5 +79,12 @@ public class AutoScreenshotToolTests
 		Assert.True(UnityEditor.StandIn.Menu.Run("Space/Tools/Debug/Screenshot Tool/Test Fitting"));
 		Assert.Equal(8, UnityEngine.Object.FindObjectOfType<CinemachineTargetGroup>().m_Targets.Length);
 		Assert.Equal(new Vector3(4, 2, 0), UnityEngine.Object.FindObjectOfType<CinemachineVirtualCamera>().Follow.position);
+
+		var tower = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		tower.transform.localScale = new Vector3(1, 6, 1);
+		Selection.activeGameObject = tower;
+		UnityEditor.StandIn.Menu.Run("Space/Tools/Debug/Screenshot Tool/Test Fitting");
+		var ys = UnityEngine.Object.FindObjectOfType<CinemachineTargetGroup>().m_Targets.Select(t => t.target.position.y).ToArray();
+		Assert.Equal((-3f, 3f), (ys.Min(), ys.Max()));
 	}
 }

@@ -39,7 +39,10 @@ public class EditorPackWindowTests
 		Pass();
 		Assert.True(GuiInput.ClickButton("Show this screen on startup"));
 		Pass();
-		EditorWindow.GetWindow<EditorPackWindow>().Close();
+		Assert.True(GuiInput.ClickButton("<b>Import Clothing</b>\nQuickstart clothing tool"));
+		Pass();
+		Assert.True(Drawn("Create Item"));
+		EditorWindow.GetWindow<QuickClothingWindow>().Close();
 		UnityEditor.StandIn.Menu.RunInitializeOnLoad();
 		Assert.False(Drawn(CreateRegion));
 	}
@@ -74,5 +77,10 @@ public class EditorPackWindowTests
 		Assert.Same(room.transform, parent.parent);
 		Assert.Equal(new Vector3(3, 1, 2), parent.position);
 		Assert.Equal(Vector3.zero, lamp.transform.localPosition);
+
+		Selection.activeGameObject = room;
+		UnityEditor.StandIn.Menu.Run("GameObject/Create GameObject as Parent");
+		Assert.Null(room.transform.parent.parent);
+		Assert.Same(room.transform.parent, parent.parent.parent);
 	}
 }

@@ -33,6 +33,17 @@ public class SmartLightingWindowTests
 		Assert.Equal(20f, placer.Density);
 		Assert.Equal(4, placer.Levels.Length);
 		Assert.NotEmpty(placer.GetComponent<LightProbeGroup>().probePositions);
+
+		// For a day/night cycle and no probe rig, then baked at once: Enlighten, the rig left as it was.
+		Assert.True(GuiInput.ClickButton("Optimise for static lighting"));
+		Assert.True(GuiInput.ClickButton("Create probe rig"));
+		Pass();
+		LogHistory.Clear();
+		Assert.True(GuiInput.ClickButton("Apply and Bake Now"));
+		Pass();
+		Assert.Equal(LightmapEditorSettings.Lightmapper.Enlighten, LightmapEditorSettings.lightmapper);
+		Assert.Same(placer, GameObject.Find("Automatic Light Probe Rig").GetComponentInChildren<ProbeNavMesh>());
+		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("[stand-in] Lightmapping.BakeAsync"));
 		EditorWindow.GetWindow<SmartLightingWindow>().Close();
 	}
 
