@@ -34,6 +34,18 @@ public class BranchedQuestWindowTests
 		Assert.True(GuiInput.ClickButton("Reserve"));
 		Pass();
 		Assert.Equal(4711, quest.QuestID);
+
+		// Find (1) moves down past the new step, then the new step (now 1) is deleted.
+		quest.Steps[2].Name = "Reward";
+		for (int i = 0; i < 3; i++) quest.Steps[i].CanvasPosition = new Rect(i * 340, 0, 320, 300); // dragged apart
+		Pass();
+		GuiInput.Click(GUI.Drawn.Last(c => c.Text == "▼").Rect.center);
+		Pass();
+		Assert.Equal(new[] { "Ask", "Reward", "Find" }, quest.Steps.Select(st => st.Name));
+		UnityEditor.StandIn.Answers.Dialog = true;
+		GuiInput.Click(GUI.Drawn.Where(c => c.Text == "Delete").ElementAt(1).Rect.center);
+		Pass();
+		Assert.Equal(new[] { "Ask", "Find" }, quest.Steps.Select(st => st.Name));
 		EditorWindow.GetWindow<BranchedQuestWindow>().Close();
 	}
 }
