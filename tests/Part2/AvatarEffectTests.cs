@@ -43,4 +43,35 @@ public class AvatarEffectTests
 		Assert.Null(Sparkle());
 		Assert.Single(Object.FindObjectsOfType<AvatarEffectBaseInternal>());
 	}
+
+	[Fact]
+	public void ControllerSwapAndSnapshotPartsRunInTheirTimeWindows()
+	{
+		UIHost.LogIn();
+		var player = new GameObject("PlayerChar");
+		var core = new RuntimeAnimatorController { name = "Core" };
+		var animator = player.AddComponent<Animator>();
+		animator.runtimeAnimatorController = core;
+		player.AddComponent<AvatarComponentBaseInternal>();
+		WorldManager.RegisterPlayer(player);
+		var effect = new GameObject("Pose").AddComponent<AvatarEffectBaseInternal>();
+		effect.ManualStart = true;
+		var swap = new GameObject("Swap").AddComponent<AvatarEffectReplaceController>();
+		swap.transform.SetParent(effect.transform);
+		swap.StartTime = 0.1f; swap.Duration = 0.5f; swap.ReplacementController = new RuntimeAnimatorController { name = "Pose" };
+		var shot = new GameObject("Shot").AddComponent<AvatarEffectSnapshotBaseInternal>();
+		shot.transform.SetParent(effect.transform);
+		shot.TriggerTime = 0.3f;
+		var activity = new GameObject("Pose quest").AddComponent<StartableAvatarEffectBaseInternal>();
+		activity.Effect = effect; activity.NPC = new GameObject("NPC"); activity.PlayerFocused = true; activity.Duration = 2f;
+		PlayMode.Frame();
+
+		activity.StartRunning(ok => { });
+		PlayMode.RunUntil(() => animator.runtimeAnimatorController != core, 60);
+		Assert.Same(swap.ReplacementController, animator.runtimeAnimatorController);
+		Assert.False(UIManager.PhotoWin.gameObject.activeSelf);
+		PlayMode.RunUntil(() => UIManager.PhotoWin.UploadMode.activeSelf, 300);
+		PlayMode.RunUntil(() => Object.FindObjectsOfType<AvatarEffectBaseInternal>().Length == 1, 300);
+		Assert.Same(core, animator.runtimeAnimatorController);
+	}
 }

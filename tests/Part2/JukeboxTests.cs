@@ -34,4 +34,25 @@ public class JukeboxTests
 		Assert.Equal("Rain", win.PlayingSongNameTxt.text);
 		Assert.Equal("Dusk", win.WaitingSongNameTxt.text);
 	}
+
+	[Fact]
+	public void MusicVolumeFallsOffWithTheDistanceToTheClosestJukebox()
+	{
+		PlayMode.Reset();
+		CameraManager.MainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+		GlobalSettings.MusicVolume = 0.8f;
+		new GameObject("Jukebox A").AddComponent<JukeboxVolumeHintBaseInternal>();
+		var b = new GameObject("Jukebox B").AddComponent<JukeboxVolumeHintBaseInternal>();
+		b.transform.position = new Vector3(100, 0, 0);
+		var source = JukeboxMusicPlayerBaseInternal.Instance.GetComponent<AudioSource>();
+		CameraManager.MainCamera.transform.position = new Vector3(35, 0, 0);
+		PlayMode.Frame();
+		Assert.Equal(0.4f, source.volume, 3);
+		CameraManager.MainCamera.transform.position = new Vector3(90, 0, 0);
+		PlayMode.Frame();
+		Assert.Equal(0.8f, source.volume, 3);
+		CameraManager.MainCamera.transform.position = new Vector3(50, 200, 0);
+		PlayMode.Frame();
+		Assert.Equal(0f, source.volume, 3);
+	}
 }

@@ -19,6 +19,7 @@ public class JukeboxVolumeHintBaseInternal : MonoBehaviour
             return;
         }
 
+        Jukeboxes.Add(this);
         if (string.IsNullOrEmpty(MusicCategory))
         {
             MusicCategory = "";

@@ -11,6 +11,7 @@ internal class AvatarEffectReplaceController : AvatarEffectBase
 
     Animator _animator;
     RuntimeAnimatorController _originalController;
+    bool _playing;
 
     public override void Initialise(AvatarEffectBaseInternal baseEffect)
     {
@@ -30,7 +31,9 @@ internal class AvatarEffectReplaceController : AvatarEffectBase
 
     public override bool FrameUpdate(float time)
     {
-        return true;
+        bool inWindow = time >= StartTime && time < StartTime + Duration;
+        if (inWindow != _playing) { _playing = inWindow; if (inWindow) Play(); else Stop(); }
+        return time < StartTime + Duration;
     }
 
     public override float EffectDuration { get { return Duration; } }
