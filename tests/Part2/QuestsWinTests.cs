@@ -42,5 +42,15 @@ public class QuestsWinTests
 		win.SearchInput.text = "plaza";
 		win.SearchValueOnChanged();
 		Assert.Equal(new[] { "Welcome Plaza - Welcome tour" }, Rows());
+
+		QuestsWinItemBaseInternal Row(string title) => win.GetComponentsInChildren<QuestsWinItemBaseInternal>().First(r => r.gameObject.activeSelf && r.TitleTxt.text == title);
+		Row("Welcome Plaza - Welcome tour").DetailBtnOnClick();   // the row's Detail button
+		PlayMode.RunUntil(() => win.RewardTxt.text != "", 300);
+		Assert.Equal((false, true, "See the plaza.", "25", true), (win.ListPanelObj.activeSelf, win.DetailPanelObj.activeSelf, win.DescriptionTxt.text, win.RewardTxt.text, win.MiosIconObj.activeSelf));
+		win.SearchInput.text = "";
+		win.SearchValueOnChanged();
+		Row("Lost hat").DetailBtnOnClick();
+		PlayMode.RunUntil(() => win.RewardTxt.text == "A red hat", 300);
+		Assert.False(win.MiosIconObj.activeSelf);
 	}
 }
