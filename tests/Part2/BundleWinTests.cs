@@ -33,5 +33,12 @@ public class BundleWinTests
 		win.Show(7, "Hat Box", Bundle(BundleGroup.BundleGroupModeType.Amount, 1, 44));
 		PlayMode.RunUntil(() => Rows().Length == 1, 300);
 		Assert.Equal(new[] { "Green Hat" }, Rows());
+
+		win.Show(504, "Hat Box", Bundle(BundleGroup.BundleGroupModeType.Amount, 1, 42));   // "Get" opens the inventory item
+		PlayMode.RunUntil(() => Rows().Length == 1, 300);
+		win.GetBtnOnClicked();
+		PlayMode.RunUntil(() => Rows().Length == 1 && Rows()[0] == "Green Hat", 300);
+		Assert.Equal(new[] { "Green Hat" }, Rows());
+		Assert.False(win.GetBtn.gameObject.activeSelf);
 	}
 }
