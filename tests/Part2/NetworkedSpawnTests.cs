@@ -46,4 +46,41 @@ public class NetworkedSpawnTests
 		}
 		finally { Application.logMessageReceived -= log; }
 	}
+
+	class Greeter : SP2Script   // a user-content entry script
+	{
+		public IDictionary<object, object> Parameters;
+		public override void Load(IDictionary<object, object> startParameters) => Parameters = startParameters;
+	}
+
+	[Fact]
+	public void SpawnedObjectsTakeTheirPlaceAndAssetIdAndStartTheirEntryScript()
+	{
+		PlayMode.Reset();
+		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		var cache = (IDictionary<string, Object>)typeof(AssetLoader).GetField("objectCache", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		var bundle = new GameObject("Bundle");
+		bundle.SetActive(false);
+		GameObject Cached(string url, string name)
+		{
+			var go = new GameObject(name, typeof(NetworkedObject), typeof(Greeter));
+			go.transform.SetParent(bundle.transform);
+			cache[AppBootstrap.GetUrl(url)] = go;
+			return go;
+		}
+		Cached("items/asset-77/bench.bundle", "Bench");
+		Cached("items/plain/lamp.bundle", "Lamp");
+		var start = new VariableHashtable { { "colour", "red" } };
+
+		NetworkedObjectManagerBaseInternal.Instantiate(AppBootstrap.GetUrl("items/asset-77/bench.bundle"), 1001, new Position(new Vector3(4, 0, 2), Quaternion.identity), start);
+		NetworkedObjectManagerBaseInternal.Instantiate(AppBootstrap.GetUrl("items/plain/lamp.bundle"), 1001, new Position(Vector3.one, Quaternion.identity));
+		PlayMode.Run(3);
+		var spawned = Object.FindObjectsOfType<NetworkedObject>();
+		var bench = System.Array.Find(spawned, n => n.name.StartsWith("Bench"));
+		var lamp = System.Array.Find(spawned, n => n.name.StartsWith("Lamp"));
+		Assert.Equal(("77", new Vector3(4, 0, 2)), (bench.ItemIdentifier, bench.transform.position));
+		Assert.Same(start, bench.GetComponent<Greeter>().Parameters);
+		Assert.True(string.IsNullOrEmpty(lamp.ItemIdentifier));
+		Assert.Equal(Vector3.one, lamp.transform.position);
+	}
 }
