@@ -62,7 +62,9 @@ namespace App
 			RemoteLoadingPrefabBaseInternal remote = placeholder.AddComponent<RemoteLoadingPrefabBaseInternal>();
 			remote.ResourcePath = url;
 			remote.Version = version;
-			remote.Load();
+			// The swap comes in the placeholder's Update, once the caller has subscribed to OnSwapCompleted.
+			if (!TryLoadPrefab(url))
+				LoadPrefab(url, version);
 			return placeholder;
 		}
 
