@@ -48,14 +48,14 @@ namespace App {
 			}
 		}
 
-		// Starts the load (once) and gives the loader: yield it to wait, test it for success, read its Text or bundle.
+		// Starts the load (once) and gives the loader: yield it to wait, test it for done (then read ErrorMessage), read its Text or bundle.
 		internal BundleLoader btm() {
 			Coroutine started = Wait;
 			return this;
 		}
 
 		public static implicit operator bool(BundleLoader loader) {
-			return loader != null && loader.Succeeded;
+			return loader != null && loader.IsDone;
 		}
 
 		internal bool Succeeded {
