@@ -17,7 +17,8 @@ namespace App
 			Monitor.Enter(cache = objectCache);
 			try
 			{
-				bundleCache[url] = loader.LoadedBundle;
+				if (loader.Succeeded)
+					bundleCache[url] = loader.LoadedBundle;
 			}
 			finally
 			{
