@@ -165,4 +165,73 @@ click.OnClick(function() obj.Name = 'rung' end)");
 		Run("Space.UI.AddNotification('Treasure', 'The chest is open')");
 		Assert.Contains("Notice (Info): Script Treasure - The chest is open", Logs);
 	}
+
+	static AvatarComponentBaseInternal Player(uint id)
+	{
+		Session.AvatarID = id;
+		var playerChar = new GameObject("PlayerChar");
+		var avatar = new GameObject("Player Avatar").AddComponent<AvatarComponentBaseInternal>();
+		avatar.transform.SetParent(playerChar.transform);
+		avatar.AvatarID = id;
+		App.WorldManager.RegisterPlayer(playerChar);
+		return avatar;
+	}
+
+	[Fact]
+	public void ScriptWaitsForThePlayerThenUsesItsLibraries()
+	{
+		var runtime = Run("Space.Host.ExecutingObject.Name = greet('Ada')", 0);
+		runtime.ScriptLibraries = new[] { new TextAsset("function greet(n) return 'hi ' .. n end") };
+		runtime.WaitForPlayer = true;
+		PlayMode.Run(3);
+		Assert.Equal("Lamp", runtime.gameObject.name);
+		Player(1001);
+		PlayMode.Run(3);
+		Assert.Equal("hi Ada", runtime.gameObject.name);
+	}
+
+	[Fact]
+	public void ShardPropertyBurstIsCapped()
+	{
+		Run("for i = 1, 14 do Space.Network.SetShardProperty('lamp3', 'on' .. i) end");
+		Assert.Contains(Errors, e => e.Contains("SetShardProperty attempt with key lamp3 exceeded threshold"));
+	}
+
+	[Fact]
+	public void OwnerIsTheObjectOwnerTheAvatarOrTheLocalClient()
+	{
+		PlayMode.Reset();
+		var avatar = Player(1001);
+		var chest = new GameObject("Chest");
+		chest.AddComponent<ObjectOwner>().Owner = 77;
+		var other = new GameObject("Other").AddComponent<AvatarComponentBaseInternal>();
+		other.AvatarID = 1002;
+		var runtime = Run("local h = Space.Host\nh.ExecutingObject.Name = h.GetReference('chest').Owner .. ' ' .. h.GetReference('other').Owner .. ' ' .. h.ExecutingObject.Owner", 0, false);
+		runtime.ObjectReferences = new[] { new SGameObjectReference { Name = "chest", Reference = chest }, new SGameObjectReference { Name = "other", Reference = other.gameObject } };
+		PlayMode.Run(3);
+		Assert.Equal("77 1002 1001", runtime.gameObject.name);
+	}
+
+	[Fact]
+	public void StoppedScriptRunsNoMoreCallbacks()
+	{
+		var runtime = Run("local o = Space.Host.ExecutingObject\nSpace.Host.InvokeDelayed(function() o.Name = 'late' end, 0.1)\nfunction stop() Space.Host.Stop() end");
+		runtime.CallScriptFunction("stop");
+		PlayMode.Run(30);
+		Assert.False(runtime.Running);
+		Assert.Equal("Lamp", runtime.gameObject.name);
+	}
+
+	[Fact]
+	public void QuestStepDrivenByTheScriptEndsWhenItsUpdateSaysFinished()
+	{
+		var runtime = Run("n = 0\nfunction QuestStart() n = 1 end\nfunction QuestUpdate() n = n + 1 if n > 2 then return 'finished' end return 'running' end");
+		var step = runtime.gameObject.AddComponent<StartableScriptRuntimeBaseInternal>();
+		step.LinkedRuntime = runtime;
+		step.CheckEveryNFrames = 1;
+		bool? done = null;
+		step.StartRunning(ok => done = ok);
+		PlayMode.RunUntil(() => done != null, 20);
+		Assert.True(done);
+	}
 }
