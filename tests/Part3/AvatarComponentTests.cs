@@ -36,4 +36,32 @@ public class AvatarComponentTests
 		}
 		finally { search.SetValue(null, true); }
 	}
+
+	[Fact]
+	public void PlayerFallingOutOfTheWorldRespawnsAtTheSpawnLandmark()
+	{
+		PlayMode.Reset();
+		Session.AvatarID = 1001;
+		var playerChar = new GameObject("PlayerChar");
+		playerChar.AddComponent<CharacterController>();
+		var avatar = new GameObject("Player Avatar").AddComponent<AvatarComponentBaseInternal>();
+		avatar.transform.SetParent(playerChar.transform);
+		avatar.AvatarID = 1001;
+		avatar.Player = true;
+		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
+		WorldManager.RegisterPlayer(playerChar);
+		var landmarks = typeof(WorldManager).GetField("landmarks", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+		var had = landmarks.GetValue(null);
+		landmarks.SetValue(null, new[] { new Landmark { Name = "Gate", Position = new Vector3(2, 1, 2) }, new Landmark { Name = "Spawn", Position = new Vector3(8, 3, -1), Rotation = Quaternion.identity, SpawnPoint = true } });
+		try
+		{
+			playerChar.transform.position = new Vector3(0, -50, 0);
+			PlayMode.Run(2);
+			Assert.Equal(-50f, playerChar.transform.position.y, 0);
+			playerChar.transform.position = new Vector3(0, -150, 0);
+			PlayMode.Run(1);
+			Assert.Equal(new Vector3(8, 3, -1), playerChar.transform.position);
+		}
+		finally { landmarks.SetValue(null, had); }
+	}
 }
