@@ -12,7 +12,7 @@ public class ClothingAuthoringTests
 	public void PrepareRecordsTheAttachmentsBoneAndOffset()
 	{
 		PlayMode.Reset();
-		var item = new GameObject("Sun Hat").AddComponent<ClothingItemSettingsBaseInternal>();
+		var item = new GameObject("Sun Hat (v2)!").AddComponent<ClothingItemSettingsBaseInternal>();
 		item.InternalSettings = new ClothingItemInternalSettings(); // Unity's serializer fills [Serializable] fields
 		item.ExtraSettings = new ClothingItemExtendedSettings { LevelOfDetail = new ClothingMultiLOD() };
 		var head = new GameObject("Head").transform;
@@ -24,6 +24,7 @@ public class ClothingAuthoringTests
 		Assert.Equal("Head", item.InternalSettings.DoNotEditBonePath);
 		Assert.Equal(0.2f, item.InternalSettings.DoNotEditOffsetPosition.y, 4);
 		Assert.True(item.InternalSettings.HasPrepared);
+		Assert.Equal("Clothing_Sun_Hat_v2", item.DestinationBundleName);
 	}
 
 	static Mesh Mesh(Vector3[] v) => new Mesh { vertices = v, normals = System.Array.ConvertAll(v, _ => Vector3.forward) };
@@ -61,5 +62,30 @@ public class ClothingAuthoringTests
 		string saved = AssetDatabase.GetAssetPath(rigged.sharedMesh);
 		Assert.EndsWith(".asset", saved);
 		AssetDatabase.DeleteAsset(saved);
+	}
+
+	// "Reset for re-skin" turns each skinned part back into a plain mesh with its materials, ready to be rigged again.
+	[Fact]
+	public void ResetForReSkinTurnsSkinnedPartsIntoPlainMeshes()
+	{
+		PlayMode.Reset();
+		var item = new GameObject("Coat").AddComponent<ClothingItemSettingsBaseInternal>();
+		item.InternalSettings = new ClothingItemInternalSettings();
+		item.ExtraSettings = new ClothingItemExtendedSettings { LevelOfDetail = new ClothingMultiLOD() };
+		var material = new Material(Shader.Find("Standard"));
+		foreach (var part in new[] { "Sleeves", "Collar" })
+		{
+			var go = new GameObject(part);
+			go.transform.parent = item.transform;
+			var skin = go.AddComponent<SkinnedMeshRenderer>();
+			skin.sharedMesh = Mesh(new[] { Vector3.zero, Vector3.up, Vector3.right });
+			skin.sharedMaterials = new[] { material };
+		}
+		item.ResetForReSkin();
+		Assert.Empty(item.GetComponentsInChildren<SkinnedMeshRenderer>());
+		var filters = item.GetComponentsInChildren<MeshFilter>();
+		Assert.Equal(2, filters.Length);
+		Assert.All(filters, f => Assert.Equal(3, f.sharedMesh.vertexCount));
+		Assert.All(item.GetComponentsInChildren<MeshRenderer>(), r => Assert.Same(material, r.sharedMaterials[0]));
 	}
 }
