@@ -30,6 +30,11 @@ public class AvatarComponentTests
 			gifter.GetComponent<ClickableBaseInternal>().InvokeClick();
 			PlayMode.RunUntil(() => UIManager.PlayerWin.UserNameTxt.text == "gifter", 600);
 			Assert.True(UIManager.PlayerWin.gameObject.activeSelf);
+			var skin = gifter.Appearance.Skeleton.GetComponentInChildren<SkinnedMeshRenderer>();
+			gifter.HideAvatar();
+			Assert.False(skin.enabled || gifter.GetComponent<ClickableBaseInternal>().enabled);
+			gifter.ShowAvatar();
+			Assert.True(skin.enabled && gifter.GetComponent<ClickableBaseInternal>().enabled);
 			pal.ProcessUpdate(new AvatarUpdate { AvatarID = 1010, Position = new float[] { 6, 0, 2 }, Rotation = new float[] { 0, 0, 0, 1 } });
 			PlayMode.Run(60);
 			Assert.True(Vector3.Distance(new Vector3(6, 0, 2), pal.transform.position) < 1f, pal.transform.position.ToString());
@@ -53,6 +58,7 @@ public class AvatarComponentTests
 		var landmarks = typeof(WorldManager).GetField("landmarks", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
 		var had = landmarks.GetValue(null);
 		landmarks.SetValue(null, new[] { new Landmark { Name = "Gate", Position = new Vector3(2, 1, 2) }, new Landmark { Name = "Spawn", Position = new Vector3(8, 3, -1), Rotation = Quaternion.identity, SpawnPoint = true } });
+		WorldManager.Features = new RegionFeatures { MinimumHeight = -100 };
 		try
 		{
 			playerChar.transform.position = new Vector3(0, -50, 0);
@@ -62,6 +68,6 @@ public class AvatarComponentTests
 			PlayMode.Run(1);
 			Assert.Equal(new Vector3(8, 3, -1), playerChar.transform.position);
 		}
-		finally { landmarks.SetValue(null, had); }
+		finally { landmarks.SetValue(null, had); WorldManager.Features = null; }
 	}
 }

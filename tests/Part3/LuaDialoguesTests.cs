@@ -16,6 +16,7 @@ public class LuaDialoguesTests
 local d = Space.Dialogues
 local obj = Space.Host.ExecutingObject
 d.SendLocalChat('welcomes you', 'Guide')
+d.OpenURL('https://tour.example/map')
 d.YesNoInput('Join the tour?', 'Yes', 'No', function(yes) obj.Name = obj.Name .. tostring(yes) end)
 function ask() d.TextInput('Your name?', 'OK', function(s) obj.Name = obj.Name .. ' ' .. s end) end
 function paint() d.ColorPicker('Paint', 'OK', function(c) end, function(c) obj.Name = obj.Name .. ' ' .. c.G end, function() end, Color.New(0, 0.5, 0, 1)) end";
@@ -27,6 +28,7 @@ function paint() d.ColorPicker('Paint', 'OK', function(c) end, function(c) obj.N
 		PlayMode.Run(3);
 		Assert.Equal("Join the tour?", ConfirmWinBaseInternal.Instance.ContentText.text);
 		Assert.Contains("Guide welcomes you", UIManager.MainUI.ChatWin.Messages);
+		Assert.Contains(LogHistory.Entries, e => e.Message == "Application.OpenURL: https://tour.example/map");
 		ConfirmWinBaseInternal.Instance.CancelBtn_OnClick();
 		runtime.CallScriptFunction("ask");
 		PlayMode.Run(2);
