@@ -10,6 +10,7 @@ public class WanderingNPCTests
 	public void NpcWalksAboutWithinItsWanderDistance()
 	{
 		PlayMode.Reset();
+		Random.InitState(3); // the wander targets are random: one fixed walk
 		App.AppBootstrap.BaseUrl = Host.Server + "/worldapi";
 		var npc = new GameObject("Shopkeeper");
 		npc.transform.position = new Vector3(50, 0, 50);
