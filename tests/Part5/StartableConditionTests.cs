@@ -209,4 +209,44 @@ public class StartableConditionTests
 		Assert.True(PlayMode.RunUntil(() => noon() == true, 300));
 		Assert.Null(evening());
 	}
+
+	[Fact]
+	public void AGestureFromTheInventoryEndsItsStepButNotOneNeedingTwoParticipants()
+	{
+		Host.Login();
+		var player = new GameObject("PlayerChar");
+		var avatar = player.AddComponent<AvatarComponentBaseInternal>();
+		avatar.enabled = false;
+		avatar.AvatarID = Session.AvatarID = 1001;
+		WorldManager.RegisterPlayer(player);
+		var bundle = new GameObject("Bundle"); // the downloaded bundle holds the effect
+		bundle.SetActive(false);
+		var effect = new GameObject("Wave effect");
+		effect.transform.parent = bundle.transform;
+		effect.AddComponent<NetworkedObject>();
+		effect.AddComponent<AvatarEffectBaseInternal>();
+		var cache = (System.Collections.Generic.IDictionary<string, Object>)typeof(AssetLoader).GetField("objectCache", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		cache[AppBootstrap.GetUrl("items/94/wave.bundle")] = effect;
+		var wave = ItemFactory.ItemInstanceFromXML(new GameItem<System.Xml.XmlNode, System.Xml.XmlNode> { TypeCode = "InventoryGesture", PlayerGameItemID = 909, ItemID = 94, Name = "Wave", Path = "items/94/wave.bundle" });
+		var waveStep = new GameObject("Wave").AddComponent<StartableGestureRequirementBaseInternal>();
+		waveStep.ItemID = 94;
+		var pairStep = new GameObject("Pair").AddComponent<StartableGestureRequirementBaseInternal>();
+		pairStep.Any = true;
+		pairStep.MinParticipants = 2;
+		var waved = Start(waveStep);
+		var paired = Start(pairStep);
+		AvatarEffectBaseInternal.CurrentOwnedEffect = null;
+		wave.Use();
+		bool ended = PlayMode.RunUntil(() => waved() == true, 300);
+		AvatarEffectBaseInternal.CurrentOwnedEffect = null;
+		Assert.True(ended);
+		Assert.Null(paired());
+	}
+
+	[Fact]
+	public void ThePlatformStepSucceedsAtOnceWhenBuildingForTheDesktop()
+	{
+		PlayMode.Reset();
+		Assert.True(Start(new GameObject("Desktop").AddComponent<StartablePlatformInvitationBaseInternal>())());
+	}
 }
