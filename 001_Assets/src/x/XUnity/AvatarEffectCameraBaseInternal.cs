@@ -217,6 +217,7 @@ public class AvatarEffectCameraBaseInternal : AvatarEffectBase
             return false;
         }
 
+        _setup = true;
         CameraManager.SwitchToCamera(CameraType.FixedCam, null, Vector3.zero);
 
         UpdateTrackingTarget(time);
