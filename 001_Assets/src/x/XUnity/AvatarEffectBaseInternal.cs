@@ -251,8 +251,8 @@ public class AvatarEffectBaseInternal : SynchronisedObjectBaseInternal
     public void TriggerNPCEntry(Transform npc)
     {
         TriggerDestroy();
-        SetParameters(WorldManager.GetLocalAvatar().transform, npc);
         Participating = true;
+        SetParameters(WorldManager.GetLocalAvatar().transform, npc);
     }
 
     public void TriggerEntry()
