@@ -52,4 +52,15 @@ public class MapWinTests
 		Assert.True(PlayMode.RunUntil(() => map.GetComponentsInChildren<RoomItemBaseInternal>().Length == 0, 300));
 		Assert.Equal("Garden", map.MapRegionName.text);
 	}
+
+	[Fact]
+	public void ARowsEnterButtonClosesTheMapAndTakesThePlayerToItsRegion()
+	{
+		MapWinBaseInternal map = Open();
+		var plaza = System.Array.Find(map.GetComponentsInChildren<RoomItemBaseInternal>(), r => r.NameTxt.text == "Welcome Plaza");
+		plaza.EnterBtnOnClick();   // the landing region: the shared player stays where other tests expect it
+		Assert.False(map.gameObject.activeSelf);
+		Assert.True(WorldManager.IsBusy());
+		Assert.True(PlayMode.RunUntil(() => WorldManager.GetRegionId() == 21 && !WorldManager.IsBusy(), 600));
+	}
 }
