@@ -83,4 +83,21 @@ public class TopRightPanelTests
 		ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
 		Assert.True(UIManager.UpgradeAccountWin.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void RefreshButtonShowsTheServersBalanceAndShowingTheHudCountsUnreadMail()
+	{
+		UIHost.LogIn();
+		var panel = UIManager.MainUI.TopRightPanel;
+		Session.Credits = -7;
+		panel.BalanceRefreshBtnOnClick();
+		PlayMode.RunUntil(() => Session.Credits != -7, 300);
+		Assert.Equal((Session.Silver.ToString("#,0"), Session.Credits.ToString("#,0")), (panel.MiosValueTxt.text, panel.CreditsValueTxt.text));
+		bool loaded = false;
+		Session.LoadMailBox(() => loaded = true);
+		PlayMode.RunUntil(() => loaded, 300);
+		UIManager.MainUI.Show();
+		Assert.Equal(Session.Mail.NewMail.ToString(), panel.UnreadMailTxt.text);
+		Assert.Equal(Session.Mail.NewMail > 0, panel.UnreadmailObj.activeSelf);
+	}
 }
