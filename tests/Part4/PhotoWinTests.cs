@@ -53,4 +53,29 @@ public class PhotoWinTests
 		Assert.False(UIManager.PhotoWin.HasSavedSnapshot);
 		Assert.Contains(notices, n => n.Contains("Upload Error: Not logged in."));
 	}
+
+	[Fact]
+	public void ARecordedGifIsEncodedAndAStillBecomesTheProfilePicture()
+	{
+		UIHost.LogIn();
+		UIManager.MainUI.SnapshotBtnOnClick();
+		var win = UIManager.PhotoWin;
+		win.RecordGIF.isOn = true;
+		win.GifToggled();
+		Assert.False(win.MakeProfileBtn.interactable);
+		win.GIFDuration.text = "1";
+		win.TakeSnapshotButton();
+		PlayMode.RunUntil(() => win.UploadMode.activeSelf && UIBaseInternal.Enabled, 600);
+		var gif = (byte[])typeof(ScreenshotWinBaseInternal).GetField("_lastEncodedData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(win);
+		Assert.Equal("GIF89a", System.Text.Encoding.ASCII.GetString(gif, 0, 6));
+		win.RetakePhotoButton();
+		win.RecordGIF.isOn = false;
+		win.GifToggled();
+		win.TakeSnapshotButton();
+		PlayMode.RunUntil(() => win.UploadMode.activeSelf && UIBaseInternal.Enabled, 600);
+		Session.UserProfileImageURL = "";
+		win.MakeProfileButton();
+		PlayMode.RunUntil(() => Session.UserProfileImageURL != "", 300);
+		Assert.Contains("profile/picture/?id=1001", Session.UserProfileImageURL);
+	}
 }
