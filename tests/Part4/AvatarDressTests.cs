@@ -20,21 +20,44 @@ public class AvatarDressTests
 		return prefab;
 	}
 
+	// The skeleton template shipped with the client: a skinned body over its bones.
+	static void Skeleton(string name)
+	{
+		var skeleton = new GameObject(name);
+		var body = new GameObject("Body");
+		body.transform.SetParent(skeleton.transform);
+		var skin = body.AddComponent<SkinnedMeshRenderer>();
+		skin.sharedMesh = new Mesh();
+		skin.sharedMaterial = new Material(Shader.Find("Standard"));
+		skin.bones = new[] { "Head", "Hand_L", "LeftArm", "RightArm" }.Select(b => { var t = new GameObject(b).transform; t.SetParent(skeleton.transform); return t; }).ToArray();
+		Resources.Register("Prefabs/Avatars/" + name, skeleton);
+		Resources.Register("Materials/AvatarLoadingColor", new Material(Shader.Find("Unlit")));
+	}
+
+	[Fact]
+	public void BodySlidersScaleTheirBonesEachFrame()
+	{
+		PlayMode.Reset();
+		Skeleton("Male");
+		var loader = new GameObject("Avatar").AddComponent<AvatarLoaderBaseInternal>();
+		var sliders = new[] { new PlayerSliderData { SliderName = "SBoneHead", SliderValue = 50 }, new PlayerSliderData { SliderName = "SBoneArm", SliderValue = -100 } };
+		bool loaded = false;
+		loader.LoadAvatar(new PlayerAvatar { Skeleton = 1, Appearance = new PlayerAppearanceData { SliderData = sliders }, Clothing = new List<PlayerClothesItem>() }, false, () => loaded = true);
+		PlayMode.RunUntil(() => loaded, 300);
+		PlayMode.Frame();
+		Transform Bone(string bone) => loader.Skeleton.FindInChildren(bone).transform;
+		Assert.Equal(1.1f, Bone("Head").localScale.x, 4);
+		Assert.Equal((0.8f, 0.8f), (Bone("LeftArm").localScale.y, Bone("RightArm").localScale.z));
+		Assert.Equal(Vector3.one, Bone("Hand_L").localScale);
+	}
+
 	[Fact]
 	public void DownloadedAccessoriesAreAttachedToTheirBonesAndTheAvatarFinishes()
 	{
 		PlayMode.Reset();
 		PlayMode.Pace = true;
 		AppBootstrap.AssetUrl = Host.Server + "/assets";
-		var skeleton = new GameObject("Male");
-		var body = new GameObject("Body");
-		body.transform.SetParent(skeleton.transform);
-		body.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
-		body.GetComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-		new GameObject("Head").transform.SetParent(skeleton.transform);
-		new GameObject("Hand_L").transform.SetParent(skeleton.transform);
-		Resources.Register("Prefabs/Avatars/Male", skeleton);
-		Resources.Register("Materials/AvatarLoadingColor", new Material(Shader.Find("Unlit")));
+		Skeleton("Male");
 		Accessory("Cap", "Head", new Vector3(0, 0.1f, 0));
 		Accessory("Watch", "Hand_L", Vector3.zero);
 		var loader = new GameObject("Avatar").AddComponent<AvatarLoaderBaseInternal>();
@@ -58,17 +81,7 @@ public class AvatarDressTests
 	public void StatuesLoadASavedOutfitAndATemplateFromTheServer()
 	{
 		Host.Login();
-		foreach (var name in new[] { "Female", "Male" })
-		{
-			var skeleton = new GameObject(name);
-			var body = new GameObject("Body");
-			body.transform.SetParent(skeleton.transform);
-			body.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
-			body.GetComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-			new GameObject("Head").transform.SetParent(skeleton.transform);
-			Resources.Register("Prefabs/Avatars/" + name, skeleton);
-		}
-		Resources.Register("Materials/AvatarLoadingColor", new Material(Shader.Find("Unlit")));
+		Skeleton("Female");
 		var cache = (IDictionary<string, Object>)typeof(AssetLoader).GetField("objectCache", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
 		cache[AppBootstrap.ToFinalResourcePath("items/4041/sunhat.bundle")] = Accessory("Sun Hat", "Head", Vector3.zero);
 		var outfit = new GameObject("Outfit").AddComponent<StatueBaseInternal>();
@@ -84,5 +97,25 @@ public class AvatarDressTests
 			Assert.Equal(3041u, statue.Avatar.Details.AvatarID);
 			Assert.Equal("Head", statue.Avatar.AttachedItems.Values.Single().transform.parent.name);
 		}
+	}
+
+	[Fact]
+	public void TryingOnDownloadsEachItemAndAttachesItToTheLoadedAvatar()
+	{
+		PlayMode.Reset();
+		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		Skeleton("Male");
+		Accessory("Visor", "Head", Vector3.zero);
+		Accessory("Bracelet", "Hand_L", Vector3.zero);
+		var loader = new GameObject("Avatar").AddComponent<AvatarLoaderBaseInternal>();
+		bool loaded = false;
+		loader.LoadAvatar(new PlayerAvatar { Skeleton = 1, Appearance = new PlayerAppearanceData(), Clothing = new List<PlayerClothesItem>() }, true, () => loaded = true);
+		PlayMode.RunUntil(() => loaded, 300);
+		var results = new List<AvatarLoaderBaseInternal.AttachObjectResult>();
+		foreach (var (name, bone) in new[] { ("Visor", "Head"), ("Bracelet", "Hand_L") })
+			loader.ManuallyAddItem(new PlayerClothesItem { Name = name, PrefabURL = "clothing/" + name, BoneName = bone, Slots = new ValidClothingSlots[0] }, results.Add);
+		PlayMode.RunUntil(() => results.Count == 2, 300);
+		Assert.Equal(new[] { "Head", "Hand_L" }, results.Select(r => r.GameObject.transform.parent.name));
+		Assert.All(results, r => Assert.NotNull(r.MainMaterial));
 	}
 }
