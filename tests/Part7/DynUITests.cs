@@ -12,6 +12,8 @@ public class DynUITests
 	{
 		Host.Login();
 		UIBlank.Build<LoadingWinBaseInternal>();
+		WorldManager.Deserialise(21, 0, true);   // the landing region, as the start loads it
+		PlayMode.RunUntil(() => !WorldManager.IsBusy(), 600);
 		var page = new GameObject("Screen").AddComponent<ScreenPage>();
 		page.CopyWebpage("<vert><h2>Tours</h2><horiz><teleport dest=\"22\">Garden</teleport><teleport dest=\"21\">Plaza</teleport></horiz></vert>");
 		PlayMode.Run(1);

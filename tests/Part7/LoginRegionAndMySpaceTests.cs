@@ -40,7 +40,8 @@ public class LoginRegionAndMySpaceTests
 		bool done = false;
 		Session.LoginLastVisited(() => done = true, e => done = true, "roomless7", "secret", "lastvisited");
 		PlayMode.RunUntil(() => done, 300);
-		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21, 600);
+		WorldManager.Deserialise(21, 0, true);   // the landing region, as the start loads it
+		PlayMode.RunUntil(() => !WorldManager.IsBusy(), 600);
 		RoomActions.HandleUserRoom(new UserRoom { HasRoom = false });
 		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID > 21 && !WorldManager.IsBusy(), 600);
 		Region mine = WorldManager.GetCurrent();

@@ -1,0 +1,23 @@
+using App;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The exit window names the region and the build; logout quits (no logout page on an unlocked build).
+[Collection("PlayMode")]
+public class ExitWinTests
+{
+	[Fact]
+	public void ShowsTheRegionAndVersionAndLogoutQuits()
+	{
+		UIHost.LogIn();
+		WorldManager.Deserialise(22, 0, true);
+		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 22, 600);
+		var win = UIManager.ExitWin;
+		win.Show();
+		Assert.EndsWith(" minutes in Garden", win.TitleTxt.text);
+		Assert.StartsWith(Session.BuildVersion, win.VertionTxt.text);
+		Assert.False(PlayMode.QuitRequested);
+		win.LogoutBtn_OnClick();
+		Assert.True(PlayMode.QuitRequested);
+	}
+}
