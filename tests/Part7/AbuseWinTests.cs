@@ -18,7 +18,7 @@ public class AbuseWinTests
 		int done = 0;
 		foreach (var kick in new[] { false, true })
 		{
-			win.Show(1002, "guest", () => done++);
+			win.Show(1702, "rowdy7", () => done++);
 			win.ReasonInput.text = "Spamming the chat";
 			win.KickToggle.isOn = kick;
 			win.KickToggle_OnClick(kick);
@@ -27,6 +27,6 @@ public class AbuseWinTests
 		}
 		Assert.Equal(2, done);
 		var shown = items.GetComponentsInChildren<NoticeItemBaseInternal>().Select(i => i.DescriptionTxt.text).ToArray();
-		Assert.Equal(new[] { "Thank you, your report was sent.", "guest will be kicked out." }, shown[^2..]);
+		Assert.Equal(new[] { "Thank you, your report was sent.", "rowdy7 will be kicked out." }, shown[^2..]);
 	}
 }

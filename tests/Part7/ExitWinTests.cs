@@ -10,11 +10,11 @@ public class ExitWinTests
 	public void ShowsTheRegionAndVersionAndLogoutQuits()
 	{
 		UIHost.LogIn();
-		WorldManager.Deserialise(22, 0, true);
-		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 22, 600);
+		WorldManager.Deserialise(21, 0, true);
+		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21 && !WorldManager.IsBusy(), 600);
 		var win = UIManager.ExitWin;
 		win.Show();
-		Assert.EndsWith(" minutes in Garden", win.TitleTxt.text);
+		Assert.EndsWith(" minutes in Welcome Plaza", win.TitleTxt.text);
 		Assert.StartsWith(Session.BuildVersion, win.VertionTxt.text);
 		Assert.False(PlayMode.QuitRequested);
 		win.LogoutBtn_OnClick();

@@ -18,7 +18,7 @@ public class StartupStepsTests
 		var scaler = canvas.AddComponent<CanvasScaler>();
 		canvas.AddComponent<ScalableCanvasBaseInternal>();
 		scaler.scaleFactor = 7f;
-		WorldManager.Deserialise(22, 0, true);
+		WorldManager.Deserialise(21, 0, true);
 		PlayMode.RunUntil(() => !WorldManager.IsBusy(), 600);
 		PlayMode.Run(10);
 		Assert.Equal(7f, scaler.scaleFactor);
