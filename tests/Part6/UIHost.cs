@@ -15,6 +15,8 @@ static class UIHost
 		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
 		AppBootstrap.AssetUrl = Host.Server + "/assets";
 		Session.Inventory.Clear();   // a fresh start, as the program has after its login
+		foreach (string busy in new[] { "requestPending", "loadingInProgress" })   // no region load left running by an earlier host
+			typeof(WorldManager).GetField(busy, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Public)?.SetValue(null, false);
 		bool done = false;
 		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
 		PlayMode.RunUntil(() => done, 600);
