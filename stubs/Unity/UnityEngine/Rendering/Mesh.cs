@@ -52,6 +52,7 @@ namespace UnityEngine {
 			return blendShapeNames[shapeIndex];
 		}
 		public int GetBlendShapeIndex(string blendShapeName) { return blendShapeNames.IndexOf(blendShapeName); }
+		public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents) { if (!blendShapeNames.Contains(shapeName)) blendShapeNames.Add(shapeName); }
 
 		public int[] GetTriangles(int submesh) { return Copy(subs[submesh]); }
 		public void GetTriangles(List<int> triangles, int submesh) { triangles.Clear(); triangles.AddRange(subs[submesh]); }
