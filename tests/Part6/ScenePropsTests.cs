@@ -53,4 +53,32 @@ public class ScenePropsTests
 		PlayMode.Run(1);
 		Assert.True(planes[1] == null && planes[0] != null);
 	}
+
+	[Fact]
+	public void ClothingNpcOpensTheClothesAndCustomisesOnlyClothing()
+	{
+		UIHost.LogIn();
+		UIBlank.Window<InventoryWinBaseInternal>("InventoryWinPrefab", ("OriginalInventoryObj", typeof(InventoryItemBaseInternal)),
+			("OriginalCategoryObj", typeof(CategoryItemBaseInternal)), ("OriginalSubCategoryObj", typeof(CategoryItemBaseInternal)));
+		UIBlank.Window<CustomisationWinBaseInternal>("CustomizationWinPrefab");
+		UIBlank.Build<InfoWinBaseInternal>();
+		var player = new GameObject("PlayerChar");
+		var avatar = new GameObject("Player Avatar").AddComponent<AvatarComponentBaseInternal>();
+		avatar.gameObject.AddComponent<AvatarLoaderBaseInternal>().Details = new PlayerAvatar { Skeleton = 1, Appearance = new PlayerAppearanceData() };
+		avatar.AvatarID = 1001;
+		avatar.transform.SetParent(player.transform);
+		avatar.Controller = player.AddComponent<AvatarControllerBaseInternal>();
+		WorldManager.RegisterPlayer(player);
+		var npc = new GameObject("npc").AddComponent<CustomizeClothingNPCBaseInternal>();
+		PlayMode.Run(2);
+		npc.GetComponent<ClickableBaseInternal>().InvokeClick();
+		InventoryWinBaseInternal inv = UIManager.InventoryWin;
+		Assert.True(inv.gameObject.activeSelf);
+		PlayerInventoryItem Item(string type, int id) => ItemFactory.ItemInstanceFromXML(new GameItem<System.Xml.XmlNode, System.Xml.XmlNode> { TypeCode = type, PlayerGameItemID = id, ItemID = id, Name = type, Path = "items/42/item.bundle", Skeleton = 1 });
+		inv.ItemOnClick(Item("InventoryFurniture", 611));
+		Assert.Equal("Sorry, you can't customise this item", Object.FindObjectOfType<InfoWinBaseInternal>().ContentText.text);
+		Assert.False(UIManager.CustomizationWin.gameObject.activeSelf);
+		inv.ItemOnClick(Item("InventoryClothing", 612));
+		Assert.True(UIManager.CustomizationWin.gameObject.activeSelf);
+	}
 }
