@@ -36,4 +36,34 @@ public class AvatarSliderTests
 		Assert.Equal(Vector3.one * 0.9f, Bone("RightHand").localScale);
 		Assert.Equal(Vector3.one, Bone("Hips").localScale);
 	}
+
+	[Fact]
+	public void FaceShapeSlidersAndFacialExpressionsSetTheirBlendShapes()
+	{
+		PlayMode.Reset();
+		App.AppBootstrap.AssetUrl = Host.Server + "/assets";
+		var skeleton = new GameObject("Female");
+		var body = new GameObject("Body").AddComponent<SkinnedMeshRenderer>();
+		body.transform.SetParent(skeleton.transform);
+		var mesh = new Mesh();
+		string[] shapes = { "Face_square", "Face_round", "Face_fat", "Face_skinny", "Facial.Eyes_left", "Facial.Leye_wideopen" };
+		foreach (string shape in shapes) mesh.AddBlendShapeFrame(shape, 100, new Vector3[0], new Vector3[0], new Vector3[0]);
+		body.sharedMesh = mesh;
+		body.sharedMaterial = new Material(Shader.Find("Standard"));
+		Resources.Register("Prefabs/Avatars/Female", skeleton);
+		Resources.Register("Materials/AvatarLoadingColor", new Material(Shader.Find("Unlit")));
+		var loader = new GameObject("Avatar").AddComponent<AvatarLoaderBaseInternal>();
+		var data = new PlayerAvatar { Skeleton = 2, Clothing = new List<PlayerClothesItem>(), Appearance = new PlayerAppearanceData { SliderData = new[] {
+			new PlayerSliderData { SliderName = "FaceShpae", SliderValue = 40 }, new PlayerSliderData { SliderName = "CheekShape", SliderValue = -30 } } } };
+		bool loaded = false;
+		loader.LoadAvatar(data, true, () => loaded = true);
+		PlayMode.RunUntil(() => loaded, 300);
+		PlayMode.Run(2);
+		Assert.Equal(new[] { 40f, 0f, 0f, 30f }, Enumerable.Range(0, 4).Select(loader.MeshRenderer.GetBlendShapeWeight));
+		loader.UpdateFacialExpressionSlider(0, 80);
+		loader.UpdateFacialExpressionSlider(6, 60);
+		Assert.Equal(80f, loader.MeshRenderer.GetBlendShapeWeight(4));
+		PlayMode.Run(120);
+		Assert.InRange(loader.MeshRenderer.GetBlendShapeWeight(5), 55f, 60f);
+	}
 }
