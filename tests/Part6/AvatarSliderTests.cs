@@ -41,6 +41,8 @@ public class AvatarSliderTests
 	public void FaceShapeSlidersAndFacialExpressionsSetTheirBlendShapes()
 	{
 		PlayMode.Reset();
+		foreach ((System.Type type, string cache) in new[] { (typeof(AvatarLoaderBaseInternal), "OriginalMeshDict"), (typeof(CustomisationSliderData), "BlendShapeDefinitions") })
+			((System.Collections.IDictionary)type.GetField(cache, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();   // a fresh program's skeleton caches
 		App.AppBootstrap.AssetUrl = Host.Server + "/assets";
 		var skeleton = new GameObject("Female");
 		var body = new GameObject("Body").AddComponent<SkinnedMeshRenderer>();
