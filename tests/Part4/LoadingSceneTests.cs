@@ -14,7 +14,7 @@ public class LoadingSceneTests
 		foreach (var (id, name, text) in new[] { (21, "WELCOME PLAZA", "The landing region."), (22, "GARDEN", "A quiet garden.") })
 		{
 			WorldManager.Deserialise(id, 0, true);
-			PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == id && win.LoadingSceneObj.activeSelf, 600);
+			PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == id && win.SceneName.text == name, 600);
 			Assert.True(win.LoadingSceneObj.activeSelf);
 			Assert.Equal((name, text), (win.SceneName.text, win.SceneDescription.text));
 			PlayMode.RunUntil(() => !win.LoadingSceneObj.activeSelf, 600);
