@@ -38,10 +38,16 @@ public class SmartLightingWindowTests
 		Assert.True(GuiInput.ClickButton("Optimise for static lighting"));
 		Assert.True(GuiInput.ClickButton("Create probe rig"));
 		Pass();
+		foreach (var pick in new[] { "Outdoors", "BlockSized" })
+		{
+			GuiInput.Choose(pick);
+			Pass();
+		}
 		LogHistory.Clear();
 		Assert.True(GuiInput.ClickButton("Apply and Bake Now"));
 		Pass();
 		Assert.Equal(LightmapEditorSettings.Lightmapper.Enlighten, LightmapEditorSettings.lightmapper);
+		Assert.Equal((1f, 0.01f), (LightmapEditorSettings.bakeResolution, LightmapEditorSettings.realtimeResolution));   // outdoors, block-sized
 		Assert.Same(placer, GameObject.Find("Automatic Light Probe Rig").GetComponentInChildren<ProbeNavMesh>());
 		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("[stand-in] Lightmapping.BakeAsync"));
 		EditorWindow.GetWindow<SmartLightingWindow>().Close();

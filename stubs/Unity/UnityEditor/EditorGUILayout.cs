@@ -55,10 +55,10 @@ namespace UnityEditor
 		}
 
 		// Pop-ups, pickers and colour fields: no pop-up window is opened, so the value stays.
-		public static int Popup(string label, int selectedIndex, string[] displayedOptions, params GUILayoutOption[] options) { GUILayout.Label(label); return selectedIndex; }
-		public static int Popup(GUIContent label, int selectedIndex, GUIContent[] displayedOptions, params GUILayoutOption[] options) { GUILayout.Label(label.text); return selectedIndex; }
+		public static int Popup(string label, int selectedIndex, string[] displayedOptions, params GUILayoutOption[] options) { GUILayout.Label(label); return UnityEngine.StandIn.GuiInput.Choose(displayedOptions, selectedIndex); }
+		public static int Popup(GUIContent label, int selectedIndex, GUIContent[] displayedOptions, params GUILayoutOption[] options) { GUILayout.Label(label.text); return UnityEngine.StandIn.GuiInput.Choose(Array.ConvertAll(displayedOptions, o => o.text), selectedIndex); }
 		public static int IntPopup(int selectedValue, string[] displayedOptions, int[] optionValues, params GUILayoutOption[] options) { return selectedValue; }
-		public static Enum EnumPopup(Enum selected, params GUILayoutOption[] options) { return selected; }
+		public static Enum EnumPopup(Enum selected, params GUILayoutOption[] options) { string[] names = Enum.GetNames(selected.GetType()); int i = UnityEngine.StandIn.GuiInput.Choose(names, -1); return i < 0 ? selected : (Enum)Enum.Parse(selected.GetType(), names[i]); }
 		public static Object ObjectField(Object obj, Type objType, bool allowSceneObjects, params GUILayoutOption[] options) { return obj; }
 		public static Color ColorField(string label, Color value, params GUILayoutOption[] options) { GUILayout.Label(label); return value; }
 		public static Vector3 Vector3Field(string label, Vector3 value, params GUILayoutOption[] options) { GUILayout.Label(label); return value; }

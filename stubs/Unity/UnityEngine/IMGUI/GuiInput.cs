@@ -37,6 +37,19 @@ namespace UnityEngine.StandIn
             return true;
         }
 
+        // Picks this option in the next popup drawn that offers it (EditorGUILayout.Popup/EnumPopup), as a pick from its menu.
+        public static void Choose(string option) { Choice = option; }
+
+        internal static string Choice;
+
+        public static int Choose(string[] options, int selected)
+        {
+            int i = Choice == null ? -1 : Array.IndexOf(options, Choice);
+            if (i < 0) return selected;
+            Choice = null;
+            return i;
+        }
+
         public static void Type(string text)
         {
             foreach (char c in text ?? "")
