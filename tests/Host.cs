@@ -28,6 +28,24 @@ static class Host
 		PlayMode.RunUntil(() => done, 300);
 	}
 
+	// The local player as the avatar component's Start builds it (character, avatar, controller, animator), and the main
+	// camera that follows it.
+	public static (UnityEngine.GameObject, AvatarComponentBaseInternal) PlayerWithCamera()
+	{
+		var cam = new UnityEngine.GameObject("Main Camera") { tag = "MainCamera" };
+		cam.AddComponent<UnityEngine.Camera>();
+		cam.AddComponent<Cinemachine.CinemachineBrain>();
+		var playerChar = new UnityEngine.GameObject("PlayerChar");
+		playerChar.AddComponent<UnityEngine.CharacterController>();
+		var avatar = new UnityEngine.GameObject("Player Avatar");
+		avatar.transform.SetParent(playerChar.transform);
+		var component = avatar.AddComponent<AvatarComponentBaseInternal>();
+		component.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
+		component.Animator = avatar.AddComponent<AvatarAnimatorBaseInternal>();
+		App.WorldManager.RegisterPlayer(playerChar);
+		return (playerChar, component);
+	}
+
 	// The stand-in server's base address (http://127.0.0.1:port), started once for all tests.
 	public static string Server
 	{

@@ -16,13 +16,8 @@ public class BundleWinTests
 	public void UsingABundlePreviewsWeightedDrawsOfItsItemsFromTheServer()
 	{
 		Host.Login();
-		Part2Ui.Prefab(typeof(LoadingWinBaseInternal)).SetActive(true);
-		var prefab = Part2Ui.Root("BundleWinPrefab", typeof(BundleWinBaseInternal));
-		var row = Part2Ui.Prefab(typeof(SearchResultItemBaseInternal));
-		row.transform.SetParent(prefab.transform);
-		prefab.GetComponent<BundleWinBaseInternal>().OriginalItemObj = row;
+		var Rows = Part2Ui.BundleWin();
 		var win = UIManager.BundleWin;
-		string[] Rows() => win.GetComponentsInChildren<SearchResultItemBaseInternal>(true).Where(r => r.ItemInfo != null && r.gameObject.activeSelf).Select(r => r.NameTxt.text).ToArray();
 
 		win.Show(7, "Starter Pack", Bundle(BundleGroup.BundleGroupModeType.Percentage, 150, 42, 44));
 		PlayMode.RunUntil(() => Rows().Length > 0, 300);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,5 +38,16 @@ static class Part2Ui
 			field.SetValue(component, t == typeof(GameObject) ? child : t == typeof(Transform) ? child.transform : child.AddComponent(t));
 		}
 		return prefab;
+	}
+
+	// The bundle window's prefab with its result-row template, behind a shown loading window; gives the shown rows' names.
+	public static Func<string[]> BundleWin()
+	{
+		Prefab(typeof(LoadingWinBaseInternal)).SetActive(true);
+		var prefab = Root("BundleWinPrefab", typeof(BundleWinBaseInternal));
+		var row = Prefab(typeof(SearchResultItemBaseInternal));
+		row.transform.SetParent(prefab.transform);
+		prefab.GetComponent<BundleWinBaseInternal>().OriginalItemObj = row;
+		return () => UIManager.BundleWin.GetComponentsInChildren<SearchResultItemBaseInternal>(true).Where(r => r.ItemInfo != null && r.gameObject.activeSelf).Select(r => r.NameTxt.text).ToArray();
 	}
 }

@@ -13,17 +13,7 @@ public class ModularVehicleTests
 		PlayMode.Reset();
 		Session.AvatarID = 1001;
 		App.AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-		cam.AddComponent<Camera>();
-		cam.AddComponent<Cinemachine.CinemachineBrain>();
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatar = new GameObject("Player Avatar");
-		avatar.transform.SetParent(playerChar.transform);
-		var component = avatar.AddComponent<AvatarComponentBaseInternal>();
-		component.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		component.Animator = avatar.AddComponent<AvatarAnimatorBaseInternal>();
-		App.WorldManager.RegisterPlayer(playerChar);
+		Host.PlayerWithCamera();
 		var car = new GameObject("Car");
 		car.AddComponent<BoxCollider>();
 		car.AddComponent<Rigidbody>();

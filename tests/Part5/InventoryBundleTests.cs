@@ -20,12 +20,7 @@ public class InventoryBundleTests
 	public void UsingABundleShowsItsOwnItemsInTheBundleWindow()
 	{
 		Host.Login();
-		Part2Ui.Prefab(typeof(LoadingWinBaseInternal)).SetActive(true);
-		var prefab = Part2Ui.Root("BundleWinPrefab", typeof(BundleWinBaseInternal));
-		var row = Part2Ui.Prefab(typeof(SearchResultItemBaseInternal));
-		row.transform.SetParent(prefab.transform);
-		prefab.GetComponent<BundleWinBaseInternal>().OriginalItemObj = row;
-		string[] Rows() => UIManager.BundleWin.GetComponentsInChildren<SearchResultItemBaseInternal>(true).Where(r => r.ItemInfo != null && r.gameObject.activeSelf).Select(r => r.NameTxt.text).ToArray();
+		var Rows = Part2Ui.BundleWin();
 
 		Bundle(801, "Hat Box", 44).Use();
 		Assert.True(PlayMode.RunUntil(() => Rows().Length == 1, 300));

@@ -23,18 +23,7 @@ public class VehicleRideTests
 	static (GameObject, AvatarComponentBaseInternal) Player()
 	{
 		Host.Login();
-		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-		cam.AddComponent<Camera>();
-		cam.AddComponent<Cinemachine.CinemachineBrain>();
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatar = new GameObject("Player Avatar");
-		avatar.transform.SetParent(playerChar.transform);
-		var component = avatar.AddComponent<AvatarComponentBaseInternal>();
-		component.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		component.Animator = avatar.AddComponent<AvatarAnimatorBaseInternal>();
-		App.WorldManager.RegisterPlayer(playerChar);
-		return (playerChar, component);
+		return Host.PlayerWithCamera();
 	}
 
 	[Fact]
