@@ -1,4 +1,4 @@
-// Quests: <Quests><Quest QuestID="" Name="" RewardID="" TurnInItem=""/></Quests> in data.xml; each user's progress (Status as the client's
+// Quests: <Quests><Quest QuestID="" Name="" RewardID="" TurnInItem="" BackgroundID=""><Step ID="" BackgroundID="" Hint=""/></Quest></Quests> in data.xml; each user's progress (Status as the client's
 // QuestStatus: 1 activated, 10 accepted, 40 completed; CurrentStep) is kept in memory. Rewards are <Rewards><Reward/> paid as prizes are.
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +17,8 @@ namespace WorldServer
             var s = questStates.TryGetValue((user, (int)q.Attribute("QuestID")), out var st) ? st : (1, 0);
             return new XElement("Quest", new XElement("QuestID", (int)q.Attribute("QuestID")), new XElement("Name", (string)q.Attribute("Name") ?? ""),
                 new XElement("RewardID", (int?)q.Attribute("RewardID") ?? 0), new XElement("Status", s.Item1), new XElement("CurrentStep", s.Item2),
-                new XElement("Description", (string)q.Attribute("Description") ?? ""), new XElement("BackgroundName", (string)q.Attribute("BackgroundName") ?? ""), new XElement("Type", (int?)q.Attribute("Type") ?? 0));
+                new XElement("Description", (string)q.Attribute("Description") ?? ""), new XElement("BackgroundName", (string)q.Attribute("BackgroundName") ?? ""), new XElement("Type", (int?)q.Attribute("Type") ?? 0),
+                new XElement("BackgroundID", (int?)q.Attribute("BackgroundID") ?? 0), q.Element("Step") == null ? null : new XElement("Steps", q.Elements("Step").Select(t => new XElement("Step", t.Attributes().Select(a => new XElement(a.Name, a.Value))))));
         }
 
         // The quest's reward paid to the user (gold: Credits, silver: Mios); RewardID 0 when there is none.
