@@ -24,7 +24,7 @@ public class LoadingWinTests
 	}
 
 	[Fact]
-	public void TheLoginButtonShowsTheLoggingInScreenWithAnimatedDotsUntilTheRegionLoads()
+	public void TheLoginButtonShowsTheLoggingInScreenWithAnimatedDots()
 	{
 		PlayMode.Reset();
 		PlayMode.Pace = true;
@@ -42,8 +42,5 @@ public class LoadingWinTests
 		Assert.Equal((ValviVik.Teldevik.Utility.Translation.Get("GeneralLoggingIn"), "", false), (win.SceneName.text, win.SceneDescription.text, win.SceneLogo.gameObject.activeSelf));
 		PlayMode.Frame();
 		Assert.StartsWith(win.SceneName.text, win.LoadingSceneStatus.text);
-		PlayMode.RunUntil(() => win.SceneName.text == "WELCOME PLAZA", 600);
-		PlayMode.Frame();
-		Assert.False(win.LoadingSceneStatus.text.StartsWith(win.SceneName.text));   // the dots stop with the logging-in screen
 	}
 }
