@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The HUD's top-right panel on the main UI: the quest tracker (UIBaseInternal.RefreshQuests, called when quests change)
-// and the minimap's markers (UIBaseInternal's update calls UpdateMarksPosition).
+// and the minimap's markers and zoom (UIBaseInternal's update calls UpdateMarksPosition and UpdateMiniMap).
 [Collection("PlayMode")]
 public class TopRightPanelTests
 {
@@ -64,6 +64,37 @@ public class TopRightPanelTests
 		WorldManager.avatarComponents.Clear();
 		var mark = panel.MarkOtherAvatar.transform.parent.GetComponentsInChildren<Transform>(true).Single(t => t.name.StartsWith(panel.MarkOtherAvatar.name) && t.gameObject != panel.MarkOtherAvatar);
 		Assert.Equal(new Vector3(20, -5, 0), mark.localPosition);
+	}
+
+	[Fact]
+	public void ZoomButtonsScaleTheMinimapAroundThePlayerWithinTheMapsLimits()
+	{
+		UIHost.LogIn();
+		var panel = UIManager.MainUI.TopRightPanel;
+		panel.MiniMapImg.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 100);
+		panel.MiniMapImg.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 100);
+		var player = new GameObject("PlayerChar");
+		new GameObject("Player Avatar").AddComponent<AvatarComponentBaseInternal>().transform.SetParent(player.transform);
+		WorldManager.RegisterPlayer(player);
+		player.transform.position = new Vector3(300, 0, 200);
+		new GameObject("Terrain").AddComponent<Terrain>().terrainData = new TerrainData();   // the region's 1000 m map
+		var cam = new GameObject("Main Camera", typeof(Camera));
+		cam.AddComponent<MapRendererBaseInternal>().OrthoMapCamera = new GameObject("OrthoMapCamera", typeof(Camera));
+		cam.AddComponent<UIBaseInternal>();
+		PlayMode.Run(2);
+		float Scale() => panel.MiniMapImg.rectTransform.localScale.x;
+		Assert.Equal(5f, Scale());   // 200 m across by default
+		panel.ZoomInBtnOnClick();
+		Assert.Equal(7.5f, Scale(), 3);
+		panel.ZoomInBtnOnClick();
+		Assert.Equal(10f, Scale());   // no closer than one metre a pixel
+		Assert.Equal(new Vector3(-300, -200, 0), panel.MiniMapImg.transform.localPosition);
+		panel.ZoomInOutOnClick();
+		Assert.Equal(1000 / 150f, Scale(), 3);
+		panel.ZoomInResetOnClick();
+		Assert.Equal(5f, Scale());
+		for (int i = 0; i < 5; i++) panel.ZoomInOutOnClick();
+		Assert.Equal(1f, Scale());   // no further out than the whole map
 	}
 
 	[Fact]
