@@ -549,7 +549,7 @@ public class ShopWinBaseInternal : MonoBehaviour
 			count++;
 		}
 		int columns = (int)(InventoryContentRect.rect.width / (InventoryContentGLG.cellSize.x + InventoryContentGLG.spacing.x));
-		float contentHeight = (InventoryContentGLG.cellSize.y + InventoryContentGLG.spacing.y) * (float)(count % columns > 0 ? (count / columns + 1) : (count / InventoryContentGLG.constraintCount));
+		float contentHeight = (InventoryContentGLG.cellSize.y + InventoryContentGLG.spacing.y) * (float)(count % columns > 0 ? (count / columns + 1) : (count / columns));
 		while (count < _inventoryItems.Count)
 		{
 			_inventoryItems[count].gameObject.SetActive(value: false);
