@@ -9,7 +9,7 @@ using Xunit;
 public class ShopWinTests
 {
 	// The scene's part: the window's five sort buttons, its row and category templates and a grid of 3 columns of 100.
-	static ShopWinBaseInternal Open()
+	internal static ShopWinBaseInternal Open()
 	{
 		UIHost.LogIn();
 		var shop = UIManager.ShopWin;
@@ -22,7 +22,7 @@ public class ShopWinTests
 		return shop;
 	}
 
-	static ShopInventoryItemBaseInternal[] Rows(ShopWinBaseInternal shop) =>
+	internal static ShopInventoryItemBaseInternal[] Rows(ShopWinBaseInternal shop) =>
 		shop.InventoryContentRect.GetComponentsInChildren<ShopInventoryItemBaseInternal>().Where(r => r.gameObject != shop.OriginalInventoryObj).ToArray();
 
 	[Fact]
