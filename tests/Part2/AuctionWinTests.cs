@@ -24,8 +24,8 @@ public class AuctionWinTests
 
 		win.AllAuctionsBtn.onClick.AddListener(win.AllAuctionsBtnOnClick);
 		win.AllAuctionsBtn.onClick.Invoke();
-		PlayMode.RunUntil(() => Rows().Length == 3, 300);
-		Assert.Equal(new[] { "Red Hat", "Blue Sofa", "Green Hat" }, Rows());
+		PlayMode.RunUntil(() => Rows().Length >= 3, 300);
+		Assert.Equal(new[] { "Red Hat", "Blue Sofa", "Green Hat" }, Rows().Take(3));   // other tests may add auctions after these
 
 		win.SearchInput.text = "furn";
 		win.SearchBtnOnClick();

@@ -62,6 +62,25 @@ public class LiveRoomEditorTests
 	}
 
 	[Fact]
+	public void MaterialSlotTakesTheSavedPackMaterialFromThePickersCache()
+	{
+		LiveRoomMaterialWin win = Editor().MaterialWin;
+		RoomFloorBaseInternal floor = Floor();
+		win.Setup(floor);
+		win.Container.GetComponentInChildren<LiveRoomMaterialItem>().SelectForPicking();
+		Material plain = new Material((Shader)null), bricks = new Material((Shader)null), tiles = new Material((Shader)null);
+		var pack = new GameObject("Stone pack").AddComponent<MaterialPackageBaseInternal>();
+		pack.Materials = new[] { new MaterialPackageItem { Material = tiles }, new MaterialPackageItem { Material = bricks } };
+		win.Cache.GetLoadedPackages[77] = new LiveRoomMaterialCachedItem { Package = pack };   // an owned pack the picker loaded
+		var wall = new GameObject("wall").AddComponent<MeshRenderer>();
+		wall.sharedMaterials = new[] { plain, plain };
+		floor.Materials[0].AssociatedMaterials = new[] { new RoomMaterialInstanceBaseInternal { Renderer = wall, MaterialIndex = 1 } };
+		floor.Materials[0].SetFromNetwork(new SerializedRoomMaterial { PlayerItemID = 77, MaterialIndex = 1, ResourcePath = "packs/stone" });
+		Assert.Equal(new[] { plain, bricks }, wall.sharedMaterials);
+		Assert.Equal((77, 1), (floor.Materials[0].PlayerItemID, floor.Materials[0].MaterialIDX));
+	}
+
+	[Fact]
 	public void OptionsWindowTogglesEachSetting()
 	{
 		LiveRoomOptionsWin win = Editor().OptionsWin;
