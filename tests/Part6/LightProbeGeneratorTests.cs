@@ -47,4 +47,20 @@ public class LightProbeGeneratorTests
 		Assert.Contains(new Vector3(-5, -5, -5), p);
 		Assert.All(p, v => Assert.True(Mathf.Abs(v.x) <= 5 && Mathf.Abs(v.y) <= 5 && Mathf.Abs(v.z) <= 5));
 	}
+
+	[Fact]
+	public void DropPlaneLaysTheRoofGridOverItsPlane()
+	{
+		PlayMode.Reset();
+		var plane = Make<ProbeDropPlaneBaseInternal>();
+		plane.transform.position = new Vector3(100, 0, 100);   // the grid is relative to the plane
+		plane.Update = true;
+		plane.OnDrawGizmosSelected();   // the inspector's Update tick; the ground hits need physics, which the stand-in doesn't run
+		Vector3[] p = plane.GetComponent<LightProbeGroup>().probePositions;
+		Assert.False(plane.Update);
+		Assert.Equal(25, p.Length); // 4 x 4 cells over 10 m at density 5
+		Assert.Contains(new Vector3(-5, 0, -5), p);
+		Assert.Contains(new Vector3(5, 0, 5), p);
+		Assert.Contains(new Vector3(-2.5f, 0, 0), p);
+	}
 }

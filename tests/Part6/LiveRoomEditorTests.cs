@@ -81,6 +81,19 @@ public class LiveRoomEditorTests
 	}
 
 	[Fact]
+	public void FurnitureIconShowsTheItemsNameAndItsWholeIcon()
+	{
+		PlayMode.Reset();
+		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		var icon = Object.Instantiate(UIHost.Make(typeof(LiveRoomFurnitureIcon))).GetComponent<LiveRoomFurnitureIcon>();
+		icon.Set(ItemFactory.ItemInstanceFromXML(new GameItem<System.Xml.XmlNode, System.Xml.XmlNode> { TypeCode = "InventoryFurniture", PlayerGameItemID = 611,
+			ItemID = 611, Name = "Sofa", Icon = "items/611/icon.png" }));
+		Assert.Equal("Sofa", icon.Name.text);
+		Texture2D tex = icon.Icon.sprite.texture;
+		Assert.Equal(new Rect(0, 0, tex.width, tex.height), icon.Icon.sprite.rect);
+	}
+
+	[Fact]
 	public void OptionsWindowTogglesEachSetting()
 	{
 		LiveRoomOptionsWin win = Editor().OptionsWin;

@@ -287,7 +287,7 @@ public class UIManager : MonoBehaviour
         {
             if (_showProfileWin)
             {
-                _avatarWin.Hide();
+                _playerWin.Hide();
             }
             else
             {

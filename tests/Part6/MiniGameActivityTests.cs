@@ -1,0 +1,52 @@
+using App;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// A region's mini-game (an ActivityScript): a click opens the intro window with the cost from the server; Start pays
+// the Mios and starts the game; the finished game's score is submitted and the result window shows the Mios earned.
+[Collection("PlayMode")]
+public class MiniGameActivityTests
+{
+	class Darts : ActivityScript   // the region's own activity script
+	{
+		public int Started;
+		void Start() => Initialise();
+		protected override void ActivityStart() => Started++;
+		protected override void ActivityAbort() { }
+		public void Done(float score) => Finish(true, score);
+	}
+
+	[Fact]
+	public void PaidGameStartsAndItsScoreEarnsMios()
+	{
+		Host.Login();
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "player6", "secret", "lastvisited");   // a balance no other test reads
+		PlayMode.RunUntil(() => done, 600);
+		Host.PlayerWithCamera();
+		new GameObject("UI").AddComponent<UIBaseInternal>();
+		var board = new GameObject("Dart board");
+		board.AddComponent<BoxCollider>();
+		var game = board.AddComponent<Darts>();
+		game.AchievementID = 99601;
+		WorldManager.allowPlayerSearch = false;   // online, as outside the editor's preview
+		try
+		{
+			PlayMode.RunUntil(() => game.Name == "Darts", 600);
+			board.GetComponent<ClickableBaseInternal>().InvokeClick();
+			PlayMode.Run(2);
+			Assert.True(GuiInput.ClickButton("Start (30 Mios)"));
+			PlayMode.RunUntil(() => game.Started == 1, 600);
+			Assert.True(game.Active);
+
+			game.Done(0.5f);
+			PlayMode.Run(2);
+			PlayMode.RunUntil(() => GUI.Drawn.Exists(c => c.Text.StartsWith("Earned 20 Mios")), 600);
+			Assert.False(game.Active);
+			UIBaseInternal.RefreshBalance();
+			PlayMode.RunUntil(() => Session.Silver == 90, 600);   // 100 - 30 + 20
+		}
+		finally { WorldManager.allowPlayerSearch = true; }
+	}
+}
