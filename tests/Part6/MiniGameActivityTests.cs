@@ -49,4 +49,43 @@ public class MiniGameActivityTests
 		}
 		finally { WorldManager.allowPlayerSearch = true; }
 	}
+
+	class Fishing : ProgressiveActivityScript<System.Xml.XmlNode, System.Xml.XmlNode>
+	{
+		void Start() => Initialise();
+		protected override void ActivityStart() { }
+		protected override void ActivityAbort() { }
+		public void Done(int xp, float score) => Finish(true, xp, score);
+	}
+
+	[Fact]
+	public void ProgressiveGameLoadsItsItemsAndAddsTheXpOfAFinishedRound()
+	{
+		Host.Login();
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "angler6", "secret", "lastvisited");
+		PlayMode.RunUntil(() => done, 600);
+		Host.PlayerWithCamera();
+		new GameObject("UI").AddComponent<UIBaseInternal>();
+		var pier = new GameObject("Pier");
+		pier.AddComponent<BoxCollider>();
+		var game = pier.AddComponent<Fishing>();
+		game.AchievementID = 99602;
+		WorldManager.allowPlayerSearch = false;
+		try
+		{
+			PlayMode.RunUntil(() => game.Name == "Fishing" && game.PlayerItems.Count > 0, 600);
+			Assert.Equal(new[] { "Silver Rod" }, game.PlayerItems.ConvertAll(i => i.Name));
+			bool? ended = null;
+			game.StartRunning(ok => ended = ok);   // started by its quest step
+			game.Done(15, 0.8f);
+			Assert.True(ended);
+			PlayMode.RunUntil(() => GUI.Drawn.Exists(c => c.Text.StartsWith("Earned 26 Mios")), 600);
+			ActivityInfo info = null;
+			AppBootstrap.bmq(99602, i => info = i);
+			PlayMode.RunUntil(() => info != null, 600);
+			Assert.Equal(20, info.CurrentXP);
+		}
+		finally { WorldManager.allowPlayerSearch = true; }
+	}
 }
