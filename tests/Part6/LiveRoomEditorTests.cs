@@ -62,6 +62,38 @@ public class LiveRoomEditorTests
 	}
 
 	[Fact]
+	public void MaterialSlotTakesTheSavedPackMaterialFromThePickersCache()
+	{
+		LiveRoomMaterialWin win = Editor().MaterialWin;
+		RoomFloorBaseInternal floor = Floor();
+		win.Setup(floor);
+		win.Container.GetComponentInChildren<LiveRoomMaterialItem>().SelectForPicking();
+		Material plain = new Material((Shader)null), bricks = new Material((Shader)null), tiles = new Material((Shader)null);
+		var pack = new GameObject("Stone pack").AddComponent<MaterialPackageBaseInternal>();
+		pack.Materials = new[] { new MaterialPackageItem { Material = tiles }, new MaterialPackageItem { Material = bricks } };
+		win.Cache.GetLoadedPackages[77] = new LiveRoomMaterialCachedItem { Package = pack };   // an owned pack the picker loaded
+		var wall = new GameObject("wall").AddComponent<MeshRenderer>();
+		wall.sharedMaterials = new[] { plain, plain };
+		floor.Materials[0].AssociatedMaterials = new[] { new RoomMaterialInstanceBaseInternal { Renderer = wall, MaterialIndex = 1 } };
+		floor.Materials[0].SetFromNetwork(new SerializedRoomMaterial { PlayerItemID = 77, MaterialIndex = 1, ResourcePath = "packs/stone" });
+		Assert.Equal(new[] { plain, bricks }, wall.sharedMaterials);
+		Assert.Equal((77, 1), (floor.Materials[0].PlayerItemID, floor.Materials[0].MaterialIDX));
+	}
+
+	[Fact]
+	public void FurnitureIconShowsTheItemsNameAndItsWholeIcon()
+	{
+		PlayMode.Reset();
+		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		var icon = Object.Instantiate(UIHost.Make(typeof(LiveRoomFurnitureIcon))).GetComponent<LiveRoomFurnitureIcon>();
+		icon.Set(ItemFactory.ItemInstanceFromXML(new GameItem<System.Xml.XmlNode, System.Xml.XmlNode> { TypeCode = "InventoryFurniture", PlayerGameItemID = 611,
+			ItemID = 611, Name = "Sofa", Icon = "items/611/icon.png" }));
+		Assert.Equal("Sofa", icon.Name.text);
+		Texture2D tex = icon.Icon.sprite.texture;
+		Assert.Equal(new Rect(0, 0, tex.width, tex.height), icon.Icon.sprite.rect);
+	}
+
+	[Fact]
 	public void OptionsWindowTogglesEachSetting()
 	{
 		LiveRoomOptionsWin win = Editor().OptionsWin;
