@@ -88,4 +88,54 @@ public class ClothingAuthoringTests
 		Assert.All(filters, f => Assert.Equal(3, f.sharedMesh.vertexCount));
 		Assert.All(item.GetComponentsInChildren<MeshRenderer>(), r => Assert.Same(material, r.sharedMaterials[0]));
 	}
+
+	// A skinned top on the female body template (a quad facing +z, plus one vertex in the middle): the top's triangle lies 2 cm in front.
+	static ClothingItemSettingsBaseInternal Top()
+	{
+		var body = new GameObject("Female template");
+		var skin = new GameObject("Body").AddComponent<SkinnedMeshRenderer>();
+		skin.transform.parent = body.transform;
+		skin.sharedMesh = Mesh(new[] { new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(0, 2, 0), new Vector3(1, 2, 0), new Vector3(0.3f, 1.3f, 0) });
+		skin.sharedMesh.triangles = new[] { 0, 2, 1, 1, 2, 3 };
+		foreach (var path in new[] { "Female", "FemaleHD" })
+			Resources.Register("Prefabs/Avatars/" + path, body);
+		var top = new GameObject("Crop Top").AddComponent<ClothingItemSettingsBaseInternal>();
+		top.Gender = Gender.Female;
+		top.InternalSettings = new ClothingItemInternalSettings();
+		var smr = top.gameObject.AddComponent<SkinnedMeshRenderer>();
+		smr.bones = new[] { new GameObject("Spine").transform, new GameObject("Chest").transform };
+		smr.sharedMesh = Mesh(new[] { new Vector3(0.2f, 1.2f, 0.02f), new Vector3(0.9f, 1.2f, 0.02f), new Vector3(0.2f, 1.9f, 0.02f), new Vector3(3, 3, 0.02f) });
+		smr.sharedMesh.triangles = new[] { 0, 1, 2 };
+		return top;
+	}
+
+	// "Soft prepare" (no LODs set yet): the item becomes its own medium and high detail, and each gets the skeleton's bone names and the body vertices it hides.
+	[Fact]
+	public void SoftPrepareBakesOcclusionAndBonesForEachDetailLevel()
+	{
+		PlayMode.Reset();
+		var top = Top();
+		Assert.True(top.SoftPrepare());
+		Assert.Same(top.gameObject, top.ExtraSettings.LevelOfDetail.MediumDetail);
+		foreach (var lod in new[] { ClothingLOD.Medium, ClothingLOD.High })
+		{
+			var data = top.InternalSettings.FindOrCreate(lod, top);
+			Assert.Equal(new[] { "Spine", "Chest" }, data.BoneTransformIDs);
+			Assert.Equal(new[] { false, false, false, false, true }, data.OccludedVerticesData);
+		}
+	}
+
+	// Prepare's binding step: each clothing vertex is bound to the body triangle under it (within 5 cm), or to none.
+	[Fact]
+	public void PrepareBindsEachClothingVertexToTheBodyTriangleUnderIt()
+	{
+		PlayMode.Reset();
+		var top = Top();
+		top.ExtraSettings = new ClothingItemExtendedSettings { LevelOfDetail = new ClothingMultiLOD() };
+		Assert.True(top.Prepare());
+		var maps = top.InternalSettings.FindOrCreate(ClothingLOD.Medium, top).VertexMaps;
+		Assert.Equal(new[] { 0, 3, 3, -1 }, maps.Select(m => m.Triangle));
+		Assert.Equal(new Vector3(0.2f, 1.2f, 0), maps[0].ClosestPoint);
+		Assert.Equal(new Vector3(0.2f, 1.9f, 0), maps[2].ClosestPoint);
+	}
 }
