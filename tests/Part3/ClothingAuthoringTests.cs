@@ -136,6 +136,6 @@ public class ClothingAuthoringTests
 		var maps = top.InternalSettings.FindOrCreate(ClothingLOD.Medium, top).VertexMaps;
 		Assert.Equal(new[] { 0, 3, 3, -1 }, maps.Select(m => m.Triangle));
 		Assert.Equal(new Vector3(0.2f, 1.2f, 0), maps[0].ClosestPoint);
-		Assert.Equal(new Vector3(0.2f, 1.9f, 0), maps[2].ClosestPoint);
+		Assert.True(maps[2].ClosestPoint == new Vector3(0.2f, 1.9f, 0));
 	}
 }
