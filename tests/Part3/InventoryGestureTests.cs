@@ -50,4 +50,23 @@ public class InventoryGestureTests
 		Assert.Equal(94, InventoryGesture.LastPlayedGesture);
 		Assert.DoesNotContain(logs, l => l.EndsWith("bow.bundle"));
 	}
+
+	// An animation vendor previews a gesture on its mannequin: the gesture's downloaded effect is placed on the mannequin.
+	[Fact]
+	public void PreviewPutsTheGesturesEffectOnTheMannequin()
+	{
+		PlayMode.Reset();
+		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		var cheer = ItemFactory.ItemInstanceFromXML(new GameItem<XmlNode, XmlNode> { TypeCode = "InventoryGesture", PlayerGameItemID = 911, ItemID = 96, Name = "Cheer", Path = "items/96/cheer.bundle" });
+		var effect = new GameObject("Cheer effect");
+		var cache = (IDictionary<string, Object>)typeof(AssetLoader).GetField("objectCache", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		cache[AppBootstrap.GetUrl("items/96/cheer.bundle")] = effect;
+		var mannequin = new GameObject("Mannequin");
+		mannequin.transform.position = new Vector3(4, 0, 2);
+		Assert.True(cheer.CanPreview);
+		cheer.GeneratePreview(mannequin);
+		PlayMode.Run(3);
+		Assert.Equal(1, mannequin.transform.childCount);
+		Assert.Equal(new Vector3(4, 0, 2), mannequin.transform.GetChild(0).position);
+	}
 }

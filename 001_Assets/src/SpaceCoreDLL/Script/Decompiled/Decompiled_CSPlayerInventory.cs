@@ -358,7 +358,7 @@ public class InventoryGesture : PlayerInventoryItem
     public override void GeneratePreview(GameObject target)
     {
         // Load the gesture
-        AssetLoader.DownloadAsset<GameObject>(Storage.Path, delegate(GameObject obj) {
+        AssetLoader.DownloadAsset<GameObject>(AppBootstrap.GetUrl(Storage.Path), delegate(GameObject obj) {
             var sceneItem = UnityEngine.Object.Instantiate(obj, target.transform.position, target.transform.rotation) as GameObject;
             sceneItem.transform.parent = target.transform;
         }, 0, null);
