@@ -1,3 +1,4 @@
+using App;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -6,10 +7,8 @@ using Xunit;
 [Collection("PlayMode")]
 public class FocusCameraTests
 {
-	[Fact]
-	public void ClickHoldsTheCameraAtTheTargetAndASecondClickReturnsIt()
+	static ClickableBaseInternal FocusPoint()
 	{
-		PlayMode.Reset();
 		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
 		cam.SetActive(false);
 		cam.AddComponent<Camera>();
@@ -23,16 +22,42 @@ public class FocusCameraTests
 		var focus = new GameObject("Painting").AddComponent<FocusCameraBaseInternal>();
 		focus.TargetCameraPosition = target;
 		PlayMode.Run(2);
+		return focus.GetComponent<ClickableBaseInternal>();
+	}
 
-		var click = focus.GetComponent<ClickableBaseInternal>();
+	[Fact]
+	public void ClickHoldsTheCameraAtTheTargetAndASecondClickReturnsIt()
+	{
+		PlayMode.Reset();
+		var click = FocusPoint();
 		click.InvokeClick();
 		PlayMode.Run(2);
 		Assert.Equal(CameraType.FixedCam, CameraManager.CurrentCameraType);
-		Assert.Equal(target.position, CameraManager.FixedTransform.position);
+		Assert.Equal(new Vector3(4, 2, -3), CameraManager.FixedTransform.position);
 		Assert.Equal(90f, CameraManager.FixedTransform.eulerAngles.y, 3);
 
 		click.InvokeClick();
 		PlayMode.Run(2);
 		Assert.Equal(CameraType.PlayerCam, CameraManager.CurrentCameraType);
+	}
+
+	// Inspecting an avatar (its window) first gives the camera back from any focus point.
+	[Fact]
+	public void InspectingAnAvatarReleasesTheFocusCamera()
+	{
+		UIHost.LogIn();
+		FocusPoint().InvokeClick();
+		PlayMode.Run(2);
+		Assert.Equal(CameraType.FixedCam, CameraManager.CurrentCameraType);
+		var go = new GameObject("Other Avatar");
+		go.AddComponent<AvatarLoaderBaseInternal>().Details = new PlayerAvatar { Appearance = new PlayerAppearanceData() };
+		var other = go.AddComponent<AvatarComponentBaseInternal>();
+		other.AvatarID = Session.AvatarID + 1;
+		go.AddComponent<CharacterController>();
+		other.Controller = go.AddComponent<AvatarControllerBaseInternal>();
+		PlayMode.Frame();
+		UIManager.AvatarWin.Show(other);
+		PlayMode.Run(2);
+		Assert.NotEqual(CameraType.FixedCam, CameraManager.CurrentCameraType);
 	}
 }

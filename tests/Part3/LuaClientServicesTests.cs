@@ -38,6 +38,20 @@ public class LuaClientServicesTests
 		Assert.Equal("1", caller.gameObject.name);
 	}
 
+	// A value one script shares under a namespace and key is read by another; a key holding the separator is refused.
+	[Fact]
+	public void SharedGlobalSetByOneScriptIsReadByAnother()
+	{
+		PlayMode.Reset();
+		TeldeVik.Scripting.Client.SShared.ClearAll();
+		Lua("Space.Shared.SetGlobal('race', 'leader', 'ann')", "a");
+		var b = Lua("o.Name = Space.Shared.GetGlobal('race', 'leader') .. tostring(Space.Shared.GetGlobal('race', 'none'))\nfunction bad() Space.Shared.SetGlobal('race', 'x-$%$-y', 1) end", "b");
+		Assert.Equal("annnil", b.gameObject.name);
+		b.CallScriptFunction("bad");
+		PlayMode.Run(2);
+		Assert.False(b.Running);
+	}
+
 	[Fact]
 	public void ScriptAddsAnActivityButtonShowsARouteAndHidesTheUI()
 	{
