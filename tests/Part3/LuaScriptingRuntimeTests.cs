@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -157,6 +158,33 @@ click.OnClick(function() obj.Name = 'rung' end)");
 		PlayMode.Run(2);
 		Assert.Empty(Errors);
 		Assert.Equal("rung", runtime.gameObject.name);
+	}
+
+	// Extra actions a script adds to a clickable open as the object's menu on a click; ClearActions takes them away.
+	[Fact]
+	public void ScriptedExtraActionsShowInTheClickMenuAndRunTheirClosure()
+	{
+		var runtime = Run(@"
+local obj = Space.Host.ExecutingObject
+local click = obj.AddClickable()
+click.AddExtraAction('Open', 'Open the lid', function() obj.Name = 'open' end)
+click.AddExtraAction('Lock', 'Lock it', function() obj.Name = 'locked' end)
+function clear() click.ClearActions() end");
+		var go = new GameObject("PopMenu");
+		go.SetActive(false);
+		var menu = UIBlank.Build<PopMenuBaseInternal>(go);
+		go.SetActive(true);
+		var clickable = runtime.GetComponent<ClickableBaseInternal>();
+		clickable.InvokeClick();
+		var buttons = menu.GetComponentsInChildren<SWButtonBaseInternal>().Where(b => b != menu.ButtonTemplate).ToList();
+		Assert.Equal(new[] { "Open", "Lock" }, buttons.Select(b => b.ButtonText.text));
+		buttons[1].onClick.Invoke();
+		PlayMode.Run(2);
+		Assert.Equal("locked", runtime.gameObject.name);
+		runtime.CallScriptFunction("clear");
+		PlayMode.Run(2);
+		clickable.InvokeClick();
+		Assert.False(menu.gameObject.activeSelf);
 	}
 
 	[Fact]
