@@ -59,37 +59,36 @@ function fountain() av.Teleport('Fountain') end";
 		Assert.Contains(errors, e => e.Contains("only operate on a white-label grid"));
 	}
 
-	// Once the player's avatar has loaded, a script finds one of its bones, puts its right hand on an IK goal and plays its own clip on it.
+	// A script reaches an avatar in the region once it has loaded: it finds one of its bones, puts its right hand on an IK goal and plays its own clip on it.
 	[Fact]
 	public void ScriptFindsABoneSetsAnIKGoalAndPlaysItsOwnClip()
 	{
 		Host.Login();
-		var skeleton = new GameObject("Female");
+		var skeleton = new GameObject("Male");
 		skeleton.AddComponent<Animator>();
 		new GameObject("RightHand").transform.SetParent(skeleton.transform);
 		var body = new GameObject("Body");
 		body.transform.SetParent(skeleton.transform);
 		body.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
-		Resources.Register("Prefabs/Avatars/Female", skeleton);
+		Resources.Register("Prefabs/Avatars/Male", skeleton);
 		Resources.Register("Materials/AvatarLoadingColor", new Material(Shader.Find("Unlit")));
-		Resources.Register("AnimatorCore", new RuntimeAnimatorController { name = "AnimatorCore" });
-		var (player, avatar) = Host.PlayerWithCamera();
-		avatar.AvatarID = Session.AvatarID;
-		Assert.True(PlayMode.RunUntil(() => avatar.Appearance != null && avatar.Appearance.Loaded, 600));
+		Resources.Register("AnimatorMale", new RuntimeAnimatorController { name = "AnimatorMale" });
+		var pal = AvatarComponentBaseInternal.CreateAvatar(new AvatarUpdate { AvatarID = 1010, Username = "pal", Position = new float[] { 1, 0, 2 }, Rotation = new float[] { 0, 0, 0, 1 } });
+		Assert.True(PlayMode.RunUntil(() => pal.Appearance != null && pal.Appearance.Loaded, 600));
 		var wave = new AnimationClip { name = "Wave" };
 		var runtime = new GameObject("Stage").AddComponent<ScriptingRuntimeBaseInternal>();
 		runtime.ScriptContents = @"
-local av = Space.Host.GetReference('me').Avatar
+local av = Space.Host.GetReference('pal').Avatar
 Space.Host.ExecutingObject.Name = av.FindBone('righthand').Name
 av.SetIKGoal('RightHand', true, 1, Vector.New(1, 2, 3), false, 0, Quaternion.Euler(0, 0, 0))
 av.PlayCustomAnimation(Space.Resources[0])";
 		runtime.ScriptLibraries = new TextAsset[0];
 		runtime.Resources = new[] { new SResource { Name = "wave", Object = wave } };
 		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new[] { new SGameObjectReference { Name = "me", Reference = avatar.gameObject } };
+		runtime.ObjectReferences = new[] { new SGameObjectReference { Name = "pal", Reference = pal.gameObject } };
 		PlayMode.Run(3);
 		Assert.Equal("RightHand", runtime.gameObject.name);
-		var animator = avatar.Appearance.Skeleton.GetComponent<Animator>();
+		var animator = pal.Appearance.Skeleton.GetComponent<Animator>();
 		animator.SendMessage("OnAnimatorIK", 0);
 		Assert.Equal(new Vector3(1, 2, 3), animator.GetIKPosition(AvatarIKGoal.RightHand));
 		Assert.Same(wave, ((AnimatorOverrideController)animator.runtimeAnimatorController)["Custom"]);
