@@ -11,6 +11,7 @@ public class LuaAvatarTests
 	public void ScriptAttachesAndTeleportsThePlayerAvatar()
 	{
 		PlayMode.Reset();
+		App.AppBootstrap.BaseUrl = Host.Server + "/worldapi";
 		Session.AvatarID = 1001;
 		var playerChar = new GameObject("PlayerChar");
 		playerChar.AddComponent<CharacterController>();
