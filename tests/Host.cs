@@ -35,15 +35,35 @@ static class Host
 		var cam = new UnityEngine.GameObject("Main Camera") { tag = "MainCamera" };
 		cam.AddComponent<UnityEngine.Camera>();
 		cam.AddComponent<Cinemachine.CinemachineBrain>();
+		var (playerChar, component) = Player();
+		component.Animator = component.gameObject.AddComponent<AvatarAnimatorBaseInternal>();
+		return (playerChar, component);
+	}
+
+	// The local player: its character (controller and movement) with the avatar under it, registered with the world.
+	public static (UnityEngine.GameObject, AvatarComponentBaseInternal) Player(uint avatarId = 0)
+	{
 		var playerChar = new UnityEngine.GameObject("PlayerChar");
 		playerChar.AddComponent<UnityEngine.CharacterController>();
 		var avatar = new UnityEngine.GameObject("Player Avatar");
 		avatar.transform.SetParent(playerChar.transform);
 		var component = avatar.AddComponent<AvatarComponentBaseInternal>();
+		component.AvatarID = avatarId;
 		component.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		component.Animator = avatar.AddComponent<AvatarAnimatorBaseInternal>();
 		App.WorldManager.RegisterPlayer(playerChar);
 		return (playerChar, component);
+	}
+
+	// A scripting runtime on the object as the scene sets it up: its script and references, no libraries, resources or events.
+	public static ScriptingRuntimeBaseInternal Script(UnityEngine.GameObject go, string lua, params SGameObjectReference[] references)
+	{
+		var runtime = go.AddComponent<ScriptingRuntimeBaseInternal>();
+		runtime.ScriptContents = lua;
+		runtime.ScriptLibraries = new UnityEngine.TextAsset[0];
+		runtime.Resources = new SResource[0];
+		runtime.Events = new SUnityEvent[0];
+		runtime.ObjectReferences = references;
+		return runtime;
 	}
 
 	// The stand-in server's base address (http://127.0.0.1:port), started once for all tests.

@@ -210,7 +210,7 @@ namespace WorldServer
                 new XElement("Mios", user.Mios),
                 new XElement("Credits", user.Credits),
                 new XElement("IsPremium", 0),
-                SocialNames.Skip(2).Select(n => new XElement(n, (int?)Profile(user).Attribute(n) ?? 0)),
+                SocialCounts(user),
                 new XElement("SiteName", (string)world.Grid.Attribute("Name"))));
         }
 
@@ -268,7 +268,7 @@ namespace WorldServer
             if (user == null) return Reply.Xml(new XElement("LoginResponse", new XElement("Error", "Not logged in.")));
             return Reply.Xml(new XElement("LoginResponse",
                 new XElement("PlayerID", user.PlayerID), new XElement("Mios", user.Mios), new XElement("Credits", user.Credits), new XElement("IsPremium", 0),
-                SocialNames.Skip(2).Select(n => new XElement(n, (int?)Profile(user).Attribute(n) ?? 0))));
+                SocialCounts(user)));
         }
 
         // billing/... -> every payment call answers unpaid.

@@ -21,6 +21,9 @@ namespace WorldServer
             return p;
         }
 
+        // The social gifts a user holds, by kind (SocialGold, SocialSilver, SocialFlower), as the login replies carry them.
+        static IEnumerable<XElement> SocialCounts(User user) => SocialNames.Skip(2).Select(n => new XElement(n, (int?)Profile(user).Attribute(n) ?? 0));
+
         static User UserById(Call call) => world.Users.FirstOrDefault(u => u.PlayerID == (uint)call.Int("id"));
 
         static string P(XElement p, string name) => (string)p.Attribute(name) ?? "";

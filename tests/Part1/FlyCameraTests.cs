@@ -15,12 +15,7 @@ public class FlyCameraTests
 		CameraManager.ResetCamera();
 		CharacterCameraBaseInternal.FlyCameraMode = CharacterCameraBaseInternal.FlyCameraModeType.Inactive;
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatar = new GameObject("Player Avatar").AddComponent<AvatarComponentBaseInternal>();
-		avatar.transform.SetParent(playerChar.transform);
-		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		WorldManager.RegisterPlayer(playerChar);
+		var (playerChar, avatar) = Host.Player();
 		var rig = new GameObject("Camera Rig");
 		rig.SetActive(false);
 		var cam = rig.AddComponent<CharacterCameraBaseInternal>();

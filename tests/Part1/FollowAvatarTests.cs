@@ -12,13 +12,7 @@ public class FollowAvatarTests
 	{
 		PlayMode.Reset();
 		Session.AvatarID = 1001;
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatar = new GameObject("Player Avatar").AddComponent<AvatarComponentBaseInternal>();
-		avatar.transform.SetParent(playerChar.transform);
-		avatar.AvatarID = 1001;
-		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		WorldManager.RegisterPlayer(playerChar);
+		var (playerChar, avatar) = Host.Player(1001);
 		var pet = new GameObject("Pet").AddComponent<FollowAvatarBaseInternal>();
 		pet.Offset = new Vector3(0, 0, -1);
 		var badge = new GameObject("Badge").AddComponent<FollowPlayerBaseInternal>();

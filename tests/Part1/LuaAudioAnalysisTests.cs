@@ -17,13 +17,8 @@ public class LuaAudioAnalysisTests
 		var bar = new GameObject("Bar").AddComponent<AudioReactiveBaseInternal>();
 		bar.Group = "bar";
 		bar.MinValue = 0.5f;
-		var rt = new GameObject("Host").AddComponent<ScriptingRuntimeBaseInternal>();
-		rt.Resources = new SResource[0];
-		rt.Events = new SUnityEvent[0];
-		rt.ObjectReferences = new SGameObjectReference[0];
-		rt.ScriptLibraries = new TextAsset[0];
-		rt.ScriptContents = "local a = Space.AudioAnalyser; a.SetGlobalGroupMin('stage', 0.5); " +
-			"Space.Host.ExecutingObject.Name = a.SpectrumSize .. '|' .. #a.Spectrum .. '|' .. a.Spectrum[1]";
+		var rt = Host.Script(new GameObject("Host"), "local a = Space.AudioAnalyser; a.SetGlobalGroupMin('stage', 0.5); " +
+			"Space.Host.ExecutingObject.Name = a.SpectrumSize .. '|' .. #a.Spectrum .. '|' .. a.Spectrum[1]");
 		PlayMode.Run(4);
 		Assert.Equal("1024|1024|0", rt.gameObject.name);
 		Assert.Equal(0.25f, stage.Power);

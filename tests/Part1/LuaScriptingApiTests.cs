@@ -12,12 +12,7 @@ public class LuaScriptingApiTests
 	{
 		var go = new GameObject(name);
 		new GameObject("Kid").transform.SetParent(go.transform);
-		var rt = go.AddComponent<ScriptingRuntimeBaseInternal>();
-		rt.Resources = new SResource[0];
-		rt.Events = new SUnityEvent[0];
-		rt.ObjectReferences = new SGameObjectReference[0];
-		rt.ScriptLibraries = new TextAsset[0];
-		rt.ScriptContents = lua;
+		var rt = Host.Script(go, lua);
 		return go;
 	}
 

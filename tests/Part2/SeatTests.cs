@@ -11,14 +11,7 @@ public class SeatTests
 	{
 		PlayMode.Reset();
 		Session.AvatarID = 1001;
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatarGo = new GameObject("Player Avatar");
-		avatarGo.transform.SetParent(playerChar.transform);
-		var avatar = avatarGo.AddComponent<AvatarComponentBaseInternal>();
-		avatar.AvatarID = 1001;
-		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		WorldManager.RegisterPlayer(playerChar);
+		var (playerChar, avatar) = Host.Player(1001);
 		playerChar.transform.position = new Vector3(1, 0, 1);
 		var seat = new GameObject("Bench").AddComponent<SeatImprovedBaseInternal>();
 		seat.transform.position = new Vector3(4, 0.5f, 2);

@@ -47,14 +47,8 @@ public class AvatarComponentTests
 	{
 		PlayMode.Reset();
 		Session.AvatarID = 1001;
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatar = new GameObject("Player Avatar").AddComponent<AvatarComponentBaseInternal>();
-		avatar.transform.SetParent(playerChar.transform);
-		avatar.AvatarID = 1001;
+		var (playerChar, avatar) = Host.Player(1001);
 		avatar.Player = true;
-		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		WorldManager.RegisterPlayer(playerChar);
 		var landmarks = typeof(WorldManager).GetField("landmarks", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
 		var had = landmarks.GetValue(null);
 		landmarks.SetValue(null, new[] { new Landmark { Name = "Gate", Position = new Vector3(2, 1, 2) }, new Landmark { Name = "Spawn", Position = new Vector3(8, 3, -1), Rotation = Quaternion.identity, SpawnPoint = true } });

@@ -17,15 +17,10 @@ public class AvatarRegionTeleportTests
 		PlayMode.RunUntil(() => !WorldManager.IsBusy(), 600);
 		var (player, avatar) = Host.PlayerWithCamera();
 		avatar.Player = true;
-		var runtime = new GameObject("Stage").AddComponent<ScriptingRuntimeBaseInternal>();
-		runtime.ScriptContents = @"
+		var runtime = Host.Script(new GameObject("Stage"), @"
 local av = Space.Host.GetReference('me').Avatar
 function garden() av.Teleport(22, Vector.New(2, 0, 3), Quaternion.Euler(0, 90, 0)) end
-function plaza() av.Teleport(21) end";
-		runtime.ScriptLibraries = new TextAsset[0];
-		runtime.Resources = new SResource[0];
-		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new[] { new SGameObjectReference { Name = "me", Reference = avatar.gameObject } };
+function plaza() av.Teleport(21) end", new SGameObjectReference { Name = "me", Reference = avatar.gameObject });
 		PlayMode.Run(3);
 		runtime.CallScriptFunction("garden");
 		Assert.True(PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 22 && !WorldManager.IsBusy(), 600));

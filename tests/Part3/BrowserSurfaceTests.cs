@@ -17,12 +17,7 @@ public class BrowserSurfaceTests
 		string site = Host.Server + "/worldapi/page?name=";
 		var screen = new GameObject("Screen");
 		screen.AddComponent<BrowserSurfaceBaseInternal>().URL = site + "welcome";
-		var runtime = screen.AddComponent<ScriptingRuntimeBaseInternal>();
-		runtime.ScriptContents = "local b = Space.Host.ExecutingObject.Browser\nfunction news() b.SetURL('" + site + "news') end\nfunction back() b.Back() end\nfunction fwd() b.Forward() end";
-		runtime.ScriptLibraries = new TextAsset[0];
-		runtime.Resources = new SResource[0];
-		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new SGameObjectReference[0];
+		var runtime = Host.Script(screen, "local b = Space.Host.ExecutingObject.Browser\nfunction news() b.SetURL('" + site + "news') end\nfunction back() b.Back() end\nfunction fwd() b.Forward() end");
 		Assert.True(PlayMode.RunUntil(() => Shows("Welcome"), 300));
 		runtime.CallScriptFunction("news");
 		Assert.True(PlayMode.RunUntil(() => Shows("News") && Shows("The plaza reopens."), 300));

@@ -13,32 +13,20 @@ public class LuaAvatarTests
 		PlayMode.Reset();
 		App.AppBootstrap.BaseUrl = Host.Server + "/worldapi";
 		Session.AvatarID = 1001;
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatarGo = new GameObject("Player Avatar");
-		avatarGo.transform.SetParent(playerChar.transform);
-		var avatar = avatarGo.AddComponent<AvatarComponentBaseInternal>();
-		avatar.AvatarID = 1001;
+		var (playerChar, avatar) = Host.Player(1001);
 		avatar.Username = "tester";
-		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		WorldManager.RegisterPlayer(playerChar);
 		var seat = new GameObject("Seat");
 		seat.transform.position = new Vector3(3, 1, 4);
 		var errors = new System.Collections.Generic.List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
 		Application.logMessageReceived += log;
-		var runtime = new GameObject("Stage").AddComponent<ScriptingRuntimeBaseInternal>();
-		runtime.ScriptContents = @"
+		var runtime = Host.Script(new GameObject("Stage"), @"
 local av = Space.Host.GetReference('me').Avatar
 Space.Host.ExecutingObject.Name = av.Username .. ' ' .. av.ID
 av.AttachTo(Space.Host.GetReference('seat'))
 function off() av.Detach() av.Teleport(Vector.New(7, 0, -2)) end
 function outfit() av.LoadOutfit(3) end
-function fountain() av.Teleport('Fountain') end";
-		runtime.ScriptLibraries = new TextAsset[0];
-		runtime.Resources = new SResource[0];
-		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new[] { new SGameObjectReference { Name = "me", Reference = avatarGo }, new SGameObjectReference { Name = "seat", Reference = seat } };
+function fountain() av.Teleport('Fountain') end", new SGameObjectReference { Name = "me", Reference = avatar.gameObject }, new SGameObjectReference { Name = "seat", Reference = seat });
 		PlayMode.Run(3);
 		Assert.Equal("tester 1001", runtime.gameObject.name);
 		Assert.True(avatar.IsAttached);
@@ -77,16 +65,12 @@ function fountain() av.Teleport('Fountain') end";
 		var pal = AvatarComponentBaseInternal.CreateAvatar(new AvatarUpdate { AvatarID = 1010, Username = "pal", Position = new float[] { 1, 0, 2 }, Rotation = new float[] { 0, 0, 0, 1 } });
 		Assert.True(PlayMode.RunUntil(() => pal.Appearance != null && pal.Appearance.Loaded, 600));
 		var wave = new AnimationClip { name = "Wave" };
-		var runtime = new GameObject("Stage").AddComponent<ScriptingRuntimeBaseInternal>();
-		runtime.ScriptContents = @"
+		var runtime = Host.Script(new GameObject("Stage"), @"
 local av = Space.Host.GetReference('pal').Avatar
 Space.Host.ExecutingObject.Name = av.FindBone('righthand').Name
 av.SetIKGoal('RightHand', true, 1, Vector.New(1, 2, 3), false, 0, Quaternion.Euler(0, 0, 0))
-av.PlayCustomAnimation(Space.Resources[0])";
-		runtime.ScriptLibraries = new TextAsset[0];
+av.PlayCustomAnimation(Space.Resources[0])", new SGameObjectReference { Name = "pal", Reference = pal.gameObject });
 		runtime.Resources = new[] { new SResource { Name = "wave", Object = wave } };
-		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new[] { new SGameObjectReference { Name = "pal", Reference = pal.gameObject } };
 		PlayMode.Run(3);
 		Assert.Equal("RightHand", runtime.gameObject.name);
 		var animator = pal.Appearance.Skeleton.GetComponent<Animator>();

@@ -9,12 +9,7 @@ public class LuaClientServicesTests
 {
 	static ScriptingRuntimeBaseInternal Lua(string lua, string name = "Obj")
 	{
-		var runtime = new GameObject(name).AddComponent<ScriptingRuntimeBaseInternal>();
-		runtime.ScriptContents = "local o = Space.Host.ExecutingObject\n" + lua;
-		runtime.ScriptLibraries = new TextAsset[0];
-		runtime.Resources = new SResource[0];
-		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new SGameObjectReference[0];
+		var runtime = Host.Script(new GameObject(name), "local o = Space.Host.ExecutingObject\n" + lua);
 		PlayMode.Run(3);
 		return runtime;
 	}

@@ -11,19 +11,14 @@ public class LuaDialoguesTests
 	{
 		UIHost.LogIn();
 		Object.Instantiate(UIHost.Make(typeof(PromptWinBaseInternal))).SetActive(true);
-		var runtime = new GameObject("Kiosk").AddComponent<ScriptingRuntimeBaseInternal>();
-		runtime.ScriptContents = @"
+		var runtime = Host.Script(new GameObject("Kiosk"), @"
 local d = Space.Dialogues
 local obj = Space.Host.ExecutingObject
 d.SendLocalChat('welcomes you', 'Guide')
 d.OpenURL('https://tour.example/map')
 d.YesNoInput('Join the tour?', 'Yes', 'No', function(yes) obj.Name = obj.Name .. tostring(yes) end)
 function ask() d.TextInput('Your name?', 'OK', function(s) obj.Name = obj.Name .. ' ' .. s end) end
-function paint() d.ColorPicker('Paint', 'OK', function(c) end, function(c) obj.Name = obj.Name .. ' ' .. c.G end, function() end, Color.New(0, 0.5, 0, 1)) end";
-		runtime.ScriptLibraries = new TextAsset[0];
-		runtime.Resources = new SResource[0];
-		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new SGameObjectReference[0];
+function paint() d.ColorPicker('Paint', 'OK', function(c) end, function(c) obj.Name = obj.Name .. ' ' .. c.G end, function() end, Color.New(0, 0.5, 0, 1)) end");
 		runtime.gameObject.name = "";
 		PlayMode.Run(3);
 		Assert.Equal("Join the tour?", ConfirmWinBaseInternal.Instance.ContentText.text);

@@ -23,12 +23,7 @@ public class LuaScriptingRuntimeTests
 		var go = new GameObject("Lamp");
 		go.AddComponent<Light>();
 		go.AddComponent<AudioReactiveBaseInternal>();
-		var runtime = go.AddComponent<ScriptingRuntimeBaseInternal>();
-		runtime.ScriptContents = lua;
-		runtime.ScriptLibraries = new TextAsset[0];
-		runtime.Resources = new SResource[0];
-		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new SGameObjectReference[0];
+		var runtime = Host.Script(go, lua);
 		PlayMode.Run(frames);
 		return runtime;
 	}

@@ -17,12 +17,7 @@ public class ScriptComponentWrapperTests
 
 	static ScriptingRuntimeBaseInternal Lua(GameObject go, string lua)
 	{
-		var runtime = go.AddComponent<ScriptingRuntimeBaseInternal>();
-		runtime.ScriptContents = "local o = Space.Host.ExecutingObject\n" + lua;
-		runtime.ScriptLibraries = new TextAsset[0];
-		runtime.Resources = new SResource[0];
-		runtime.Events = new SUnityEvent[0];
-		runtime.ObjectReferences = new SGameObjectReference[0];
+		var runtime = Host.Script(go, "local o = Space.Host.ExecutingObject\n" + lua);
 		PlayMode.Run(3);
 		Assert.True(runtime.Running);
 		return runtime;
@@ -177,14 +172,7 @@ public class ScriptComponentWrapperTests
 	{
 		var go = Go();
 		Session.AvatarID = 1001;
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatarGo = new GameObject("Player Avatar");
-		avatarGo.transform.SetParent(playerChar.transform);
-		var avatar = avatarGo.AddComponent<AvatarComponentBaseInternal>();
-		avatar.AvatarID = 1001;
-		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		App.WorldManager.RegisterPlayer(playerChar);
+		var (playerChar, avatar) = Host.Player(1001);
 		go.transform.position = new Vector3(4, 0.5f, 2);
 		go.AddComponent<SeatImprovedBaseInternal>().Animation = new AnimationClip();
 		var runtime = Lua(go, "o.Seat.SitPlayer()\no.Name = tostring(o.Seat.InUse) .. ' ' .. o.Seat.PlayerSeated\nfunction up() o.Seat.UnseatPlayer() end");

@@ -12,12 +12,7 @@ public class CameraLockTests
 	{
 		UIHost.LogIn();
 		UIManager.MainUI.Show();
-		var playerChar = new GameObject("PlayerChar");
-		playerChar.AddComponent<CharacterController>();
-		var avatar = new GameObject("Player Avatar").AddComponent<AvatarComponentBaseInternal>();
-		avatar.transform.SetParent(playerChar.transform);
-		avatar.Controller = playerChar.AddComponent<AvatarControllerBaseInternal>();
-		WorldManager.RegisterPlayer(playerChar);
+		var (playerChar, avatar) = Host.Player();
 		PlayMode.Frame();   // the player has started
 		new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		foreach (var name in new[] { "Cutscene", "Puzzle view" })
