@@ -7,7 +7,9 @@ namespace WorldServer
 {
     public static partial class Program
     {
-        static XElement GameItem(XElement item) => new XElement("GameItem", item.Attributes().Where(a => a.Name != "Owner" && a.Name != "Game").Select(a => a.Name == "Customization" ? CustomizationNode(a.Value) : new XElement(a.Name, a.Value)));
+        // An item as the client reads it; every item has a Description and a Brand (empty when the data has none).
+        static XElement GameItem(XElement item) => new XElement("GameItem", item.Attributes().Where(a => a.Name != "Owner" && a.Name != "Game").Select(a => a.Name == "Customization" ? CustomizationNode(a.Value) : new XElement(a.Name, a.Value)),
+            new[] { "Description", "Brand" }.Where(n => item.Attribute(n) == null).Select(n => new XElement(n, "")));
 
         static XElement ItemNode(XElement shopItem, XElement owned) => new XElement("Node",
             new XElement("GameItemNode", new XElement("Data", GameItem(shopItem).Elements())),

@@ -60,6 +60,15 @@ public class ShopWinTests
 	}
 
 	[Fact]
+	public void FreeWordInTheSearchBoxFiltersTheRows()
+	{
+		var shop = Open();
+		shop.SearchInput.text = "dusk";   // in the lantern's description only
+		shop.SearchValueOnChanged();
+		Assert.Equal(new[] { "Paper Lantern" }, Rows(shop).Where(r => r.gameObject.activeSelf).Select(r => r.ItemInfo.Name));
+	}
+
+	[Fact]
 	public void AddGoldOpensThePaymentWindowAndAPickerHandsOnTheItem()
 	{
 		var shop = Open();

@@ -37,4 +37,25 @@ public class InventoryWinTests
 		PlayMode.RunUntil(() => refreshed, 300);
 		Assert.DoesNotContain(Session.Inventory, i => i.Name == "Letter Seal");
 	}
+
+	[Fact]
+	public void FreeWordInTheSearchBoxFiltersTheRowsAndStaysOnRefresh()
+	{
+		Host.Login();
+		UIBlank.Window<InventoryWinBaseInternal>("InventoryWinPrefab", ("OriginalInventoryObj", typeof(InventoryItemBaseInternal)),
+			("OriginalCategoryObj", typeof(CategoryItemBaseInternal)), ("OriginalSubCategoryObj", typeof(CategoryItemBaseInternal)));
+		var win = UIManager.InventoryWin;
+		win.Show();
+		string[] Refreshed()
+		{
+			win.RefreshBtnOnClick();
+			PlayMode.RunUntil(() => win.RefreshBtn.interactable, 300);
+			return Object.FindObjectsOfType<InventoryItemBaseInternal>().Where(i => i.gameObject.activeInHierarchy).Select(i => i.ItemInfo.Name).ToArray();
+		}
+		Refreshed();
+		win.SelectCategory("Clothes");
+		win.SearchInput.text = "Jeans";
+		win.SearchOnSubmit();
+		Assert.Equal(new[] { "Blue Jeans" }, Refreshed());
+	}
 }
