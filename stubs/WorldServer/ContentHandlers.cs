@@ -30,14 +30,15 @@ namespace WorldServer
         static Reply ItemPatterns(Call call) =>
             Reply.Xml(new XElement("Patterns", world.Data.Elements("Patterns").Where(p => (string)p.Attribute("ItemID") == call["id"]).Elements("Pattern")));
 
-        // POST version/check/ (version, platform) -> UpgradeInfo: required below the minimum version, available below the latest.
+        // POST version/check/ (version, platform) -> UpgradeInfo: required below the minimum version; UpgradeAvailable is the latest
+        // version when the client's is below it, else 0.
         [Route("version/check")]
         static Reply VersionCheck(Call call)
         {
             XElement v = world.Data.Element("ClientVersion");
             int version = call.Int("version");
             return Reply.Xml(new XElement("UpgradeInfo", new XElement("UpgradeRequired", version < (int)v.Attribute("Minimum") ? 1 : 0),
-                new XElement("UpgradeAvailable", version < (int)v.Attribute("Latest") ? 1 : 0), new XElement("UpgradeUrl", (string)v.Attribute("Url"))));
+                new XElement("UpgradeAvailable", version < (int)v.Attribute("Latest") ? (int)v.Attribute("Latest") : 0), new XElement("UpgradeUrl", (string)v.Attribute("Url"))));
         }
 
         // POST jukebox/library/ (category, search, count, offset) -> PlayLib

@@ -40,6 +40,23 @@ public class LoginWinTests
 	}
 
 	[Fact]
+	public void UpgradeButtonShowsForANewerVersionOnly()
+	{
+		foreach (var (build, shown) in new[] { ("711", false), (null, true) })   // the data's latest is 711; the client is 710 without a build number
+		{
+			LoginWinBaseInternal win = Open().LoginWin;
+			win.LatestVersionBtn.gameObject.SetActive(false);
+			if (build != null) Resources.Register("BuildVersion", new TextAsset(build));
+			var onUpgradeInfo = typeof(LoginWinBaseInternal).GetMethod("OnUpgradeInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			bool answered = false;
+			AppBootstrap.CheckVersion(UpdateVersion.ReleaseVersion, Application.platform.ToString(), info => { onUpgradeInfo.Invoke(win, new object[] { info }); answered = true; });
+			PlayMode.RunUntil(() => answered, 300);
+			Assert.Equal(shown, win.LatestVersionBtn.gameObject.activeSelf);
+		}
+		Assert.Equal(Translation.Get("LoginWinLatestVersion", "7.1.1"), UIManager.LoginUI.LoginWin.LatestVerstionTxt.text);
+	}
+
+	[Fact]
 	public void WrongPasswordShowsTheServersReasonAndKeepsTheWindow()
 	{
 		LoginWinBaseInternal win = Open().LoginWin;
