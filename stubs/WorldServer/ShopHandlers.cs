@@ -9,7 +9,8 @@ namespace WorldServer
     {
         static int nextPlayerItemId = 9000;
 
-        // POST shop/buy/ (session, id, gold, customization, pattern) -> BuyGameItemResponse; no GameItem when it is not sold.
+        // POST shop/buy/ (session, id, gold, customization, pattern) -> BuyGameItemResponse with the bought item as the inventory
+        // carries it; no GameItem when it is not sold.
         [Route("shop/buy")]
         static Reply BuyShopItem(Call call)
         {
@@ -26,8 +27,7 @@ namespace WorldServer
             owned.SetAttributeValue("Customization", call["customization"]);
             owned.SetAttributeValue("PatternID", call.Int("pattern"));
             Inventory(user).Add(owned);
-            return Reply.Xml(new XElement("BuyGameItemResponse", new XElement("GameItem",
-                owned.Attributes().Where(a => a.Name != "Customization" && a.Name != "PatternID").Select(a => new XElement(a.Name, a.Value)))));
+            return Reply.Xml(new XElement("BuyGameItemResponse", GameItem(owned)));
         }
     }
 }

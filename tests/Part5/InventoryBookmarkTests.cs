@@ -8,7 +8,7 @@ using Xunit;
 public class InventoryBookmarkTests
 {
 	[Fact]
-	public void ABoughtBookmarkTeleportsBackToWhereItWasMade()
+	public void ABoughtBookmarkShowsItsPlaceAndTeleportsBackAtOnce()
 	{
 		Host.Login();
 		var player = new GameObject("Player");
@@ -20,11 +20,10 @@ public class InventoryBookmarkTests
 		int before = Session.Inventory.Count;
 		InventoryBookmark.CreateBookmark();
 		PlayMode.RunUntil(() => Session.Inventory.Count > before, 300);
-		bool refreshed = false;
-		Session.Inventory.Refresh(() => refreshed = true);
-		PlayMode.RunUntil(() => refreshed, 300);
+		var bookmark = Session.Inventory.OfType<InventoryBookmark>().Last();
+		Assert.Equal("Teleport to a location in " + WorldManager.GetRegionName(), bookmark.Description);
 		player.transform.position = Vector3.zero;
-		Session.Inventory.OfType<InventoryBookmark>().Last().Use();
+		bookmark.Use();
 		Assert.Equal(new Vector3(5, 0, 7), player.transform.position);
 	}
 }
