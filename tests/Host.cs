@@ -66,6 +66,15 @@ static class Host
 		return runtime;
 	}
 
+	public static int FreePort()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
 	// The stand-in server's base address (http://127.0.0.1:port), started once for all tests.
 	public static string Server
 	{
@@ -73,10 +82,7 @@ static class Host
 		{
 			if (_server == null)
 			{
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
+				int port = FreePort();
 				WorldServer.Program.Start(port);
 				_server = "http://127.0.0.1:" + port;
 			}

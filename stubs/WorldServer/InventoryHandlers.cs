@@ -1,6 +1,5 @@
 // Inventory calls: each user's items (<Inventory Owner=""><Item .../></Inventory> in data.xml), changed in memory.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -15,8 +14,7 @@ namespace WorldServer
             if (inventories == null)
             {
                 inventories = new Dictionary<uint, List<XElement>>();
-                XElement doc = XElement.Load(Path.Combine(System.AppContext.BaseDirectory, "data.xml"));
-                foreach (XElement inv in doc.Elements("Inventory"))
+                foreach (XElement inv in world.Data.Elements("Inventory"))
                     inventories[(uint)inv.Attribute("Owner")] = inv.Elements("Item").Select(i => new XElement(i)).ToList();
             }
             if (!inventories.TryGetValue(user.PlayerID, out var items)) inventories[user.PlayerID] = items = new List<XElement>();

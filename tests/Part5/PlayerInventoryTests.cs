@@ -18,6 +18,32 @@ public class PlayerInventoryTests
 	}
 
 	[Fact]
+	public void ServerStartedWithAnotherDataFileGivesThatFilesInventories()
+	{
+		PlayMode.Reset();
+		PlayMode.Pace = true;
+		string data = System.IO.Path.GetTempFileName();
+		System.IO.File.WriteAllText(data, "<WorldData><Grid Name='Other' /><Users><User Name='tester' Password='secret' PlayerID='1001' /></Users><Regions />" +
+			"<Inventory Owner='1001'><Item PlayerGameItemID='1' ItemID='9' Name='Kite' Category='Toys' Skeleton='0' /></Inventory></WorldData>");
+		int port = Host.FreePort();
+		var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet",
+			$"\"{System.AppContext.BaseDirectory}WorldServer.dll\" --port {port} --data \"{data}\"") { RedirectStandardOutput = true });
+		try
+		{
+			server.StandardOutput.ReadLine();   // listening
+			AppBootstrap.BaseUrl = "http://127.0.0.1:" + port + "/worldapi";
+			bool done = false;
+			Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
+			PlayMode.RunUntil(() => done, 300);
+			done = false;
+			Session.Inventory.Refresh(() => done = true);
+			PlayMode.RunUntil(() => done, 300);
+			Assert.Equal(new[] { "Kite" }, Session.Inventory.Select(i => i.Name));
+		}
+		finally { server.Kill(); System.IO.File.Delete(data); }
+	}
+
+	[Fact]
 	public void StoreItemDetailsAreAskedOnceThenCachedAndAnUnknownItemIsNull()
 	{
 		Host.Login();
