@@ -60,14 +60,16 @@ public static partial class Session
         AppBootstrap.Request<PublicRegions>("region/public/", null, regions => PublicRegions = regions, error => Debug.LogWarning("No public regions: " + error));
     }
 
+    // The friend list and, beside it, the friend requests sent to the user.
     public static void LoadFriendList(Action onLoaded)
     {
-        AppBootstrap.Request<FriendList>("friends/list/", null, list =>
+        AppBootstrap.Request<FriendList>("friends/list/", null, list => AppBootstrap.GetFriendRequests(requests =>
         {
             FriendList = list;
+            FriendRequests = requests;
             if (onLoaded != null)
                 onLoaded();
-        }, error => Debug.LogWarning("Unable to load the friend list: " + error));
+        }), error => Debug.LogWarning("Unable to load the friend list: " + error));
     }
 
     public static Friend FindFriendById(long avatarId)

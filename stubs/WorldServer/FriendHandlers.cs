@@ -6,6 +6,16 @@ namespace WorldServer
 {
     public static partial class Program
     {
+        // POST friends/requests/ -> FriendRequests: the requests sent to the user and not yet answered.
+        [Route("friends/requests")]
+        static Reply FriendRequests(Call call)
+        {
+            User user = SessionUser(call);
+            return Reply.Xml(new XElement("FriendRequests", world.Data.Element("Friends").Elements("Request").Where(r => user != null && (uint)r.Attribute("To") == user.PlayerID)
+                .Select(r => new XElement("FriendRequest", new XElement("ID", (uint)r.Attribute("From")), new XElement("RequestID", (int)r.Attribute("ID")),
+                    new XElement("Name", NameOf((uint)r.Attribute("From"))), new XElement("PictureURL", ""), new XElement("Intimity", 0)))));
+        }
+
         // POST friends/accept/ (request) -> Response; the request must be addressed to the user. Accepting makes them friends.
         [Route("friends/accept")]
         static Reply AcceptFriend(Call call) => AnswerFriend(call, true);

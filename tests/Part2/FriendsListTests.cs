@@ -10,14 +10,16 @@ public class FriendsListTests
 {
 	static FriendsWinBaseInternal Open()
 	{
-		UIHost.LogIn();
+		UIHost.LogIn("popular15");
 		var win = UIManager.FriendsWin;
 		var row = UIHost.Make(typeof(FriendItemBaseInternal));   // the prefab's row template
 		row.transform.SetParent(win.transform);
 		win.OriginalFriendObj = row;
 		win.FriendItems = new System.Collections.Generic.List<FriendItemBaseInternal>();   // a serialized list, never null in Unity
+		bool loaded = false;
+		Session.LoadFriendList(() => loaded = true);   // the user's, not one left by an earlier login
+		PlayMode.RunUntil(() => loaded, 300);
 		win.Show();
-		PlayMode.RunUntil(() => Session.FriendList != null, 300);
 		return win;
 	}
 
@@ -41,10 +43,9 @@ public class FriendsListTests
 	public void FriendRowOpensTheProfileAndARequestRowDeclinesOnConfirm()
 	{
 		var win = Open();
-		Session.FriendRequests.Add(new FriendRequest { ID = 1005, RequestID = 503, Name = "Cleo" });   // as the request's notice adds it
 		win.FriendsTitle.CategoryOnClick();
 		win.RequestsTitle.CategoryOnClick();
-		Assert.Equal(new[] { "guest", "Cleo" }, Shown(win));
+		Assert.Equal(new[] { "guest", "pal" }, Shown(win));
 
 		win.FriendItems[0].ButtonOnClick();
 		Assert.True(UIManager.PlayerWin.gameObject.activeSelf);

@@ -29,19 +29,20 @@ public class Part2WebCallTests
 	}
 
 	[Fact]
-	public void AcceptingAFriendRequestOnceMakesAFriendAndAnUnknownRequestChangesNothing()
+	public void AcceptingAFriendRequestOnceMakesAFriendAndAnAnsweredRequestChangesNothing()
 	{
 		Host.Login();
-		Session.FriendRequests.Add(new FriendRequest { ID = 1003, RequestID = 501, Name = "Ann" });
-		Session.FriendRequests.Add(new FriendRequest { ID = 1004, RequestID = 502, Name = "Bob" });
+		Call<object>(cb => Session.LoadFriendList(() => cb(1)));
+		Assert.Contains(Session.FriendRequests, r => r.RequestID == 501 && r.ID == 1003);
 		AppBootstrap.AcceptFriendRequest(1003, 501);
-		PlayMode.RunUntil(() => Session.FriendRequests.Count == 1, 300);
+		PlayMode.RunUntil(() => !Session.FriendRequests.Any(r => r.RequestID == 501), 300);
 		Assert.Contains(1003u, FriendIdRegistry.FriendIds);
 
-		Session.FriendRequests.Add(new FriendRequest { ID = 1003, RequestID = 501, Name = "Ann" });
 		AppBootstrap.DeclineFriendRequest(501);
 		PlayMode.Run(60);
-		Assert.Equal(2, Session.FriendRequests.Count);
+		Call<object>(cb => Session.LoadFriendList(() => cb(1)));
+		Assert.DoesNotContain(Session.FriendRequests, r => r.RequestID == 501);
+		Assert.True(Session.HasFriend(1003));
 	}
 
 	[Fact]

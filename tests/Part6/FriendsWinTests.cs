@@ -4,15 +4,15 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The friends window from the HUD's friends button: the friend list from the server and a received friend request,
-// one row each, filtered by the search box.
+// The friends window from the HUD's friends button: the friend list and a pending friend request from the server,
+// one row each, filtered by the search box; the accepted request leaves the window.
 [Collection("PlayMode")]
 public class FriendsWinTests
 {
 	[Fact]
-	public void ListsFriendsAndRequestsAndFiltersByName()
+	public void ListsFriendsAndRequestsAndFiltersByNameAndAcceptingRemovesTheRequest()
 	{
-		UIHost.LogIn();
+		UIHost.LogIn("friendly15");
 		FriendsWinBaseInternal win = UIManager.FriendsWin;
 		win.OriginalFriendObj = UIHost.Make(typeof(FriendItemBaseInternal));
 		win.OriginalFriendObj.transform.SetParent(win.ContentRect);
@@ -21,12 +21,17 @@ public class FriendsWinTests
 		bool loaded = false;
 		Session.LoadFriendList(() => loaded = true);
 		PlayMode.RunUntil(() => loaded, 300);
-		Session.FriendRequests.Add(new FriendRequest { ID = 1003, RequestID = 501, Name = "Ann" });
 		UIManager.MainUI.FriendsBtnOnClick();
 		string[] Shown() => win.ContentRect.GetComponentsInChildren<FriendItemBaseInternal>().Select(i => i.NameTxt.text).OrderBy(n => n).ToArray();
-		Assert.Equal(new[] { "Ann", "guest" }, Shown());
+		Assert.Equal(new[] { "gifter", "guest" }, Shown());
 		win.SearchInput.text = "GU";
 		win.SearchInputOnChanged();
+		Assert.Equal(new[] { "guest" }, Shown());
+
+		win.ContentRect.GetComponentsInChildren<FriendItemBaseInternal>(true).Single(i => i.NameTxt.text == "gifter").ButtonOnClick();
+		ConfirmWinBaseInternal.Instance.OKBtn_OnClick();
+		PlayMode.RunUntil(() => Session.FriendRequests.Count == 0, 300);
+		win.Show();
 		Assert.Equal(new[] { "guest" }, Shown());
 	}
 }

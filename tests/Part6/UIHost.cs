@@ -8,7 +8,7 @@ using UnityEngine.StandIn;
 // window prefab in its plainest form, the tool tip, the loading and confirm windows).
 static class UIHost
 {
-	public static void LogIn()
+	public static void LogIn(string user = "tester")
 	{
 		PlayMode.Reset();
 		PlayMode.Pace = true;
@@ -18,7 +18,7 @@ static class UIHost
 		foreach (string busy in new[] { "requestPending", "loadingInProgress" })   // no region load left running by an earlier host
 			typeof(WorldManager).GetField(busy, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Public)?.SetValue(null, false);
 		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
+		Session.LoginLastVisited(() => done = true, e => done = true, user, "secret", "lastvisited");
 		PlayMode.RunUntil(() => done, 600);
 		foreach (var p in typeof(UIManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
 			if (typeof(Component).IsAssignableFrom(p.FieldType) || p.Name == "_isLoadingMainUI") p.SetValue(null, p.FieldType == typeof(bool) ? false : null);

@@ -17,6 +17,7 @@ public class InventoryWinTests
 		UIBlank.Window<InventoryWinBaseInternal>("InventoryWinPrefab", ("OriginalInventoryObj", typeof(InventoryItemBaseInternal)),
 			("OriginalCategoryObj", typeof(CategoryItemBaseInternal)), ("OriginalSubCategoryObj", typeof(CategoryItemBaseInternal)));
 		UIManager.MailWin.ShowSendMail(1002);
+		PlayMode.RunUntil(() => UIManager.MailWin.FriendsDropDown.SelectedId > 0, 300);   // the friend list is in
 		UIManager.MailWin.AttachBtnOnClick();
 		UIManager.InventoryWin.RefreshBtnOnClick();
 		PlayMode.RunUntil(() => UIManager.InventoryWin.RefreshBtn.interactable, 300);

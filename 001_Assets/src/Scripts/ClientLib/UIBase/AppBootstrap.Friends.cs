@@ -17,6 +17,14 @@ namespace App
 			});
 		}
 
+		/// <summary>
+		/// The friend requests sent to the user and not yet answered.
+		/// </summary>
+		internal static void GetFriendRequests(System.Action<FriendRequests> onRequests)
+		{
+			Request<FriendRequests>("friends/requests/", null, onRequests, error => Debug.LogWarning("Unable to load the friend requests: " + error));
+		}
+
 		internal static void DeclineFriendRequest(int requestId)
 		{
 			AnswerFriendRequest("friends/decline/", requestId, null);
