@@ -142,6 +142,7 @@ namespace WorldServer
                     else reply = Reply.NotFound(path);
                 }
                 else if (path.StartsWith("assets/")) reply = Asset(path.Substring(7));
+                else if (path.StartsWith("api/")) reply = Curator(call, path.Substring(4));
                 else reply = Reply.NotFound(path);
             }
             Console.WriteLine(ctx.Request.HttpMethod + " /" + path + " -> " + reply.Status);

@@ -13,8 +13,7 @@ public class BranchedQuestWindowTests
 	public void QuestInspectorOpensTheNodeEditorWhichAddsStepsAndReservesAnId()
 	{
 		PlayMode.Reset();
-		using var curator = CuratorStatusWindowTests.Curator("{\"id\":4711}", "/api/1/KEY1/quests/reserve");
-		EditorPrefs.SetString("CuratorAPIKey", "KEY1");
+		CuratorStatusWindowTests.Curator("BO43KEY");
 		var quest = new GameObject("Quest").AddComponent<QuestDesignerBaseInternal>();
 		quest.QuestTitle = "Lost Cat";
 		quest.Steps = new[] { new QuestDesignerStep { Name = "Ask", NextStepIndex = -1 }, new QuestDesignerStep { Name = "Find", NextStepIndex = -1 } };
@@ -33,7 +32,12 @@ public class BranchedQuestWindowTests
 		Assert.Equal(-1, quest.Steps[2].NextStepIndex);
 		Assert.True(GuiInput.ClickButton("Reserve"));
 		Pass();
-		Assert.Equal(4711, quest.QuestID);
+		int first = quest.QuestID;
+		quest.QuestID = 0; // cleared: Reserve shows again
+		Pass();
+		Assert.True(GuiInput.ClickButton("Reserve"));
+		Pass();
+		Assert.Equal((true, first + 1), (first > 0, quest.QuestID)); // a new ID each time
 
 		// Find (1) moves down past the new step, then the new step (now 1) is deleted.
 		quest.Steps[2].Name = "Reward";

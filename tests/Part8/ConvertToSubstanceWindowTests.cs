@@ -55,9 +55,7 @@ public class ConvertToSubstanceWindowTests
 	public void ForceUploadRefusesASceneWithoutASpawnLandmarkAndUploadsOneWithIt()
 	{
 		PlayMode.Reset();
-		var settings = ScriptableObject.CreateInstance<CreatorSettings>();
-		settings.CuratorAPIKey = "KEY1";
-		AssetDatabase.CreateAsset(settings, "Assets/Editor Default Resources/Space Upload Settings.asset");
+		CuratorStatusWindowTests.Curator("BO43KEY");
 		Selection.activeGameObject = new GameObject("Scene Settings");
 		Selection.activeGameObject.AddComponent<SceneSaveSettingsBaseInternal>().RegionIDSaved = 315;
 		var good = Selection.activeGameObject.AddComponent<space.ValviVik.VirtualGoodBaseInternal>();
@@ -69,14 +67,8 @@ public class ConvertToSubstanceWindowTests
 
 		new GameObject("Spawn").AddComponent<LandmarkBehaviourBaseInternal>().SpawnPoint = true;
 		UnityEditor.Lightmapping.giWorkflowMode = UnityEditor.Lightmapping.GIWorkflowMode.OnDemand;
-		var old = SpaceDev.EditorOnly.CuratorRequest.BaseUrl;
-		using (CuratorStatusWindowTests.Curator("{\"id\":12,\"task\":\"T78\"}", "/api/items/submit"))
-		{
-			SpaceDev.EditorOnly.CuratorRequest.BaseUrl = EditorPrefs.GetString("CuratorAddress");
-			try { Assert.True(UnityEditor.StandIn.Menu.Run("Space/Tools/Debug/Force Scene Upload")); }
-			finally { SpaceDev.EditorOnly.CuratorRequest.BaseUrl = old; }
-		}
+		Assert.True(UnityEditor.StandIn.Menu.Run("Space/Tools/Debug/Force Scene Upload"));
 		Assert.Contains(LogHistory.Entries, e => e.Message == "Uploading scene...");
-		Assert.Contains(LogHistory.Entries, e => e.Message == "Submitted item 12 to Curator, task T78");
+		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("Submitted item 12 to Curator, task T12-"));
 	}
 }

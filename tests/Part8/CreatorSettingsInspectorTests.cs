@@ -10,7 +10,7 @@ public class CreatorSettingsInspectorTests
 	public void InspectorLogsInToTheCuratorAndAcceptsTheEula()
 	{
 		PlayMode.Reset();
-		var settings = ScriptableObject.CreateInstance<CreatorSettings>();
+		var settings = CuratorStatusWindowTests.Curator("");
 		var inspector = Editor.CreateEditor(settings);
 		void Pass() => GuiInput.RunPass(() => inspector.OnInspectorGUI());
 		Pass();
@@ -20,20 +20,17 @@ public class CreatorSettingsInspectorTests
 		GuiInput.FocusField(1);
 		GuiInput.Type("wrong");
 		Pass();
-		using (CuratorStatusWindowTests.Curator("{\"message\":\"Wrong password\",\"key\":\"\"}", "/api/login"))
-		{
-			Assert.True(GuiInput.ClickButton("Login"));
-			Pass();
-		}
-		Assert.Contains(GUI.Drawn, c => c.Text == "Wrong password");
+		Assert.True(GuiInput.ClickButton("Login"));
+		Pass();
+		Assert.Contains(GUI.Drawn, c => c.Text == "Invalid username or password.");
 		Assert.True(string.IsNullOrEmpty(settings.CuratorAPIKey));
 
-		using (CuratorStatusWindowTests.Curator("{\"key\":\"KEY7\",\"eula\":false,\"id\":42}", "/api/login"))
-		{
-			Assert.True(GuiInput.ClickButton("Login"));
-			Pass();
-		}
-		Assert.Equal(("KEY7", ""), (settings.CuratorAPIKey, settings.Password));
+		GuiInput.FocusField(1);
+		GuiInput.Type("\b\b\b\b\btables");
+		Pass();
+		Assert.True(GuiInput.ClickButton("Login"));
+		Pass();
+		Assert.Equal(("ANN42KEY", ""), (settings.CuratorAPIKey, settings.Password));
 		GuiInput.FocusField(0);
 		GuiInput.Type("Ann Smith");
 		Pass();
@@ -42,31 +39,28 @@ public class CreatorSettingsInspectorTests
 		Pass();
 		Assert.True(GuiInput.ClickButton(""));
 		Pass();
-		using (CuratorStatusWindowTests.Curator("{}", "/api/1/KEY7/set/eula"))
-		{
-			Assert.True(GuiInput.ClickButton("I Accept"));
-			Pass();
-		}
+		Assert.True(GuiInput.ClickButton("I Accept"));
+		Pass();
 		Assert.True(settings.IsSetEULA);
 		Assert.Contains(GUI.Drawn, c => c.Text == "Key is valid. Creator ID 00000042");
 	}
 
 	[Fact]
-	public void CheckReportsAnExpiredKeyAndLogoutForgetsIt()
+	public void CheckRefusesAnUnknownKeyReportsAValidOneAndLogoutForgetsIt()
 	{
 		PlayMode.Reset();
-		var settings = ScriptableObject.CreateInstance<CreatorSettings>();
-		(settings.CuratorAPIKey, settings.IsSetEULA) = ("KEY8", true);
+		var settings = CuratorStatusWindowTests.Curator("NOSUCHKEY");
+		settings.IsSetEULA = true;
 		var inspector = Editor.CreateEditor(settings);
 		void Pass() => GuiInput.RunPass(() => inspector.OnInspectorGUI());
-		Pass();
-		using (CuratorStatusWindowTests.Curator("{\"message\":[\"Key expired\",\"Log in again\"]}", "/api/1/KEY8/status"))
+		foreach (var (key, message) in new[] { ("NOSUCHKEY", "Unknown API key."), ("ANN42KEY", "Key is valid. Creator ID 00000042") })
 		{
+			settings.CuratorAPIKey = key;
+			Pass();
 			Assert.True(GuiInput.ClickButton("Check"));
 			Pass();
+			Assert.Contains(GUI.Drawn, c => c.Text == message);
 		}
-		Pass();
-		Assert.Contains(GUI.Drawn, c => c.Text == "Key expired Log in again");
 		Assert.True(GuiInput.ClickButton("Logout"));
 		Pass();
 		Assert.Equal("", settings.CuratorAPIKey);

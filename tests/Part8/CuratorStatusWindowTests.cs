@@ -1,8 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using UnityEditor;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -11,30 +7,14 @@ using Xunit;
 [Collection("PlayMode")]
 public class CuratorStatusWindowTests
 {
-	// A local curator: GET <path> (by default api/1/KEY1/items, the account's items) answers the JSON.
-	internal static HttpListener Curator(string json, string path = "/api/1/KEY1/items")
+	// The editor tools pointed at the curator's stand-in (beside the game server's), the creator's key where the login stores it.
+	internal static CreatorSettings Curator(string key)
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		var http = new HttpListener();
-		http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		http.Start();
-		Task.Run(() =>
-		{
-			while (http.IsListening)
-			{
-				HttpListenerContext ctx;
-				try { ctx = http.GetContext(); } catch { return; }
-				byte[] body = Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath == path ? json : "{}");
-				ctx.Response.StatusCode = ctx.Request.Url.AbsolutePath == path ? 200 : 403;
-				ctx.Response.OutputStream.Write(body, 0, body.Length);
-				ctx.Response.Close();
-			}
-		});
-		EditorPrefs.SetString("CuratorAddress", "http://127.0.0.1:" + port + "/");
-		return http;
+		EditorPrefs.SetString("CuratorAddress", Host.Server + "/");
+		var creator = ScriptableObject.CreateInstance<CreatorSettings>();
+		creator.CuratorAPIKey = key;
+		AssetDatabase.CreateAsset(creator, "Assets/Editor Default Resources/Space Upload Settings.asset");
+		return creator;
 	}
 
 	static string[] Labels() => GUI.Drawn.Where(c => c.Kind == "Label").Select(c => c.Text).ToArray();
@@ -43,9 +23,7 @@ public class CuratorStatusWindowTests
 	public void MenuListsTheAccountsItemsAndSendsAPendingOneToReview()
 	{
 		PlayMode.Reset();
-		using var curator = Curator("{\"items\":[{\"id\":7,\"product_name\":\"Oak Table\",\"developer\":\"Ann\",\"gold\":12,\"silver\":1500,\"released\":false,\"status\":\"Pending\"}," +
-			"{\"id\":8,\"product_name\":\"Lamp\",\"developer\":\"Ann\",\"gold\":0,\"silver\":20,\"released\":true,\"status\":\"Live\"}]}");
-		EditorPrefs.SetString("CuratorAPIKey", "KEY1");
+		Curator("ANN42KEY");
 		Assert.True(UnityEditor.StandIn.Menu.Run("Space/Items and Status"));
 		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
 		Assert.Contains("Items in account (2)", Labels());
@@ -66,8 +44,7 @@ public class CuratorStatusWindowTests
 	public void AWrongKeyLeavesTheListEmptyAndLogsTheError()
 	{
 		PlayMode.Reset();
-		using var curator = Curator("{\"items\":[{\"id\":7}]}");
-		EditorPrefs.SetString("CuratorAPIKey", "WRONG");
+		Curator("WRONG");
 		LogHistory.Clear();
 		UnityEditor.StandIn.Menu.Run("Space/Items and Status");
 		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);

@@ -12,9 +12,7 @@ public class ItemSubmissionTests
 	static void Creator()
 	{
 		PlayMode.Reset();
-		var creator = ScriptableObject.CreateInstance<CreatorSettings>();
-		creator.CuratorAPIKey = "KEY9";
-		AssetDatabase.CreateAsset(creator, "Assets/Editor Default Resources/Space Upload Settings.asset");
+		CuratorStatusWindowTests.Curator("BO43KEY");
 	}
 
 	// A textured virtual good prefab that resumes a curator item.
@@ -34,7 +32,7 @@ public class ItemSubmissionTests
 	static (VirtualGoodBaseInternal, Editor) Open(string name, ContentType type)
 	{
 		Creator();
-		var good = Prefab(name, type, 21);
+		var good = Prefab(name, type, 0);
 		var inspector = Editor.CreateEditor(good);
 		GuiInput.RunPass(() => inspector.OnInspectorGUI());
 		Assert.True(GuiInput.ClickButton("Upload"));
@@ -42,20 +40,10 @@ public class ItemSubmissionTests
 		return (good, inspector);
 	}
 
-	// The button clicked while the curator takes the packages.
 	static void Click(Editor inspector, string button)
 	{
-		var old = CuratorRequest.BaseUrl;
-		using (CuratorStatusWindowTests.Curator("{\"id\":21,\"task\":\"T5\"}", "/api/items/submit"))
-		{
-			CuratorRequest.BaseUrl = EditorPrefs.GetString("CuratorAddress");
-			try
-			{
-				Assert.True(GuiInput.ClickButton(button));
-				GuiInput.RunPass(() => inspector.OnInspectorGUI());
-			}
-			finally { CuratorRequest.BaseUrl = old; }
-		}
+		Assert.True(GuiInput.ClickButton(button));
+		GuiInput.RunPass(() => inspector.OnInspectorGUI());
 	}
 
 	static VirtualGoodBaseInternal Submit(string name, ContentType type)
@@ -68,8 +56,9 @@ public class ItemSubmissionTests
 	[Fact]
 	public void AutomaticSubmissionPackagesTheItemPrefabAndSubmitsIt()
 	{
-		Assert.Equal(21, Submit("Kite", ContentType.Generic).ID);
-		Assert.Contains(LogHistory.Entries, e => e.Message == "Submitted item 21 to Curator, task T5");
+		int id = Submit("Kite", ContentType.Generic).ID; // a new curator item
+		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("Submitted item " + id + " to Curator, task T" + id + "-"));
+		Assert.Contains(SubmissionService.GetItems(), i => i.id == id && i.product_name == "Kite" && i.status == "Pending");
 	}
 
 	[Fact]
@@ -77,7 +66,7 @@ public class ItemSubmissionTests
 	{
 		var puppy = Submit("Puppy", ContentType.Pet);
 		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("[dialog] Unable to upload: This content type is locked."));
-		Assert.Equal(0, puppy.ID); // never resumed nor submitted
+		Assert.Equal(0, puppy.ID); // never created nor submitted
 	}
 
 	[Fact]

@@ -10,12 +10,10 @@ using Xunit;
 public class RegionReserveTests
 {
 	// The region's inspector, with the URL typed and "Reserve" clicked while the curator answers the allocation.
-	static (SceneSaveSettingsBaseInternal, Editor) Reserve(string url, string answer)
+	static (SceneSaveSettingsBaseInternal, Editor) Reserve(string url)
 	{
 		PlayMode.Reset();
-		var creator = ScriptableObject.CreateInstance<CreatorSettings>();
-		creator.CuratorAPIKey = "KEY9";
-		AssetDatabase.CreateAsset(creator, "Assets/Editor Default Resources/Space Upload Settings.asset");
+		CuratorStatusWindowTests.Curator("BO43KEY");
 		var settings = new GameObject("Harbour").AddComponent<SceneSaveSettingsBaseInternal>();
 		settings.gameObject.AddComponent<VirtualGoodBaseInternal>().ID = 9; // the curator item exists
 		var inspector = Editor.CreateEditor(settings);
@@ -23,17 +21,8 @@ public class RegionReserveTests
 		GuiInput.FocusField(GUI.Drawn.TakeWhile(c => c.Text != "http://go.region-portal.example/").Count(c => c.Kind == "TextField"));
 		GuiInput.Type(url);
 		GuiInput.RunPass(() => inspector.OnInspectorGUI());
-		var old = CuratorRequest.BaseUrl;
-		using (CuratorStatusWindowTests.Curator(answer, "/api/regions/allocate"))
-		{
-			CuratorRequest.BaseUrl = EditorPrefs.GetString("CuratorAddress");
-			try
-			{
-				Assert.True(GuiInput.ClickButton("Reserve"));
-				GuiInput.RunPass(() => inspector.OnInspectorGUI());
-			}
-			finally { CuratorRequest.BaseUrl = old; }
-		}
+		Assert.True(GuiInput.ClickButton("Reserve"));
+		GuiInput.RunPass(() => inspector.OnInspectorGUI());
 		GuiInput.RunPass(() => inspector.OnInspectorGUI());
 		return (settings, inspector);
 	}
@@ -41,8 +30,8 @@ public class RegionReserveTests
 	[Fact]
 	public void ReserveAllocatesTheTypedRegionUrlAndOffersPreviewAndLive()
 	{
-		var (settings, inspector) = Reserve("harbour", "{\"id\":314,\"errors\":[]}");
-		Assert.Equal((314, "harbour"), (settings.RegionIDSaved, settings.RegionURLSaved));
+		var (settings, inspector) = Reserve("harbour");
+		Assert.Equal((301, "harbour"), (settings.RegionIDSaved, settings.RegionURLSaved));
 		Assert.Contains(GUI.Drawn, c => c.Text == "Reserved a URL (harbour)");
 		Assert.True(GuiInput.ClickButton("Live"));
 		GuiInput.RunPass(() => inspector.OnInspectorGUI());
@@ -52,7 +41,7 @@ public class RegionReserveTests
 	[Fact]
 	public void ATakenUrlShowsTheServersErrorsAndReservesNothing()
 	{
-		var (settings, _) = Reserve("plaza", "{\"id\":0,\"errors\":[\"URL already taken\"]}");
+		var (settings, _) = Reserve("plaza");
 		Assert.Equal(0, settings.RegionIDSaved);
 		Assert.Contains(GUI.Drawn, c => c.Text == "Not reserved");
 		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("[dialog] An error ocurred: Errors from server:\n - URL already taken"));

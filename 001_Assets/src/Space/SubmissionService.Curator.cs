@@ -31,7 +31,7 @@ public static partial class SubmissionService
 
     private static string ApiUrl
     {
-        get { return EditorPrefs.GetString("CuratorAddress", Constants.CuratorUrl) + "api/1/" + EditorPrefs.GetString("CuratorAPIKey") + "/"; }
+        get { return EditorPrefs.GetString("CuratorAddress", Constants.CuratorUrl) + "api/1/" + (CreatorSettings.Stored == null ? "" : CreatorSettings.Stored.CuratorAPIKey) + "/"; }
     }
 
     // The account's items; none when the curator can't be reached.

@@ -60,7 +60,7 @@ namespace SpaceDev.EditorOnly
     // A blocking Curator API call signed with the creator's API key (editor tools run it on the main thread).
     public static class CuratorRequest
     {
-        public static string BaseUrl = Constants.CuratorUrl;
+        public static string BaseUrl { get { return UnityEditor.EditorPrefs.GetString("CuratorAddress", Constants.CuratorUrl); } }
 
         public static T Post<T>(string call, WWWForm form) where T : class
         {
