@@ -54,12 +54,14 @@ public class SmartLightingWindowTests
 	}
 
 	[Fact]
-	public void PresetsTabSavesTheSceneAsAPresetAppliesItAndBuildsTheThreeLightRig()
+	public void PresetsTabSavesTheSceneAsAPresetAppliesItWithItsPostZoneAndBuildsTheThreeLightRig()
 	{
 		PlayMode.Reset();
 		var oldSun = new GameObject("Old Sun").AddComponent<Light>();
 		oldSun.type = LightType.Directional;
 		oldSun.intensity = 0.7f;
+		var profile = ScriptableObject.CreateInstance<SpacePostProcessingProfile>();
+		new GameObject("Old Post").AddComponent<PostZoneBaseInternal>().Profile = profile;
 		string name = "Part8 Dusk " + Guid.NewGuid().ToString("N").Substring(0, 6);
 		UnityEditor.StandIn.Answers.Panel = "Assets/Lighting/" + name + ".asset";
 		UnityEditor.StandIn.Menu.Run("Space/Lighting/Smart Lighting Presets");
@@ -76,6 +78,9 @@ public class SmartLightingWindowTests
 		Pass();
 		var applied = UnityEngine.Object.FindObjectsOfType<Light>().Single(l => l.type == LightType.Directional);
 		Assert.Equal(("Directional Light", 0.7f), (applied.name, applied.intensity));
+		var post = UnityEngine.Object.FindObjectsOfType<PostZoneBaseInternal>().Single();   // the old global zone gives way to the preset's
+		Assert.Equal(("Post Settings", true), (post.name, post.GlobalDefaultZone));
+		Assert.Same(profile, post.Profile);
 
 		Assert.True(GuiInput.ClickButton("Apply"));
 		Pass();

@@ -87,7 +87,7 @@ public class SmartLightingPresetBaseInternal : ScriptableObject
 		{
 			var postChild = new GameObject("Post Settings");
 			postChild.transform.parent = instantiate.transform;
-			var postType = FindType("PostZone");
+			var postType = FindType("PostZoneBaseInternal");
 			if(postType == null)
 			{
 				Debug.LogError("Unable to find Post Zone type?");
