@@ -1067,7 +1067,7 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
         // Don't let textures go below, or above this level
         originalResolution = Mathf.Clamp(originalResolution, 64, 8192);
 
-        var rez = Mathf.Clamp(Mathf.ClosestPowerOfTwo(originalResolution << 
+        var rez = Mathf.Clamp(Mathf.ClosestPowerOfTwo(originalResolution >> 
                                                       platformSettings.TextureReductionLevels + 
                                                       (normalTexture ? platformSettings.NormalReductionLevels : 0)), 32, clampTo);
 
