@@ -32,4 +32,28 @@ public class StatueTests
 		Assert.True(near.Avatar.Skeleton.activeSelf);
 		Assert.False(far.Avatar.Skeleton.activeSelf);
 	}
+
+	[Fact]
+	public void AStatueLookingAtThePlayerTurnsItsHeadToThePlayer()
+	{
+		Host.Login();
+		var skeleton = new GameObject("Male", typeof(Animator));
+		new GameObject("Head").transform.SetParent(skeleton.transform);
+		skeleton.transform.Find("Head").localPosition = new Vector3(0, 1.7f, 0);
+		new GameObject("Body", typeof(SkinnedMeshRenderer)).transform.SetParent(skeleton.transform);
+		skeleton.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh = new Mesh();
+		Resources.Register("Prefabs/Avatars/Male", skeleton);
+		Resources.Register("Materials/AvatarLoadingColor", new Material(Shader.Find("Unlit")));
+		Host.Player().Item1.transform.position = new Vector3(4, 0, 3);
+		var statue = new GameObject("Statue").AddComponent<StatueBaseInternal>();
+		statue.DoNotCull = true;
+		statue.Animation = new AnimationClip();
+		bool loaded = false;
+		statue.OnLoad += () => loaded = true;
+		Assert.True(PlayMode.RunUntil(() => loaded, 600));
+		statue.LookAtPlayer = true;
+		PlayMode.Run(2);
+		var head = statue.Avatar.Skeleton.transform.Find("Head");
+		Assert.Equal(0f, Vector3.Distance((new Vector3(4, 2, 3) - head.position).normalized, head.forward), 3);   // at the player's head
+	}
 }

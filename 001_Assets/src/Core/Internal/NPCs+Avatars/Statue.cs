@@ -188,7 +188,9 @@ public class StatueBaseInternal : MonoBehaviour
                 return;
             }
 
+            _headBone = animClipPlayer.Animator.GetBoneTransform(HumanBodyBones.Head);
             _lastAnimRot = _headBone.localRotation;
+            _headBone.LookAt(WorldManager.GetLocalEntityPlayer().HeadPosition);
         }
     }
 
