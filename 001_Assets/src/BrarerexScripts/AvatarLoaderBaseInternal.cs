@@ -1683,6 +1683,7 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 	{
 		if (!mergeMeshes)
 		{
+			Optimised = true;
 			yield break;
 		}
 		OcclusionProcessingStep = 1;

@@ -143,7 +143,8 @@ public class ClothesScreenshotAssistantBehaviourBaseInternal : MonoBehaviour {
             al.Optimised = false;
             al.ManuallyAddItem(pci, (result) => {
                 usedGameObject = result.GameObject;
-            });
+                mainForegroundMaterial = result.MainMaterial;
+            }, "", null, false, true);
             sbi.SkipMaterialChangeID = item.ItemID;
 
             float start = Time.time;
