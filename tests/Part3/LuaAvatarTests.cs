@@ -69,7 +69,7 @@ function fountain() av.Teleport('Fountain') end", new SGameObjectReference { Nam
 local av = Space.Host.GetReference('pal').Avatar
 Space.Host.ExecutingObject.Name = av.FindBone('righthand').Name
 av.SetIKGoal('RightHand', true, 1, Vector.New(1, 2, 3), false, 0, Quaternion.Euler(0, 0, 0))
-av.PlayCustomAnimation(Space.Resources[0])", new SGameObjectReference { Name = "pal", Reference = pal.gameObject });
+av.PlayCustomAnimation(Space.Resources[1])", new SGameObjectReference { Name = "pal", Reference = pal.gameObject });
 		runtime.Resources = new[] { new SResource { Name = "wave", Object = wave } };
 		PlayMode.Run(3);
 		Assert.Equal("RightHand", runtime.gameObject.name);

@@ -257,4 +257,19 @@ function clear() click.ClearActions() end");
 		PlayMode.RunUntil(() => done != null, 20);
 		Assert.True(done);
 	}
+
+	// The index mode: Lua Standard (the default) indexes the API's arrays from 1, C Standard from 0.
+	[Fact]
+	public void IndexModeSetsWhereTheApisArraysStart()
+	{
+		var runtime = Run("Space.Host.ExecutingObject.Name = Space.Resources[1].Name", 0);
+		runtime.Resources = new[] { new SResource { Name = "first" }, new SResource { Name = "second" } };
+		PlayMode.Run(3);
+		Assert.Equal("first", runtime.gameObject.name);
+		runtime = Run("Space.Host.ExecutingObject.Name = Space.Resources[0].Name", 0, false);
+		runtime.Resources = new[] { new SResource { Name = "first" }, new SResource { Name = "second" } };
+		runtime.Index = IndexingMode.CStandard;
+		PlayMode.Run(3);
+		Assert.Equal("first", runtime.gameObject.name);
+	}
 }

@@ -218,13 +218,13 @@ public partial class ScriptingRuntimeBaseInternal : BaseScript
         IUserDataDescriptor mathLibrary = UserData.RegisterType<SMath>();
         IUserDataDescriptor inputInput = UserData.RegisterType<SInput>();
         IUserDataDescriptor objectAvatar = UserData.RegisterType<SAvatar>();
-        IUserDataDescriptor avatarArray = UserData.RegisterType<SAvatar[]>();
+        IUserDataDescriptor avatarArray = UserData.RegisterType<SAvatar[]>(new IndexedUserDataDescriptor(typeof(SAvatar[])));
         IUserDataDescriptor objectBase = UserData.RegisterType<SComponent>();
         IUserDataDescriptor objectGameObject = UserData.RegisterType<SGameObject>();
-        IUserDataDescriptor objectGameObjectArray = UserData.RegisterType<SGameObject[]>();
+        IUserDataDescriptor objectGameObjectArray = UserData.RegisterType<SGameObject[]>(new IndexedUserDataDescriptor(typeof(SGameObject[])));
         IUserDataDescriptor playerInventory = UserData.RegisterType<SInventory>();
         IUserDataDescriptor playerInventoryItem = UserData.RegisterType<SInventoryItem>();
-        IUserDataDescriptor playerInventoryItemArray = UserData.RegisterType<SInventoryItem[]>();
+        IUserDataDescriptor playerInventoryItemArray = UserData.RegisterType<SInventoryItem[]>(new IndexedUserDataDescriptor(typeof(SInventoryItem[])));
         IUserDataDescriptor playerQuest = UserData.RegisterType<SQuests>();
         IUserDataDescriptor objectMaterial = UserData.RegisterType<SMaterial>();
         IUserDataDescriptor scriptPersistence = UserData.RegisterType<SPersistence>();
@@ -233,7 +233,7 @@ public partial class ScriptingRuntimeBaseInternal : BaseScript
         IUserDataDescriptor sceneScene = UserData.RegisterType<SScene>();
         IUserDataDescriptor typeVector = UserData.RegisterType<SVector>();
         IUserDataDescriptor typeRay = UserData.RegisterType<SRay>();
-        IUserDataDescriptor networkResourceArray = UserData.RegisterType<SResource[]>();
+        IUserDataDescriptor networkResourceArray = UserData.RegisterType<SResource[]>(new IndexedUserDataDescriptor(typeof(SResource[])));
         IUserDataDescriptor networkResource = UserData.RegisterType<SResource>();
         IUserDataDescriptor networkWebResponse = UserData.RegisterType<SWebResponse>();
         IUserDataDescriptor networkWebService = UserData.RegisterType<SWebService>();
@@ -279,7 +279,7 @@ public partial class ScriptingRuntimeBaseInternal : BaseScript
         IUserDataDescriptor objectTrailRenderer = UserData.RegisterType<STrailRenderer>();
         IUserDataDescriptor typePhysics = UserData.RegisterType<SPhysics>();
         IUserDataDescriptor typePhysicsHit = UserData.RegisterType<SPhysicsHit>();
-        IUserDataDescriptor typePhysicsHitArray = UserData.RegisterType<SPhysicsHit[]>();
+        IUserDataDescriptor typePhysicsHitArray = UserData.RegisterType<SPhysicsHit[]>(new IndexedUserDataDescriptor(typeof(SPhysicsHit[])));
         IUserDataDescriptor scriptPostProcessing = UserData.RegisterType<SPostFX>();
         IUserDataDescriptor scriptAudioAnalyser = UserData.RegisterType<SAudioAnalyser>();
         IUserDataDescriptor objectEmbeddedVideo = UserData.RegisterType<SEmbeddedVideo>();
