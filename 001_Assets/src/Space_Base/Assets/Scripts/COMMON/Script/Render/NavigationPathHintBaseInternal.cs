@@ -52,6 +52,7 @@ namespace App
 				_hints.RemoveAt(0);
 			}
 			IWindowHost host = ChatWindowRegistry.Wint as Object ? ChatWindowRegistry.Wint : ChatWindowRegistry.NoticeWin;
+			if (!(host as Object) && UIManager.Instance != null) host = UIManager.NoticeWin;
 			if (host as Object) host.Notify(title, text, type);
 		}
 
