@@ -53,6 +53,19 @@ public class MapWinTests
 		Assert.Equal("Garden", map.MapRegionName.text);
 	}
 
+	// A search does not replace a tab's list: back on the Public tab, all public regions are listed again.
+	[Fact]
+	public void ThePublicTabAfterASearchListsAllPublicRegionsAgain()
+	{
+		MapWinBaseInternal map = Open();
+		map.SearchInput.text = "gar";
+		map.SearchBtn_Onclick();
+		Assert.True(PlayMode.RunUntil(() => map.GetComponentsInChildren<RoomItemBaseInternal>().Length == 1, 300));
+		map.FriendRoomBtn_OnClick();
+		map.PublicRoomBtn_OnClick();
+		Assert.Equal(new[] { "Welcome Plaza", "Garden", "Guest Loft" }, System.Array.ConvertAll(map.GetComponentsInChildren<RoomItemBaseInternal>(), r => r.NameTxt.text));
+	}
+
 	[Fact]
 	public void ARowsEnterButtonClosesTheMapAndTakesThePlayerToItsRegion()
 	{

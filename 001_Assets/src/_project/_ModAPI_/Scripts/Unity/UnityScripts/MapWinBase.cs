@@ -193,7 +193,8 @@ public class MapWinBaseInternal : MonoBehaviour
     /// </summary>
     public void SearchBtn_Onclick()
     {
-        LoadRooms(CurrentCategory);
+        _roomLists.Remove(RoomCategory.PrivateRoom);
+        Show(RoomCategory.PrivateRoom);
     }
 
     /// <summary>
