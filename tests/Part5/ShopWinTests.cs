@@ -77,4 +77,17 @@ public class ShopWinTests
 		Assert.False(shop.gameObject.activeSelf);
 		Assert.True(UIManager.MainUI.gameObject.activeSelf);
 	}
+
+	// A single-item vendor's "show in shop": the shop lists that item only.
+	[Fact]
+	public void VendorsShowInShopListsThatItemOnly()
+	{
+		var shop = Open();
+		var vendor = new GameObject("Lamp Vendor").AddComponent<ModularVendorBaseInternal>();
+		vendor.SingleItem = new VendorSingleItemData { ProductID = 4711, InworldPreview = new VendorInworldPreview(), UIFields = new VendorItemDescription(),
+			Silver = new VendorPriceSettings { TextField = UIBlank.Build<UnityEngine.UI.Text>() }, Gold = new VendorPriceSettings { TextField = UIBlank.Build<UnityEngine.UI.Text>() } };
+		PlayMode.RunUntil(() => vendor.SingleItem.Gold.TextField.text == "-", 600);
+		vendor.GetComponent<ClickableBaseInternal>().InvokeClick();
+		Assert.Equal(new[] { "Vendor Lamp" }, Rows(shop).Where(r => r.gameObject.activeSelf).Select(r => r.ItemInfo.Name));
+	}
 }

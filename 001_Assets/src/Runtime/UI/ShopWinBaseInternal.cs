@@ -82,7 +82,7 @@ public class ShopWinBaseInternal : MonoBehaviour
 		string text = "";
 		if (creatorID != 0)
 		{
-			text = text + " creator:" + creatorID;
+			text = text + " \"creator:" + creatorID + "\"";
 		}
 		if (!string.IsNullOrEmpty(brand))
 		{
@@ -94,14 +94,14 @@ public class ShopWinBaseInternal : MonoBehaviour
 		}
 		if (itemIDs != null && itemIDs.Length != 0)
 		{
-			text = text + "ids:" + string.Join(",", itemIDs.Select((int id) => id.ToString()).ToArray());
+			text = text + " \"ids:" + string.Join(",", itemIDs.Select((int id) => id.ToString()).ToArray()) + "\"";
 		}
 		SearchInput.text = text.Trim();
 	}
 
 	public void SetFilterCreator(int creatorID)
 	{
-		SearchInput.text = "creator:" + creatorID;
+		SearchInput.text = "\"creator:" + creatorID + "\"";
 	}
 
 	public void SetFilterBrand(string brand)
