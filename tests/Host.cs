@@ -16,13 +16,19 @@ static class Host
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".txt"));
 	}
 
-	// Logs in as the stand-in server's tester through the program's own login call, with a fresh play mode.
-	public static void Login()
+	// A fresh play mode with the client pointed at the stand-in server.
+	public static void Connect()
 	{
 		PlayMode.Reset();
 		PlayMode.Pace = true;
 		App.AppBootstrap.BaseUrl = Server + "/worldapi";
 		App.AppBootstrap.AssetUrl = Server + "/assets";
+	}
+
+	// Logs in as the stand-in server's tester through the program's own login call, with a fresh play mode.
+	public static void Login()
+	{
+		Connect();
 		bool done = false;
 		Session.LoginLastVisited(() => done = true, e => done = true, "tester", "secret", "lastvisited");
 		PlayMode.RunUntil(() => done, 300);

@@ -10,13 +10,7 @@ public class AvatarInspectWinTests
 	public void InspectingAnotherAvatarShowsTheWindowAndHideClosesIt()
 	{
 		UIHost.LogIn();
-		var go = new GameObject("Other Avatar");
-		go.AddComponent<AvatarLoaderBaseInternal>().Details = new PlayerAvatar { Appearance = new PlayerAppearanceData() };
-		var other = go.AddComponent<AvatarComponentBaseInternal>();
-		other.AvatarID = Session.AvatarID + 1;
-		go.AddComponent<CharacterController>();
-		other.Controller = go.AddComponent<AvatarControllerBaseInternal>();
-		PlayMode.Frame();
+		var other = UIHost.OtherAvatar();
 		var win = UIManager.AvatarWin;
 		win.Show(other);
 		PlayMode.Run(3);

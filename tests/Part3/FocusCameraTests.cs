@@ -49,13 +49,7 @@ public class FocusCameraTests
 		FocusPoint().InvokeClick();
 		PlayMode.Run(2);
 		Assert.Equal(CameraType.FixedCam, CameraManager.CurrentCameraType);
-		var go = new GameObject("Other Avatar");
-		go.AddComponent<AvatarLoaderBaseInternal>().Details = new PlayerAvatar { Appearance = new PlayerAppearanceData() };
-		var other = go.AddComponent<AvatarComponentBaseInternal>();
-		other.AvatarID = Session.AvatarID + 1;
-		go.AddComponent<CharacterController>();
-		other.Controller = go.AddComponent<AvatarControllerBaseInternal>();
-		PlayMode.Frame();
+		var other = UIHost.OtherAvatar();
 		UIManager.AvatarWin.Show(other);
 		PlayMode.Run(2);
 		Assert.NotEqual(CameraType.FixedCam, CameraManager.CurrentCameraType);

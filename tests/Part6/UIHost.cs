@@ -10,10 +10,7 @@ static class UIHost
 {
 	public static void LogIn(string user = "tester")
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		Host.Connect();
 		Session.Inventory.Clear();   // a fresh start, as the program has after its login
 		foreach (string busy in new[] { "requestPending", "loadingInProgress" })   // no region load left running by an earlier host
 			typeof(WorldManager).GetField(busy, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Public)?.SetValue(null, false);
@@ -34,6 +31,19 @@ static class UIHost
 		foreach (var t in new[] { typeof(ToolTipBaseInternal), typeof(LoadingWinBaseInternal), typeof(ConfirmWinBaseInternal) })
 			UnityEngine.Object.Instantiate(Make(t)).SetActive(true);
 		PlayMode.Run(2);
+	}
+
+	// Another player's avatar in the region, with its loader, character controller and movement.
+	public static AvatarComponentBaseInternal OtherAvatar()
+	{
+		var go = new GameObject("Other Avatar");
+		go.AddComponent<AvatarLoaderBaseInternal>().Details = new PlayerAvatar { Appearance = new PlayerAppearanceData() };
+		var other = go.AddComponent<AvatarComponentBaseInternal>();
+		other.AvatarID = Session.AvatarID + 1;
+		go.AddComponent<CharacterController>();
+		other.Controller = go.AddComponent<AvatarControllerBaseInternal>();
+		PlayMode.Frame();
+		return other;
 	}
 
 	// A prefab in its plainest form: the component, a blank child for each field, and the project's own components in

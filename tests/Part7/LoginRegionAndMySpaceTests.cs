@@ -12,10 +12,7 @@ public class LoginRegionAndMySpaceTests
 	[Fact]
 	public void LoginPageShowsTheDefaultRegionsName()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		Host.Connect();
 		Session.ProductionServer = true;
 		var go = new GameObject("RegionInfo");
 		go.SetActive(false);
@@ -32,10 +29,7 @@ public class LoginRegionAndMySpaceTests
 	[Fact]
 	public void MySpaceIsMadeOnceThenLoaded()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		Host.Connect();
 		UIBlank.Build<LoadingWinBaseInternal>();
 		bool done = false;
 		Session.LoginLastVisited(() => done = true, e => done = true, "roomless7", "secret", "lastvisited");

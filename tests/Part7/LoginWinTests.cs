@@ -10,10 +10,7 @@ public class LoginWinTests
 {
 	static LoginUIBaseInternal Open()
 	{
-		PlayMode.Reset();
-		PlayMode.Pace = true;
-		AppBootstrap.BaseUrl = Host.Server + "/worldapi";
-		AppBootstrap.AssetUrl = Host.Server + "/assets";
+		Host.Connect();
 		Session.UserName = null;
 		WorldManager.ClearScene();
 		// A fresh program: no region load left pending by an earlier run.
