@@ -113,6 +113,15 @@ namespace App
 		{
 			lock (objectCache)
 			{
+				// Only the bundles of downloaded assets (clothes, textures); the scene's level and dependency bundles stay loaded.
+				foreach (string url in bundleCache.Keys)
+				{
+					AssetBundle bundle;
+					if (objectCache.ContainsKey(url) && bundleCache.TryGetValue(url, out bundle) && bundle != null)
+					{
+						bundle.Unload(false);
+					}
+				}
 				objectCache.Clear();
 				bundleCache.Clear();
 			}
