@@ -7,7 +7,9 @@ using Ionic.Zip;
 using UnityEngine.Networking;
 using Random = UnityEngine.Random;
 using UISystem = ValviVik.Teldevik.Utility.UISystem;
+#if UNITY_EDITOR
 using UnityEditor.Search;
+#endif
 using UnityEngine.Video;
  [AddComponentMenu("")] public class SollavexElevatorControlBaseInternal : MonoBehaviour
 {
