@@ -18,6 +18,7 @@ internal class AvatarNaturalMovement : MonoBehaviour
         if (bitest != null)
         {
             CurrentInterest = bitest;
+            Animator.SetLookAtWeight(1f);
             Animator.SetLookAtPosition(bitest.Position);
         }
     }
