@@ -85,10 +85,15 @@ public class WeakDictionary<TKey, TValue> : IDictionary<TKey, TValue>
 
     public bool TryGetValue(TKey key, out TValue value)
     {
-        if (dictionary.ContainsKey(key))
+        WeakReference valueRef;
+        if (dictionary.TryGetValue(key, out valueRef))
         {
-            value = (TValue)dictionary[key].Target;
-            return true;
+            object target = valueRef.Target;
+            if (target != null)
+            {
+                value = (TValue)target;
+                return true;
+            }
         }
         value = default(TValue);
         return false;
