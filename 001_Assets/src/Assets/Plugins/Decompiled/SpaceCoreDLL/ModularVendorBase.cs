@@ -119,11 +119,14 @@ public class ModularVendorBaseInternal : MonoBehaviour
 				UIManager.InworldShopWin.Show(SingleItem.ProductID, SingleItem.InworldPreview.PreviewGameObject.gameObject);
 				return;
 			}
-			UIManager.ShopWin.SetFilter(0, string.Empty, string.Empty, new int[1] { _item.ItemID });
+			UIManager.ShopWin.SetFilter(0, string.Empty, string.Empty, new int[1] { (_item != null) ? _item.ItemID : SingleItem.ProductID });
 			UIManager.AvatarWin.Hide();
 			UIManager.ShopWin.Show(Constants.Type.Clothes);
-			UIManager.ShopWin.ShopItemDetailWin.Show(_item);
-			UIManager.ShopWin.SelectCategory(_item.CategoryTwo);
+			if (_item != null)
+			{
+				UIManager.ShopWin.ShopItemDetailWin.Show(_item);
+				UIManager.ShopWin.SelectCategory(_item.CategoryTwo);
+			}
 		}
 		if (VendorMode == VendorMode.Catalogue)
 		{
