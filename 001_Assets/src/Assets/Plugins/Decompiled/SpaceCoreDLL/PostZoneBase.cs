@@ -215,6 +215,12 @@ public class PostZoneBaseInternal : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
+		var localPlayer = WorldManager.GetLocalPlayer();
+		// The local player's character controller sits on PlayerChar, the avatar's parent.
+		if (localPlayer == null || !((Component)other).transform.IsChildOf((localPlayer.transform.parent != null) ? localPlayer.transform.parent : localPlayer.transform))
+		{
+			return;
+		}
 		CurrentPostZone = this;
 		LeanTween.cancel(((Component)this).gameObject);
 		LeanTween.value(((Component)this).gameObject, (float value) =>
