@@ -168,7 +168,7 @@ public class CharacterCameraBaseInternal : MonoBehaviour
 
             if (FlyCameraMode == FlyCameraModeType.SpaceNavigator)
             {
-                if (Input.GetKeyUp(KeyCode.F3))
+                if (Input.GetKeyDown(KeyCode.F3))
                 {
                     SpaceNavigatorHorizon = !SpaceNavigatorHorizon;
                     HintManager.ShowNotice("Space Navigator", "Snap to Horizon is " + (SpaceNavigatorHorizon ? "enabled" : "disabled"), Constants.NoticeType.Info);
