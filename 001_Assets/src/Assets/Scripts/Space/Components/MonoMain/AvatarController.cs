@@ -517,7 +517,7 @@ public class AvatarControllerBaseInternal : MonoBehaviour
                     yield return new WaitForSeconds(0.3f);
                     Active = State.Idle;
                 }
-                else if (Active == State.Fly && (Input.GetButton("Fly") || !CanFly))
+                else if (Active == State.Fly && (Input.GetButtonDown("Fly") || !CanFly))
                 {
                     changedState = true;
                     MoveMode &= (byte)~FLY_FLAG;
