@@ -19,7 +19,12 @@ public class ClothesCustomisationData
 
     public ClothesCustomisationData Copy()
     {
-        return (ClothesCustomisationData)this.MemberwiseClone();
+        ClothesCustomisationData copy = (ClothesCustomisationData)this.MemberwiseClone();
+        if (this.Colors != null)
+        {
+            copy.Colors = (Color[])this.Colors.Clone();
+        }
+        return copy;
     }
 
     public void CopyFromPattern(GameItemPattern pattern)
