@@ -1,9 +1,12 @@
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace App
 {
     internal static partial class ShaderHelpers
     {
+        // Maps each recoloured texture to the texture it was made from (weakly: an entry goes with its recoloured texture).
+        private static readonly ConditionalWeakTable<Texture, Texture2D> recolourSources = new ConditionalWeakTable<Texture, Texture2D>();
         // Gives a clothing material a shader this machine runs (the simple one in lower detail), then its customisation colours.
         internal static void CheckAndReplace(Material material, ClothesCustomisationData data, bool readable, bool lowerDetail)
         {
@@ -27,7 +30,15 @@ namespace App
             for (int i = 0; i < 3; i++)
                 material.SetColor("_" + (ShaderSlot)i + "Colour", data.Colors[i]);
             if (lowerDetail && material.mainTexture is Texture2D)
-                material.mainTexture = ShaderMaterials.ColourReplaceXYZ((Texture2D)material.mainTexture, data.Colors[0], data.Colors[1], data.Colors[2], null, readable);
+            {
+                Texture2D source;
+                if (!recolourSources.TryGetValue(material.mainTexture, out source) || source == null)
+                    source = (Texture2D)material.mainTexture;
+                Texture2D recoloured = ShaderMaterials.ColourReplaceXYZ(source, data.Colors[0], data.Colors[1], data.Colors[2], null, readable);
+                if (recoloured != null)
+                    recolourSources.Add(recoloured, source);
+                material.mainTexture = recoloured;
+            }
         }
     }
 }
