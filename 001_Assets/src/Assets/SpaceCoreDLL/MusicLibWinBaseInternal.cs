@@ -168,7 +168,7 @@ public class MusicLibWinBaseInternal : MonoBehaviour {
 	}
 	
 	private void DisplayMusicLib() {
-		int length = _musicLib.PlayInfoArray == null ? 0 : _musicLib.PlayInfoArray.Length;
+		int length = _musicLib == null || _musicLib.PlayInfoArray == null ? 0 : _musicLib.PlayInfoArray.Length;
 		int index = 0;
 	
 		for (int i = 0; i < length; i++) {
