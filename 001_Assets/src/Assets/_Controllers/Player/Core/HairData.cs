@@ -105,7 +105,7 @@ public class HeadData : ScriptableObject
                 Debug.LogWarning("Warning; head texture " + txr.name + " is different resolution to " + targetTexture.name);
             }
 
-            for (int f = 0; f < pixels.Length; f++)
+            for (int f = 0; f < Mathf.Min(pixels.Length, newTexture.Length); f++)
             {
                 newTexture[f] += pixels[f] * (headStrengths[i] / totalStrength);
             }
@@ -116,7 +116,7 @@ public class HeadData : ScriptableObject
                                  + targetInfo.Vertices.Length + " on target["+i+"] Looking on "+gender +" HeadGender="+targetInfo.Gender);
             }
 
-            for (int f = 0; f < newVertices.Length; f++)
+            for (int f = 0; f < Mathf.Min(newVertices.Length, targetInfo.Vertices.Length); f++)
             {
                 newVertices[f] += targetInfo.Vertices[f] * (headStrengths[i] / totalStrength);
             }
