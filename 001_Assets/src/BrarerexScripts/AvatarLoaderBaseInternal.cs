@@ -91,6 +91,8 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 
 	private static bool _triangleBufferInUse = false;
 
+	private RenderTexture[] _bakeRenderTextures;
+
 	public ClothingLOD LOD
 	{
 		get
@@ -600,6 +602,15 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 		Loaded = false;
 		Details = data;
 		StopAllCoroutines();
+		if (_bakeRenderTextures != null)
+		{
+			foreach (RenderTexture bakeTexture in _bakeRenderTextures)
+			{
+				RenderTexture.ReleaseTemporary(bakeTexture);
+			}
+			_bakeRenderTextures = null;
+		}
+		_processQueue.RemoveAll((OcclusionJob j) => j.owner == this);
 		if (!isSelf)
 		{
 			if (_numAvatars > 100 && _lod == ClothingLOD.High)
@@ -765,10 +776,12 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 						LoadComplete();
 					}, "", delegate(string e)
 					{
+						ErrorState = true;
 						Debug.LogWarning("Couldn't load a costume clothing item due to: " + e);
 					}, false, true, obj);
 				}, 0, delegate(string e)
 				{
+					ErrorState = true;
 					Debug.LogWarning("Couldn't load a costume clothing item due to: " + e);
 				});
 				break;
@@ -1588,6 +1601,7 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 		RenderTexture rt = RenderTexture.GetTemporary(w, h, num4, RenderTextureFormat.ARGB32);
 		RenderTexture rt2 = RenderTexture.GetTemporary(w, h, num4, RenderTextureFormat.ARGB32);
 		RenderTexture rt3 = RenderTexture.GetTemporary(w, h, num4, RenderTextureFormat.ARGB32);
+		_bakeRenderTextures = new RenderTexture[3] { rt, rt2, rt3 };
 		Dictionary<TextureBlendMode, Shader> dictionary = new Dictionary<TextureBlendMode, Shader>();
 		dictionary[TextureBlendMode.Masked] = Shader.Find(PaintDecalLayer.ShaderLookup[TextureBlendMode.Masked]);
 		Material[] oldSkin = MeshRenderer.materials;
@@ -1657,6 +1671,7 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 		RenderTexture.ReleaseTemporary(rt);
 		RenderTexture.ReleaseTemporary(rt2);
 		RenderTexture.ReleaseTemporary(rt3);
+		_bakeRenderTextures = null;
 		if (!HasClothing())
 		{
 			SetupSkinTone();
@@ -1676,6 +1691,18 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 		if (_currentProcessingOcclusion == this)
 		{
 			_currentProcessingOcclusion = null;
+		}
+	}
+
+	private void OnDestroy()
+	{
+		if (_bakeRenderTextures != null)
+		{
+			foreach (RenderTexture bakeTexture in _bakeRenderTextures)
+			{
+				RenderTexture.ReleaseTemporary(bakeTexture);
+			}
+			_bakeRenderTextures = null;
 		}
 	}
 
@@ -2003,6 +2030,7 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 		{
 			if (state.isCancelled)
 			{
+				_processQueue.Remove(job);
 				yield break;
 			}
 			yield return null;
