@@ -24,6 +24,11 @@ using ValviVik.Teldevik.Commerce;
             return;
         }
         
+        if (ContainerGameObject != null)
+        {
+            ContainerGameObject.gameObject.SetActive(true);
+        }
+
         if (price < 0)
         {
             // item not availible
