@@ -1,5 +1,7 @@
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 public class BundleSuffix
 {
@@ -41,6 +43,7 @@ public class BundleSuffix
         }
     }
 
+#if UNITY_EDITOR
     public static BuildTarget[] BundleTargets { get { return new BuildTarget[] { EditorUserBuildSettings.activeBuildTarget }; } }
 
     public static string GetSSABSuffix(BuildTarget target)
@@ -72,4 +75,5 @@ public class BundleSuffix
                 return GetBundleSuffix(RuntimePlatform.WindowsPlayer);
         }
     }
+#endif
 }
