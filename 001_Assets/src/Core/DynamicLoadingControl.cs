@@ -1,7 +1,9 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 /// <summary>
 /// Enumerate scene object used for streaming/instancing model data.
@@ -67,6 +69,7 @@ public class DynamicLoadingControlBaseInternal : MonoBehaviour
     /// </summary>
     public void OnDrawGizmos()
     {
+#if UNITY_EDITOR
         if (LabelLargeStyle == null)
         {
             LabelLargeStyle = new GUIStyle()
@@ -83,6 +86,7 @@ public class DynamicLoadingControlBaseInternal : MonoBehaviour
         {
             Handles.Label(this.transform.position, this.name + "\n*** NOT ROOT OBJECT ***\nFor manual loading control, please\nmake this a root object in the scene.\nIt will have no effect otherwise.", LabelLargeStyle);
         }
+#endif
     }
 
     /// <summary>
@@ -90,6 +94,7 @@ public class DynamicLoadingControlBaseInternal : MonoBehaviour
     /// </summary>
     public void OnDrawGizmosSelected()
     {
+#if UNITY_EDITOR
         if (LabelLargeStyle == null)
         {
             LabelLargeStyle = new GUIStyle()
@@ -127,5 +132,6 @@ public class DynamicLoadingControlBaseInternal : MonoBehaviour
         {
             Handles.Label(this.transform.position, "Priority Offset\n" + PriorityOffset, LabelLargeStyle);
         }
+#endif
     }
 }
