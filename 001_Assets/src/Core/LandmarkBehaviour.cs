@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 [System.Serializable]
 public class Landmark
@@ -107,6 +109,7 @@ public class LandmarkBehaviourBaseInternal : MonoBehaviour
         }
     }
 
+#if UNITY_EDITOR
     public void OnDrawGizmosSelected()
     {
         if (LabelLargeStyle == null)
@@ -138,4 +141,5 @@ public class LandmarkBehaviourBaseInternal : MonoBehaviour
             Handles.DrawWireDisc(this.transform.position, Vector3.up, SpawnRadius);
         }
     }
+#endif
 }
