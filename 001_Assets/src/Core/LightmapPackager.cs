@@ -4,7 +4,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine;
 using System.Linq;
 
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using System.Collections.Generic;
 
 [Serializable]
@@ -54,7 +56,9 @@ public class LightmapPackagerBaseInternal : MonoBehaviour
     /// <summary>
     /// Debug helper. Destroys all lightmap packager components in the scene.
     /// </summary>
+#if UNITY_EDITOR
     [MenuItem("Space/Tools/Export/Clear Lightmaps")]
+#endif
     public static void DestroySettings()
     {
         var comps = GameObject.FindObjectsOfType<LightmapPackagerBaseInternal>();
@@ -75,7 +79,9 @@ public class LightmapPackagerBaseInternal : MonoBehaviour
     /// <summary>
     /// Debug helper. Adds lightmap data to objects for export.
     /// </summary>
+#if UNITY_EDITOR
     [MenuItem("Space/Tools/Export/Setup Lightmaps for Export")]
+#endif
     public static void ResetSettings()
     {
         DestroySettings();
@@ -90,7 +96,9 @@ public class LightmapPackagerBaseInternal : MonoBehaviour
             {
                 var isStatic = false;
 
+#if UNITY_EDITOR
                 isStatic = GameObjectUtility.AreStaticEditorFlagsSet(child.gameObject, StaticEditorFlags.LightmapStatic);
+#endif
 
 
                 if (isStatic)
