@@ -93,7 +93,7 @@ public class CreatorSettings : ScriptableObject
             bool hasTags = true;
             try
             {
-                if (LayerMask.NameToLayer("VeryImportantInScene") == 0)
+                if (LayerMask.NameToLayer("VeryImportantInScene") == -1)
                     hasTags = false;
             }
             catch (Exception)
