@@ -55,6 +55,8 @@ using Image = UnityEngine.UI.Image;
         /// </summary>
         public RectTransform FriendsWinRect;
 
+        private int usedItemCount = 0;
+
         /// <summary>
         /// Initializes the FriendsWin
         /// </summary>
@@ -194,6 +196,7 @@ using Image = UnityEngine.UI.Image;
                 NearbyTitle.gameObject.SetActive(false);
             }
 
+            usedItemCount = itemIndex;
             for (; itemIndex < FriendItems.Count; itemIndex++)
                 FriendItems[itemIndex].gameObject.SetActive(false);
         }
@@ -215,7 +218,7 @@ using Image = UnityEngine.UI.Image;
         {
             bool showAll = string.IsNullOrEmpty(SearchInput.text);
             for(int i=0; i<FriendItems.Count; i++)
-                if ((showAll || FriendItems[i].NameTxt.text.ToLower().Contains(SearchInput.text.ToLower())) && FriendItems[i].FriendId > 0)
+                if ((showAll || FriendItems[i].NameTxt.text.ToLower().Contains(SearchInput.text.ToLower())) && FriendItems[i].FriendId > 0 && i < usedItemCount)
                     FriendItems[i].gameObject.SetActive(true);
                 else
                     FriendItems[i].gameObject.SetActive(false);
