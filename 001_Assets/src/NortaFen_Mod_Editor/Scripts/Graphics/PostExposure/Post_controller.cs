@@ -459,8 +459,8 @@ internal class PostFXControllerBaseInternal : MonoBehaviour
     public static void SetPostProfile(SpacePostProcessingProfile oldProfile, SpacePostProcessingProfile newProfile, float time)
     {
         var PPB = _instance.GetComponent<PostProcessingBehaviour>();
-        SpacePostProcessingProfile profile = Instantiate(_instance.DefaultProfile);
-        PPB.profile = profile;
+        SetPostProfile(newProfile);
+        SpacePostProcessingProfile profile = (SpacePostProcessingProfile)PPB.profile;
 
         PostProcessingHolder holder = new PostProcessingHolder();
         holder.PostProcessing = profile;
