@@ -44,6 +44,9 @@ public abstract class PlayerInventoryItem
         }
         set
         {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(value);
+            Storage.Data = doc.DocumentElement;
             AppBootstrap.bmr(PlayerItemID, value, delegate (GenericResponse response)
             {
             });
