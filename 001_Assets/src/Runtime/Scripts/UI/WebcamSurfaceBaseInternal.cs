@@ -285,6 +285,15 @@ public class WebcamSurfaceBaseInternal : BaseScript
         }
     }
 
+    public void OnDisable()
+    {
+        if (_wct != null)
+        {
+            _wct.Stop();
+            _wct = null;
+        }
+    }
+
     private byte[] EncodeToFormat()
     {
         return new byte[0];
