@@ -420,7 +420,8 @@ public class ShopWinBaseInternal : MonoBehaviour
 			if (text.StartsWith("creator:"))
 			{
 				string creatorText = text.Remove(0, "creator:".Length).Replace("\"", "");
-				int creatorId = int.Parse(creatorText);
+				int creatorId;
+				int.TryParse(creatorText, out creatorId);
 				if (inv.DeveloperID != 0 && creatorId != 0 && inv.DeveloperID != creatorId)
 				{
 					return false;
@@ -438,7 +439,11 @@ public class ShopWinBaseInternal : MonoBehaviour
 			{
 				string id = text.Remove(0, "ids:".Length);
 				string[] ids = id.Split(new string[1] { "," }, StringSplitOptions.RemoveEmptyEntries);
-				if (ids.All((string e) => inv.ItemID != int.Parse(e)))
+				if (ids.All(delegate(string e)
+				{
+					int parsedId;
+					return !int.TryParse(e, out parsedId) || inv.ItemID != parsedId;
+				}))
 				{
 					return false;
 				}
