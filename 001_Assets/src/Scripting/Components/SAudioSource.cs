@@ -342,7 +342,7 @@ namespace TeldeVik.Scripting.Components
             get
             {
                 SResource resource = new SResource();
-                resource.Name = audioSource.clip.name;
+                resource.Name = audioSource.clip != null ? audioSource.clip.name : null;
                 resource.Object = audioSource.clip;
                 return resource;
             }
