@@ -58,6 +58,7 @@ public class CreaturePedestrian : MonoBehaviour, ICreatureLocomotion
 				{
 					Agent.updateRotation = true;
 					var WalkSucessful = Agent.SetDestination(Position);
+					_lastTarget = Position;
 				}
 				else
 				{
