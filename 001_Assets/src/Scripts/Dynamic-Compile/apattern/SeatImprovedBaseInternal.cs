@@ -104,6 +104,7 @@ public class SeatImprovedBaseInternal : SynchronisedObjectBaseInternal
         if (Animation == null) { if (AnimationMale != null) { Animation = AnimationMale; } }
 
         if (Animation == null) { OnDrawGizmos(); return; }
+#if UNITY_EDITOR
         if (this.gameObject != UnityEditor.Selection.activeGameObject) { return; }
 
         if (_tmpGizmoSelected == this)
@@ -147,6 +148,7 @@ public class SeatImprovedBaseInternal : SynchronisedObjectBaseInternal
         _tmpGizmoMesh = newTmpMesh;
         DestroyImmediate(tmpObject);
         LastAnimation = Animation;
+#endif
     }
 
     public void OnDrawGizmos ()
