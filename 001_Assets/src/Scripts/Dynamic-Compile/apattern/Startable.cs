@@ -48,7 +48,10 @@ public abstract class Startable : BaseScript
                     "Switch Activity",
 					delegate () 
 					{
-						ActiveActivity.Abort();
+						if (ActiveActivity != null)
+						{
+							ActiveActivity.Abort();
+						}
 			            _endCallBack = endCallBack;
 			            if (IsExclusive)
 			            {
