@@ -26,7 +26,15 @@ public class StreamVideoBaseInternal : MonoBehaviour
 		WWW www = new WWW(URL);
 		MovieTexture mt = www.GetMovieTexture();
 		
-		while (!mt.isReadyToPlay) { yield return null; }
+		while (!mt.isReadyToPlay)
+		{
+			if (!string.IsNullOrEmpty(www.error))
+			{
+				Target.mainTexture = UnableToLoadImage;
+				yield break;
+			}
+			yield return null;
+		}
 		
 		Target.mainTexture = mt;
 		mt.loop = Loop;
