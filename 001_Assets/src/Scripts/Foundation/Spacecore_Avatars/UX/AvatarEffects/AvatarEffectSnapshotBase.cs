@@ -16,7 +16,7 @@ public class AvatarEffectSnapshotBaseInternal : AvatarEffectBase
 
     public override bool FrameUpdate(float time)
     {
-        if (time > TriggerTime)
+        if (time >= TriggerTime)
         {
             if (!Triggered)
             {
