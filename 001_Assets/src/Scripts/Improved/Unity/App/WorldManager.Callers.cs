@@ -72,6 +72,10 @@ namespace App
             arrive = () =>
             {
                 RemoveObjectLoadedHandler(arrive);
+                if (GetSceneId() != backgroundId)
+                {
+                    return;
+                }
                 AvatarComponentBaseInternal avatar = GetPlayer();
                 if (avatar != null)
                 {
