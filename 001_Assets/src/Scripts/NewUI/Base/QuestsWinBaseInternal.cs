@@ -230,7 +230,7 @@ public class QuestsWinBaseInternal : MonoBehaviour
             string keyword = SearchInput.text.Trim().ToLower();
             if (quest.Type == _selectedCategory
                 && (_selectedSubCategory == -1 || _selectedSubCategory == quest.BackgroundID)
-                && (string.IsNullOrEmpty(keyword) || quest.Name.ToLower().Contains(keyword) || quest.BackgroundName.ToLower().Contains(keyword) || quest.Description.ToLower().Contains(keyword))
+                && (string.IsNullOrEmpty(keyword) || quest.Name.ToLower().Contains(keyword) || (quest.BackgroundName != null && quest.BackgroundName.ToLower().Contains(keyword)) || quest.Description.ToLower().Contains(keyword))
             )
             {
                 if (index < _questItems.Count)
