@@ -84,7 +84,7 @@ public class RemoteLoadingPrefabBaseInternal : MonoBehaviour
         }
         catch (System.Reflection.ReflectionTypeLoadException ex)
         {
-            Debug.Log("Unable to load " + ResourcePath + " due to " + string.Join(", ", ex.Types.Select(a => a.Name).ToArray()) + " not loading, specifically: " + string.Join("\n", ex.LoaderExceptions.Select(a => a.ToString()).ToArray()));
+            Debug.Log("Unable to load " + ResourcePath + " due to " + string.Join(", ", ex.Types.Where(a => a != null).Select(a => a.Name).ToArray()) + " not loading, specifically: " + string.Join("\n", ex.LoaderExceptions.Select(a => a?.ToString()).ToArray()));
         }
 
         OnSwapCompleted?.Invoke();
