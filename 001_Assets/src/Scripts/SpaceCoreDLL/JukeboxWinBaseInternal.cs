@@ -75,6 +75,7 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 		this.gameObject.SetActive(false);
 		
 		_myPlaylist = null;
+		_lastRegionStarted = -1;
 	}
 	
 	public bool IsInMyPlaylist(int playId) {
@@ -131,7 +132,7 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 				_playingHistoryId = playingHistoryId;
 				PlayMusic();
 				
-				if (old_playingIndex != _playingIndex) {
+				if (old_playingIndex != _playingIndex && old_playingIndex < _playerLists.Count) {
 					_playerLists[old_playingIndex].PlayInfoArray = RemoveTopFromPlaylist(_playerLists[old_playingIndex]);
 				}
 			}
@@ -155,7 +156,7 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 					_playerLists[i].PlayInfoArray = tmp;
 				} else {
 					// check if it was removed while it's playing
-					bool needReplay =  i == _playingIndex && _playerLists[i].PlayInfoArray[0].Id != playlist.PlayInfoArray[0].Id;
+					bool needReplay =  i == _playingIndex && playlist.PlayInfoArray.Length > 0 && (_playerLists[i].PlayInfoArray.Length == 0 || _playerLists[i].PlayInfoArray[0].Id != playlist.PlayInfoArray[0].Id);
 										
 					_playerLists[i].PlayInfoArray = playlist.PlayInfoArray;
 					
@@ -270,7 +271,8 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 						_playingIndex = 0;
 					}
 					
-					JukeboxMusicPlayerBaseInternal.Instance.Play(_playerLists[_playingIndex].PlayInfoArray[0].Path, offset);
+					if (_playerLists[_playingIndex].PlayInfoArray.Length > 0)
+						JukeboxMusicPlayerBaseInternal.Instance.Play(_playerLists[_playingIndex].PlayInfoArray[0].Path, offset);
 				}
 			}
 		}
@@ -283,9 +285,9 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 				_playingIndex = 0;
 			}
 			
-			PlayingSongNameTxt.text = _playerLists[_playingIndex].PlayInfoArray[0].Name;
+			PlayingSongNameTxt.text = _playerLists[_playingIndex].PlayInfoArray.Length > 0 ? _playerLists[_playingIndex].PlayInfoArray[0].Name : Translation.Get("JukeboxNoTrack");
 			PlayingBrandNameTxt.color = Color.white;
-			PlayingBrandNameTxt.text = _playerLists[_playingIndex].PlayInfoArray[0].Brand;
+			PlayingBrandNameTxt.text = _playerLists[_playingIndex].PlayInfoArray.Length > 0 ? _playerLists[_playingIndex].PlayInfoArray[0].Brand : "";
 			PlayingUserNameTxt.text = _playerLists[_playingIndex].PlayerName;
 			
 			PlayingBrandBtn.interactable = false;
@@ -295,8 +297,8 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 				if (waitingIndex >= _playerLists.Count)
 					waitingIndex = 0;
 				
-				WaitingSongNameTxt.text = _playerLists[waitingIndex].PlayInfoArray[0].Name;
-				WaitingBrandNameTxt.text = _playerLists[waitingIndex].PlayInfoArray[0].Brand;
+				WaitingSongNameTxt.text = _playerLists[waitingIndex].PlayInfoArray.Length > 0 ? _playerLists[waitingIndex].PlayInfoArray[0].Name : Translation.Get("JukeboxNoTrack");
+				WaitingBrandNameTxt.text = _playerLists[waitingIndex].PlayInfoArray.Length > 0 ? _playerLists[waitingIndex].PlayInfoArray[0].Brand : "";
 				WaitingUserNameTxt.text = _playerLists[waitingIndex].PlayerName;
 			} else if (_playerLists[_playingIndex].PlayInfoArray.Length > 1) {
 				WaitingSongNameTxt.text = _playerLists[_playingIndex].PlayInfoArray[1].Name;
@@ -326,6 +328,8 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 		
 		if (_playerLists != null) {
 			for (int i = _playingIndex; i < _playerLists.Count; i++) {
+				if (_playerLists[i].PlayInfoArray.Length == 0)
+					continue;
 				if (index < _musicItemList.Count) {
 					_musicItemList[index].ShowInWaitingList(_playerLists[i].PlayInfoArray[0]);
 				} else {
@@ -340,6 +344,8 @@ public class JukeboxWinBaseInternal : MonoBehaviour {
 			for (int i = 0; i < _playerLists.Count; i++) {
 				if (i >= _playingIndex)
 					break;
+				if (_playerLists[i].PlayInfoArray.Length == 0)
+					continue;
 				if (index < _musicItemList.Count) {
 					_musicItemList[index].ShowInWaitingList(_playerLists[i].PlayInfoArray[0]);
 				} else {
