@@ -48,6 +48,11 @@ public class AvatarWinBaseInternal : MonoBehaviour {
         ClothingCoverage.SetPreviewMode(_targetAvatar.transform);
         PreviewControl.InitCameraOrbit(_targetAvatar.gameObject, _targetAvatar.Appearance.Details.Appearance.Height, null);
         InventoryRect.gameObject.SetActive(false);
+        foreach(var oldItem in _inventoryItems) {
+            if(oldItem != null)
+                Destroy(oldItem.gameObject);
+        }
+        _inventoryItems.Clear();
         gameObject.SetActive(true);
 
         if(targetAvatar.AvatarID != Session.AvatarID) {
