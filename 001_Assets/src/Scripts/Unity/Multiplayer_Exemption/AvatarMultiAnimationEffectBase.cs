@@ -94,6 +94,18 @@ public class AvatarMultiAnimationEffectBaseInternal : AvatarEffectBase
                     controllerA.CanMove = true;
                 }
 
+                var endIKTaskA = Effect.AvatarA.GetComponentInChildren<AvatarIKTaskBaseInternal>();
+                if (endIKTaskA != null)
+                {
+                    endIKTaskA.Active = false;
+                }
+
+                var endIKTaskB = Effect.AvatarB.GetComponentInChildren<AvatarIKTaskBaseInternal>();
+                if (endIKTaskB != null)
+                {
+                    endIKTaskB.Active = false;
+                }
+
                 AvatarLoaderUtils.FindMovementRoot(Effect.AvatarB.transform).transform.position = originalPositionB;
                 AvatarLoaderUtils.FindMovementRoot(Effect.AvatarB.transform).transform.rotation = originalRotationB;
             }
