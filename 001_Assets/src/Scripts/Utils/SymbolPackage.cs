@@ -1,5 +1,7 @@
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 public class SymbolPackage : ScriptableObject
 {
@@ -20,10 +22,12 @@ public class SymbolPackage : ScriptableObject
     [SerializeField]
     public Sprite[] Decals;
 
+#if UNITY_EDITOR
     [MenuItem("Space/Content/Decals/Create Decal Package")]
     public static void CreateDecalPackage()
     {
         ScriptableObjectUtility.CreateAsset<SymbolPackage>("Assets/Artist Project/Decals/Packs", "");
     }
+#endif
 
 }
