@@ -1,6 +1,8 @@
 using System.Linq;
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 [AddComponentMenu("")]
 public class ReflectionProbePackagerBaseInternal : MonoBehaviour
@@ -12,7 +14,9 @@ public class ReflectionProbePackagerBaseInternal : MonoBehaviour
         ((ReflectionProbe)this.GetComponent(typeof(ReflectionProbe))).customBakedTexture = this.StoredMap;
     }
 
+#if UNITY_EDITOR
     [MenuItem("Space/Tools/Export/Setup Reflection Probes for Export")]
+#endif
     public static void SetupProbes()
     {
         var toDestroy = (ReflectionProbePackagerBaseInternal[])FindObjectsOfType(typeof(ReflectionProbePackagerBaseInternal));
