@@ -16,5 +16,6 @@ namespace UnityEditor
 	public class Undo
 	{
 		public static void RegisterCompleteObjectUndo(Object objectToUndo, string name) { }
+		public static void RecordObject(Object objectToUndo, string name) { }
 	}
 }

@@ -179,7 +179,7 @@ namespace space.ValviVik
 
                 var result = new List<string>(paths);
                 result.AddRange(AssetDatabase.GetDependencies(paths).Where(m =>
-                    prohibitedTypes.Any(m.EndsWith)));
+                    !prohibitedTypes.Any(m.EndsWith)));
 
                 string failedFile = "";
                 if (result.Any(m =>
@@ -526,8 +526,14 @@ namespace space.ValviVik
                 Rect r = EditorGUILayout.BeginHorizontal();
                 
                 EditorGUILayout.PrefixLabel("Category: ");
-                content.Category = EditorGUILayout.TextField(content.Category,
+                var category = EditorGUILayout.TextField(content.Category,
                     GUILayout.ExpandWidth(true));
+                if (category != content.Category)
+                {
+                    Undo.RecordObject(content, "Change Category");
+                    content.Category = category;
+                    EditorUtility.SetDirty(content);
+                }
                 if (GUILayout.Button("Pick..."))
                 {
                     string[] choices = new string[Constants.ItemCategoryArray.Length / 2];
@@ -541,7 +547,7 @@ namespace space.ValviVik
 
                     foreach (var cat in choices.Select(m => new GUIContent(m)))
                     {
-                        menu.AddItem(cat, false, () => { content.Category = cat.text; } );
+                        menu.AddItem(cat, false, () => { Undo.RecordObject(content, "Change Category"); content.Category = cat.text; EditorUtility.SetDirty(content); } );
                     }
                     
                     menu.ShowAsContext();
