@@ -478,12 +478,17 @@ public class ClothingItemSettingsBaseInternal : MonoBehaviour
 
         if (mf != null)
         {
-            var sourceClothingMesh = mf.sharedMesh;
+            var sourceClothingMesh = forcedSourceMesh != null ? forcedSourceMesh : mf.sharedMesh;
             g = mf.gameObject;
             ConvertToSkinnedInternal(highQuality, sourceClothingMesh, g, sourceMesh, outputObject, templateBody, path, useCoreBones, coreBones, coreBoneSkinDistanceMin, coreBoneSkinDistanceMax, relaxationPasses, relaxFactor);
         }
         else
         {
+            if (forcedSourceMesh == null)
+            {
+                Debug.LogError("Unable to find a mesh to convert in " + g.name);
+                return;
+            }
             ConvertToSkinnedInternal(highQuality, forcedSourceMesh, g, sourceMesh, outputObject, templateBody, path, useCoreBones, coreBones, coreBoneSkinDistanceMin, coreBoneSkinDistanceMax, relaxationPasses, relaxFactor);
         }
     }
