@@ -408,7 +408,7 @@ public class AvatarComponentBaseInternal : MonoBehaviour
         _lipSync.Source = audioSource;
         _lipSync._volume = 45f;
         _lipSync.Renderer = Appearance.MeshRenderer;
-        _lipSync.IsOn = _eyeDart.IsOn;
+        _lipSync.IsOn = _eyeDart != null ? _eyeDart.IsOn : _isAutoFacial;
     }
 
     /// <summary>
@@ -420,6 +420,8 @@ public class AvatarComponentBaseInternal : MonoBehaviour
     {
         if (_lipSync == null)
             CreateLipSync(null);
+        if (_lipSync == null)
+            return;
         _lipSync.FeedManually = !automatic;
         _lipSync.ManualVolume = volume;
     }
