@@ -1,7 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 [AddComponentMenu("")]
 public class ProbeDropPlaneBaseInternal : MonoBehaviour
