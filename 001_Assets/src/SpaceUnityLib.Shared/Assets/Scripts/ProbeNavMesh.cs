@@ -1,7 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using UnityEngine.AI;
 using Random = UnityEngine.Random;
 
@@ -69,7 +71,9 @@ public class ProbeNavMesh : MonoBehaviour
         {
             for (int i = 0; i < tri.indices.Length; i += 3)
             {
+#if UNITY_EDITOR
                 EditorUtility.DisplayProgressBar("Calculating Triangulation", "Searching for candidates, found " + candidatePoints.Count, (float) i / tri.indices.Length);
+#endif
                 var v1 = tri.vertices[tri.indices[i]];
                 var v2 = tri.vertices[tri.indices[i+1]];
                 var v3 = tri.vertices[tri.indices[i+2]];
@@ -123,11 +127,13 @@ public class ProbeNavMesh : MonoBehaviour
         }
         finally
         {
+#if UNITY_EDITOR
             EditorUtility.ClearProgressBar();
+#endif
         }
 
         var lightProbe = GetComponent<LightProbeGroup>();
-        lightProbe.probePositions = candidatePoints.ToArray();
+        lightProbe.probePositions = candidatePoints.Select(p => transform.InverseTransformPoint(p)).ToArray();
     }
 
     public void ForceUpdate()
