@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 public sealed class SWTuple<T1, T2>
 {
@@ -31,8 +32,8 @@ public sealed class SWTuple<T1, T2>
     public override int GetHashCode()
     {
         int hash = 17;
-        hash = hash * 23 + item13.GetHashCode();
-        hash = hash * 23 + item23.GetHashCode();
+        hash = hash * 23 + EqualityComparer<T1>.Default.GetHashCode(item13);
+        hash = hash * 23 + EqualityComparer<T2>.Default.GetHashCode(item23);
         return hash;
     }
 
@@ -51,8 +52,8 @@ public sealed class SWTuple<T1, T2>
     public static bool operator ==(SWTuple<T1, T2> a, SWTuple<T1, T2> b)
     {
         if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
-        return a.item13.Equals(b.item13)
-            && a.item23.Equals(b.item23);
+        return EqualityComparer<T1>.Default.Equals(a.item13, b.item13)
+            && EqualityComparer<T2>.Default.Equals(a.item23, b.item23);
     }
 
     public static bool operator !=(SWTuple<T1, T2> a, SWTuple<T1, T2> b)

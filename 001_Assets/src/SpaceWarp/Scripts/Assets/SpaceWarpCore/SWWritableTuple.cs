@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 public sealed class SWWritableTuple<T1, T2>
 {
@@ -33,8 +34,8 @@ public sealed class SWWritableTuple<T1, T2>
     public override int GetHashCode()
     {
         int hash = 17;
-        hash = hash * 23 + _item1.GetHashCode();
-        hash = hash * 23 + _item2.GetHashCode();
+        hash = hash * 23 + EqualityComparer<T1>.Default.GetHashCode(_item1);
+        hash = hash * 23 + EqualityComparer<T2>.Default.GetHashCode(_item2);
         return hash;
     }
 
@@ -53,8 +54,8 @@ public sealed class SWWritableTuple<T1, T2>
     public static bool operator ==(SWWritableTuple<T1, T2> a, SWWritableTuple<T1, T2> b)
     {
         if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
-        return a._item1.Equals(b._item1)
-            && a._item2.Equals(b._item2);
+        return EqualityComparer<T1>.Default.Equals(a._item1, b._item1)
+            && EqualityComparer<T2>.Default.Equals(a._item2, b._item2);
     }
 
     public static bool operator !=(SWWritableTuple<T1, T2> a, SWWritableTuple<T1, T2> b)
