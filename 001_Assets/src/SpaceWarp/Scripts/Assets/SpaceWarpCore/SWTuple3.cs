@@ -30,9 +30,9 @@ public sealed class SWTuple<T1, T2, T3>
     public override int GetHashCode()
     {
         int hash = 17;
-        hash = hash * 23 + item12.GetHashCode();
-        hash = hash * 23 + item22.GetHashCode();
-        hash = hash * 23 + item32.GetHashCode();
+        hash = hash * 23 + (item12 == null ? 0 : item12.GetHashCode());
+        hash = hash * 23 + (item22 == null ? 0 : item22.GetHashCode());
+        hash = hash * 23 + (item32 == null ? 0 : item32.GetHashCode());
         return hash;
     }
 
@@ -51,17 +51,17 @@ public sealed class SWTuple<T1, T2, T3>
     public static bool operator ==(SWTuple<T1, T2, T3> a, SWTuple<T1, T2, T3> b)
     {
         if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
-        if (!a.item12.Equals(b.item12))
+        if (!object.Equals(a.item12, b.item12))
         {
             return false;
         }
 
-        if (!a.item22.Equals(b.item22))
+        if (!object.Equals(a.item22, b.item22))
         {
             return false;
         }
 
-        return a.item32.Equals(b.item32);
+        return object.Equals(a.item32, b.item32);
     }
 
     public static bool operator !=(SWTuple<T1, T2, T3> a, SWTuple<T1, T2, T3> b)
