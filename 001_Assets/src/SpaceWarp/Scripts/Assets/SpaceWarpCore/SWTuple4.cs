@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 public sealed class SWTuple<T1, T2, T3, T4>
 {
@@ -38,10 +39,10 @@ public sealed class SWTuple<T1, T2, T3, T4>
     public override int GetHashCode()
     {
         int hash = 17;
-        hash = hash * 23 + item1.GetHashCode();
-        hash = hash * 23 + item2.GetHashCode();
-        hash = hash * 23 + item3.GetHashCode();
-        hash = hash * 23 + item4.GetHashCode();
+        hash = hash * 23 + EqualityComparer<T1>.Default.GetHashCode(item1);
+        hash = hash * 23 + EqualityComparer<T2>.Default.GetHashCode(item2);
+        hash = hash * 23 + EqualityComparer<T3>.Default.GetHashCode(item3);
+        hash = hash * 23 + EqualityComparer<T4>.Default.GetHashCode(item4);
         return hash;
     }
 
@@ -60,22 +61,22 @@ public sealed class SWTuple<T1, T2, T3, T4>
     public static bool operator ==(SWTuple<T1, T2, T3, T4> a, SWTuple<T1, T2, T3, T4> b)
     {
         if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
-        if (!a.item1.Equals(b.item1))
+        if (!EqualityComparer<T1>.Default.Equals(a.item1, b.item1))
         {
             return false;
         }
 
-        if (!a.item2.Equals(b.item2))
+        if (!EqualityComparer<T2>.Default.Equals(a.item2, b.item2))
         {
             return false;
         }
 
-        if (!a.item3.Equals(b.item3))
+        if (!EqualityComparer<T3>.Default.Equals(a.item3, b.item3))
         {
             return false;
         }
 
-        return a.item4.Equals(b.item4);
+        return EqualityComparer<T4>.Default.Equals(a.item4, b.item4);
     }
 
     public static bool operator !=(SWTuple<T1, T2, T3, T4> a, SWTuple<T1, T2, T3, T4> b)
