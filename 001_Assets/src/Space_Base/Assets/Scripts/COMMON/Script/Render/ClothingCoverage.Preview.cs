@@ -10,7 +10,7 @@ namespace App
 		{
 			if (!_active)
 			{
-				_savedLights = Object.FindObjectsOfType<Light>();
+				_savedLights = System.Array.FindAll(Object.FindObjectsOfType<Light>(), l => l.enabled);
 				foreach (Light light in _savedLights)
 				{
 					light.enabled = false;
