@@ -76,7 +76,7 @@ using App;
 
     void OnClickableClick()
     {
-        UIManager.InworldShopWin.Show(GameItemID, PreviewTransform.gameObject);
+        UIManager.InworldShopWin.Show(GameItemID, PreviewTransform != null ? PreviewTransform.gameObject : null);
     }
 
     /*
