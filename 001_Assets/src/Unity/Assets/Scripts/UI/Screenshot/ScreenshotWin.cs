@@ -604,6 +604,10 @@ public class ScreenshotWinBaseInternal : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.error))
 		{
 			Debug.LogError("UploadSnapshotRoutine: unable to complete web request routine; " + www.error);
+			if (result != null)
+			{
+				result(false, www.error);
+			}
 			yield break;
 		}
 
