@@ -91,6 +91,11 @@ public class FarmPatchBaseInternal : BaseScript
 			}
 		}
 		
+		mesh.vertices = vertices;
+		mesh.uv = uvs;
+		mesh.triangles = triangles;
+		mesh.RecalculateNormals();
+		
 		return mesh;
 	}
 }
