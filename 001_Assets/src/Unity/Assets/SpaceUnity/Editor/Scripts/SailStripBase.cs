@@ -14,6 +14,8 @@ public class SailStripBaseInternal : MonoBehaviour
 	public bool NeedUpdate;
 	public bool AlwaysUpdate;
 	
+	private Mesh generatedMesh;
+	
 	public void Start()
 	{
 		NeedUpdate = true;
@@ -80,6 +82,11 @@ public class SailStripBaseInternal : MonoBehaviour
 		
 		MeshHelper.AddBackfaces(mesh);
 		
+		if(generatedMesh != null)
+		{
+			Destroy(generatedMesh);
+		}
+		generatedMesh = mesh;
 		GetComponent<MeshFilter>().sharedMesh = mesh;
 	}
 }
