@@ -226,11 +226,15 @@ public class AlbumPanelBaseInternal : MonoBehaviour
         if (CommentsScrollbar.value < 0.01)
         {
             _isCommentsLoading = true;
+            UserImage userImage = _currentUserImageOnDetail;
             AppBootstrap.GetUserImageComments(
                 _currentUserImageOnDetail.Id, _commentPageSize, _commentList.Count,
                 (ImageCommentList list) =>
                 {
-                    CommentsOnLoad(list);
+                    if (_currentUserImageOnDetail == userImage)
+                    {
+                        CommentsOnLoad(list);
+                    }
                 }
               );
         }
@@ -262,6 +266,10 @@ public class AlbumPanelBaseInternal : MonoBehaviour
         {
             AssetLoader.DownloadTexture(userImage.Url, texture =>
             {
+                if (_currentUserImageOnDetail != userImage)
+                {
+                    return;
+                }
                 float scaleFactor = 1;
                 if (texture.width > BigImage.rectTransform.rect.width ||
                     texture.height > BigImage.rectTransform.rect.height)
@@ -277,6 +285,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
         _replyToUserId = 0;
         CommentReplyTxt.text = " ";
         _isCommentsAllLoaded = false;
+        _isCommentsLoading = false;
 
         if (userImage.CommentsNumber > 0)
         {
@@ -291,7 +300,10 @@ public class AlbumPanelBaseInternal : MonoBehaviour
                     userImage.Id, _commentPageSize, 0,
                     (ImageCommentList list) =>
                     {
-                        CommentsOnLoad(list);
+                        if (_currentUserImageOnDetail == userImage)
+                        {
+                            CommentsOnLoad(list);
+                        }
                     }
                 );
             }
@@ -312,8 +324,12 @@ public class AlbumPanelBaseInternal : MonoBehaviour
             return;
         }
 
-        _currentUserImageOnDetail.Comments = list.Comments;
-        DisplayCommentList(_currentUserImageOnDetail.Comments);
+        MailMessage[] previousComments = _currentUserImageOnDetail.Comments ?? new MailMessage[0];
+        MailMessage[] mergedComments = new MailMessage[previousComments.Length + list.Comments.Length];
+        previousComments.CopyTo(mergedComments, 0);
+        list.Comments.CopyTo(mergedComments, previousComments.Length);
+        _currentUserImageOnDetail.Comments = mergedComments;
+        DisplayCommentList(list.Comments);
 
         if (list.Comments.Length < _commentPageSize)
         {
