@@ -179,7 +179,7 @@ public class LoadingWinBaseInternal : MonoBehaviour {
 
         ModalWinBgObj.SetActive(false);
 
-        gameObject.SetActive(_isLoadingWin || _isLoadingFile || _isLoadingScene);
+        gameObject.SetActive(_isLoggingIn || _isLoadingWin || _isLoadingFile || _isLoadingScene);
     }
 
     public void ShowDownloadMeter() {
@@ -192,7 +192,7 @@ public class LoadingWinBaseInternal : MonoBehaviour {
     public void HideDownloadMeter() {
         _isLoadingFile = false;
         LoadingFileObj.SetActive(false);
-        gameObject.SetActive(_isLoadingWin || _isLoadingFile || _isLoadingScene);
+        gameObject.SetActive(_isLoggingIn || _isLoadingWin || _isLoadingFile || _isLoadingScene);
     }
 
     public void Awake() {
