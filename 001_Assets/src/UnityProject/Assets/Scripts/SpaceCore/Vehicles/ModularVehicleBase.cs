@@ -460,6 +460,8 @@ public class ModularWheel
 		var steering = throttle.Horizontal;
 		var footBrake = throttle.Braking;
 
+		WheelCollider.motorTorque = 0;
+
 		if (Forward)
 			if (forward > 0)
 				WheelCollider.motorTorque = Mathf.Lerp(0, ForwardTorque, forward);
