@@ -32,6 +32,7 @@ public class SearchWinBaseInternal : MonoBehaviour
     private SearchResultList _searchResultList;
     private List<SearchResultItemBaseInternal> _searchResultItemList;
     private Dictionary<SearchResultType, int> _offsets;
+    private int _searchRequestId;
 
     // buttons onclick
     public void SearchValueOnChanged()
@@ -43,6 +44,8 @@ public class SearchWinBaseInternal : MonoBehaviour
             _searchResultList.Clear();
             CleanResults();
             _currentSearchText = "";
+            _searchRequestId++;
+            _isLoadingData = false;
         }
         else
         {
@@ -152,8 +155,14 @@ public class SearchWinBaseInternal : MonoBehaviour
                              + (OthersTgl.isOn ? "Others," : "");
 
             LoadingObj.SetActive(_isLoadingData);
+            var requestId = ++_searchRequestId;
             AppBootstrap.LoadSearchResultList(categories, searchstr, _offsets, searchResultList =>
             {
+                if (requestId != _searchRequestId)
+                {
+                    return;
+                }
+
                 if (searchResultList.IsValidResult())
                 {
                     if (searchResultList.Offsets == null || searchResultList.Offsets.Count == 0)
