@@ -193,6 +193,7 @@ public abstract partial class ActivityScript : Startable
     {
         if (response.Code == 0)
         {
+            App.WorldManager.cbj().ClearLock();
             App.CallbackHelpers.bep(response.Message, "OK", null, null, null);
             return;
         }
