@@ -114,7 +114,7 @@ public class InworldShopWinBaseInternal : MonoBehaviour
     {
         TearDownPreviewer();
 
-        if(focus != null)
+        if(focus != null && !AvatarFeatures.HasFocus())
         {
             InitPreviewer(focus);
         }
@@ -174,12 +174,12 @@ public class InworldShopWinBaseInternal : MonoBehaviour
 
         leftSWButton.onClick.RemoveAllListeners();
         leftSWButton.onClick.AddListener(() => {
-            this.PreviewerRotation.Rotate(Vector3.up, 10.0f);
+            if(this.PreviewerRotation != null) this.PreviewerRotation.Rotate(Vector3.up, 10.0f);
         });
 
         rightSWButton.onClick.RemoveAllListeners();
         rightSWButton.onClick.AddListener(() => {
-            this.PreviewerRotation.Rotate(Vector3.up, -10.0f);
+            if(this.PreviewerRotation != null) this.PreviewerRotation.Rotate(Vector3.up, -10.0f);
         });
 
         var milesRelatedButton = MainPrefab.transform.Find("MiosButton");
