@@ -414,14 +414,17 @@ public partial class ScriptingRuntimeBaseInternal : BaseScript
             {
                 ScriptingRuntimeBaseInternal.ReportFault(
                     $"Execution of script went on too long ({name}), aborting.", true, this);
+                haveException = true;
             }
             catch (SyntaxErrorException see)
             {
                 LogScriptException(see);
+                haveException = true;
             }
             catch (ScriptRuntimeException re)
             {
                 LogScriptException(re);
+                haveException = true;
             }
 
             if (time >= 0)
