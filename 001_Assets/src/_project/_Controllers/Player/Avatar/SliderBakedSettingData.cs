@@ -36,10 +36,11 @@ class SliderBakedSettingData
         for (int i = 0; i < bsc; i++)
         {
             List<VertexDelta> vertices = new List<VertexDelta>(300);
+            var originalWeight = renderer.GetBlendShapeWeight(i);
             renderer.SetBlendShapeWeight(i, 100);
 
             renderer.BakeMesh(newMesh);
-            renderer.SetBlendShapeWeight(i, 0);
+            renderer.SetBlendShapeWeight(i, originalWeight);
             var newVertices = newMesh.vertices;
             for (int j = 0; j < newVertices.Length; j++)
             {
