@@ -59,7 +59,7 @@ namespace App {
 				} else if (mode == LoadSource.Texture) {
 					WebRequest = UnityWebRequestTexture.GetTexture(Url, false);
 				} else {
-					WebRequest = new UnityWebRequest(Url);
+					WebRequest = UnityWebRequest.Get(Url);
 				}
 			} else {
 				Www = this.btl(Url, version, mode);
@@ -114,6 +114,16 @@ namespace App {
 
 		internal void SetFinished(bool value) {
 			finished = value;
+		}
+
+		private UnityWebRequest CreateWebRequest() {
+			if (Mode == LoadSource.AssetBundle) {
+				return UnityWebRequest.GetAssetBundle(Url);
+			} else if (Mode == LoadSource.CompressedTexture || Mode == LoadSource.Texture) {
+				return UnityWebRequestTexture.GetTexture(Url, false);
+			}
+
+			return UnityWebRequest.Get(Url);
 		}
 
 		internal bool IsDone {
@@ -175,6 +185,12 @@ namespace App {
 							if (WebRequest.error.Contains("404")) {
 								Debug.LogError("Error: " + WebRequest.error + " while accessing " + Url);
 								yield break;
+							}
+
+							if (attempt + 1 < RetryCount) {
+								yield return new WaitForSeconds(RetryDelay);
+								WebRequest.Dispose();
+								WebRequest = CreateWebRequest();
 							}
 						} else {
 							SetFinished(true);
