@@ -98,13 +98,15 @@ public class LoginScreenBaseInternal : MonoBehaviour
   private IEnumerator CreateTemplates()
   {
     LoginScreenBaseInternal screenBaseInternal = this;
+    List<PickableTemplateBaseInternal> loaded = new List<PickableTemplateBaseInternal>();
     if (screenBaseInternal._templates != null)
     {
       foreach (PickableTemplateBaseInternal template in screenBaseInternal._templates)
       {
         if ((Object) template != (Object) null)
-          Object.Destroy((Object) ((Component) template).gameObject);
+          template.OnClick -= new Action<PickableTemplateBaseInternal>(screenBaseInternal.OnTemplateClicked);
       }
+      loaded.AddRange(screenBaseInternal._templates);
       screenBaseInternal._templates.Clear();
     }
     else
@@ -117,7 +119,8 @@ public class LoginScreenBaseInternal : MonoBehaviour
       PickableTemplateBaseInternal template = objectsOfType[index];
       screenBaseInternal._minPosx = index == 0 ? ((Component) template).transform.position.x : Mathf.Min(screenBaseInternal._minPosx, ((Component) template).transform.position.x);
       screenBaseInternal._maxPosx = index == 0 ? ((Component) template).transform.position.x : Mathf.Max(screenBaseInternal._maxPosx, ((Component) template).transform.position.x);
-      template.LoadAvatar();
+      if (!loaded.Contains(template))
+        template.LoadAvatar();
       yield return (object) null;
       template.OnClick += new Action<PickableTemplateBaseInternal>(screenBaseInternal.OnTemplateClicked);
       screenBaseInternal._templates.Add(template);
