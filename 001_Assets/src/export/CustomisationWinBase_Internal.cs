@@ -563,7 +563,7 @@ public class CustomisationWinBaseInternal : PreviewControlBaseInternal
             {
                 this.BlendText.text = (layer.Opacity * 100f).ToString("F1");
                 this.BlendOpacity.value = layer.Opacity;
-                this.BlendModeList.Init(PaintDecalLayer.KnownShaders.Keys.ToArray(), PaintDecalLayer.KnownShaders.First(c => c.Key == layer.Shader).Key);
+                this.BlendModeList.Init(PaintDecalLayer.KnownShaders.Keys.ToArray(), PaintDecalLayer.KnownShaders.First(c => c.Value == layer.Shader).Key);
             }
         }
     }
