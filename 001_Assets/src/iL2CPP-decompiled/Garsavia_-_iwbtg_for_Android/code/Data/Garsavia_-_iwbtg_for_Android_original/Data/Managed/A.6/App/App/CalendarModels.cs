@@ -29,6 +29,8 @@ namespace App
 		{
 			public string dateTime;
 
+			public string date;
+
 			public string timeZone;
 		}
 
@@ -36,6 +38,8 @@ namespace App
 		public class End
 		{
 			public string dateTime;
+
+			public string date;
 
 			public string timeZone;
 		}
@@ -85,7 +89,7 @@ namespace App
 			{
 				get
 				{
-					return DateTime.Parse(start.dateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
+					return DateTime.Parse(string.IsNullOrEmpty(start.dateTime) ? start.date : start.dateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
 				}
 			}
 
@@ -93,7 +97,7 @@ namespace App
 			{
 				get
 				{
-					return DateTime.Parse(end.dateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
+					return DateTime.Parse(string.IsNullOrEmpty(end.dateTime) ? end.date : end.dateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
 				}
 			}
 		}
