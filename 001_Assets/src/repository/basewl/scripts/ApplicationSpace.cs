@@ -142,9 +142,11 @@ namespace App {
         }
 
         internal static bool IsTargetPlatformSupported() {
+#if UNITY_EDITOR
             if (global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.Android || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.iOS || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.BlackBerry || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.WP8Player || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.WSAPlayer) {
                 return true;
             }
+#endif
             return false;
         }
 
@@ -157,9 +159,11 @@ global::UnityEngine.RuntimePlatform.LinuxPlayer
             if (global::System.Linq.Enumerable.Contains(platforms, global::UnityEngine.Application.platform)) {
                 return true;
             }
+#if UNITY_EDITOR
             if (global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.StandaloneWindows || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.StandaloneWindows64 || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.StandaloneOSXIntel || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.StandaloneOSXIntel64 || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.StandaloneOSX || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.StandaloneLinux || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.StandaloneLinux64 || global::UnityEditor.EditorUserBuildSettings.activeBuildTarget == global::UnityEditor.BuildTarget.StandaloneLinuxUniversal) {
                 return true;
             }
+#endif
             return false;
         }
 
