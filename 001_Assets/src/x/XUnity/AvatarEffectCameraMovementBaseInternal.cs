@@ -111,6 +111,8 @@ public class AvatarEffectCameraMovementBaseInternal : AvatarEffectBase
                     EndTime = ai.Clip.length;
                 }
             }
+
+            EndTime += StartTime;
         }
     }
     
