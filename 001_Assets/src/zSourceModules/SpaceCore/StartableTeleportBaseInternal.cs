@@ -17,6 +17,7 @@ public class StartableTeleportBaseInternal : Startable
     public float Delay;
     // this holds variables used only by this script - Not visible  via the Inspector
     protected bool Live;
+    private Coroutine _delayedPort;
     
     // startup procedure
     protected override void StartableStart()
@@ -34,7 +35,7 @@ public class StartableTeleportBaseInternal : Startable
             Live = false;
             if (Delay>0)
             {
-                var go = StartCoroutine(DelayedPort(Delay));
+                _delayedPort = StartCoroutine(DelayedPort(Delay));
             }
             else
             {
@@ -56,5 +57,10 @@ public class StartableTeleportBaseInternal : Startable
     protected override void StartableAbort()
     {
         Live = false; // turn off the control loop flag
+        if (_delayedPort != null)
+        {
+            StopCoroutine(_delayedPort);
+            _delayedPort = null;
+        }
     }
 }
