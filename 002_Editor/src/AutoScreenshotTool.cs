@@ -158,13 +158,13 @@ public class AutoScreenshotTool
 
 	public static void GenerateScreenshots(IEnumerable<VirtualGoodBaseInternal> vg)
 	{
-		var currentScene = SceneManager.GetActiveScene();
+		var currentScenePath = SceneManager.GetActiveScene().path;
 		if (EditorSceneManager.SaveCurrentModifiedScenesIfUserWantsTo())
 		{
 			EditorCoroutine.start(SnapshotRoutine(vg, () => {
-				if (!string.IsNullOrEmpty(currentScene.path))
+				if (!string.IsNullOrEmpty(currentScenePath))
 				{
-					EditorSceneManager.OpenScene(currentScene.path);
+					EditorSceneManager.OpenScene(currentScenePath);
 				}
 				else
 				{
