@@ -1,6 +1,7 @@
 using System.IO.Compression;
 using UnityEngine;
 using UnityEngine.Rendering;
+using UnityEngine.Experimental.Rendering;
 using System;
 using System.Collections.Generic;
 using System.Collections;
@@ -112,11 +113,11 @@ internal static class MiscHelpers {
   | TEXTURE FROM RENDERTEXTURE
   * ---------------------*/
   public static Texture2D GrabTexture(this RenderTexture renderTexture, bool keepReadable = true) {
-    if ((SystemInfo.copyTextureSupport & CopyTextureSupport.RTToTexture) ==
+    if (!keepReadable && (SystemInfo.copyTextureSupport & CopyTextureSupport.RTToTexture) ==
         CopyTextureSupport.RTToTexture) {
       int height = renderTexture.height;
       int width = renderTexture.width;
-      var tex = new Texture2D(width, height);
+      var tex = new Texture2D(width, height, renderTexture.graphicsFormat, TextureCreationFlags.None);
       Graphics.CopyTexture(renderTexture, tex);
       return tex;
     }
@@ -156,6 +157,7 @@ internal static class MiscHelpers {
     Object.DestroyImmediate(cameraGameObject);
     var texture = renderTexture.GrabTexture();
     renderTexture.Release();
+    Object.DestroyImmediate(renderTexture);
     return texture;
   }
   public static Texture2D TakeScreenShot(LayerMask mask, GameObject item, float minDrawDist = .1f, float maxDrawDist = 100, 
@@ -193,6 +195,8 @@ internal static class MiscHelpers {
     camera.Render();
     var texture = renderTexture.GrabTexture();
     Object.DestroyImmediate(cameraGameObject);
+    renderTexture.Release();
+    Object.DestroyImmediate(renderTexture);
     return texture;
   }
   /* - - - - - - - - - - - - - - - - - -

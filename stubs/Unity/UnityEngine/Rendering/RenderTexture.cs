@@ -13,6 +13,7 @@ namespace UnityEngine {
 		public int depth;
 		public RenderTextureFormat format;
 		public int antiAliasing = 1;
+		public Experimental.Rendering.GraphicsFormat graphicsFormat { get { return Experimental.Rendering.GraphicsFormat.R8G8B8A8_UNorm; } }
 
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { w = width; h = height; this.depth = depth; this.format = format; }

@@ -3,6 +3,11 @@ using System;
 using System.IO;
 using System.IO.Compression;
 
+namespace UnityEngine.Experimental.Rendering {
+	public enum GraphicsFormat { None = 0, R8G8B8A8_SRGB = 8, R8G8B8A8_UNorm = 4 }
+	public enum TextureCreationFlags { None = 0, MipChain = 1 }
+}
+
 namespace UnityEngine {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20 }
 	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
@@ -26,6 +31,7 @@ namespace UnityEngine {
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipmap) : this(width, height, textureFormat, mipmap, false) { }
+		public Texture2D(int width, int height, Experimental.Rendering.GraphicsFormat format, Experimental.Rendering.TextureCreationFlags flags) : this(width, height, TextureFormat.RGBA32, flags == Experimental.Rendering.TextureCreationFlags.MipChain) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipmap, bool linear) {
 			w = Math.Max(1, width); h = Math.Max(1, height); format = textureFormat; this.mipmap = mipmap;
 			pixels = new Color32[w * h];
