@@ -185,9 +185,9 @@ class ConvertToSubstanceWindow : EditorWindow
             return formatSize(_cachedFilesizes[input]);
         }
         string path = AssetDatabase.GetAssetPath(input);
-        var info = new System.IO.FileInfo(path);
-        _cachedFilesizes[input] = info.Length;
-        return formatSize(info.Length);
+        long length = (!string.IsNullOrEmpty(path) && System.IO.File.Exists(path)) ? new System.IO.FileInfo(path).Length : 0;
+        _cachedFilesizes[input] = length;
+        return formatSize(length);
     }
 
     private string formatSize(long input)
