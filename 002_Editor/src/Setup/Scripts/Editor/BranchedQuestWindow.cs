@@ -299,6 +299,7 @@ public class BranchedQuestWindow : EditorWindow
                 stepsProp.DeleteArrayElementAtIndex(id);
             }
 
+            GUILayout.EndHorizontal();
             return;
         }
 
@@ -440,6 +441,8 @@ public class BranchedQuestWindow : EditorWindow
                     GUILayout.FlexibleSpace();
                     if (GUILayout.Button("X", GUILayout.Width(26))) {
                         dialogueSteps.DeleteArrayElementAtIndex(i);
+                        GUILayout.EndHorizontal();
+                        GUILayout.EndVertical();
                         break;
                     }
                     GUILayout.EndHorizontal();
