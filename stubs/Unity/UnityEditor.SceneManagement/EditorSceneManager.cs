@@ -38,5 +38,6 @@ namespace UnityEditor.SceneManagement
 		public static bool SaveScene(Scene scene) { Debug.Log("[stand-in] scene saved (not written): " + scene.name); return true; }
 		public static bool SaveOpenScenes() { return SaveScene(SceneManager.GetActiveScene()); }
 		public static bool SaveCurrentModifiedScenesIfUserWantsTo() { return true; }
+		public static bool MarkSceneDirty(Scene scene) { return scene.IsValid(); }
 	}
 }

@@ -33,6 +33,7 @@ namespace UnityEngine
 		public Transform transform => m_transform;
 		public GameObject gameObject => this;
 		public int layer { get; set; }
+		public SceneManagement.Scene scene => new SceneManagement.Scene { handle = SceneManagement.SceneManager.SceneOf(this) };
 		public bool isStatic { get; set; }
 		public string tag { get => m_tag; set => m_tag = value ?? "Untagged"; }
 		public bool CompareTag(string t) => m_tag == t;

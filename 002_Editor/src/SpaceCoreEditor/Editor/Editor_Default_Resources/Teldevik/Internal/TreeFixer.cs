@@ -13,7 +13,9 @@ public static class TreeFixer
 			float height = t.GetComponent<MeshFilter>().sharedMesh.bounds.size.y * t.transform.lossyScale.y;
 			if (height < 5.0f)
 			{
+				Undo.RecordObject(t.gameObject, "Set Trees to Detail Layers");
 				t.gameObject.layer = LayerMask.NameToLayer("NotImportant");
+				EditorSceneManager.MarkSceneDirty(t.gameObject.scene);
 			}
 		}
 	}
