@@ -14,6 +14,7 @@ public class FlyCameraTests
 		PlayMode.Reset();
 		CameraManager.ResetCamera();
 		CharacterCameraBaseInternal.FlyCameraMode = CharacterCameraBaseInternal.FlyCameraModeType.Inactive;
+		CharacterCameraBaseInternal.SpaceNavigatorHorizon = false;
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		var (playerChar, avatar) = Host.Player();
 		var rig = new GameObject("Camera Rig");
@@ -32,6 +33,7 @@ public class FlyCameraTests
 			Assert.Equal(mode, CharacterCameraBaseInternal.FlyCameraMode);
 			Assert.True(CameraManager.CurrentCameraType == CameraType.FixedCam);
 			Assert.False(avatar.Controller.CanMove);
+			Assert.False(CharacterCameraBaseInternal.SpaceNavigatorHorizon);   // the key that enables SpaceNavigator leaves snap-to-horizon as it was
 			if (key == KeyCode.F4)
 			{
 				var start = CameraManager.FixedTransform.position;

@@ -41,5 +41,7 @@ public class HeadBlendTests
 		Assert.Equal(0.25f, px.b, 2);
 		Assert.Same(result.Mesh, head.sharedMesh);
 		Assert.Null(HeadData.ResizeHead(BaseHead(), Gender.Female, new[] { 1f, 1f, 1f }));
+		data.Heads[2].Texture = new Texture2D(4, 4, TextureFormat.RGB24, false);   // a preset of another resolution still blends
+		Assert.NotNull(HeadData.ResizeHead(BaseHead(), Gender.Female, new[] { 1f, 1f }));
 	}
 }

@@ -33,4 +33,18 @@ public class ModularVendorTests
 		Assert.True(UIManager.ShopWin.gameObject.activeSelf);
 		Assert.Contains("brand:Lumo", UIManager.ShopWin.SearchInput.text);
 	}
+
+	[Fact]
+	public void SingleItemVendorClickedBeforeTheStoreAnswersOpensTheShopOnTheProduct()
+	{
+		UIHost.LogIn();
+		var go = new GameObject("Lamp Vendor");
+		go.SetActive(false);   // not started: the store's details have not come
+		var lamp = go.AddComponent<ModularVendorBaseInternal>();
+		lamp.VendorMode = VendorMode.SingleItem;
+		lamp.SingleItem = new VendorSingleItemData { ProductID = 4711, InworldPreview = new VendorInworldPreview() };
+		lamp.OpenVendor();
+		Assert.True(UIManager.ShopWin.gameObject.activeSelf);
+		Assert.Contains("ids:4711", UIManager.ShopWin.SearchInput.text);
+	}
 }
