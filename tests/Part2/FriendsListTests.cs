@@ -37,6 +37,9 @@ public class FriendsListTests
 		win.FriendsTitle.CategoryOnClick();
 		Assert.Empty(Shown(win));
 		Assert.True(win.FriendsTitle.RightArrow.activeSelf);
+		win.SearchInput.text = "gu";
+		win.SearchInputOnChanged();
+		Assert.Empty(Shown(win));
 	}
 
 	[Fact]

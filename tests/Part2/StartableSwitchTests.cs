@@ -37,4 +37,24 @@ public class StartableSwitchTests
 		Assert.False(secondResult);
 		Assert.False(Startable.InActivity);
 	}
+
+	[Fact]
+	public void SwitchingAfterTheRunningActivityEndedStartsTheNewOne()
+	{
+		PlayMode.Reset();
+		var dialog = new GameObject("InfoWin").AddComponent<InfoWinBaseInternal>();
+		dialog.TitleText = new GameObject("Title").AddComponent<UnityEngine.UI.Text>();
+		dialog.ContentText = new GameObject("Content").AddComponent<UnityEngine.UI.Text>();
+		dialog.OKBtnText = new GameObject("OK").AddComponent<UnityEngine.UI.Text>();
+		var first = new GameObject("Snapshot quest").AddComponent<StartableSnapshotBaseInternal>();
+		var second = new GameObject("Sit quest").AddComponent<StartableSitRequirementBaseInternal>();
+		first.IsExclusive = second.IsExclusive = true;
+		first.StartRunning(null);
+		second.StartRunning(null);
+		first.Abort();   // the running one ends while the question is open
+		dialog.OKBtn_OnClick();
+		Assert.True(second.gameObject.activeSelf);
+		Assert.True(Startable.InActivity);
+		second.Abort();
+	}
 }

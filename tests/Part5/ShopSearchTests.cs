@@ -16,4 +16,13 @@ public class ShopSearchTests
 		Assert.True(shop.IsAllowedBySearchFilter(item, "warm acme"));
 		Assert.False(shop.IsAllowedBySearchFilter(item, "red boots"));
 	}
+
+	[Fact]
+	public void AHalfTypedCreatorFilterDoesNotBreakTheList()
+	{
+		PlayMode.Reset();
+		var shop = new GameObject("ShopWin").AddComponent<ShopWinBaseInternal>();
+		var item = ItemFactory.ItemInstanceFromXML(new GameItem<XmlNode, XmlNode> { ItemID = 7, Name = "Red Hat", Description = "A warm cap", Brand = "Acme" });
+		Assert.True(shop.IsAllowedBySearchFilter(item, "\"creator:\""));
+	}
 }
