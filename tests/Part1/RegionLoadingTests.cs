@@ -21,6 +21,18 @@ public class RegionLoadingTests
 	}
 
 	[Fact]
+	public void AMoveToAnotherRegionRefusedDuringALoadDoesNotPlaceThePlayerWhenThatLoadEnds()
+	{
+		Host.Login();
+		UIBlank.Build<LoadingWinBaseInternal>();
+		var (playerChar, _) = Host.Player();
+		WorldManager.LoadWorld(22, 0, true);
+		WorldManager.ChangeBackground(21, new UnityEngine.Vector3(40, 0, 40), UnityEngine.Quaternion.identity); // refused: a load is pending
+		Assert.True(PlayMode.RunUntil(() => !WorldManager.IsBusy() && WorldManager.GetCurrent()?.ID == 22, 600));
+		Assert.NotEqual(new UnityEngine.Vector3(40, 0, 40), playerChar.transform.position);
+	}
+
+	[Fact]
 	public void AMissingSceneFileIsReportedAndNothingCompletes()
 	{
 		Host.Login();

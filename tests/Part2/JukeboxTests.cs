@@ -36,6 +36,22 @@ public class JukeboxTests
 	}
 
 	[Fact]
+	public void AQueueEmptiedWhileWaitingOrPlayingShowsNoTrack()
+	{
+		Host.Login();
+		Part2Ui.Root("JukeboxWinPrefab", typeof(JukeboxWinBaseInternal));
+		new GameObject("Jukebox").AddComponent<JukeboxVolumeHintBaseInternal>().MusicCategory = "Pop";
+		PlayMode.Frame();
+		var win = UIManager.JukeboxWin;
+		win.UpdateAllPlaylists(0, 5, 0, 0, new JukeboxPlayerLists { List(1002, "Ann", "Sunrise"), List(1003, "Bob", "Rain") });
+		win.UpdateOnePlaylist(List(1003, "Bob"));
+		Assert.Equal("Sunrise", win.PlayingSongNameTxt.text);
+		Assert.Equal(ValviVik.Teldevik.Utility.Translation.Get("JukeboxNoTrack"), win.WaitingSongNameTxt.text);
+		win.UpdateOnePlaylist(List(1002, "Ann"));
+		Assert.Equal(ValviVik.Teldevik.Utility.Translation.Get("JukeboxNoTrack"), win.PlayingSongNameTxt.text);
+	}
+
+	[Fact]
 	public void MusicVolumeFallsOffWithTheDistanceToTheClosestJukebox()
 	{
 		PlayMode.Reset();

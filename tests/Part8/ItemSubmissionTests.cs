@@ -70,6 +70,18 @@ public class ItemSubmissionTests
 	}
 
 	[Fact]
+	public void ADdsTextureIsRefusedBeforeAnyUpload()
+	{
+		var (sled, inspector) = Open("Sled", ContentType.Generic);
+		var bark = new Texture2D(8, 8);
+		AssetDatabase.CreateAsset(bark, "Assets/Part8/bark.dds");
+		sled.GetComponent<MeshRenderer>().sharedMaterial.mainTexture = bark;
+		Click(inspector, "Automatic Submission\n(Uploads and submits the item to Curator)");
+		Assert.Contains(LogHistory.Entries, e => e.Message.StartsWith("[dialog] Unable to upload: Assets/Part8/bark.dds is in DDS format."));
+		Assert.Equal(0, sled.ID);
+	}
+
+	[Fact]
 	public void ManualExportWritesThePrefabAndItsAssetsAsAPackageInTheChosenFolder()
 	{
 		var (good, inspector) = Open("Drum", ContentType.Generic);
