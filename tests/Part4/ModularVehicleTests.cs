@@ -31,5 +31,8 @@ public class ModularVehicleTests
 		PlayMode.Run(3);
 		Assert.True(vehicle.IsPlayerDriver);
 		Assert.Equal(torque, vehicle.Wheels[0].WheelCollider.motorTorque);
+		vehicle.ForceVerticalInput = 0;   // throttle released: the wheels stop driving
+		PlayMode.Run(3);
+		Assert.Equal(0f, vehicle.Wheels[0].WheelCollider.motorTorque);
 	}
 }

@@ -50,6 +50,34 @@ public class MiniGameActivityTests
 		finally { WorldManager.allowPlayerSearch = true; }
 	}
 
+	[Fact]
+	public void AGameThePlayerCannotPayForLeavesThePlayerFree()
+	{
+		Host.Login();
+		bool done = false;
+		Session.LoginLastVisited(() => done = true, e => done = true, "pal", "pal", "lastvisited");   // no Mios
+		PlayMode.RunUntil(() => done, 600);
+		Host.PlayerWithCamera();
+		new GameObject("UI").AddComponent<UIBaseInternal>();
+		var board = new GameObject("Dart board");
+		board.AddComponent<BoxCollider>();
+		var game = board.AddComponent<Darts>();
+		game.AchievementID = 99601;
+		WorldManager.allowPlayerSearch = false;
+		try
+		{
+			PlayMode.RunUntil(() => game.Name == "Darts", 600);
+			board.GetComponent<ClickableBaseInternal>().InvokeClick();
+			PlayMode.Run(2);
+			LogHistory.Clear();
+			Assert.True(GuiInput.ClickButton("Start (30 Mios)"));
+			PlayMode.RunUntil(() => System.Array.Exists(LogHistory.Entries, e => e.Message.Contains("You need 30 Mios")), 600);
+			Assert.False(game.Active);
+			Assert.False(WorldManager.cbj().Locked);
+		}
+		finally { WorldManager.allowPlayerSearch = true; }
+	}
+
 	class Fishing : ProgressiveActivityScript<System.Xml.XmlNode, System.Xml.XmlNode>
 	{
 		void Start() => Initialise();

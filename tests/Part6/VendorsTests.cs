@@ -56,6 +56,9 @@ public class VendorsTests
 		foreach (string name in new[] { "MiosButton", "GoldButton" }) UIManager.Instance.InworldShopWinPrefab.transform.Find(name).gameObject.AddComponent<Button>();
 		one.GetComponent<ClickableBaseInternal>().InvokeClick();
 		Assert.True(UIManager.InworldShopWin.gameObject.activeSelf);
+		UIManager.InworldShopWin.gameObject.SetActive(false);
+		two.GetComponent<ClickableBaseInternal>().InvokeClick();   // no preview model: the shop opens all the same
+		Assert.True(UIManager.InworldShopWin.gameObject.activeSelf);
 	}
 
 	[Fact]
