@@ -140,6 +140,13 @@ for i = 1, 14 do Space.Network.SendNetworkMessage('ping', 'x') end");
 	}
 
 	[Fact]
+	public void ACoroutineThatFailsIsReportedOnce()
+	{
+		Run("Space.Host.StartCoroutine(function() local t = nil\nlocal n = t.field end)", 10);
+		Assert.Single(Errors, e => e.StartsWith("Script error"));
+	}
+
+	[Fact]
 	public void ClickOnAnObjectRunsTheScriptsClickClosure()
 	{
 		var runtime = Run(@"

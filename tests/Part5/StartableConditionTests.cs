@@ -91,6 +91,14 @@ public class StartableConditionTests
 		Assert.Equal(Vector3.zero, player.transform.position);
 		Assert.True(PlayMode.RunUntil(() => result() == true, 300));
 		Assert.Equal(new Vector3(5, 0, 7), player.transform.position);
+
+		step.IsExclusive = true;   // aborted during the delay: no teleport, no success
+		player.transform.position = Vector3.zero;
+		result = Start(step);
+		PlayMode.Run(3);
+		step.Abort();
+		PlayMode.Run(120);
+		Assert.Equal((Vector3.zero, (bool?)false), (player.transform.position, result()));
 	}
 
 	[Fact]
