@@ -113,7 +113,7 @@ namespace App
 		}
 
 		// After a region has loaded: resets the download state and drops unused assets.
-		internal static void bsi()
+		internal static void ResetAfterRegionLoad()
 		{
 			StartRoutine(ResetDownloadRoutine());
 			Resources.UnloadUnusedAssets();

@@ -42,10 +42,10 @@ namespace App
 		internal static Texture2D LoadResourceTexture(string path) => Load<Texture2D>(path);
 		internal static Texture2D LoadTexture(string path) => Load<Texture2D>(path);
 		internal static Texture2D LoadTexture2D(string path) => Load<Texture2D>(path);
-		internal static Texture2D iyq(string path) => Load<Texture2D>(path);
+		internal static Texture2D LoadTextureResource(string path) => Load<Texture2D>(path);
 
 		// A prefab shipped with the client, or one already downloaded.
-		internal static GameObject iyp(string path) => Load<GameObject>(path);
+		internal static GameObject LoadResourcePrefab(string path) => Load<GameObject>(path);
 		internal static GameObject LoadResource(string path) => Load<GameObject>(path);
 		internal static GameObject LoadGameObject(string path) => TryLoadPrefab(path) ? objectCache[path] as GameObject : Load<GameObject>(path);
 

@@ -20,7 +20,7 @@ public class ActionTagBaseInternal : MonoBehaviour
 
     public static GameObject CreateTag()
     {
-        GameObject original = App.AssetLoader.iyp("Prefabs/Action Tag");
+        GameObject original = App.AssetLoader.LoadResourcePrefab("Prefabs/Action Tag");
         return App.ObjectSpawner.ixp(original);
     }
 

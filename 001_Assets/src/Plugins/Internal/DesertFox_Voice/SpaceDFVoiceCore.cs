@@ -31,7 +31,7 @@ public class SpaceDFVoiceCore : MonoBehaviour
             return;
         }
 
-        GameObject voice = Object.Instantiate<GameObject>(AssetLoader.iyp("DFVoicePlayer"));
+        GameObject voice = Object.Instantiate<GameObject>(AssetLoader.LoadResourcePrefab("DFVoicePlayer"));
         voice.transform.parent = avatar.transform;
         voice.transform.localPosition = Vector3.zero;
         voice.transform.localRotation = Quaternion.identity;

@@ -514,7 +514,7 @@ namespace App
             cbo();
             LoadingInProgress = false;
             requestPending = false;
-            AssetLoader.bsi();
+            AssetLoader.ResetAfterRegionLoad();
         }
 
         private static void OnTwitterAuth(TwitterAuth auth)

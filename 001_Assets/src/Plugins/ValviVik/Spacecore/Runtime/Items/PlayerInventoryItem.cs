@@ -128,7 +128,7 @@ public abstract class PlayerInventoryItem
             }
             else
             {
-                return AssetLoader.iyq("Interface/MissingInventoryItem");
+                return AssetLoader.LoadTextureResource("Interface/MissingInventoryItem");
             }
         }
     }
