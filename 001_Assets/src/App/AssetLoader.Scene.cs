@@ -93,7 +93,7 @@ namespace App
 	internal static class AssetLoader2
 	{
 		// A download of a dependency bundle.
-		internal static BundleLoader btr(string url, bool isCdn, int version, BundleLoader.LoadSource mode)
+		internal static BundleLoader CreateBundleLoader(string url, bool isCdn, int version, BundleLoader.LoadSource mode)
 		{
 			return DownloadRequestFactory.Create(url, isCdn, version, mode);
 		}

@@ -99,7 +99,7 @@ namespace App
                                 {
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Getting Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
 
-                                    var dependencyLoader = AssetLoader2.btr(byh(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
+                                    var dependencyLoader = AssetLoader2.CreateBundleLoader(byh(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
                                     yield return dependencyLoader.btm();
 
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Unpacking Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
