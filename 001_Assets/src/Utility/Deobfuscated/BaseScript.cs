@@ -347,7 +347,7 @@ public abstract class BaseScript : MonoBehaviour
         var result = App.ObjectSpawner.bab(master, position, rotation);
         if (result != null)
         {
-            App.WorldManager.cbl(result);
+            App.WorldManager.TrackSpawnedObject(result);
             result.name = master.name;
             App.WorldManager.cbk(obj.PlayerID, result);
             var synchronisedObjects = result.GetComponents<SynchronisedObjectBaseInternal>();

@@ -94,7 +94,7 @@ namespace App
         }
 
         // An object spawned into the region: it goes with the region when the scene is cleared.
-        internal static void cbl(GameObject spawned)
+        internal static void TrackSpawnedObject(GameObject spawned)
         {
             List<Object> scene;
             if (!trackedObjects.TryGetValue(0, out scene))
@@ -105,7 +105,7 @@ namespace App
         }
 
         // The voice chat has loaded in this region.
-        internal static bool cbq() => SpaceDFVoiceCore.Instance != null;
+        internal static bool IsVoiceChatLoaded() => SpaceDFVoiceCore.Instance != null;
 
         // The camera holds still (a conversation), then goes back to following the player.
         internal static void DisableCameraOrbit() => CameraManager.SwitchToCamera(CameraType.FixedCam);

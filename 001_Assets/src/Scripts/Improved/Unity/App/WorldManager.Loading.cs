@@ -85,7 +85,7 @@ namespace App
         }
 
         // Region finished loading: the loading screen goes and the loaded handlers are told.
-        private static void cbo()
+        private static void OnRegionLoaded()
         {
             Debug.Log("Region loaded: " + GetRegionName());
             if (LoadingWinBaseInternal.Instance != null)

@@ -511,7 +511,7 @@ namespace App
             Debug.Log("Scene Loading has completed");
             Landmarks = description.Landmarks;
             StartupHelpers.bzw();
-            cbo();
+            OnRegionLoaded();
             LoadingInProgress = false;
             requestPending = false;
             AssetLoader.ResetAfterRegionLoad();

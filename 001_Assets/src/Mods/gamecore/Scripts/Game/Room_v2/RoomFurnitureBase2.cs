@@ -97,7 +97,7 @@ public class RoomFurnitureBaseInternal : MonoBehaviour
             
         }
 
-        WorldManager.cbl(this.gameObject);
+        WorldManager.TrackSpawnedObject(this.gameObject);
     }
 
     // --  End of Multiplayer now back to regular Furni code

@@ -83,7 +83,7 @@ public class VoiceChatToggleBaseInternal : BaseScript
 
 		bool voipMuted = false;
 
-		if (WorldManager.GetVoip() == (int)VoipDefaults.DefaultMuted || WorldManager.GetVoip() == (int)VoipDefaults.DisableIfUnableToLoad && !WorldManager.cbq())
+		if (WorldManager.GetVoip() == (int)VoipDefaults.DefaultMuted || WorldManager.GetVoip() == (int)VoipDefaults.DisableIfUnableToLoad && !WorldManager.IsVoiceChatLoaded())
 			voipMuted = true;
 
 		Debug.Log("VOIP ProcessUpdate: default  voipMuted=" + voipMuted.ToString() + " WorldManager.RegionVoipDefaultSetting=" + WorldManager.GetVoip());
