@@ -9,7 +9,7 @@ namespace App
         static int swappedObjects;
 
         // Reads a region's XML scene description.
-        static SceneDescription izv(BundleLoader loader)
+        static SceneDescription ReadSceneDescription(BundleLoader loader)
         {
             XmlDocument document = new XmlDocument();
             document.LoadXml(loader.Text);
@@ -78,7 +78,7 @@ namespace App
         partial class ObjectLoadState
         {
             // This object's model has loaded; once the last required one has, the scene is complete.
-            public void gle()
+            public void HandleSwapCompleted()
             {
                 IsLoaded = true;
                 if (!SceneObject.Required)

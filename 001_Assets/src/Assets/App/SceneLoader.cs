@@ -50,7 +50,7 @@ namespace App
                     }
                     try
                     {
-                        state.SceneData = izv(regionLoader.btm());
+                        state.SceneData = ReadSceneDescription(regionLoader.btm());
                     }
                     catch (System.Xml.XmlException)
                     {
@@ -191,7 +191,7 @@ namespace App
 
                                         i.IsLoaded = false;
                                         i.SceneObject = eso;
-                                        remoteLoad.OnSwapCompleted += i.gle;
+                                        remoteLoad.OnSwapCompleted += i.HandleSwapCompleted;
 
                                         while (!i.IsLoaded && loadId == currentLoadId)
                                             yield return new WaitForSeconds(0.1f);
