@@ -39,8 +39,8 @@ public class ActionTagBaseInternal : MonoBehaviour
             rigidbody.isKinematic = true;
         }
 
-        _renderer = App.ComponentFinder.bws(this);
-        _collider = App.ComponentFinder.izl(this);
+        _renderer = App.ComponentFinder.GetRenderer(this);
+        _collider = App.ComponentFinder.GetCollider(this);
     }
 
     public void Update()

@@ -7,22 +7,22 @@ namespace App
 /// </summary>
 internal static class ComponentFinder
 {
-    public static Light izn(Component owner)
+    public static Light GetLight(Component owner)
     {
         return owner.GetComponent<Light>();
     }
 
-    public static Renderer bws(Component owner)
+    public static Renderer GetRenderer(Component owner)
     {
         return owner.GetComponent<Renderer>();
     }
 
-    public static Collider izl(Component owner)
+    public static Collider GetCollider(Component owner)
     {
         return owner.GetComponent<Collider>();
     }
 
-    public static Camera iza(GameObject owner)
+    public static Camera GetCamera(GameObject owner)
     {
         return owner.GetComponent<Camera>();
     }

@@ -9,6 +9,6 @@ public class UnderwaterCausticsEffectBaseInternal : MonoBehaviour
     void Update()
     {
         Texture2D texture = CausticsTextures[Mathf.FloorToInt(Time.time * Speed) % CausticsTextures.Length];
-        App.ComponentFinder.izn(this).cookie = texture;
+        App.ComponentFinder.GetLight(this).cookie = texture;
     }
 }

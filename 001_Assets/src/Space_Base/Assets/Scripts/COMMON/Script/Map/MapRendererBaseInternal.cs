@@ -121,7 +121,7 @@ public class MapRendererBaseInternal : BaseScript {
 		Debug.Log("Map Bounds: " + MapBounds + " center: " + MapBounds.center.ToString() + " height offset: " + MapHeightOffset.ToString());
 		GameObject orthoInstance = Instantiate(OrthoMapCamera);
 		if (orthoInstance != null) {
-			_orthoInstance = ComponentFinder.iza(orthoInstance);
+			_orthoInstance = ComponentFinder.GetCamera(orthoInstance);
 			Vector2 c = MapBounds.center;
 			_orthoInstance.transform.position = new Vector3(c.x, 150f + MapHeightOffset, c.y);
 		}
