@@ -21,7 +21,7 @@ public class ActionTagBaseInternal : MonoBehaviour
     public static GameObject CreateTag()
     {
         GameObject original = App.AssetLoader.LoadResourcePrefab("Prefabs/Action Tag");
-        return App.ObjectSpawner.ixp(original);
+        return App.ObjectSpawner.Instantiate(original);
     }
 
     public void Start()

@@ -46,7 +46,7 @@ internal static class ObjectSpawner
         return FillArray(original, position, rotation);
     }
 
-    public static GameObject ixp(GameObject original)
+    public static GameObject Instantiate(GameObject original)
     {
         return Object.Instantiate(original);
     }
@@ -259,7 +259,7 @@ internal static class ObjectSpawner
     /// <summary>
     /// The largest side of the box.
     /// </summary>
-    public static float bac(Bounds bounds)
+    public static float GetLargestSide(Bounds bounds)
     {
         Vector3 size = bounds.size;
         return Mathf.Max(size.x, Mathf.Max(size.y, size.z));
@@ -268,7 +268,7 @@ internal static class ObjectSpawner
     /// <summary>
     /// The 8 corners of the box.
     /// </summary>
-    public static Vector3[] ixo(Bounds bounds)
+    public static Vector3[] GetCorners(Bounds bounds)
     {
         return Vector3Utils.Vertices(bounds).ToArray();
     }

@@ -236,7 +236,7 @@ public class ClothesScreenshotAssistantBehaviourBaseInternal : MonoBehaviour {
         }
 
         //Adjust camera size to fit
-        float height = Mathf.Lerp(bounds.size.y, ObjectSpawner.bac(bounds), 0.5f);
+        float height = Mathf.Lerp(bounds.size.y, ObjectSpawner.GetLargestSide(bounds), 0.5f);
         if (!GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(CameraManager.MainCamera), bounds)) height *= 1.2f;
         CameraManager.MainCamera.orthographicSize = Mathf.Sqrt(height * height + height * height) / 2f;
         CameraManager.MainCamera.transform.rotation = Quaternion.Euler(ang, 140, 0);
@@ -248,7 +248,7 @@ public class ClothesScreenshotAssistantBehaviourBaseInternal : MonoBehaviour {
         CameraManager.MainCamera.transform.position = boundsCenter + CameraManager.MainCamera.transform.forward * distance * -1f;
 
         //Adjust to ensure corners are within the screen
-        var corners = ObjectSpawner.ixo(bounds);
+        var corners = ObjectSpawner.GetCorners(bounds);
         foreach (var i in corners) {
             var point = CameraManager.MainCamera.WorldToScreenPoint(i);
             if (point.y > CameraManager.MainCamera.pixelHeight || point.y < 0) {
