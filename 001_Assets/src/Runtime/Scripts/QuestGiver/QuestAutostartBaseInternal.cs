@@ -36,12 +36,12 @@ public class QuestAutostartBaseInternal : MonoBehaviour
         ActivityInfoSetting autoStartQuest = activityInfo.Settings.FirstOrDefault(a => a.Parameter == "AutoStartQuest");
 
         if (autoStartQuest == null)
-            AppBootstrap.SetActivityInfoSetting(InternalGameID, "AutoStartQuest", "true", chk);
+            AppBootstrap.SetActivityInfoSetting(InternalGameID, "AutoStartQuest", "true", TryAutoStart);
         else
-            chk(null);
+            TryAutoStart(null);
     }
 
-    void chk(GenericResponse response)
+    void TryAutoStart(GenericResponse response)
     {
         var qd = GetComponent<QuestDesignerBaseInternal>();
         if (qd.IsStatus(QuestDesignerBaseInternal.QuestStatus.Accepted) == false &&
