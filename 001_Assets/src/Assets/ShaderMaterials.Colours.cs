@@ -24,6 +24,6 @@ namespace App
 
         internal static Texture2D BlendWithCustomisationColour(Texture2D source, Color x, Color y, Color z, Texture2D target, bool readable) => ColourReplaceXYZ(source, x, y, z, target, readable);
 
-        internal static Texture2D ceg(Texture2D source, Color x, Color y, Color z, Texture2D target, bool readable) => ColourReplaceXYZ(source, x, y, z, target, readable);
+        internal static Texture2D RecolourTexture(Texture2D source, Color x, Color y, Color z, Texture2D target, bool readable) => ColourReplaceXYZ(source, x, y, z, target, readable);
     }
 }

@@ -187,7 +187,7 @@ public class ClothesScreenshotAssistantBehaviourBaseInternal : MonoBehaviour {
                     if(pattern.ColourSlots == 0) {
                         mainForegroundMaterial.mainTexture = www.texture;
                     } else {
-                        mainForegroundMaterial.mainTexture = ShaderMaterials.ceg(www.texture, colours[0], colours[1], colours[2], null, false);
+                        mainForegroundMaterial.mainTexture = ShaderMaterials.RecolourTexture(www.texture, colours[0], colours[1], colours[2], null, false);
                     }
                 }
                 //Position camera and snapshot
