@@ -510,7 +510,7 @@ namespace App
         {
             Debug.Log("Scene Loading has completed");
             Landmarks = description.Landmarks;
-            StartupHelpers.bzw();
+            StartupHelpers.RunStartupSteps();
             OnRegionLoaded();
             LoadingInProgress = false;
             requestPending = false;

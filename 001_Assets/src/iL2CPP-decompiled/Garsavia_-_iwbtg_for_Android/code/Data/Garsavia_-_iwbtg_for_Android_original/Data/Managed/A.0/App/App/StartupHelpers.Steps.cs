@@ -7,7 +7,7 @@ namespace App
 		private static CoRoutineExecutorBaseInternal executor;
 
 		// After a region has loaded: waits until the world and the main camera exist, then runs the startup steps.
-		internal static void bzw()
+		internal static void RunStartupSteps()
 		{
 			if (executor == null)
 			{
