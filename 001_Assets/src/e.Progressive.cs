@@ -1,7 +1,7 @@
 namespace App {
 	internal partial class TextureDownloadHandler {
 		// Shows what has arrived so far in the texture (a progressive image decodes from its first scans).
-		private void buo() {
+		private void ShowPartialImage() {
 			if (texture != null) {
 				texture.LoadImage(received.ToArray());
 			}

@@ -31,7 +31,7 @@ namespace App {
 				if (lastUpdateLength + 204800< received.Length) {
 					lastUpdateTime = Time.time;
 					lastUpdateLength = received.Length;
-					buo();
+					ShowPartialImage();
 				}
 			}
 
@@ -39,7 +39,7 @@ namespace App {
 		}
 
 		protected override void CompleteContent() {
-			BufferPool.bud(buffer);
+			BufferPool.ReturnBuffer(buffer);
 			base.CompleteContent();
 		}
 	}
