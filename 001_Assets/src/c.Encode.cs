@@ -5,7 +5,7 @@ namespace App {
 	internal partial class MeshBlobStore {
 		// Packs floats at the given bit depth: 32 bits as raw floats; fewer bits as values quantised between the
 		// minimum and maximum, which lead the blob as two floats.
-		internal static byte[] btt(float[] values, EncodeFlags flags) {
+		internal static byte[] EncodeFloats(float[] values, EncodeFlags flags) {
 			int bits = (int)flags;
 			if (bits == 32) {
 				byte[] raw = new byte[values.Length * 4];

@@ -17,7 +17,7 @@ namespace App {
 		}
 
 		public MeshBlobStore(Mesh mesh, Dictionary<Guid, byte[]> blobs) : base(blobs) {
-			blobs[PositionGuid] = btt(mesh.vertices.SelectMany(e => e.ToFloatArray()).ToArray(), EncodeFlags.Bits32);
+			blobs[PositionGuid] = EncodeFloats(mesh.vertices.SelectMany(e => e.ToFloatArray()).ToArray(), EncodeFlags.Bits32);
 		}
 	}
 }
