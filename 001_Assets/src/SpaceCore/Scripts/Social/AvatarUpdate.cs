@@ -297,7 +297,7 @@ public class NotificationMsg
     public static void ProcessNotification(object n)
     {
         NotificationMsg notif = n as NotificationMsg;
-        ActionPump.brd(() =>
+        ActionPump.Post(() =>
         {
             switch (notif.Type)
             {

@@ -2,7 +2,7 @@ namespace App
 {
     partial class ActionPump
     {
-        public static void brd(System.Action action)
+        public static void Post(System.Action action)
         {
             lock (pendingActions)
             {
