@@ -139,7 +139,7 @@ public abstract partial class ActivityScript : Startable
             return;
         }
 
-        App.AppBootstrap.bna(AchievementID, new Action<GenericResponse>(this.HandleStartResponse));
+        App.AppBootstrap.StartActivity(AchievementID, new Action<GenericResponse>(this.HandleStartResponse));
     }
 
     protected virtual void OnClickCancel()

@@ -51,7 +51,7 @@ namespace App
         /// <summary>
         /// Starts an activity: its cost is paid; code 0 when the user can't.
         /// </summary>
-        internal static void bna(int activityId, Action<GenericResponse> callback)
+        internal static void StartActivity(int activityId, Action<GenericResponse> callback)
         {
             WWWForm form = new WWWForm();
             form.AddField("id", activityId);
@@ -61,7 +61,7 @@ namespace App
         /// <summary>
         /// Stores a value of the user's for an activity (activity 999: the scripts' persistence).
         /// </summary>
-        internal static void bmy(int activityId, string key, string value)
+        internal static void StoreActivityValue(int activityId, string key, string value)
         {
             WWWForm form = new WWWForm();
             form.AddField("id", activityId);

@@ -63,7 +63,7 @@ namespace TeldeVik.Scripting.Scene
         public void SetValue(string key, string value)
         {
             values[key] = value;
-            AppBootstrap.bmy(999, key, value);
+            AppBootstrap.StoreActivityValue(999, key, value);
         }
     }
 }

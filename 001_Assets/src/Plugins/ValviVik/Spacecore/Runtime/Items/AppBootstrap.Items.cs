@@ -59,7 +59,7 @@ namespace App
         /// <summary>
         /// The user's items of a game.
         /// </summary>
-        internal static void bmr<TC, TG>(int gameId, Action<GameInventoryResponse<TC, TG>> onItems) where TC : class where TG : class
+        internal static void RequestGameInventory<TC, TG>(int gameId, Action<GameInventoryResponse<TC, TG>> onItems) where TC : class where TG : class
         {
             GetGameInventory<TC, TG>(gameId, onItems);
         }
@@ -67,7 +67,7 @@ namespace App
         /// <summary>
         /// Saves the data of an item in the user's inventory (by its PlayerGameItemID).
         /// </summary>
-        internal static void bmr(int playerItemId, string data, Action<GenericResponse> callback)
+        internal static void SaveItemData(int playerItemId, string data, Action<GenericResponse> callback)
         {
             WWWForm form = new WWWForm();
             form.AddField("id", playerItemId);

@@ -46,7 +46,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
     {
         if (Session.AvatarID > 0)
         {
-            AppBootstrap.bmr<XmlNode, XmlNode>(0, (response) =>
+            AppBootstrap.RequestGameInventory<XmlNode, XmlNode>(0, (response) =>
             {
                 Clear();
                 if (response.GameItems != null) response.GameItems.ForEach(gi => Add(ItemFactory.bet(gi)));

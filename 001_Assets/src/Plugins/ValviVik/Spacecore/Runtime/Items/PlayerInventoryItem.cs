@@ -47,7 +47,7 @@ public abstract class PlayerInventoryItem
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(value);
             Storage.Data = doc.DocumentElement;
-            AppBootstrap.bmr(PlayerItemID, value, delegate (GenericResponse response)
+            AppBootstrap.SaveItemData(PlayerItemID, value, delegate (GenericResponse response)
             {
             });
         }
