@@ -5,7 +5,7 @@ namespace App
 	public static partial class FeedModels
 	{
 		// The photo gallery's feed from the server.
-		internal static void bmc(Action<RootObject> onLoaded, Action<string> onError)
+		internal static void RequestGalleryFeed(Action<RootObject> onLoaded, Action<string> onError)
 		{
 			AppBootstrap.Request<RootObject>("gallery/feed/", null, onLoaded, onError);
 		}

@@ -19,7 +19,7 @@ public class FlickrGalleryBaseInternal : MonoBehaviour
 	{
 		Loading.SetActive(true);
 
-		FeedModels.bmc(Pass, (s) => { Loading.SetActive(false); });
+		FeedModels.RequestGalleryFeed(Pass, (s) => { Loading.SetActive(false); });
 	}
 
 	private void Pass(FeedModels.RootObject o)

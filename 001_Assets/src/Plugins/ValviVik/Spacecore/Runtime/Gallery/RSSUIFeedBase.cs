@@ -20,7 +20,7 @@ public class RSSUIFeedBaseInternal : MonoBehaviour
     {
         Loading.SetActive(true);
 
-		RssService.bmf(URL, OnFeedLoaded);
+		RssService.FetchFeed(URL, OnFeedLoaded);
     }
 
 	private void OnFeedLoaded(Rss o)

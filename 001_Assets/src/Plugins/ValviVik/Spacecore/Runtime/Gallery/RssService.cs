@@ -13,7 +13,7 @@ namespace App
 
 		private static Host _host;
 
-		public static void bmf(string url, Action<Rss> callback)
+		public static void FetchFeed(string url, Action<Rss> callback)
 		{
 			if (_host == null)
 			{
