@@ -22,6 +22,6 @@ namespace App
             }
         }
 
-        internal static void bef(int id, Action onDismiss) => WindowBlockBackground(id, onDismiss);
+        internal static void MakeModal(int id, Action onDismiss) => WindowBlockBackground(id, onDismiss);
     }
 }

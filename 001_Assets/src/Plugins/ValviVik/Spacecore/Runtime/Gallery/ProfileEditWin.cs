@@ -9,7 +9,7 @@ public class ProfileEditWin
 	{
 		bool changed = GUI.changed;
 		bool flag = false;
-		WindowHelpers.bef(id, null);
+		WindowHelpers.MakeModal(id, null);
 		ProfileEditWin.WindowState windowState = data as ProfileEditWin.WindowState;
 
 		if (windowState == null || windowState.Data == null)
