@@ -6,7 +6,7 @@ namespace App
     internal partial class ActivityRewardViews
     {
         // The activity's start window: preview, description, cost and rewards; Start or Cancel.
-        internal static int bec(Texture2D icon, string description, int miosCost, ActivityReward[] rewards, int progress, int total, int miosRewardBase, int miosRewardBonus, Action onStart, Action onCancel)
+        internal static int OpenStartWindow(Texture2D icon, string description, int miosCost, ActivityReward[] rewards, int progress, int total, int miosRewardBase, int miosRewardBonus, Action onStart, Action onCancel)
         {
             ActivityRewardViewState state = new ActivityRewardViewState { Icon = icon, Title = description, Rewards = rewards, Progress = progress, Total = total };
             string text = "Reward: " + miosRewardBase + (miosRewardBonus > 0 ? " - " + (miosRewardBase + miosRewardBonus) : "") + " Mios" + (total > 0 ? "   Progress: " + progress + "/" + total : "");

@@ -114,7 +114,7 @@ public abstract partial class ActivityScript : Startable
 
     protected virtual void StartActivity()
     {
-        App.ActivityRewardViews.bec(PreviewImage460X150, Description, MiosCost, Rewards, 0, 0, MiosRewardBase, MiosRewardBonus, new Action(this.OnClickStart), new Action(this.OnClickCancel));
+        App.ActivityRewardViews.OpenStartWindow(PreviewImage460X150, Description, MiosCost, Rewards, 0, 0, MiosRewardBase, MiosRewardBonus, new Action(this.OnClickStart), new Action(this.OnClickCancel));
     }
 
     protected virtual void OnClickStart()
