@@ -24,13 +24,13 @@ namespace App
 		}
 
 		// Once a frame: a custom cursor texture replaces the system cursor.
-		public static void bdj()
+		public static void UpdateCursorVisibility()
 		{
 			Cursor.visible = PointerUiState.cursorTexture == null;
 		}
 
 		// In OnGUI: draws the custom cursor at the mouse.
-		public static void bdi()
+		public static void DrawCursor()
 		{
 			if (PointerUiState.cursorTexture != null && Event.current.type == EventType.Repaint)
 			{

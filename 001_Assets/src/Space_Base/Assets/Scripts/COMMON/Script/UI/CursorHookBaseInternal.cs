@@ -5,11 +5,11 @@ public class CursorHookBaseInternal : MonoBehaviour
 {
 	public void Update()
 	{
-		App.PointerUiState.bdj();
+		App.PointerUiState.UpdateCursorVisibility();
 	}
 
 	public void OnGUI()
 	{
-		App.PointerUiState.bdi();
+		App.PointerUiState.DrawCursor();
 	}
 }
