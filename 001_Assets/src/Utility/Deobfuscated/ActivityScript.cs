@@ -176,7 +176,7 @@ public abstract partial class ActivityScript : Startable
         EndCallBack(state.Succeeded);
         if (state.Succeeded)
         {
-            App.CounterStore.axh("Activities Finished", 1);
+            App.CounterStore.AddToCounter("Activities Finished", 1);
             LastSucceededActivity = AchievementID;
         }
 
