@@ -50,7 +50,7 @@ namespace App
                     }
                     try
                     {
-                        state.SceneData = izv(regionLoader.btm());
+                        state.SceneData = ReadSceneDescription(regionLoader.btm());
                     }
                     catch (System.Xml.XmlException)
                     {
@@ -99,7 +99,7 @@ namespace App
                                 {
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Getting Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
 
-                                    var dependencyLoader = AssetLoader2.btr(byh(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
+                                    var dependencyLoader = AssetLoader2.CreateBundleLoader(byh(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
                                     yield return dependencyLoader.btm();
 
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Unpacking Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
@@ -191,7 +191,7 @@ namespace App
 
                                         i.IsLoaded = false;
                                         i.SceneObject = eso;
-                                        remoteLoad.OnSwapCompleted += i.gle;
+                                        remoteLoad.OnSwapCompleted += i.HandleSwapCompleted;
 
                                         while (!i.IsLoaded && loadId == currentLoadId)
                                             yield return new WaitForSeconds(0.1f);

@@ -20,8 +20,8 @@ public class ActionTagBaseInternal : MonoBehaviour
 
     public static GameObject CreateTag()
     {
-        GameObject original = App.AssetLoader.iyp("Prefabs/Action Tag");
-        return App.ObjectSpawner.ixp(original);
+        GameObject original = App.AssetLoader.LoadResourcePrefab("Prefabs/Action Tag");
+        return App.ObjectSpawner.Instantiate(original);
     }
 
     public void Start()
@@ -39,8 +39,8 @@ public class ActionTagBaseInternal : MonoBehaviour
             rigidbody.isKinematic = true;
         }
 
-        _renderer = App.ComponentFinder.bws(this);
-        _collider = App.ComponentFinder.izl(this);
+        _renderer = App.ComponentFinder.GetRenderer(this);
+        _collider = App.ComponentFinder.GetCollider(this);
     }
 
     public void Update()

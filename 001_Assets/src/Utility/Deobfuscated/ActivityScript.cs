@@ -114,7 +114,7 @@ public abstract partial class ActivityScript : Startable
 
     protected virtual void StartActivity()
     {
-        App.ActivityRewardViews.bec(PreviewImage460X150, Description, MiosCost, Rewards, 0, 0, MiosRewardBase, MiosRewardBonus, new Action(this.OnClickStart), new Action(this.OnClickCancel));
+        App.ActivityRewardViews.OpenStartWindow(PreviewImage460X150, Description, MiosCost, Rewards, 0, 0, MiosRewardBase, MiosRewardBonus, new Action(this.OnClickStart), new Action(this.OnClickCancel));
     }
 
     protected virtual void OnClickStart()
@@ -139,7 +139,7 @@ public abstract partial class ActivityScript : Startable
             return;
         }
 
-        App.AppBootstrap.bna(AchievementID, new Action<GenericResponse>(this.HandleStartResponse));
+        App.AppBootstrap.StartActivity(AchievementID, new Action<GenericResponse>(this.HandleStartResponse));
     }
 
     protected virtual void OnClickCancel()
@@ -176,7 +176,7 @@ public abstract partial class ActivityScript : Startable
         EndCallBack(state.Succeeded);
         if (state.Succeeded)
         {
-            App.CounterStore.axh("Activities Finished", 1);
+            App.CounterStore.AddToCounter("Activities Finished", 1);
             LastSucceededActivity = AchievementID;
         }
 

@@ -510,11 +510,11 @@ namespace App
         {
             Debug.Log("Scene Loading has completed");
             Landmarks = description.Landmarks;
-            StartupHelpers.bzw();
-            cbo();
+            StartupHelpers.RunStartupSteps();
+            OnRegionLoaded();
             LoadingInProgress = false;
             requestPending = false;
-            AssetLoader.bsi();
+            AssetLoader.ResetAfterRegionLoad();
         }
 
         private static void OnTwitterAuth(TwitterAuth auth)
