@@ -3,7 +3,7 @@ using UnityEngine;
 namespace App
 {
 /// <summary>
-/// Typed component look-ups (the short names are kept as the callers spell them).
+/// Typed component look-ups.
 /// </summary>
 internal static class ComponentFinder
 {
