@@ -47,7 +47,7 @@ public static class DynUI {
 				if (node.Attributes != null) {
 					if (node.Attributes["dest"] != null) {
 						Debug.Log("Teleporting to " + node.Attributes["dest"].Value);
-						WorldManager.cbp(int.Parse(node.Attributes["dest"].Value), 0, false);
+						WorldManager.LoadRegion(int.Parse(node.Attributes["dest"].Value), 0, false);
 					}
 				}
 			}

@@ -73,7 +73,7 @@ public class MiniGameActivityTests
 			Assert.True(GuiInput.ClickButton("Start (30 Mios)"));
 			PlayMode.RunUntil(() => System.Array.Exists(LogHistory.Entries, e => e.Message.Contains("You need 30 Mios")), 600);
 			Assert.False(game.Active);
-			Assert.False(WorldManager.cbj().Locked);
+			Assert.False(WorldManager.GetPlayerAvatar().Locked);
 		}
 		finally { WorldManager.allowPlayerSearch = true; }
 	}

@@ -45,7 +45,7 @@ namespace App
                             LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Scene File Missing");
                         Debug.Log("Unable to load the scene file: " + str);
 
-                        WorldManager.cbp(LoadFailureCode, 0, true);
+                        WorldManager.LoadRegion(LoadFailureCode, 0, true);
                         yield break;
                     }
                     try
@@ -54,9 +54,9 @@ namespace App
                     }
                     catch (System.Xml.XmlException)
                     {
-                        WorldManager.cbk("Invalid Region - Try another");
+                        WorldManager.ShowLoadError("Invalid Region - Try another");
                         Debug.Log("Unable to load XML Scene Description: " + regionLoader.btm());
-                        WorldManager.cbp(LoadFailureCode, 0, true);
+                        WorldManager.LoadRegion(LoadFailureCode, 0, true);
                         yield break;
                     }
                     var sceneVersion = state.SceneData.Version;
@@ -249,7 +249,7 @@ namespace App
                 }
 
                 Debug.LogError(regionLoader.ErrorMessage + " occurred while attempting to load scene resource file at " + str);
-                WorldManager.cbp(LoadFailureCode, 0, true);
+                WorldManager.LoadRegion(LoadFailureCode, 0, true);
                 yield break;
             }
         }

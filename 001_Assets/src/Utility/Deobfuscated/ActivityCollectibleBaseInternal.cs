@@ -24,7 +24,7 @@ public class ActivityCollectibleBaseInternal : Collectible
 
     public void Update()
     {
-        if (App.WorldManager.cbj() != null && Vector3Utils.SqrDistance(App.WorldManager.cbj().transform.position, base.transform.position) < Radius * Radius)
+        if (App.WorldManager.GetPlayerAvatar() != null && Vector3Utils.SqrDistance(App.WorldManager.GetPlayerAvatar().transform.position, base.transform.position) < Radius * Radius)
         {
             OnCollect();
         }

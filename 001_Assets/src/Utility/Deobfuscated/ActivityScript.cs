@@ -125,7 +125,7 @@ public abstract partial class ActivityScript : Startable
             return;
         }
 
-        if (!App.WorldManager.cbj().Lock(base.transform))
+        if (!App.WorldManager.GetPlayerAvatar().Lock(base.transform))
         {
             return;
         }
@@ -149,7 +149,7 @@ public abstract partial class ActivityScript : Startable
     public override void Abort()
     {
         Debug.Log("Aborting Activity " + base.name);
-        App.WorldManager.cbj().ClearLock();
+        App.WorldManager.GetPlayerAvatar().ClearLock();
         Active = false;
         Startable.ActiveActivity = null;
         ActivityAbort();
@@ -170,7 +170,7 @@ public abstract partial class ActivityScript : Startable
         state.Owner = this;
         state.Succeeded = success;
         Debug.Log("Finished activity " + base.name + " V:" + state.Succeeded + " S:" + state.Score);
-        App.WorldManager.cbj().ClearLock();
+        App.WorldManager.GetPlayerAvatar().ClearLock();
         Active = false;
         Startable.ActiveActivity = null;
         EndCallBack(state.Succeeded);
@@ -193,7 +193,7 @@ public abstract partial class ActivityScript : Startable
     {
         if (response.Code == 0)
         {
-            App.WorldManager.cbj().ClearLock();
+            App.WorldManager.GetPlayerAvatar().ClearLock();
             App.CallbackHelpers.bep(response.Message, "OK", null, null, null);
             return;
         }

@@ -11,15 +11,15 @@ public abstract class BaseScript : MonoBehaviour
 
     private static Transform _suppressCamera;
 
-    protected AvatarComponentBaseInternal ExecutingAgent => App.WorldManager.cbj();
+    protected AvatarComponentBaseInternal ExecutingAgent => App.WorldManager.GetPlayerAvatar();
 
     protected GameObject PlayerCharacter
     {
         get
         {
-            if (App.WorldManager.cbj() != null)
+            if (App.WorldManager.GetPlayerAvatar() != null)
             {
-                return App.WorldManager.cbj().transform.parent.gameObject;
+                return App.WorldManager.GetPlayerAvatar().transform.parent.gameObject;
             }
 
             Debug.LogError("Unable to find PlayerAvatar");
@@ -27,7 +27,7 @@ public abstract class BaseScript : MonoBehaviour
         }
     }
 
-    protected AvatarComponentBaseInternal PlayerAvatar => App.WorldManager.cbj();
+    protected AvatarComponentBaseInternal PlayerAvatar => App.WorldManager.GetPlayerAvatar();
 
     protected MessageChannel GetFreeMessageChannel()
     {
@@ -300,14 +300,14 @@ public abstract class BaseScript : MonoBehaviour
     protected void DisableCamera()
     {
         CameraManager.SwitchToCamera(CameraType.FixedCam, null, new Vector3());
-        App.WorldManager.cbj().Controller.CanMove = false;
+        App.WorldManager.GetPlayerAvatar().Controller.CanMove = false;
     }
 
     protected void TakeCameraControls(Transform trackingTarget = null)
     {
         _lastTrackingTarget = trackingTarget;
         CameraManager.SwitchToCamera(CameraType.FollowCam, trackingTarget, new Vector3(0f, 1.2f, -6f));
-        App.WorldManager.cbj().Controller.CanMove = false;
+        App.WorldManager.GetPlayerAvatar().Controller.CanMove = false;
         PostFXControllerBaseInternal.SetFocus(trackingTarget);
     }
 
@@ -327,7 +327,7 @@ public abstract class BaseScript : MonoBehaviour
     {
         _lastTrackingTarget = null;
         CameraManager.SwitchToCamera(CameraType.PlayerCam, null, new Vector3());
-        App.WorldManager.cbj().Controller.CanMove = true;
+        App.WorldManager.GetPlayerAvatar().Controller.CanMove = true;
         PostFXControllerBaseInternal.SetFocus(PlayerCharacter.transform);
     }
 
@@ -349,7 +349,7 @@ public abstract class BaseScript : MonoBehaviour
         {
             App.WorldManager.cbl(result);
             result.name = master.name;
-            App.WorldManager.cbk(obj.PlayerID, result);
+            App.WorldManager.TrackPlayerObject(obj.PlayerID, result);
             var synchronisedObjects = result.GetComponents<SynchronisedObjectBaseInternal>();
             foreach (var synchronisedObject in synchronisedObjects)
             {

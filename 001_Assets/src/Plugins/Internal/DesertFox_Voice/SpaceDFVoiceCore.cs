@@ -20,7 +20,7 @@ public class SpaceDFVoiceCore : MonoBehaviour
 
         if (local)
         {
-            avatar = WorldManager.cbj();
+            avatar = WorldManager.GetPlayerAvatar();
         }
         else if (WorldManager.avatarComponents.ContainsKey((uint)player))
         {

@@ -54,7 +54,7 @@ public abstract class ProgressiveActivityScript<T, TGameItem>
     { // Finish ()
         Active = false;
         Startable.ActiveActivity = null;
-        WorldManager.cbj().ClearLock();
+        WorldManager.GetPlayerAvatar().ClearLock();
         EndCallBack(success);
 
         if (WorldManager.allowPlayerSearch) 

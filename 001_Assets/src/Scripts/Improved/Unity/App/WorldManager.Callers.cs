@@ -18,7 +18,7 @@ namespace App
         internal static AvatarComponentBaseInternal GetWorldUser() => GetPlayer();
         internal static AvatarComponentBaseInternal GetLock() => GetPlayer();
         internal static AvatarComponentBaseInternal Me => GetPlayer();
-        internal static AvatarComponentBaseInternal cbj() => GetPlayer();
+        internal static AvatarComponentBaseInternal GetPlayerAvatar() => GetPlayer();
 
         // An avatar of the region by its id: the local player's or a remote one.
         internal static AvatarComponentBaseInternal GetAvatar(uint avatarId)

@@ -41,13 +41,13 @@ namespace App
         }
 
         // Loads another region (the scene loader's fallback after a failure).
-        internal static void cbp(int backgroundId, int instanceId, bool force)
+        internal static void LoadRegion(int backgroundId, int instanceId, bool force)
         {
             LoadWorld(backgroundId, instanceId, force);
         }
 
         // Tells the user why the region cannot load.
-        internal static void cbk(string message)
+        internal static void ShowLoadError(string message)
         {
             Debug.LogWarning(message);
             if (LoadingWinBaseInternal.Instance != null)

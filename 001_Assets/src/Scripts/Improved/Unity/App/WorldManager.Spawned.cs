@@ -6,7 +6,7 @@ namespace App
     internal static partial class WorldManager
     {
         // A networked object spawned for a player: it is tracked under that player and removed with the scene.
-        internal static void cbk(uint playerId, GameObject spawned)
+        internal static void TrackPlayerObject(uint playerId, GameObject spawned)
         {
             List<Object> owned;
             if (!trackedObjects.TryGetValue(playerId, out owned))

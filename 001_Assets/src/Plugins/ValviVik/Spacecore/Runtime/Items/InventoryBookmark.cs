@@ -21,7 +21,7 @@ class InventoryBookmark : PlayerInventoryItem
     {
         var data = this.GetCustomisationAs<BookmarkData>();
 
-        WorldManager.cbj().TeleportTo(data.RegionID, new UnityEngine.Vector3(data.X, data.Y, data.Z), UnityEngine.Quaternion.Euler(0, data.Rotation, 0));
+        WorldManager.GetPlayerAvatar().TeleportTo(data.RegionID, new UnityEngine.Vector3(data.X, data.Y, data.Z), UnityEngine.Quaternion.Euler(0, data.Rotation, 0));
     }
 
 	public override string DisplayUseKeywordAs { get { return "Teleport"; } }
@@ -41,7 +41,7 @@ class InventoryBookmark : PlayerInventoryItem
 
 	public static void CreateBookmark()
     {
-        var t = WorldManager.cbj().transform;
+        var t = WorldManager.GetPlayerAvatar().transform;
         var p = 4001;
         var d = new BookmarkData { RegionID = WorldManager.GetSceneId(), Rotation = t.eulerAngles.y, X = t.position.x, Y = t.position.y, Z = t.position.z, Name = WorldManager.GetRegionName() };
 

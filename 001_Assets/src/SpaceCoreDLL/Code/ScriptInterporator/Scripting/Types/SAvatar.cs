@@ -87,7 +87,7 @@ namespace TeldeVik.Scripting.Types
             var landmark = WorldManager.Landmarks.FirstOrDefault(l => l.Name == landmarkName);
             if (landmark != null) {
                 if (avatar.IsMine)
-                    WorldManager.cbj().TeleportTo(landmark.PositionWithRadius, landmark.Rotation);
+                    WorldManager.GetPlayerAvatar().TeleportTo(landmark.PositionWithRadius, landmark.Rotation);
             }
         }
 
@@ -97,7 +97,7 @@ namespace TeldeVik.Scripting.Types
         public void Teleport(SVector position)
         {
             if (avatar.IsMine)
-                WorldManager.cbj().TeleportTo(position.ToUnityVector(), Quaternion.identity);
+                WorldManager.GetPlayerAvatar().TeleportTo(position.ToUnityVector(), Quaternion.identity);
         }
 
         //
@@ -106,7 +106,7 @@ namespace TeldeVik.Scripting.Types
         public void Teleport(SVector position, SQuaternion rotation)
         {
             if (avatar.IsMine)
-                WorldManager.cbj().TeleportTo(position.ToUnityVector(), rotation.ToUnityQuaternion());
+                WorldManager.GetPlayerAvatar().TeleportTo(position.ToUnityVector(), rotation.ToUnityQuaternion());
         }
 
         //
@@ -115,7 +115,7 @@ namespace TeldeVik.Scripting.Types
         public void Teleport(int region, SVector position, SQuaternion rotation)
         {
             if (avatar.IsMine)
-                WorldManager.cbj().TeleportTo(region, position.ToUnityVector(), rotation.ToUnityQuaternion());
+                WorldManager.GetPlayerAvatar().TeleportTo(region, position.ToUnityVector(), rotation.ToUnityQuaternion());
         }
 
         //
@@ -124,7 +124,7 @@ namespace TeldeVik.Scripting.Types
         public void Teleport(int region)
         {
             if (avatar.IsMine)
-                WorldManager.cbp(region, 0, false);
+                WorldManager.LoadRegion(region, 0, false);
         }
 
         public void SetIKGoal(string goal, bool positionGoal, float positionStrength, SVector positionTarget, bool rotationGoal, float rotationStrength, SQuaternion rotationTarget)

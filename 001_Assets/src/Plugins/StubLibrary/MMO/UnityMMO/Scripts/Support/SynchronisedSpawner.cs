@@ -83,7 +83,7 @@ public class SynchronisedSpawnerBaseInternal : BaseScript
         if (tr != null)
         {
             tr.name = _spawnTarget.name;
-            WorldManager.cbk(c.PlayerID, tr);
+            WorldManager.TrackPlayerObject(c.PlayerID, tr);
             foreach (SynchronisedObjectBaseInternal p in tr.GetComponents<SynchronisedObjectBaseInternal>())
             {
                 p.Channel = c;

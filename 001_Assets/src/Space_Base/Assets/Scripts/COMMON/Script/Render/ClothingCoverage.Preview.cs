@@ -55,7 +55,7 @@ namespace App
 			_savedLights = null;
 			_active = false;
 			_restorePending = false;
-			if (WorldManager.cbj() != null && !HasMinimumCoverage)
+			if (WorldManager.GetPlayerAvatar() != null && !HasMinimumCoverage)
 			{
 				HintManager.ShowNotice("Clothing", _coverageMessage, Constants.NoticeType.Info);
 			}

@@ -34,11 +34,11 @@ namespace App
 			get
 			{
 				List<ValidClothingSlots[]> slots = new List<ValidClothingSlots[]>();
-				foreach (KeyValuePair<PlayerClothesItem, GameObject> pair in WorldManager.cbj().Appearance.AttachedItems)
+				foreach (KeyValuePair<PlayerClothesItem, GameObject> pair in WorldManager.GetPlayerAvatar().Appearance.AttachedItems)
 				{
 					slots.Add(pair.Key.Slots);
 				}
-				return ClothingSlot.MinimumCoverage(WorldManager.cbj().Skeleton, slots.Select(s => new ClothingSlot(s)).ToArray(), out _coverageMessage);
+				return ClothingSlot.MinimumCoverage(WorldManager.GetPlayerAvatar().Skeleton, slots.Select(s => new ClothingSlot(s)).ToArray(), out _coverageMessage);
 			}
 		}
 	}
