@@ -58,7 +58,7 @@ public static class DynUI {
 						if (node.Attributes["target"] != null) {
 							UIBaseInternal.OpenURL(node.Attributes["href"].Value, false, false);
 						} else {
-							AssetLoader.bsh(node.Attributes["href"].Value, OpenScreenPage);
+							AssetLoader.DownloadText(node.Attributes["href"].Value, OpenScreenPage);
 						}
 					}
 				}
@@ -84,7 +84,7 @@ public static class DynUI {
 		} else if (node.Name == "img") {
 			var alt = node.Attributes["alt"];
 			var src = node.Attributes["src"];
-			var tex = AssetLoader.bsh(src.Value, false, false);
+			var tex = AssetLoader.LoadWebTexture(src.Value, false, false);
 			var width = tex.width / 2f;
 			var mwidth = (float)tex.width;
 			var height = tex.height / 2f;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// A region's scene object as the scene loader places it (AssetLoader.bsh): a placeholder that swaps itself for the
+// A region's scene object as the scene loader places it (AssetLoader.PlaceSceneObject): a placeholder that swaps itself for the
 // downloaded prefab at its place, at once when the prefab is cached, else once its download lands.
 [Collection("PlayMode")]
 public class RemoteLoadingTests
@@ -30,8 +30,8 @@ public class RemoteLoadingTests
 		string lampUrl = Host.Server + "/assets/objects/lamp.bundle", treeUrl = Host.Server + "/assets/objects/tree-" + System.Guid.NewGuid() + ".bundle";
 		cache[lampUrl] = Prefab("Lamp");
 
-		AssetLoader.bsh(lampUrl, new Vector3(1, 0, 2), Quaternion.identity, 1);
-		var tree = AssetLoader.bsh(treeUrl, new Vector3(5, 0, 5), Quaternion.Euler(0, 90, 0), 1);
+		AssetLoader.PlaceSceneObject(lampUrl, new Vector3(1, 0, 2), Quaternion.identity, 1);
+		var tree = AssetLoader.PlaceSceneObject(treeUrl, new Vector3(5, 0, 5), Quaternion.Euler(0, 90, 0), 1);
 		tree.transform.localScale = Vector3.one * 2;
 		bool swapped = false;
 		tree.GetComponent<RemoteLoadingPrefabBaseInternal>().OnSwapCompleted += () => swapped = true;

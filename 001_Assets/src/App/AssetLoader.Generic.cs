@@ -6,7 +6,7 @@ namespace App
 	internal static partial class AssetLoader
 	{
 		// A resource shipped with the client, typed.
-		internal static T bsh<T>(string path) where T : UnityEngine.Object
+		internal static T LoadResourceAsset<T>(string path) where T : UnityEngine.Object
 		{
 			return Load<T>(path);
 		}

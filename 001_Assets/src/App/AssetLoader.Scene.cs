@@ -11,7 +11,7 @@ namespace App
 	internal static partial class AssetLoader
 	{
 		// Keeps a downloaded dependency bundle, so that the assets of the scene can use it.
-		internal static void bsh(BundleLoader loader, string url)
+		internal static void KeepDependencyBundle(BundleLoader loader, string url)
 		{
 			IDictionary<string, UnityEngine.Object> cache;
 			Monitor.Enter(cache = objectCache);
@@ -27,7 +27,7 @@ namespace App
 		}
 
 		// Downloads a level bundle and loads its scene (additive for secondary levels). Yield it to wait.
-		internal static Coroutine bsh(string url, bool additive)
+		internal static Coroutine LoadLevel(string url, bool additive)
 		{
 			return StartRoutine(LevelRoutine(url, additive));
 		}
@@ -55,7 +55,7 @@ namespace App
 		}
 
 		// A scene object: a placeholder at its place that swaps in the model once it has downloaded.
-		internal static GameObject bsh(string url, Vector3 position, Quaternion rotation, int version)
+		internal static GameObject PlaceSceneObject(string url, Vector3 position, Quaternion rotation, int version)
 		{
 			GameObject placeholder = new GameObject(url);
 			placeholder.transform.position = position;

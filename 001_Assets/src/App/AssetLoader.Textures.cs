@@ -7,7 +7,7 @@ namespace App
 	internal static partial class AssetLoader
 	{
 		// A web texture given at once: it is empty until its download fills it.
-		internal static Texture2D Texture2DFromUrl(string url, bool readable, bool makeMipmaps) => bsh(url, readable, makeMipmaps);
+		internal static Texture2D Texture2DFromUrl(string url, bool readable, bool makeMipmaps) => LoadWebTexture(url, readable, makeMipmaps);
 
 		// A texture made from image file bytes (PNG or JPG); null when there are none.
 		internal static Texture2D CreateTexture(byte[] data, bool readable, bool makeMipmaps)

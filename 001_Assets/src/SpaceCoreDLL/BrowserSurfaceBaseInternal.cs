@@ -76,7 +76,7 @@ using UnityEngine.Video;
 	private void Load()
 	{
 		URL = _history[_at];
-		App.AssetLoader.bsh(URL, delegate (string text) {
+		App.AssetLoader.DownloadText(URL, delegate (string text) {
 			ScreenPage page = GetComponent<ScreenPage>() ?? gameObject.AddComponent<ScreenPage>();
 			page.CopyWebpage(text);
 		});

@@ -108,7 +108,7 @@ namespace App
                                         var bundle = dependencyLoader.btm();
                                         if (!loadedDependencies.Contains(whatURL))
                                             loadedDependencies.Add(whatURL);
-                                        AssetLoader.bsh(bundle, whatURL);
+                                        AssetLoader.KeepDependencyBundle(bundle, whatURL);
                                     }
                                 }
                             }
@@ -122,7 +122,7 @@ namespace App
                             LoadingWinBaseInternal.Instance.SetLoadingSceneMessage(Translation.GetDefault("LoadingBaseRegion", "Loading Base Region..."));
                             yield return null;
                             {
-                                yield return AssetLoader.bsh(byh(state.SceneData.LevelURL.Replace(".ssab", BundleSuffix.CurrentPlatformSSABSuffix), state.LoadContext.BasePath), false);
+                                yield return AssetLoader.LoadLevel(byh(state.SceneData.LevelURL.Replace(".ssab", BundleSuffix.CurrentPlatformSSABSuffix), state.LoadContext.BasePath), false);
 
                                 yield return null;
                                 {
@@ -158,7 +158,7 @@ namespace App
                             {
                                 var secondaryUrl = state.SceneData.SecondaryLevels[ich];
                                 yield return null;
-                                yield return AssetLoader.bsh(byh(secondaryUrl, state.LoadContext.BasePath), true);
+                                yield return AssetLoader.LoadLevel(byh(secondaryUrl, state.LoadContext.BasePath), true);
                                 yield return null;
                                 yield return new WaitForSeconds(0.1f);
                             }
@@ -170,7 +170,7 @@ namespace App
                             for (int irpos = 0; irpos < state.SceneData.Objects.Length; ++irpos)
                             {
                                 var eso = state.SceneData.Objects[irpos];
-                                var prefab = AssetLoader.bsh(byh(eso.URL, state.LoadContext.BasePath), eso.Position, eso.Rotation, sceneVersion);
+                                var prefab = AssetLoader.PlaceSceneObject(byh(eso.URL, state.LoadContext.BasePath), eso.Position, eso.Rotation, sceneVersion);
                                 prefab.transform.localScale = eso.Scale;
                                 var remoteLoad = prefab.GetComponent<RemoteLoadingPrefabBaseInternal>();
                                 if (remoteLoad != null)

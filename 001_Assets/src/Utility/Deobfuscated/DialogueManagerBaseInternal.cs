@@ -27,7 +27,7 @@ public partial class DialogueManagerBaseInternal : MonoBehaviour
         Instance = FindObjectOfType<DialogueManagerBaseInternal>();
         if (Instance == null)
         {
-            GameObject gameObject = Instantiate(App.AssetLoader.bsh<GameObject>("Prefabs/NewUI/Cutscene Dialogue Canvas"));
+            GameObject gameObject = Instantiate(App.AssetLoader.LoadResourceAsset<GameObject>("Prefabs/NewUI/Cutscene Dialogue Canvas"));
             gameObject.transform.position = Vector3.zero;
             gameObject.SetActive(true);
             Instance = gameObject.GetComponent<DialogueManagerBaseInternal>();

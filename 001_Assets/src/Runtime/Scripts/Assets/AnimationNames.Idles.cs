@@ -9,7 +9,7 @@ namespace App
         // female skeleton (as "walking"), capitalised for the male one (as "WalkFwd"), either when the gender is unknown.
         internal static string[] GetIdlesForGender(Gender gender)
         {
-            AnimationManager set = AssetLoader.bsh<AnimationManager>("Prefabs/Avatars/Animations");
+            AnimationManager set = AssetLoader.LoadResourceAsset<AnimationManager>("Prefabs/Avatars/Animations");
             if (set == null || set.SourceClips == null)
                 return new string[0];
             return set.SourceClips.Select(clip => clip.name).Where(name => gender == Gender.Female ? name.StartsWith("idle", StringComparison.Ordinal)

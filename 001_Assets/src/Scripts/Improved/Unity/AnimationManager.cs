@@ -39,6 +39,6 @@ public class AnimationManager : ScriptableObject
     private static void Initialise()
     {
         initialised = true;
-        instance = App.AssetLoader.bsh<AnimationManager>("Prefabs/Avatars/Animations");
+        instance = App.AssetLoader.LoadResourceAsset<AnimationManager>("Prefabs/Avatars/Animations");
     }
 }

@@ -211,7 +211,7 @@ public class AvatarAnimatorBaseInternal : MonoBehaviour
         if (Animator.runtimeAnimatorController == null)
         {
             string resourceThing = skeleton == 1 ? "AnimatorMale" : "AnimatorCore";
-            RuntimeAnimatorController orig = App.AssetLoader.bsh<RuntimeAnimatorController>(resourceThing);
+            RuntimeAnimatorController orig = App.AssetLoader.LoadResourceAsset<RuntimeAnimatorController>(resourceThing);
             
             RuntimeAnimatorController newController = Instantiate(orig);
             Animator.runtimeAnimatorController = null;
@@ -316,7 +316,7 @@ public class AvatarAnimatorBaseInternal : MonoBehaviour
     public void ProcessFashionPose(bool isEnabled)
     {
 
-        AnimationClip clip = App.AssetLoader.bsh<AnimationClip>("Prefabs/Avatars/A Pose");
+        AnimationClip clip = App.AssetLoader.LoadResourceAsset<AnimationClip>("Prefabs/Avatars/A Pose");
 
         float length = PlayAnimation(clip);
 

@@ -29,7 +29,7 @@ public class Achievement
     internal TextureCache.TextureEntry ToDisplayInfo()
     {
         TextureCache.TextureEntry u = new TextureCache.TextureEntry();
-        u.Texture = AssetLoader.bsh(Icon, false, false);
+        u.Texture = AssetLoader.LoadWebTexture(Icon, false, false);
         u.Name = Name;
         u.Path = Description;
         return u;

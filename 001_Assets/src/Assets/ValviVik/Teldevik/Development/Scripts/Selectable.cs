@@ -12,7 +12,7 @@ public class SelectableBaseInternal : ClickableBaseInternal
     public new void Start()
     {
         _oldMaterials = GetComponent<Renderer>().materials;
-        var selMat = App.AssetLoader.bsh<Material>("Materials/Selectable");
+        var selMat = App.AssetLoader.LoadResourceAsset<Material>("Materials/Selectable");
         _newMaterials = new Material[_oldMaterials.Length];
         for (int i = 0; i < _newMaterials.Length; i++)
         {

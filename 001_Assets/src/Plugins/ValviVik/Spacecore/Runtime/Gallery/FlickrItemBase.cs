@@ -25,7 +25,7 @@ public class FlickrItemBaseInternal : MonoBehaviour
 			link = link.Replace("_m.jpg", "_b.jpg");
 		}
 
-		AssetLoader.bsh(link, (t) =>
+		AssetLoader.FetchWebTexture(link, (t) =>
 		{
 			Image.enabled = true;
 			Image.texture = t;

@@ -119,12 +119,12 @@ public abstract class PlayerInventoryItem
             if (!string.IsNullOrEmpty(Icon))
             {
                 var url = AppBootstrap.bmq(Icon);
-                return AssetLoader.bsh(url, false, false);
+                return AssetLoader.LoadWebTexture(url, false, false);
             }
             else if (!string.IsNullOrEmpty(Preview))
             {
                 var url = AppBootstrap.bmq(Preview);
-                return AssetLoader.bsh(url, false, false);
+                return AssetLoader.LoadWebTexture(url, false, false);
             }
             else
             {
