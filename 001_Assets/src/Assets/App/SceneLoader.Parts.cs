@@ -17,7 +17,7 @@ namespace App
         }
 
         // Applies a scene description's fog, ambient and sky light to the render settings.
-        static void byh(SceneDescription scene)
+        static void ApplyRenderSettings(SceneDescription scene)
         {
             RenderSettings.fog = scene.Fog;
             RenderSettings.fogColor = scene.FogColor;
@@ -39,7 +39,7 @@ namespace App
         }
 
         // A URL of the scene: absolute, or relative to the scene file's folder.
-        static string byh(string url, string basePath)
+        static string ResolveUrl(string url, string basePath)
         {
             if (url.Contains("://") || url.StartsWith("/"))
                 return url;
@@ -47,7 +47,7 @@ namespace App
         }
 
         // Loads the skybox material bundle and makes it the sky.
-        static void byh(string skyboxUrl)
+        static void LoadSkybox(string skyboxUrl)
         {
             AssetLoader.StartRoutine(AssetLoader.AssetRoutine<Material>(skyboxUrl, material =>
             {
@@ -57,7 +57,7 @@ namespace App
         }
 
         // Loads the lightmap bundle (and the light probes with it, when the scene uses them).
-        static void byh(string lightmapUrl, bool usesLightProbes)
+        static void LoadLightmap(string lightmapUrl, bool usesLightProbes)
         {
             AssetLoader.StartRoutine(AssetLoader.AssetRoutine<Texture2D>(lightmapUrl, lightmap =>
             {
@@ -70,7 +70,7 @@ namespace App
         }
 
         // An object of the scene has swapped in its model.
-        static void byi()
+        static void OnObjectSwapped()
         {
             swappedObjects++;
         }

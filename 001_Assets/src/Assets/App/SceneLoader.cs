@@ -74,7 +74,7 @@ namespace App
                     yield return null;
                     {
                         if (!haveLevelUrl)
-                            byh(state.SceneData);
+                            ApplyRenderSettings(state.SceneData);
                         if (state.SceneData.Features != null)
                             WorldManager.Features = state.SceneData.Features;
                         else
@@ -87,7 +87,7 @@ namespace App
 
                         if (!string.IsNullOrEmpty(state.SceneData.SkyboxURL) && !haveLevelUrl)
                         {
-                            byh(byh(state.SceneData.SkyboxURL, state.LoadContext.BasePath));
+                            LoadSkybox(ResolveUrl(state.SceneData.SkyboxURL, state.LoadContext.BasePath));
                         }
 
                         if (state.SceneData.Dependencies != null && state.SceneData.Dependencies.Length > 0)
@@ -99,7 +99,7 @@ namespace App
                                 {
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Getting Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
 
-                                    var dependencyLoader = AssetLoader2.btr(byh(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
+                                    var dependencyLoader = AssetLoader2.btr(ResolveUrl(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
                                     yield return dependencyLoader.btm();
 
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Unpacking Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
@@ -122,7 +122,7 @@ namespace App
                             LoadingWinBaseInternal.Instance.SetLoadingSceneMessage(Translation.GetDefault("LoadingBaseRegion", "Loading Base Region..."));
                             yield return null;
                             {
-                                yield return AssetLoader.LoadLevel(byh(state.SceneData.LevelURL.Replace(".ssab", BundleSuffix.CurrentPlatformSSABSuffix), state.LoadContext.BasePath), false);
+                                yield return AssetLoader.LoadLevel(ResolveUrl(state.SceneData.LevelURL.Replace(".ssab", BundleSuffix.CurrentPlatformSSABSuffix), state.LoadContext.BasePath), false);
 
                                 yield return null;
                                 {
@@ -158,7 +158,7 @@ namespace App
                             {
                                 var secondaryUrl = state.SceneData.SecondaryLevels[ich];
                                 yield return null;
-                                yield return AssetLoader.LoadLevel(byh(secondaryUrl, state.LoadContext.BasePath), true);
+                                yield return AssetLoader.LoadLevel(ResolveUrl(secondaryUrl, state.LoadContext.BasePath), true);
                                 yield return null;
                                 yield return new WaitForSeconds(0.1f);
                             }
@@ -170,7 +170,7 @@ namespace App
                             for (int irpos = 0; irpos < state.SceneData.Objects.Length; ++irpos)
                             {
                                 var eso = state.SceneData.Objects[irpos];
-                                var prefab = AssetLoader.PlaceSceneObject(byh(eso.URL, state.LoadContext.BasePath), eso.Position, eso.Rotation, sceneVersion);
+                                var prefab = AssetLoader.PlaceSceneObject(ResolveUrl(eso.URL, state.LoadContext.BasePath), eso.Position, eso.Rotation, sceneVersion);
                                 prefab.transform.localScale = eso.Scale;
                                 var remoteLoad = prefab.GetComponent<RemoteLoadingPrefabBaseInternal>();
                                 if (remoteLoad != null)
@@ -178,7 +178,7 @@ namespace App
                                     if (eso.BatchingStatic)
                                         remoteLoad.AddToStaticBatching = true;
 
-                                    remoteLoad.OnSwapCompleted += byi;
+                                    remoteLoad.OnSwapCompleted += OnObjectSwapped;
 
                                     if (eso.Required || itemsAllLight)
                                     {
@@ -241,7 +241,7 @@ namespace App
                             if (!(PlatformChecks.UsesReducedPerformancePreset() && state.SceneData.LightmapsExpensive))
                             {
                                 if (!haveLevelUrl)
-                                    byh(byh(state.SceneData.LightmapURL.Trim(), state.LoadContext.BasePath), state.SceneData.UsesLightProbes);
+                                    LoadLightmap(ResolveUrl(state.SceneData.LightmapURL.Trim(), state.LoadContext.BasePath), state.SceneData.UsesLightProbes);
                             }
                         }
                     }
