@@ -9,18 +9,18 @@ namespace App {
 		private bool loadEnded;
 
 		// Normalises a download URL: forward slashes, no spaces.
-		internal static string btl(string url) {
+		internal static string NormaliseUrl(string url) {
 			return url.Trim().Replace('\\', '/').Replace(" ", "%20");
 		}
 
 		// Starts the download of a cacheable URL.
-		protected WWW btl(string url, int version, LoadSource mode) {
+		protected WWW CreateWww(string url, int version, LoadSource mode) {
 			CreateCount++;
 			return new WWW(url);
 		}
 
 		// Runs a routine on the shared loader executor.
-		protected Coroutine btl(IEnumerator routine) {
+		protected Coroutine RunRoutine(IEnumerator routine) {
 			if (executor == null) {
 				executor = CoRoutineExecutorBaseInternal.Build("BundleLoader");
 			}
@@ -31,7 +31,7 @@ namespace App {
 		internal Coroutine Wait {
 			get {
 				if (waitRoutine == null) {
-					waitRoutine = btl(EndedRoutine());
+					waitRoutine = RunRoutine(EndedRoutine());
 				}
 				return waitRoutine;
 			}
@@ -49,7 +49,7 @@ namespace App {
 		}
 
 		// Starts the load (once) and gives the loader: yield it to wait, test it for done (then read ErrorMessage), read its Text or bundle.
-		internal BundleLoader btm() {
+		internal BundleLoader StartLoad() {
 			Coroutine started = Wait;
 			return this;
 		}

@@ -29,9 +29,9 @@ namespace App {
 
 		internal BundleLoader(string url) {
 			RetryCount = 3;
-			Url = btl(url);
+			Url = NormaliseUrl(url);
 			IsCached = true;
-			Www = this.btl(Url, 0, LoadSource.Www);
+			Www = this.CreateWww(Url, 0, LoadSource.Www);
 		}
 
 		internal BundleLoader(string url, WWWForm form, int retryCount = 3) {
@@ -46,7 +46,7 @@ namespace App {
 			bool option = false) {
 			RetryCount = 3;
 			RetryDelay = 5f;
-			Url = btl(url);
+			Url = NormaliseUrl(url);
 			IsCached = true;
 			Version = version;
 			Mode = mode;
@@ -62,7 +62,7 @@ namespace App {
 					WebRequest = UnityWebRequest.Get(Url);
 				}
 			} else {
-				Www = this.btl(Url, version, mode);
+				Www = this.CreateWww(Url, version, mode);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace App {
 
 		internal Coroutine LoadCoroutine {
 			get {
-				return btl(LoadRoutine);
+				return RunRoutine(LoadRoutine);
 			}
 		}
 
@@ -200,7 +200,7 @@ namespace App {
 						if (Www == null) {
 							CreateCount++;
 							if (IsCached) {
-								Www = btl(Url, Version, Mode);
+								Www = CreateWww(Url, Version, Mode);
 							} else if (Form != null) {
 								Www = new WWW(Url, Form);
 							} else {

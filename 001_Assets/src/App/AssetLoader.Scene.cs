@@ -127,7 +127,7 @@ namespace App
 		// Starts a plain download (music streams).
 		internal static WWW GetWWW(string url)
 		{
-			return new WWW(BundleLoader.btl(url));
+			return new WWW(BundleLoader.NormaliseUrl(url));
 		}
 	}
 }

@@ -33,9 +33,9 @@ namespace App
                     context.BasePath = str.Substring(0, str.LastIndexOf('/') + 1);
 
                 var regionLoader = new BundleLoader(str);
-                yield return regionLoader.btm();
+                yield return regionLoader.StartLoad();
 
-                if (regionLoader.btm())
+                if (regionLoader.StartLoad())
                 {
                     var state = new SceneLoadState();
                     state.LoadContext = context;
@@ -50,12 +50,12 @@ namespace App
                     }
                     try
                     {
-                        state.SceneData = izv(regionLoader.btm());
+                        state.SceneData = izv(regionLoader.StartLoad());
                     }
                     catch (System.Xml.XmlException)
                     {
                         WorldManager.ShowLoadError("Invalid Region - Try another");
-                        Debug.Log("Unable to load XML Scene Description: " + regionLoader.btm());
+                        Debug.Log("Unable to load XML Scene Description: " + regionLoader.StartLoad());
                         WorldManager.LoadRegion(LoadFailureCode, 0, true);
                         yield break;
                     }
@@ -100,12 +100,12 @@ namespace App
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Getting Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
 
                                     var dependencyLoader = AssetLoader2.btr(ResolveUrl(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
-                                    yield return dependencyLoader.btm();
+                                    yield return dependencyLoader.StartLoad();
 
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Unpacking Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
-                                    if (dependencyLoader.btm())
+                                    if (dependencyLoader.StartLoad())
                                     {
-                                        var bundle = dependencyLoader.btm();
+                                        var bundle = dependencyLoader.StartLoad();
                                         if (!loadedDependencies.Contains(whatURL))
                                             loadedDependencies.Add(whatURL);
                                         AssetLoader.KeepDependencyBundle(bundle, whatURL);
