@@ -32,14 +32,14 @@ namespace App
         }
 
         // A scene load started.
-        internal static void axb()
+        internal static void RecordSceneLoadStart()
         {
             _sceneLoadStart = Time.realtimeSinceStartup;
             Record("Scene Load Start");
         }
 
         // A scene load finished.
-        internal static void axc()
+        internal static void RecordSceneLoadFinish()
         {
             Record("Scene Load Finish (" + (Time.realtimeSinceStartup - _sceneLoadStart).ToString("0.0") + "s)");
         }

@@ -86,7 +86,7 @@ namespace App
                 pendingRequiredObjects--;
                 if (pendingRequiredObjects <= 0 && SceneState.LoadContext.OnComplete != null)
                 {
-                    Analytics.axc();
+                    Analytics.RecordSceneLoadFinish();
                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Finalising...");
                     SceneState.LoadContext.OnComplete(SceneState.SceneData);
                 }

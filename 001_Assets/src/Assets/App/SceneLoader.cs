@@ -66,7 +66,7 @@ namespace App
                         sceneVersion = 0;
                     }
 
-                    Analytics.axb();
+                    Analytics.RecordSceneLoadStart();
                     pendingRequiredObjects = state.SceneData.Objects.Sum(a => a.Required ? 1 : 0);
 
                     var haveLevelUrl = !string.IsNullOrEmpty(state.SceneData.LevelURL);
@@ -143,7 +143,7 @@ namespace App
 
                         if (state.SceneData.SecondaryLevels != null && state.SceneData.SecondaryLevels.Length > 0)
                         {
-                            Analytics.axc();
+                            Analytics.RecordSceneLoadFinish();
                             if (state.LoadContext.OnComplete != null)
                             {
                                 AvatarLoaderBaseInternal.ResetOcclusionCalculations();
@@ -223,7 +223,7 @@ namespace App
                         }
                         else
                         {
-                            Analytics.axc();
+                            Analytics.RecordSceneLoadFinish();
                             if (state.LoadContext.OnComplete != null)
                             {
                                 AvatarLoaderBaseInternal.ResetOcclusionCalculations();

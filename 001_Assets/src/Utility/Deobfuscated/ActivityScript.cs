@@ -130,7 +130,7 @@ public abstract partial class ActivityScript : Startable
             return;
         }
 
-        App.Analytics.axb(Name, "Start", null, null);
+        App.Analytics.RecordActivityEvent(Name, "Start", null, null);
         if (App.WorldManager.allowPlayerSearch)
         {
             Startable.ActiveActivity = this;
@@ -159,7 +159,7 @@ public abstract partial class ActivityScript : Startable
             return;
         }
 
-        App.Analytics.axb(Name, "Abort", null, null);
+        App.Analytics.RecordActivityEvent(Name, "Abort", null, null);
         App.AppBootstrap.bmq(AchievementID, -1f, (ActivityRank rank) => { });
     }
 
@@ -185,7 +185,7 @@ public abstract partial class ActivityScript : Startable
             return;
         }
 
-        App.Analytics.axb(Name, "Finish", state.Score, null);
+        App.Analytics.RecordActivityEvent(Name, "Finish", state.Score, null);
         App.AppBootstrap.bmq(AchievementID, state.Score, new Action<ActivityRank>(state.HandleRank));
     }
 
