@@ -110,7 +110,7 @@ public class MiniGameActivityTests
 			Assert.True(ended);
 			PlayMode.RunUntil(() => GUI.Drawn.Exists(c => c.Text.StartsWith("Earned 26 Mios")), 600);
 			ActivityInfo info = null;
-			AppBootstrap.bmq(99602, i => info = i);
+			AppBootstrap.RequestActivityInfo(99602, i => info = i);
 			PlayMode.RunUntil(() => info != null, 600);
 			Assert.Equal(20, info.CurrentXP);
 		}

@@ -42,7 +42,7 @@ public abstract partial class ActivityScript : Startable
 
     protected void UpdateActivityInfo()
     {
-        App.AppBootstrap.bmq(AchievementID, new Action<ActivityInfo>(this.HandleActivityInfoResponse));
+        App.AppBootstrap.RequestActivityInfo(AchievementID, new Action<ActivityInfo>(this.HandleActivityInfoResponse));
     }
 
     protected void HandleActivityInfoResponse(ActivityInfo info)
@@ -160,7 +160,7 @@ public abstract partial class ActivityScript : Startable
         }
 
         App.Analytics.RecordActivityEvent(Name, "Abort", null, null);
-        App.AppBootstrap.bmq(AchievementID, -1f, (ActivityRank rank) => { });
+        App.AppBootstrap.SubmitActivityScore(AchievementID, -1f, (ActivityRank rank) => { });
     }
 
     protected virtual void Finish(bool success, float score)
@@ -186,7 +186,7 @@ public abstract partial class ActivityScript : Startable
         }
 
         App.Analytics.RecordActivityEvent(Name, "Finish", state.Score, null);
-        App.AppBootstrap.bmq(AchievementID, state.Score, new Action<ActivityRank>(state.HandleRank));
+        App.AppBootstrap.SubmitActivityScore(AchievementID, state.Score, new Action<ActivityRank>(state.HandleRank));
     }
 
     private void HandleStartResponse(GenericResponse response)

@@ -8,7 +8,7 @@ namespace App
         /// <summary>
         /// An activity's info: costs, rewards, the user's level, its settings and its stored values (activity 999: the scripts' persistence).
         /// </summary>
-        internal static void bmq(int activityId, Action<ActivityInfo> onInfo)
+        internal static void RequestActivityInfo(int activityId, Action<ActivityInfo> onInfo)
         {
             GetActivityInfos(activityId, onInfo);
         }
@@ -16,7 +16,7 @@ namespace App
         /// <summary>
         /// Submits the user's score of an activity (-1: aborted); the answer is the activity's ranking.
         /// </summary>
-        internal static void bmq(int activityId, float score, Action<ActivityRank> onRank)
+        internal static void SubmitActivityScore(int activityId, float score, Action<ActivityRank> onRank)
         {
             SendGameRequest(activityId, score, 0, onRank);
         }

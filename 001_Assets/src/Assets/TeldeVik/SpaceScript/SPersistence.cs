@@ -20,7 +20,7 @@ namespace TeldeVik.Scripting.Scene
 
         public void UpdateInfo(System.Action onComplete)
         {
-            AppBootstrap.bmq(999, delegate (ActivityInfo o)
+            AppBootstrap.RequestActivityInfo(999, delegate (ActivityInfo o)
             {
                 if (o.ActivityErrorDescription != null)
                 {

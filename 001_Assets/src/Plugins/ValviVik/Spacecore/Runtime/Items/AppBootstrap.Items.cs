@@ -9,7 +9,7 @@ namespace App
         /// <summary>
         /// Buys a shop item with Mios, customised with the given data (e.g. a bookmark); the bought item is in the answer.
         /// </summary>
-        internal static void bmq<T>(int itemId, T customisation, Action<BuyGameItemResponse<XmlNode, XmlNode>> onBought) where T : class
+        internal static void BuyCustomisedItem<T>(int itemId, T customisation, Action<BuyGameItemResponse<XmlNode, XmlNode>> onBought) where T : class
         {
             WWWForm form = new WWWForm();
             form.AddField("id", itemId);
@@ -26,7 +26,7 @@ namespace App
         /// <summary>
         /// A shop item's details, the first found of the given IDs; result is "OK" when one was found.
         /// </summary>
-        internal static void bmq<TC, TG>(int[] itemIds, Action<GameItemResponse<TC, TG>> onItem) where TC : class where TG : class
+        internal static void RequestGameItem<TC, TG>(int[] itemIds, Action<GameItemResponse<TC, TG>> onItem) where TC : class where TG : class
         {
             GetGameItems<TC, TG>(itemIds, r =>
             {
@@ -35,15 +35,15 @@ namespace App
             }, false, 0);
         }
 
-        internal static void bmq<TC, TG>(int itemId, Action<GameItemResponse<TC, TG>> onItem) where TC : class where TG : class
+        internal static void RequestGameItem<TC, TG>(int itemId, Action<GameItemResponse<TC, TG>> onItem) where TC : class where TG : class
         {
-            bmq<TC, TG>(new[] { itemId }, onItem);
+            RequestGameItem<TC, TG>(new[] { itemId }, onItem);
         }
 
         /// <summary>
         /// An item's patterns.
         /// </summary>
-        internal static void bmq(int itemId, Action<GameItemPatterns> onPatterns)
+        internal static void RequestItemPatterns(int itemId, Action<GameItemPatterns> onPatterns)
         {
             GetAsset(itemId, onPatterns);
         }
@@ -51,7 +51,7 @@ namespace App
         /// <summary>
         /// An item's icon, preview or texture path as a full URL on the asset server.
         /// </summary>
-        internal static string bmq(string path)
+        internal static string GetItemAssetUrl(string path)
         {
             return GetAssetUrl(path);
         }

@@ -45,7 +45,7 @@ class InventoryBookmark : PlayerInventoryItem
         var p = 4001;
         var d = new BookmarkData { RegionID = WorldManager.GetSceneId(), Rotation = t.eulerAngles.y, X = t.position.x, Y = t.position.y, Z = t.position.z, Name = WorldManager.GetRegionName() };
 
-        AppBootstrap.bmq<BookmarkData>(p, d, (o) => 
+        AppBootstrap.BuyCustomisedItem<BookmarkData>(p, d, (o) => 
         {
             HintManager.bdb("Bookmark Created", "Saved a new bookmark", Constants.NoticeType.Info);
             Session.Inventory.AddPurchasedItem(o);

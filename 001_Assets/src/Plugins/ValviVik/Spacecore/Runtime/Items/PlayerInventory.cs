@@ -15,7 +15,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
         }
 
         int retry = 0;
-        AppBootstrap.bmq<XmlNode, XmlNode>(new int[] { itemId }, (o) =>
+        AppBootstrap.RequestGameItem<XmlNode, XmlNode>(new int[] { itemId }, (o) =>
         {
             if(o.item != null)
             {
@@ -65,7 +65,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
 
     public static void GetItemInfo(int id, System.Action<PlayerInventoryItem> load) 
     {
-        AppBootstrap.bmq<XmlNode, XmlNode>(id, (o) => 
+        AppBootstrap.RequestGameItem<XmlNode, XmlNode>(id, (o) => 
         {
             if (o.result != "OK")
             {

@@ -118,12 +118,12 @@ public abstract class PlayerInventoryItem
         {
             if (!string.IsNullOrEmpty(Icon))
             {
-                var url = AppBootstrap.bmq(Icon);
+                var url = AppBootstrap.GetItemAssetUrl(Icon);
                 return AssetLoader.LoadWebTexture(url, false, false);
             }
             else if (!string.IsNullOrEmpty(Preview))
             {
-                var url = AppBootstrap.bmq(Preview);
+                var url = AppBootstrap.GetItemAssetUrl(Preview);
                 return AssetLoader.LoadWebTexture(url, false, false);
             }
             else

@@ -69,7 +69,7 @@ public class ClothesScreenshotAssistantBehaviourBaseInternal : MonoBehaviour {
             bool waiting = false;
             GameItemPatterns foundPatterns = null;
 
-            AppBootstrap.bmq(item.ItemID, (patterns) => {
+            AppBootstrap.RequestItemPatterns(item.ItemID, (patterns) => {
                 foundPatterns = patterns; 
                 waiting = true;
             });
@@ -182,7 +182,7 @@ public class ClothesScreenshotAssistantBehaviourBaseInternal : MonoBehaviour {
             foreach(var pattern in foundPatterns) {
                 if (!string.IsNullOrEmpty(pattern.TextureURL)) {
                     Debug.Log("Snapshotting Pattern #" + pattern.PatternID);
-                    WWW www = new WWW(AppBootstrap.bmq(pattern.TextureURL));
+                    WWW www = new WWW(AppBootstrap.GetItemAssetUrl(pattern.TextureURL));
                     yield return www;
                     if(pattern.ColourSlots == 0) {
                         mainForegroundMaterial.mainTexture = www.texture;
