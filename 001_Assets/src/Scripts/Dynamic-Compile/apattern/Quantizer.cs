@@ -25,12 +25,12 @@ namespace App
 			return result;
 		}
 
-		internal static short[] bwa(float[] values, float range)
+		internal static short[] Quantize(float[] values, float range)
 		{
 			return FixedRangeVector3ToBitArray(values, range);
 		}
 
-		internal static float[] bwa(short[] values, float range)
+		internal static float[] Dequantize(short[] values, float range)
 		{
 			return FixedRangeBitArrayToVector3(values, range);
 		}

@@ -58,13 +58,13 @@ public class SynchronisedMovementEfficientBaseInternal : SynchronisedObjectBaseI
                     short[] sshort = new short[3];
                     int rs = -3;
                     System.Array.Copy(bshort, rs += 3, sshort, 0, 3);
-                    _updatedPosition = Vector3Utils.ArrayToVector(Quantizer.bwa(sshort, 400.0f));
+                    _updatedPosition = Vector3Utils.ArrayToVector(Quantizer.Dequantize(sshort, 400.0f));
                     System.Array.Copy(bshort, rs += 3, sshort, 0, 3);
-                    _updatedRotation = Quaternion.Euler(Vector3Utils.ArrayToVector(Quantizer.bwa(sshort, 360.0f)));
+                    _updatedRotation = Quaternion.Euler(Vector3Utils.ArrayToVector(Quantizer.Dequantize(sshort, 360.0f)));
                     System.Array.Copy(bshort, rs += 3, sshort, 0, 3);
-                    _updatedVelocity = Vector3Utils.ArrayToVector(Quantizer.bwa(sshort, 200.0f));
+                    _updatedVelocity = Vector3Utils.ArrayToVector(Quantizer.Dequantize(sshort, 200.0f));
                     System.Array.Copy(bshort, rs += 3, sshort, 0, 3);
-                    _updatedAngularVelocity = Vector3Utils.ArrayToVector(Quantizer.bwa(sshort, 200.0f));
+                    _updatedAngularVelocity = Vector3Utils.ArrayToVector(Quantizer.Dequantize(sshort, 200.0f));
                 }
             }
         }
@@ -120,10 +120,10 @@ public class SynchronisedMovementEfficientBaseInternal : SynchronisedObjectBaseI
                 short[] message = new short[4 * 3];
 
                 int rs = -3;
-                Quantizer.bwa(Vector3Utils.ToFloatArray(_updatedPosition), 400.0f).CopyTo(message, rs += 3);
-                Quantizer.bwa(Vector3Utils.ToFloatArray(_updatedRotation.eulerAngles), 360.0f).CopyTo(message, rs += 3);
-                Quantizer.bwa(Vector3Utils.ToFloatArray(_updatedVelocity), 200.0f).CopyTo(message, rs += 3);
-                Quantizer.bwa(Vector3Utils.ToFloatArray(_updatedAngularVelocity), 200.0f).CopyTo(message, rs += 3);
+                Quantizer.Quantize(Vector3Utils.ToFloatArray(_updatedPosition), 400.0f).CopyTo(message, rs += 3);
+                Quantizer.Quantize(Vector3Utils.ToFloatArray(_updatedRotation.eulerAngles), 360.0f).CopyTo(message, rs += 3);
+                Quantizer.Quantize(Vector3Utils.ToFloatArray(_updatedVelocity), 200.0f).CopyTo(message, rs += 3);
+                Quantizer.Quantize(Vector3Utils.ToFloatArray(_updatedAngularVelocity), 200.0f).CopyTo(message, rs += 3);
                 props[(int)1] = message;
                 
                 if (SendWithSyncKeys != null)
