@@ -96,7 +96,7 @@ public abstract partial class ActivityScript : Startable
 
         if (Startable.ActiveActivity != null)
         {
-            App.CallbackHelpers.bep("You need to abort your current activity to start a new one", "Switch Activity", () =>
+            App.CallbackHelpers.OpenDialog("You need to abort your current activity to start a new one", "Switch Activity", () =>
             {
                 Startable.ActiveActivity.Abort();
                 StartActivity();
@@ -194,7 +194,7 @@ public abstract partial class ActivityScript : Startable
         if (response.Code == 0)
         {
             App.WorldManager.GetPlayerAvatar().ClearLock();
-            App.CallbackHelpers.bep(response.Message, "OK", null, null, null);
+            App.CallbackHelpers.OpenDialog(response.Message, "OK", null, null, null);
             return;
         }
 

@@ -11,7 +11,7 @@ namespace App
 		private static int _lastId;
 
 		// Asks the user: the confirm window (OK and cancel buttons), or the info window when there is no cancel button. Gives the dialog's id.
-		internal static int bep(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction)
+		internal static int OpenDialog(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction)
 		{
 			int id = ++_lastId;
 			_open[id] = new ActionPair { OkLabel = okLabel, OkAction = okAction, CancelLabel = cancelLabel, CancelAction = cancelAction };
@@ -43,12 +43,12 @@ namespace App
 			}
 		}
 
-		internal static int Alert(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => bep(message, okLabel, okAction, cancelLabel, cancelAction);
-		internal static int DisplayMessage(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => bep(message, okLabel, okAction, cancelLabel, cancelAction);
-		internal static int MessageBoxQuestion(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => bep(message, okLabel, okAction, cancelLabel, cancelAction);
-		internal static int ShowAlert(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => bep(message, okLabel, okAction, cancelLabel, cancelAction);
-		internal static int ShowConfirm(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => bep(message, okLabel, okAction, cancelLabel, cancelAction);
-		internal static int ShowDialog(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => bep(message, okLabel, okAction, cancelLabel, cancelAction);
-		internal static int ShowYesNoInput(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => bep(message, okLabel, okAction, cancelLabel, cancelAction);
+		internal static int Alert(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => OpenDialog(message, okLabel, okAction, cancelLabel, cancelAction);
+		internal static int DisplayMessage(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => OpenDialog(message, okLabel, okAction, cancelLabel, cancelAction);
+		internal static int MessageBoxQuestion(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => OpenDialog(message, okLabel, okAction, cancelLabel, cancelAction);
+		internal static int ShowAlert(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => OpenDialog(message, okLabel, okAction, cancelLabel, cancelAction);
+		internal static int ShowConfirm(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => OpenDialog(message, okLabel, okAction, cancelLabel, cancelAction);
+		internal static int ShowDialog(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => OpenDialog(message, okLabel, okAction, cancelLabel, cancelAction);
+		internal static int ShowYesNoInput(string message, string okLabel, Action okAction, string cancelLabel, Action cancelAction) => OpenDialog(message, okLabel, okAction, cancelLabel, cancelAction);
 	}
 }
