@@ -42,14 +42,14 @@ public class SurfacePainterTests
 	public void BrushPaintsOnlyTheCoveredFacingSurfaceWithinDepth()
 	{
 		var canvas = Filled(8, Color.black);
-		var decal = App.PaintMeshBuilder.bwd(Filled(2, Color.white), Vector3.zero, Vector3.up, 0.5f, true, 0.1f, 0f, 1f, Floor(), canvas, Vector3.forward, null);
+		var decal = App.PaintMeshBuilder.BuildDecalMesh(Filled(2, Color.white), Vector3.zero, Vector3.up, 0.5f, true, 0.1f, 0f, 1f, Floor(), canvas, Vector3.forward, null);
 		Assert.Equal(6, decal.vertexCount);
 		Assert.Equal(Color.white, canvas.GetPixel(4, 4));
 		Assert.Equal(Color.black, canvas.GetPixel(0, 0));
 
 		var untouched = Filled(8, Color.black);
-		Assert.Equal(0, App.PaintMeshBuilder.bwd(Filled(2, Color.white), new Vector3(0, 2, 0), Vector3.up, 0.5f, true, 0.1f, 0f, 1f, Floor(), untouched, Vector3.forward, null).vertexCount);
-		Assert.Equal(0, App.PaintMeshBuilder.bwd(Filled(2, Color.white), Vector3.zero, Vector3.up, 0.5f, true, 0.1f, 0f, 1f, Floor(true), untouched, Vector3.forward, null).vertexCount);
+		Assert.Equal(0, App.PaintMeshBuilder.BuildDecalMesh(Filled(2, Color.white), new Vector3(0, 2, 0), Vector3.up, 0.5f, true, 0.1f, 0f, 1f, Floor(), untouched, Vector3.forward, null).vertexCount);
+		Assert.Equal(0, App.PaintMeshBuilder.BuildDecalMesh(Filled(2, Color.white), Vector3.zero, Vector3.up, 0.5f, true, 0.1f, 0f, 1f, Floor(true), untouched, Vector3.forward, null).vertexCount);
 		Assert.Equal(Color.black, untouched.GetPixel(4, 4));
 	}
 }

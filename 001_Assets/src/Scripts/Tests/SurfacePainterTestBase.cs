@@ -89,7 +89,7 @@ public class SurfacePainterTestBaseInternal : MonoBehaviour
                     Debug.DrawLine(pos, pos + right * Size, Color.yellow, 5f);
                     Debug.DrawLine(pos, pos - right * Size, Color.yellow, 5f);
 
-                    Mesh Result = App.PaintMeshBuilder.bwd(Brush, pos, Normal, Size, true, Depth, DepthFade, DotPower, filter.sharedMesh, Canvas, Up, hit.transform);
+                    Mesh Result = App.PaintMeshBuilder.BuildDecalMesh(Brush, pos, Normal, Size, true, Depth, DepthFade, DotPower, filter.sharedMesh, Canvas, Up, hit.transform);
 
                     if (DebugFilter != null)
                     {
