@@ -208,7 +208,7 @@ namespace App
 
                                         if (showItemNotices)
                                         {
-                                            HintManager.bdb("Loaded Item", eso.URL, Constants.NoticeType.Info);
+                                            HintManager.DisplayNotice("Loaded Item", eso.URL, Constants.NoticeType.Info);
                                             while (!Input.GetKeyUp(KeyCode.Backslash) && !eso.Required)
 
                                                 yield return null;

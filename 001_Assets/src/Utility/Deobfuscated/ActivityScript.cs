@@ -121,7 +121,7 @@ public abstract partial class ActivityScript : Startable
     {
         if (Active)
         {
-            App.HintManager.bdb("Activity Error", "The activity has already been started", Constants.NoticeType.Error);
+            App.HintManager.DisplayNotice("Activity Error", "The activity has already been started", Constants.NoticeType.Error);
             return;
         }
 

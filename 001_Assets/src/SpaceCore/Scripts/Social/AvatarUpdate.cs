@@ -302,7 +302,7 @@ public class NotificationMsg
             switch (notif.Type)
             {
                 case NotificationMsgType.MailReceived:
-                    HintManager.bdb(ValviVik.Teldevik.Utility.Translation.Get("GeneralNotification"), ValviVik.Teldevik.Utility.Translation.Get("MailReceived"), Constants.NoticeType.Info);
+                    HintManager.DisplayNotice(ValviVik.Teldevik.Utility.Translation.Get("GeneralNotification"), ValviVik.Teldevik.Utility.Translation.Get("MailReceived"), Constants.NoticeType.Info);
 
                     break;
             }

@@ -47,7 +47,7 @@ class InventoryBookmark : PlayerInventoryItem
 
         AppBootstrap.BuyCustomisedItem<BookmarkData>(p, d, (o) => 
         {
-            HintManager.bdb("Bookmark Created", "Saved a new bookmark", Constants.NoticeType.Info);
+            HintManager.DisplayNotice("Bookmark Created", "Saved a new bookmark", Constants.NoticeType.Info);
             Session.Inventory.AddPurchasedItem(o);
         });
     }

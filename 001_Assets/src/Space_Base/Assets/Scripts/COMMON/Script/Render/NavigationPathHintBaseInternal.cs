@@ -68,7 +68,7 @@ namespace App
 
 		public static void showDefaultPopup(string title, string text, Constants.NoticeType type) { ShowNotice(title, text, type); }
 
-		public static void bdb(string title, string text, Constants.NoticeType type) { ShowNotice(title, text, type); }
+		public static void DisplayNotice(string title, string text, Constants.NoticeType type) { ShowNotice(title, text, type); }
 
 		public static void AddNotice(string title, string text, Constants.NoticeType type) { ShowNotice(title, text, type); }
 
