@@ -16,7 +16,7 @@ public class ActivityCollectibleBaseInternal : Collectible
 
         if (CollectionEffect != null)
         {
-            var obj = App.ObjectSpawner.bab(CollectionEffect, base.transform.position, base.transform.rotation);
+            var obj = App.ObjectSpawner.InstantiateAt(CollectionEffect, base.transform.position, base.transform.rotation);
         }
 
         Object.Destroy(base.gameObject);

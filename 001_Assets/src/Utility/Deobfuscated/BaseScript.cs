@@ -344,7 +344,7 @@ public abstract class BaseScript : MonoBehaviour
             obj = channel.Value;
         }
 
-        var result = App.ObjectSpawner.bab(master, position, rotation);
+        var result = App.ObjectSpawner.InstantiateAt(master, position, rotation);
         if (result != null)
         {
             App.WorldManager.cbl(result);

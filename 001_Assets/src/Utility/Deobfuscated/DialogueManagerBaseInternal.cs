@@ -48,7 +48,7 @@ public partial class DialogueManagerBaseInternal : MonoBehaviour
         Panel.SetActive(true);
         if (UseCustomColor)
         {
-            Text.text = "<color=#" + App.ObjectSpawner.bab(CustomColor) + "FF><b>" + speaker + ":</b></color> " + dialoguetext.Replace("%PLAYER%", Session.UserName);
+            Text.text = "<color=#" + App.ObjectSpawner.ColorToHex(CustomColor) + "FF><b>" + speaker + ":</b></color> " + dialoguetext.Replace("%PLAYER%", Session.UserName);
         }
         else
         {

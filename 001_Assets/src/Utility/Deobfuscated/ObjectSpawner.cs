@@ -31,7 +31,7 @@ internal static class ObjectSpawner
         return copy;
     }
 
-    public static GameObject bab(GameObject original, Vector3 position, Quaternion rotation)
+    public static GameObject InstantiateAt(GameObject original, Vector3 position, Quaternion rotation)
     {
         return FillArray(original, position, rotation);
     }
@@ -213,7 +213,7 @@ internal static class ObjectSpawner
         return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
     }
 
-    public static string bab(Color color)
+    public static string ColorToHex(Color color)
     {
         return FillArray((Color32)color);
     }
