@@ -14,7 +14,7 @@ public static partial class ItemFactory
 		return item;
 	}
 
-	public static PlayerInventoryItem bet(GameItem<XmlNode, XmlNode> gameItem)
+	public static PlayerInventoryItem CreateInventoryItem(GameItem<XmlNode, XmlNode> gameItem)
 	{
 		return ItemInstanceFromXML(gameItem);
 	}

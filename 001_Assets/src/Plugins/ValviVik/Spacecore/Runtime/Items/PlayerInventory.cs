@@ -28,7 +28,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
 
     public void AddPurchasedItem(BuyGameItemResponse<XmlNode, XmlNode> boughtItem)
     {
-        PlayerInventoryItem itemToStore = ItemFactory.bet(boughtItem.GameItem);
+        PlayerInventoryItem itemToStore = ItemFactory.CreateInventoryItem(boughtItem.GameItem);
 
         RemoveAll(delegate (PlayerInventoryItem item) {
             return item.PlayerItemID == boughtItem.GameItem.PlayerGameItemID;
@@ -49,7 +49,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
             AppBootstrap.bmr<XmlNode, XmlNode>(0, (response) =>
             {
                 Clear();
-                if (response.GameItems != null) response.GameItems.ForEach(gi => Add(ItemFactory.bet(gi)));
+                if (response.GameItems != null) response.GameItems.ForEach(gi => Add(ItemFactory.CreateInventoryItem(gi)));
 
                 if (onRefreshed != null)
                 {
@@ -73,7 +73,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
                 return;
             }
 
-            load(ItemFactory.bet(o.item));
+            load(ItemFactory.CreateInventoryItem(o.item));
         } );
     }
 }
