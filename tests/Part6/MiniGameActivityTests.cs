@@ -73,7 +73,7 @@ public class MiniGameActivityTests
 			Assert.True(GuiInput.ClickButton("Start (30 Mios)"));
 			PlayMode.RunUntil(() => System.Array.Exists(LogHistory.Entries, e => e.Message.Contains("You need 30 Mios")), 600);
 			Assert.False(game.Active);
-			Assert.False(WorldManager.cbj().Locked);
+			Assert.False(WorldManager.GetPlayerAvatar().Locked);
 		}
 		finally { WorldManager.allowPlayerSearch = true; }
 	}
@@ -110,7 +110,7 @@ public class MiniGameActivityTests
 			Assert.True(ended);
 			PlayMode.RunUntil(() => GUI.Drawn.Exists(c => c.Text.StartsWith("Earned 26 Mios")), 600);
 			ActivityInfo info = null;
-			AppBootstrap.bmq(99602, i => info = i);
+			AppBootstrap.RequestActivityInfo(99602, i => info = i);
 			PlayMode.RunUntil(() => info != null, 600);
 			Assert.Equal(20, info.CurrentXP);
 		}

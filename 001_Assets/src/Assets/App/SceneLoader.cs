@@ -33,9 +33,9 @@ namespace App
                     context.BasePath = str.Substring(0, str.LastIndexOf('/') + 1);
 
                 var regionLoader = new BundleLoader(str);
-                yield return regionLoader.btm();
+                yield return regionLoader.StartLoad();
 
-                if (regionLoader.btm())
+                if (regionLoader.StartLoad())
                 {
                     var state = new SceneLoadState();
                     state.LoadContext = context;
@@ -45,18 +45,18 @@ namespace App
                             LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Scene File Missing");
                         Debug.Log("Unable to load the scene file: " + str);
 
-                        WorldManager.cbp(LoadFailureCode, 0, true);
+                        WorldManager.LoadRegion(LoadFailureCode, 0, true);
                         yield break;
                     }
                     try
                     {
-                        state.SceneData = ReadSceneDescription(regionLoader.btm());
+                        state.SceneData = ReadSceneDescription(regionLoader.StartLoad());
                     }
                     catch (System.Xml.XmlException)
                     {
-                        WorldManager.cbk("Invalid Region - Try another");
-                        Debug.Log("Unable to load XML Scene Description: " + regionLoader.btm());
-                        WorldManager.cbp(LoadFailureCode, 0, true);
+                        WorldManager.ShowLoadError("Invalid Region - Try another");
+                        Debug.Log("Unable to load XML Scene Description: " + regionLoader.StartLoad());
+                        WorldManager.LoadRegion(LoadFailureCode, 0, true);
                         yield break;
                     }
                     var sceneVersion = state.SceneData.Version;
@@ -66,7 +66,7 @@ namespace App
                         sceneVersion = 0;
                     }
 
-                    Analytics.axb();
+                    Analytics.RecordSceneLoadStart();
                     pendingRequiredObjects = state.SceneData.Objects.Sum(a => a.Required ? 1 : 0);
 
                     var haveLevelUrl = !string.IsNullOrEmpty(state.SceneData.LevelURL);
@@ -74,7 +74,7 @@ namespace App
                     yield return null;
                     {
                         if (!haveLevelUrl)
-                            byh(state.SceneData);
+                            ApplyRenderSettings(state.SceneData);
                         if (state.SceneData.Features != null)
                             WorldManager.Features = state.SceneData.Features;
                         else
@@ -87,7 +87,7 @@ namespace App
 
                         if (!string.IsNullOrEmpty(state.SceneData.SkyboxURL) && !haveLevelUrl)
                         {
-                            byh(byh(state.SceneData.SkyboxURL, state.LoadContext.BasePath));
+                            LoadSkybox(ResolveUrl(state.SceneData.SkyboxURL, state.LoadContext.BasePath));
                         }
 
                         if (state.SceneData.Dependencies != null && state.SceneData.Dependencies.Length > 0)
@@ -99,16 +99,16 @@ namespace App
                                 {
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Getting Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
 
-                                    var dependencyLoader = AssetLoader2.CreateBundleLoader(byh(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
-                                    yield return dependencyLoader.btm();
+                                    var dependencyLoader = AssetLoader2.CreateBundleLoader(ResolveUrl(whatURL, state.LoadContext.BasePath).Replace(".stanbundle", BundleSuffix.CurrentPlatformSuffix), false, 0, default(BundleLoader.LoadSource));
+                                    yield return dependencyLoader.StartLoad();
 
                                     LoadingWinBaseInternal.Instance.SetLoadingSceneMessage("Unpacking Dependency " + (i + 1) + " of " + state.SceneData.Dependencies.Length);
-                                    if (dependencyLoader.btm())
+                                    if (dependencyLoader.StartLoad())
                                     {
-                                        var bundle = dependencyLoader.btm();
+                                        var bundle = dependencyLoader.StartLoad();
                                         if (!loadedDependencies.Contains(whatURL))
                                             loadedDependencies.Add(whatURL);
-                                        AssetLoader.bsh(bundle, whatURL);
+                                        AssetLoader.KeepDependencyBundle(bundle, whatURL);
                                     }
                                 }
                             }
@@ -122,7 +122,7 @@ namespace App
                             LoadingWinBaseInternal.Instance.SetLoadingSceneMessage(Translation.GetDefault("LoadingBaseRegion", "Loading Base Region..."));
                             yield return null;
                             {
-                                yield return AssetLoader.bsh(byh(state.SceneData.LevelURL.Replace(".ssab", BundleSuffix.CurrentPlatformSSABSuffix), state.LoadContext.BasePath), false);
+                                yield return AssetLoader.LoadLevel(ResolveUrl(state.SceneData.LevelURL.Replace(".ssab", BundleSuffix.CurrentPlatformSSABSuffix), state.LoadContext.BasePath), false);
 
                                 yield return null;
                                 {
@@ -143,7 +143,7 @@ namespace App
 
                         if (state.SceneData.SecondaryLevels != null && state.SceneData.SecondaryLevels.Length > 0)
                         {
-                            Analytics.axc();
+                            Analytics.RecordSceneLoadFinish();
                             if (state.LoadContext.OnComplete != null)
                             {
                                 AvatarLoaderBaseInternal.ResetOcclusionCalculations();
@@ -158,7 +158,7 @@ namespace App
                             {
                                 var secondaryUrl = state.SceneData.SecondaryLevels[ich];
                                 yield return null;
-                                yield return AssetLoader.bsh(byh(secondaryUrl, state.LoadContext.BasePath), true);
+                                yield return AssetLoader.LoadLevel(ResolveUrl(secondaryUrl, state.LoadContext.BasePath), true);
                                 yield return null;
                                 yield return new WaitForSeconds(0.1f);
                             }
@@ -170,7 +170,7 @@ namespace App
                             for (int irpos = 0; irpos < state.SceneData.Objects.Length; ++irpos)
                             {
                                 var eso = state.SceneData.Objects[irpos];
-                                var prefab = AssetLoader.bsh(byh(eso.URL, state.LoadContext.BasePath), eso.Position, eso.Rotation, sceneVersion);
+                                var prefab = AssetLoader.PlaceSceneObject(ResolveUrl(eso.URL, state.LoadContext.BasePath), eso.Position, eso.Rotation, sceneVersion);
                                 prefab.transform.localScale = eso.Scale;
                                 var remoteLoad = prefab.GetComponent<RemoteLoadingPrefabBaseInternal>();
                                 if (remoteLoad != null)
@@ -178,7 +178,7 @@ namespace App
                                     if (eso.BatchingStatic)
                                         remoteLoad.AddToStaticBatching = true;
 
-                                    remoteLoad.OnSwapCompleted += byi;
+                                    remoteLoad.OnSwapCompleted += OnObjectSwapped;
 
                                     if (eso.Required || itemsAllLight)
                                     {
@@ -208,7 +208,7 @@ namespace App
 
                                         if (showItemNotices)
                                         {
-                                            HintManager.bdb("Loaded Item", eso.URL, Constants.NoticeType.Info);
+                                            HintManager.DisplayNotice("Loaded Item", eso.URL, Constants.NoticeType.Info);
                                             while (!Input.GetKeyUp(KeyCode.Backslash) && !eso.Required)
 
                                                 yield return null;
@@ -223,7 +223,7 @@ namespace App
                         }
                         else
                         {
-                            Analytics.axc();
+                            Analytics.RecordSceneLoadFinish();
                             if (state.LoadContext.OnComplete != null)
                             {
                                 AvatarLoaderBaseInternal.ResetOcclusionCalculations();
@@ -241,7 +241,7 @@ namespace App
                             if (!(PlatformChecks.UsesReducedPerformancePreset() && state.SceneData.LightmapsExpensive))
                             {
                                 if (!haveLevelUrl)
-                                    byh(byh(state.SceneData.LightmapURL.Trim(), state.LoadContext.BasePath), state.SceneData.UsesLightProbes);
+                                    LoadLightmap(ResolveUrl(state.SceneData.LightmapURL.Trim(), state.LoadContext.BasePath), state.SceneData.UsesLightProbes);
                             }
                         }
                     }
@@ -249,7 +249,7 @@ namespace App
                 }
 
                 Debug.LogError(regionLoader.ErrorMessage + " occurred while attempting to load scene resource file at " + str);
-                WorldManager.cbp(LoadFailureCode, 0, true);
+                WorldManager.LoadRegion(LoadFailureCode, 0, true);
                 yield break;
             }
         }

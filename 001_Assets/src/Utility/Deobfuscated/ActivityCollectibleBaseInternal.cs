@@ -16,7 +16,7 @@ public class ActivityCollectibleBaseInternal : Collectible
 
         if (CollectionEffect != null)
         {
-            var obj = App.ObjectSpawner.bab(CollectionEffect, base.transform.position, base.transform.rotation);
+            var obj = App.ObjectSpawner.InstantiateAt(CollectionEffect, base.transform.position, base.transform.rotation);
         }
 
         Object.Destroy(base.gameObject);
@@ -24,7 +24,7 @@ public class ActivityCollectibleBaseInternal : Collectible
 
     public void Update()
     {
-        if (App.WorldManager.cbj() != null && Vector3Utils.SqrDistance(App.WorldManager.cbj().transform.position, base.transform.position) < Radius * Radius)
+        if (App.WorldManager.GetPlayerAvatar() != null && Vector3Utils.SqrDistance(App.WorldManager.GetPlayerAvatar().transform.position, base.transform.position) < Radius * Radius)
         {
             OnCollect();
         }

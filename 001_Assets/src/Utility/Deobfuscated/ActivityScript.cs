@@ -42,7 +42,7 @@ public abstract partial class ActivityScript : Startable
 
     protected void UpdateActivityInfo()
     {
-        App.AppBootstrap.bmq(AchievementID, new Action<ActivityInfo>(this.HandleActivityInfoResponse));
+        App.AppBootstrap.RequestActivityInfo(AchievementID, new Action<ActivityInfo>(this.HandleActivityInfoResponse));
     }
 
     protected void HandleActivityInfoResponse(ActivityInfo info)
@@ -96,7 +96,7 @@ public abstract partial class ActivityScript : Startable
 
         if (Startable.ActiveActivity != null)
         {
-            App.CallbackHelpers.bep("You need to abort your current activity to start a new one", "Switch Activity", () =>
+            App.CallbackHelpers.OpenDialog("You need to abort your current activity to start a new one", "Switch Activity", () =>
             {
                 Startable.ActiveActivity.Abort();
                 StartActivity();
@@ -121,16 +121,16 @@ public abstract partial class ActivityScript : Startable
     {
         if (Active)
         {
-            App.HintManager.bdb("Activity Error", "The activity has already been started", Constants.NoticeType.Error);
+            App.HintManager.DisplayNotice("Activity Error", "The activity has already been started", Constants.NoticeType.Error);
             return;
         }
 
-        if (!App.WorldManager.cbj().Lock(base.transform))
+        if (!App.WorldManager.GetPlayerAvatar().Lock(base.transform))
         {
             return;
         }
 
-        App.Analytics.axb(Name, "Start", null, null);
+        App.Analytics.RecordActivityEvent(Name, "Start", null, null);
         if (App.WorldManager.allowPlayerSearch)
         {
             Startable.ActiveActivity = this;
@@ -149,7 +149,7 @@ public abstract partial class ActivityScript : Startable
     public override void Abort()
     {
         Debug.Log("Aborting Activity " + base.name);
-        App.WorldManager.cbj().ClearLock();
+        App.WorldManager.GetPlayerAvatar().ClearLock();
         Active = false;
         Startable.ActiveActivity = null;
         ActivityAbort();
@@ -159,8 +159,8 @@ public abstract partial class ActivityScript : Startable
             return;
         }
 
-        App.Analytics.axb(Name, "Abort", null, null);
-        App.AppBootstrap.bmq(AchievementID, -1f, (ActivityRank rank) => { });
+        App.Analytics.RecordActivityEvent(Name, "Abort", null, null);
+        App.AppBootstrap.SubmitActivityScore(AchievementID, -1f, (ActivityRank rank) => { });
     }
 
     protected virtual void Finish(bool success, float score)
@@ -170,7 +170,7 @@ public abstract partial class ActivityScript : Startable
         state.Owner = this;
         state.Succeeded = success;
         Debug.Log("Finished activity " + base.name + " V:" + state.Succeeded + " S:" + state.Score);
-        App.WorldManager.cbj().ClearLock();
+        App.WorldManager.GetPlayerAvatar().ClearLock();
         Active = false;
         Startable.ActiveActivity = null;
         EndCallBack(state.Succeeded);
@@ -185,16 +185,16 @@ public abstract partial class ActivityScript : Startable
             return;
         }
 
-        App.Analytics.axb(Name, "Finish", state.Score, null);
-        App.AppBootstrap.bmq(AchievementID, state.Score, new Action<ActivityRank>(state.HandleRank));
+        App.Analytics.RecordActivityEvent(Name, "Finish", state.Score, null);
+        App.AppBootstrap.SubmitActivityScore(AchievementID, state.Score, new Action<ActivityRank>(state.HandleRank));
     }
 
     private void HandleStartResponse(GenericResponse response)
     {
         if (response.Code == 0)
         {
-            App.WorldManager.cbj().ClearLock();
-            App.CallbackHelpers.bep(response.Message, "OK", null, null, null);
+            App.WorldManager.GetPlayerAvatar().ClearLock();
+            App.CallbackHelpers.OpenDialog(response.Message, "OK", null, null, null);
             return;
         }
 

@@ -27,7 +27,7 @@ public partial class DialogueManagerBaseInternal : MonoBehaviour
         Instance = FindObjectOfType<DialogueManagerBaseInternal>();
         if (Instance == null)
         {
-            GameObject gameObject = Instantiate(App.AssetLoader.bsh<GameObject>("Prefabs/NewUI/Cutscene Dialogue Canvas"));
+            GameObject gameObject = Instantiate(App.AssetLoader.LoadResourceAsset<GameObject>("Prefabs/NewUI/Cutscene Dialogue Canvas"));
             gameObject.transform.position = Vector3.zero;
             gameObject.SetActive(true);
             Instance = gameObject.GetComponent<DialogueManagerBaseInternal>();
@@ -48,7 +48,7 @@ public partial class DialogueManagerBaseInternal : MonoBehaviour
         Panel.SetActive(true);
         if (UseCustomColor)
         {
-            Text.text = "<color=#" + App.ObjectSpawner.bab(CustomColor) + "FF><b>" + speaker + ":</b></color> " + dialoguetext.Replace("%PLAYER%", Session.UserName);
+            Text.text = "<color=#" + App.ObjectSpawner.ColorToHex(CustomColor) + "FF><b>" + speaker + ":</b></color> " + dialoguetext.Replace("%PLAYER%", Session.UserName);
         }
         else
         {

@@ -15,7 +15,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
         }
 
         int retry = 0;
-        AppBootstrap.bmq<XmlNode, XmlNode>(new int[] { itemId }, (o) =>
+        AppBootstrap.RequestGameItem<XmlNode, XmlNode>(new int[] { itemId }, (o) =>
         {
             if(o.item != null)
             {
@@ -28,7 +28,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
 
     public void AddPurchasedItem(BuyGameItemResponse<XmlNode, XmlNode> boughtItem)
     {
-        PlayerInventoryItem itemToStore = ItemFactory.bet(boughtItem.GameItem);
+        PlayerInventoryItem itemToStore = ItemFactory.CreateInventoryItem(boughtItem.GameItem);
 
         RemoveAll(delegate (PlayerInventoryItem item) {
             return item.PlayerItemID == boughtItem.GameItem.PlayerGameItemID;
@@ -49,7 +49,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
             AppBootstrap.RequestGameInventory<XmlNode, XmlNode>(0, (response) =>
             {
                 Clear();
-                if (response.GameItems != null) response.GameItems.ForEach(gi => Add(ItemFactory.bet(gi)));
+                if (response.GameItems != null) response.GameItems.ForEach(gi => Add(ItemFactory.CreateInventoryItem(gi)));
 
                 if (onRefreshed != null)
                 {
@@ -65,7 +65,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
 
     public static void GetItemInfo(int id, System.Action<PlayerInventoryItem> load) 
     {
-        AppBootstrap.bmq<XmlNode, XmlNode>(id, (o) => 
+        AppBootstrap.RequestGameItem<XmlNode, XmlNode>(id, (o) => 
         {
             if (o.result != "OK")
             {
@@ -73,7 +73,7 @@ public partial class PlayerInventory : List<PlayerInventoryItem>
                 return;
             }
 
-            load(ItemFactory.bet(o.item));
+            load(ItemFactory.CreateInventoryItem(o.item));
         } );
     }
 }

@@ -118,13 +118,13 @@ public abstract class PlayerInventoryItem
         {
             if (!string.IsNullOrEmpty(Icon))
             {
-                var url = AppBootstrap.bmq(Icon);
-                return AssetLoader.bsh(url, false, false);
+                var url = AppBootstrap.GetItemAssetUrl(Icon);
+                return AssetLoader.LoadWebTexture(url, false, false);
             }
             else if (!string.IsNullOrEmpty(Preview))
             {
-                var url = AppBootstrap.bmq(Preview);
-                return AssetLoader.bsh(url, false, false);
+                var url = AppBootstrap.GetItemAssetUrl(Preview);
+                return AssetLoader.LoadWebTexture(url, false, false);
             }
             else
             {
