@@ -5,14 +5,21 @@ using Xunit;
 [Collection("PlayMode")]
 public class StartableSwitchTests
 {
-	[Fact]
-	public void StartingASecondExclusiveActivityAsksThenAbortsTheRunningOne()
+	// A fresh play mode with the question window the switch asks in.
+	static InfoWinBaseInternal Dialog()
 	{
 		PlayMode.Reset();
 		var dialog = new GameObject("InfoWin").AddComponent<InfoWinBaseInternal>();
 		dialog.TitleText = new GameObject("Title").AddComponent<UnityEngine.UI.Text>();
 		dialog.ContentText = new GameObject("Content").AddComponent<UnityEngine.UI.Text>();
 		dialog.OKBtnText = new GameObject("OK").AddComponent<UnityEngine.UI.Text>();
+		return dialog;
+	}
+
+	[Fact]
+	public void StartingASecondExclusiveActivityAsksThenAbortsTheRunningOne()
+	{
+		var dialog = Dialog();
 		var first = new GameObject("Snapshot quest").AddComponent<StartableSnapshotBaseInternal>();
 		var second = new GameObject("Sit quest").AddComponent<StartableSitRequirementBaseInternal>();
 		first.IsExclusive = second.IsExclusive = true;
@@ -41,11 +48,7 @@ public class StartableSwitchTests
 	[Fact]
 	public void SwitchingAfterTheRunningActivityEndedStartsTheNewOne()
 	{
-		PlayMode.Reset();
-		var dialog = new GameObject("InfoWin").AddComponent<InfoWinBaseInternal>();
-		dialog.TitleText = new GameObject("Title").AddComponent<UnityEngine.UI.Text>();
-		dialog.ContentText = new GameObject("Content").AddComponent<UnityEngine.UI.Text>();
-		dialog.OKBtnText = new GameObject("OK").AddComponent<UnityEngine.UI.Text>();
+		var dialog = Dialog();
 		var first = new GameObject("Snapshot quest").AddComponent<StartableSnapshotBaseInternal>();
 		var second = new GameObject("Sit quest").AddComponent<StartableSitRequirementBaseInternal>();
 		first.IsExclusive = second.IsExclusive = true;

@@ -17,24 +17,31 @@ public class MiniGameActivityTests
 		public void Done(float score) => Finish(true, score);
 	}
 
-	[Fact]
-	public void PaidGameStartsAndItsScoreEarnsMios()
+	// Logs in as the given user, with the player, the UI and the game on a clickable object of the region.
+	static T Game<T>(string user, string password, string objectName, int achievementId) where T : ActivityScript
 	{
 		Host.Login();
 		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "player6", "secret", "lastvisited");   // a balance no other test reads
+		Session.LoginLastVisited(() => done = true, e => done = true, user, password, "lastvisited");
 		PlayMode.RunUntil(() => done, 600);
 		Host.PlayerWithCamera();
 		new GameObject("UI").AddComponent<UIBaseInternal>();
-		var board = new GameObject("Dart board");
-		board.AddComponent<BoxCollider>();
-		var game = board.AddComponent<Darts>();
-		game.AchievementID = 99601;
+		var place = new GameObject(objectName);
+		place.AddComponent<BoxCollider>();
+		var game = place.AddComponent<T>();
+		game.AchievementID = achievementId;
+		return game;
+	}
+
+	[Fact]
+	public void PaidGameStartsAndItsScoreEarnsMios()
+	{
+		var game = Game<Darts>("player6", "secret", "Dart board", 99601);   // a balance no other test reads
 		WorldManager.allowPlayerSearch = false;   // online, as outside the editor's preview
 		try
 		{
 			PlayMode.RunUntil(() => game.Name == "Darts", 600);
-			board.GetComponent<ClickableBaseInternal>().InvokeClick();
+			game.GetComponent<ClickableBaseInternal>().InvokeClick();
 			PlayMode.Run(2);
 			Assert.True(GuiInput.ClickButton("Start (30 Mios)"));
 			PlayMode.RunUntil(() => game.Started == 1, 600);
@@ -53,21 +60,12 @@ public class MiniGameActivityTests
 	[Fact]
 	public void AGameThePlayerCannotPayForLeavesThePlayerFree()
 	{
-		Host.Login();
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "pal", "pal", "lastvisited");   // no Mios
-		PlayMode.RunUntil(() => done, 600);
-		Host.PlayerWithCamera();
-		new GameObject("UI").AddComponent<UIBaseInternal>();
-		var board = new GameObject("Dart board");
-		board.AddComponent<BoxCollider>();
-		var game = board.AddComponent<Darts>();
-		game.AchievementID = 99601;
+		var game = Game<Darts>("pal", "pal", "Dart board", 99601);   // no Mios
 		WorldManager.allowPlayerSearch = false;
 		try
 		{
 			PlayMode.RunUntil(() => game.Name == "Darts", 600);
-			board.GetComponent<ClickableBaseInternal>().InvokeClick();
+			game.GetComponent<ClickableBaseInternal>().InvokeClick();
 			PlayMode.Run(2);
 			LogHistory.Clear();
 			Assert.True(GuiInput.ClickButton("Start (30 Mios)"));
@@ -89,16 +87,7 @@ public class MiniGameActivityTests
 	[Fact]
 	public void ProgressiveGameLoadsItsItemsAndAddsTheXpOfAFinishedRound()
 	{
-		Host.Login();
-		bool done = false;
-		Session.LoginLastVisited(() => done = true, e => done = true, "angler6", "secret", "lastvisited");
-		PlayMode.RunUntil(() => done, 600);
-		Host.PlayerWithCamera();
-		new GameObject("UI").AddComponent<UIBaseInternal>();
-		var pier = new GameObject("Pier");
-		pier.AddComponent<BoxCollider>();
-		var game = pier.AddComponent<Fishing>();
-		game.AchievementID = 99602;
+		var game = Game<Fishing>("angler6", "secret", "Pier", 99602);
 		WorldManager.allowPlayerSearch = false;
 		try
 		{

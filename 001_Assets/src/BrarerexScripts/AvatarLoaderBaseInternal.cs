@@ -602,14 +602,7 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 		Loaded = false;
 		Details = data;
 		StopAllCoroutines();
-		if (_bakeRenderTextures != null)
-		{
-			foreach (RenderTexture bakeTexture in _bakeRenderTextures)
-			{
-				RenderTexture.ReleaseTemporary(bakeTexture);
-			}
-			_bakeRenderTextures = null;
-		}
+		ReleaseBakeRenderTextures();
 		_processQueue.RemoveAll((OcclusionJob j) => j.owner == this);
 		if (!isSelf)
 		{
@@ -1695,6 +1688,11 @@ public partial class AvatarLoaderBaseInternal : MonoBehaviour
 	}
 
 	private void OnDestroy()
+	{
+		ReleaseBakeRenderTextures();
+	}
+
+	private void ReleaseBakeRenderTextures()
 	{
 		if (_bakeRenderTextures != null)
 		{

@@ -4,7 +4,7 @@ using System.IO;
 using System.IO.Compression;
 
 namespace UnityEngine.Experimental.Rendering {
-	public enum GraphicsFormat { None = 0, R8G8B8A8_SRGB = 8, R8G8B8A8_UNorm = 4 }
+	public enum GraphicsFormat { R8G8B8A8_UNorm = 4 }
 	public enum TextureCreationFlags { None = 0, MipChain = 1 }
 }
 

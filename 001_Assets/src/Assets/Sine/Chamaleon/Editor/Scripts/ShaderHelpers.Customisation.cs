@@ -32,7 +32,7 @@ namespace App
             if (lowerDetail && material.mainTexture is Texture2D)
             {
                 Texture2D source;
-                if (!recolourSources.TryGetValue(material.mainTexture, out source) || source == null)
+                if (!recolourSources.TryGetValue(material.mainTexture, out source))
                     source = (Texture2D)material.mainTexture;
                 Texture2D recoloured = ShaderMaterials.ColourReplaceXYZ(source, data.Colors[0], data.Colors[1], data.Colors[2], null, readable);
                 if (recoloured != null)

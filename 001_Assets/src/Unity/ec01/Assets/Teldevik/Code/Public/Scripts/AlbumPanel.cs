@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using App;
 using ValviVik.Teldevik;
 using ValviVik.Teldevik.Utility;
@@ -324,11 +325,7 @@ public class AlbumPanelBaseInternal : MonoBehaviour
             return;
         }
 
-        MailMessage[] previousComments = _currentUserImageOnDetail.Comments ?? new MailMessage[0];
-        MailMessage[] mergedComments = new MailMessage[previousComments.Length + list.Comments.Length];
-        previousComments.CopyTo(mergedComments, 0);
-        list.Comments.CopyTo(mergedComments, previousComments.Length);
-        _currentUserImageOnDetail.Comments = mergedComments;
+        _currentUserImageOnDetail.Comments = (_currentUserImageOnDetail.Comments ?? new MailMessage[0]).Concat(list.Comments).ToArray();
         DisplayCommentList(list.Comments);
 
         if (list.Comments.Length < _commentPageSize)
