@@ -87,6 +87,11 @@ namespace App
 				this.m_Writer.Flush();
 			}
 			SeekOrigin origin = whence == "set" ? SeekOrigin.Begin : whence == "end" ? SeekOrigin.End : SeekOrigin.Current;
+			if (origin == SeekOrigin.Current && this.m_Reader != null && this.m_Stream.CanSeek)
+			{
+				// The reader reads ahead: the current place is where its unread text begins, so count back from the end.
+				offset -= this.m_Reader.CurrentEncoding.GetByteCount(this.m_Reader.ReadToEnd());
+			}
 			long position = this.m_Stream.Seek(offset, origin);
 			if (this.m_Reader != null)
 			{

@@ -706,6 +706,7 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
         {
             if (!EditorUtility.DisplayDialog("This may take a while", "This may require reimporting up to "+compressAssets.Count.ToString("N0") +" files, this could take a while the first time you do this in this scene. It is still recommended to do prior to uploading, however the process may make your computer slow while it is running.\n\nDo you want to continue?","Proceed","Not now"))
             {
+                EditorUtility.ClearProgressBar();
                 return;
             }
         }
@@ -1172,7 +1173,7 @@ public class SceneSaveSettingsEditorBaseInternal:Editor
         deps.AddRange(originalScenePaths);
 
         LargestFilesWin.WindowShow(deps.Distinct()
-            .Select(i => new LargeFileEntry { Bytes = new FileInfo(i).Length, Filename = i })
+            .Select(i => new LargeFileEntry { Bytes = File.Exists(i) ? new FileInfo(i).Length : 0, Filename = i })
             .OrderByDescending(i => i.Bytes)
             .ToArray());
     }

@@ -31,8 +31,9 @@ public class CreatorSettingsEditor : Editor
                 reqData.AddField("password", obj.Password);
                 WWW http = new WWW(url, reqData);
 
-                // wait until the download is done
-                while (!http.isDone)
+                // wait until the download is done, or give up on a curator that does not answer
+                var giveUp = System.DateTime.Now.AddSeconds(10);
+                while (!http.isDone && System.DateTime.Now < giveUp)
                     System.Threading.Thread.Sleep(100);
 
                 var jsonStr = http.text;
@@ -102,15 +103,16 @@ public class CreatorSettingsEditor : Editor
                 reqData.AddField("biz_address", obj.Address);
                 WWW http = new WWW(url, reqData);
 
-                // wait until the download is done
-                while (!http.isDone)
+                // wait until the download is done, or give up on a curator that does not answer
+                var giveUp = System.DateTime.Now.AddSeconds(10);
+                while (!http.isDone && System.DateTime.Now < giveUp)
                     System.Threading.Thread.Sleep(100);
 
                 var jsonStr = http.text;
                 Debug.Log("CreatorSettingsEditor www.text = " + jsonStr + " on " + Constants.CuratorUrl);
 
 
-                obj.IsSetEULA = true;
+                obj.IsSetEULA = http.isDone;
                 obj.Status = new CuratorStatusInfo() { Message = "Key is valid. Creator ID " + obj.UserID.ToString().PadLeft(8, '0'), MessageType = MessageType.Info };
             }
             GUI.enabled = true;
@@ -141,8 +143,9 @@ public class CreatorSettingsEditor : Editor
 
                 WWW http = new WWW(url);
 
-                // wait until the download is done
-                while (!http.isDone)
+                // wait until the download is done, or give up on a curator that does not answer
+                var giveUp = System.DateTime.Now.AddSeconds(10);
+                while (!http.isDone && System.DateTime.Now < giveUp)
                     System.Threading.Thread.Sleep(100);
 
                 var jsonStr = http.text;

@@ -91,11 +91,10 @@ public class LoginWinBaseInternal : MonoBehaviour
 		{
 			this.RememberTgl.gameObject.SetActive(true);
 			this.LoginToDropDown.gameObject.SetActive(true);
-			string @string = PlayerPrefs.GetString("RememberPassword");
+			string @string = PlayerPrefs.GetString("RememberUsername");
 			if (!string.IsNullOrEmpty(@string))
 			{
-				this.UsernameInput.text = PlayerPrefs.GetString("RememberUsername");
-				this.PasswordInput.text = SecurityWrapper.DecodeBase64(@string);
+				this.UsernameInput.text = @string;
 				this.RememberTgl.isOn = true;
 			}
 			if (App.PlatformChecks.DebugOverride)
@@ -197,7 +196,7 @@ public class LoginWinBaseInternal : MonoBehaviour
 			if (this.RememberTgl.isOn)
 			{
 				PlayerPrefs.SetString("RememberUsername", username);
-				PlayerPrefs.SetString("RememberPassword", SecurityWrapper.EncodeToBase64(password));
+				PlayerPrefs.DeleteKey("RememberPassword");
 			}
 			else
 			{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SpaceDFVoiceController
+public class SpaceDFVoiceController : MonoBehaviour
 {
     public int PlayerID;
     public bool Local;

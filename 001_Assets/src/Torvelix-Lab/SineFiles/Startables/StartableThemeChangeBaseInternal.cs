@@ -19,7 +19,11 @@ using App;
         state.Owner = this;
         state.LastThemeId = PlayerPrefs.GetInt("LastThemeForPrivateRoom", -1);
 
-        AppBootstrap.UpdatePrivateTheme(state.ApplyTheme, ThemeID);
+        AppBootstrap.CreateRoom(room =>
+        {
+            state.RoomThemeId = room.ThemeID;
+            AppBootstrap.UpdatePrivateTheme(state.ApplyTheme, ThemeID);
+        }, 0u);
     }
 
     protected override void StartableAbort()
@@ -29,6 +33,7 @@ using App;
     private sealed partial class ThemeRequestState
     {
         public int LastThemeId;
+        public int RoomThemeId;
         public StartableThemeChangeBaseInternal Owner;
     }
 
@@ -44,7 +49,7 @@ using App;
                 Owner.EndCallBack(false);
                 return;
             }
-            if (LastThemeId < 0) PlayerPrefs.SetInt("LastThemeForPrivateRoom", Owner.ThemeID);
+            if (LastThemeId < 0) PlayerPrefs.SetInt("LastThemeForPrivateRoom", RoomThemeId);
             Owner.EndCallBack(true);
         }
     }
