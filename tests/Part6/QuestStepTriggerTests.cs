@@ -45,6 +45,7 @@ public class QuestStepTriggerTests
 	public void ThemeChangeStepGivesThePrivateRoomTheStepsTheme()
 	{
 		UIHost.LogIn();
+		PlayerPrefs.DeleteKey("LastThemeForPrivateRoom");
 		bool done = false;
 		Session.LoginLastVisited(() => done = true, e => done = true, "themer6", "secret", "lastvisited");
 		PlayMode.RunUntil(() => done, 600);
@@ -64,5 +65,6 @@ public class QuestStepTriggerTests
 		AppBootstrap.CreateRoom(r => room = r, 0u);
 		PlayMode.RunUntil(() => room != null, 600);
 		Assert.Equal(7, room.ThemeID);
+		Assert.Equal(1, PlayerPrefs.GetInt("LastThemeForPrivateRoom"));   // the room's theme before the step, for reverting
 	}
 }

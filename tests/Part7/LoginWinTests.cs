@@ -29,11 +29,15 @@ public class LoginWinTests
 		LoginWinBaseInternal win = Open().LoginWin;
 		win.UsernameInput.text = "tester";
 		win.PasswordInput.text = "secret";
+		win.RememberTgl.isOn = true;
 		win.LoginBtnOnClick();
 		PlayMode.RunUntil(() => WorldManager.GetCurrent()?.ID == 21 && !WorldManager.IsBusy(), 600);
 		Assert.Equal("tester", Session.UserName);
 		Assert.Equal(21, WorldManager.GetCurrent()?.ID);
 		Assert.False(UIManager.LoginUI.gameObject.activeSelf);
+		// Remember keeps the user name, and no password, for the next start.
+		Assert.Equal("tester", PlayerPrefs.GetString("RememberUsername"));
+		Assert.False(PlayerPrefs.HasKey("RememberPassword"));
 	}
 
 	[Fact]

@@ -46,6 +46,25 @@ public class CreatorSettingsInspectorTests
 	}
 
 	[Fact]
+	public void LoginGivesUpOnACuratorThatDoesNotAnswer()
+	{
+		PlayMode.Reset();
+		var settings = CuratorStatusWindowTests.Curator("");
+		var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);   // takes the connection and never answers
+		silent.Start();
+		EditorPrefs.SetString("CuratorAddress", "http://localhost:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/");
+		settings.UsernameOrEmail = "ann@example.org";
+		settings.Password = "tables";
+		var inspector = Editor.CreateEditor(settings);
+		GuiInput.RunPass(() => inspector.OnInspectorGUI());
+		Assert.True(GuiInput.ClickButton("Login"));
+		bool finished = System.Threading.Tasks.Task.Run(() => GuiInput.RunPass(() => inspector.OnInspectorGUI())).Wait(30000);
+		silent.Stop();
+		Assert.True(finished);
+		Assert.True(string.IsNullOrEmpty(settings.CuratorAPIKey));
+	}
+
+	[Fact]
 	public void CheckRefusesAnUnknownKeyReportsAValidOneAndLogoutForgetsIt()
 	{
 		PlayMode.Reset();

@@ -16,13 +16,14 @@ public class UploadReportTests
 		PlayMode.Reset();
 		Directory.CreateDirectory("Assets/Part8");
 		var random = new System.Random(1);
-		foreach (var (name, size) in new[] { ("pebble", 32), ("cliff", 256) })
+		foreach (var (name, size) in new[] { ("pebble", 32), ("cliff", 256), ("moss", 16) })
 		{
 			var tex = new Texture2D(size, size);
 			tex.SetPixels32(Enumerable.Range(0, size * size).Select(_ => new Color32((byte)random.Next(256), (byte)random.Next(256), (byte)random.Next(256), 255)).ToArray());
 			File.WriteAllBytes($"Assets/Part8/{name}.png", tex.EncodeToPNG());
 			new GameObject(name).AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = AssetDatabase.LoadAssetAtPath<Texture2D>($"Assets/Part8/{name}.png") };
 		}
+		File.Delete("Assets/Part8/moss.png");   // a dependency no longer on disk
 		File.WriteAllText("Assets/Main.unity", "%YAML 1.1"); // the saved scene
 		try
 		{
@@ -34,7 +35,7 @@ public class UploadReportTests
 		finally { File.Delete("Assets/Main.unity"); }
 		GuiInput.RunPass(UnityEditor.StandIn.Menu.DrawWindows);
 		var labels = GUI.Drawn.Where(c => c.Kind == "Label").Select(c => c.Text).SkipWhile(t => t != "Largest Files").ToList();
-		Assert.Equal(new[] { "Largest Files", "Assets/Part8/cliff.png", Kb("cliff"), "Assets/Part8/pebble.png", Kb("pebble"), "Assets/Main.unity", "0KB" }, labels);
+		Assert.Equal(new[] { "Largest Files", "Assets/Part8/cliff.png", Kb("cliff"), "Assets/Part8/pebble.png", Kb("pebble"), "Assets/Main.unity", "0KB", "Assets/Part8/moss.png", "0KB" }, labels);
 		EditorWindow.GetWindow<SceneSaveSettingsEditorBaseInternal.LargestFilesWin>().Close();
 	}
 }
